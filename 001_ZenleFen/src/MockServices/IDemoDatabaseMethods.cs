@@ -1,0 +1,14 @@
+namespace ZenleFen.MockServices
+{
+    /// <summary>
+    /// Loads local demo data that stands in for remote services.
+    /// </summary>
+    public interface IDemoDatabaseMethods
+    {
+        void CreateTables();
+
+        void LoadDemoData();
+
+        void DeleteDemoData();
+    }
+}

@@ -1,0 +1,13 @@
+namespace ZenleFen.Models
+{
+    /// <summary>
+    /// Each value is one section of the inspection.
+    /// </summary>
+    public enum eDVIRType
+    {
+        FrontAndEngine,
+        Coupling,
+        InCab,
+        Trailer
+    }
+}

@@ -1,0 +1,9 @@
+using MvvmCross.Forms.Views;
+using ZenleFen.ViewModels;
+
+namespace ZenleFen.Views
+{
+    public partial class MasterDetailMenuPage : MvxContentPage<MasterDetailMenuViewModel>
+    {
+    }
+}
