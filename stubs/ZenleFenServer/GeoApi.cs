@@ -138,7 +138,15 @@ namespace ZenleFenServer
                     ["data"] = null,
                     ["errors"] = new JsonArray(new JsonObject { ["message"] = $"Unknown operation {q.Operation ?? q.RootField}" }),
                 });
-            return Http.Json(new JsonObject { ["data"] = new JsonObject { [field] = handler(store, q) } });
+            var answer = handler(store, q);
+            // Mutations the app judges by "data != null" fail the GraphQL way: no data, an error.
+            if (answer == null && (field == "renameGroup" || field == "deleteGroup" || field == "shareGroup"))
+                return Http.Json(new JsonObject
+                {
+                    ["data"] = null,
+                    ["errors"] = new JsonArray(new JsonObject { ["message"] = $"{field}: group not found or not allowed", ["path"] = new JsonArray(field) }),
+                });
+            return Http.Json(new JsonObject { ["data"] = new JsonObject { [field] = answer } });
         }
 
         // ---- who is asking ----

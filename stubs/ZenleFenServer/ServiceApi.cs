@@ -250,6 +250,10 @@ namespace ZenleFenServer
             if (start == null || vehicle == null || store.Location(Str(data["locationNumber"])) == null)
                 return new JsonObject { ["appointmentCreated"] = false, ["appointmentId"] = 0 };
             var items = q.Variables["workItems"]?.DeepClone() ?? new JsonArray();
+            var end = start.Value.AddHours(Math.Max(1, Math.Ceiling(Etc(items))));
+            // One service bay per location: a booked time can't be taken twice.
+            if (Booked(store, Str(data["locationNumber"])).Any(b => start < b.End && b.Start < end))
+                return new JsonObject { ["appointmentCreated"] = false, ["appointmentId"] = 0 };
             var id = store.NextId();
             var appointment = new JsonObject
             {
@@ -257,7 +261,7 @@ namespace ZenleFenServer
                 ["unitNumber"] = UnitNumber(vehicle),
                 ["locationNumber"] = Str(data["locationNumber"]),
                 ["start"] = start.Value.ToString("yyyy-MM-ddTHH:mm:ss"),
-                ["end"] = start.Value.AddHours(Math.Max(1, Math.Ceiling(Etc(items)))).ToString("yyyy-MM-ddTHH:mm:ss"),
+                ["end"] = end.ToString("yyyy-MM-ddTHH:mm:ss"),
                 ["requestedPickupDate"] = q.Arg(0, "requestedPickupDate", "pickupDate", "pickUpDate"),
                 ["status"] = "Scheduled",
                 ["userName"] = Str(q.Customer["userName"]),
@@ -281,6 +285,10 @@ namespace ZenleFenServer
             if (q.Variables["workItems"] is JsonArray items && items.Count > 0)
                 appointment["workItems"] = items.DeepClone();
             var length = DateTime.Parse(Str(appointment["end"]), CultureInfo.InvariantCulture) - DateTime.Parse(Str(appointment["start"]), CultureInfo.InvariantCulture);
+            var others = store.Items("appointments").Where(a => a != appointment && Same(Str(a["locationNumber"]), Str(appointment["locationNumber"])))
+                .Select(a => (Start: DateTime.Parse(Str(a["start"]), CultureInfo.InvariantCulture), End: DateTime.Parse(Str(a["end"]), CultureInfo.InvariantCulture)));
+            if (others.Any(b => start < b.End && b.Start < start + length))
+                return new JsonObject { ["appointmentUpdated"] = false };
             appointment["start"] = start.Value.ToString("yyyy-MM-ddTHH:mm:ss");
             appointment["end"] = (start.Value + length).ToString("yyyy-MM-ddTHH:mm:ss");
             appointment["requestedPickupDate"] = q.Arg(0, "requestedPickupDate", "pickupDate", "pickUpDate");
