@@ -17,7 +17,10 @@ namespace ZenleFenServer
                 var results = new JsonArray();
                 if (!string.IsNullOrEmpty(latlng))
                 {
+                    // The app writes the numbers in the device's culture: "25,868,-80,385" where a comma is the decimal mark.
                     var parts = latlng.Split(',');
+                    if (parts.Length == 4)
+                        parts = new[] { parts[0] + "." + parts[1], parts[2] + "." + parts[3] };
                     if (parts.Length == 2)
                     {
                         var lat = Num(parts[0]);
@@ -94,11 +97,11 @@ namespace ZenleFenServer
                 components.Add(new JsonObject { ["long_name"] = zip, ["short_name"] = zip, ["types"] = new JsonArray("postal_code") });
             var formatted = type == "administrative_area_level_1"
                 ? $"{Str(p["state"])}, {Str(p["country"])}"
-                : $"{Str(p["city"])}, {Str(p["stateCode"])} {(type == "postal_code" ? zip + ", " : "")}{Str(p["country"])}";
+                : $"{Str(p["city"])}, {Str(p["stateCode"])}{(type == "postal_code" ? " " + zip : "")}, {Str(p["country"])}";
             return new JsonObject
             {
                 ["address_components"] = components,
-                ["formatted_address"] = formatted.Replace("  ", " "),
+                ["formatted_address"] = formatted,
                 ["geometry"] = new JsonObject { ["location"] = new JsonObject { ["lat"] = Num(p["lat"]), ["lng"] = Num(p["lng"]) } },
                 ["place_id"] = $"place-{Str(p["city"])}-{Str(p["stateCode"])}".Replace(' ', '-'),
                 ["types"] = type == "postal_code" ? new JsonArray("postal_code") : new JsonArray(type, "political"),
