@@ -670,7 +670,7 @@ namespace ZenleFen.ViewModels
                     if (IsLocationServiceOn())
                     {
                         Model.ShowBusyIndicator = true;
-                        Location location = await Geolocation.GetLastKnownLocationAsync();
+                        Xamarin.Essentials.Location location = await Geolocation.GetLastKnownLocationAsync();
                         // If no last-known location is available, App.CheckInLocation keeps its
                         // previous value and the code check below uses it.
                         if (location != null)
@@ -1391,7 +1391,7 @@ namespace ZenleFen.ViewModels
                     // skip this block, so the prompt appears at most once per code.
                     if (!App.CheckInLocation.ShouldCheckin && string.IsNullOrEmpty(App.CheckInLocation.LocationCode))
                     {
-                        Location location = await Geolocation.GetLastKnownLocationAsync();
+                        Xamarin.Essentials.Location location = await Geolocation.GetLastKnownLocationAsync();
                         if (location != null)
                         {
                             App.CheckInLocation = await locationSearch.GetCheckinAvailableLocation(new string[] { location.Latitude.ToString(), location.Longitude.ToString() });
