@@ -20,7 +20,7 @@ namespace ZenleFen.Common
         /// <param name="eventAction">Event action</param>
         /// <param name="eventLabel">Event label</param>
         /// <param name="eventValue">Event value</param>
-        void TrackEventInformation(string eventCategory, string eventAction, string eventLabel, long eventValue);
+        void TrackEventInformation(string eventCategory, string eventAction, string eventLabel, long eventValue = 1);
 
         /// <summary>
         /// This method is used to Enable Data Acquisition.

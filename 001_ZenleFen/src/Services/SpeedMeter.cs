@@ -1,0 +1,63 @@
+using System;
+using Plugin.Geolocator;
+using Plugin.Geolocator.Abstractions;
+using ZenleFen.Interfaces;
+using ZenleFen.Utils;
+
+namespace ZenleFen.Services
+{
+    /// <summary>
+    /// Follows the device position and keeps the last reported speed in miles per hour, so
+    /// screens can tell whether the user is driving.
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public class SpeedMeter : ISpeedMeter
+    {
+        /// <summary>
+        /// Last reported speed in miles per hour; 0 until a position arrives.
+        /// </summary>
+        public static double Speed { get; private set; }
+
+        public async void StartSpeedMeter()
+        {
+            try
+            {
+                if (CrossGeolocator.Current.IsListening)
+                    return;
+
+                CrossGeolocator.Current.PositionChanged += CurrentPositionChanged;
+                await CrossGeolocator.Current.StartListeningAsync(TimeSpan.FromSeconds(1), 1, false, new ListenerSettings
+                {
+                    ActivityType = ActivityType.AutomotiveNavigation,
+                    AllowBackgroundUpdates = false,
+                    DeferLocationUpdates = false,
+                    PauseLocationUpdatesAutomatically = false
+                });
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Logging.WriteException(ex);
+            }
+        }
+
+        public async void StopSpeedMeter()
+        {
+            try
+            {
+                CrossGeolocator.Current.PositionChanged -= CurrentPositionChanged;
+                await CrossGeolocator.Current.StopListeningAsync();
+                Speed = 0;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Logging.WriteException(ex);
+            }
+        }
+
+        private void CurrentPositionChanged(object sender, PositionEventArgs e)
+        {
+            // The position reports metres per second; 4.47 m/s is about 10 mph.
+            Speed = Math.Abs(e.Position.Speed * 2.23693629);
+        }
+    }
+}
