@@ -48,7 +48,7 @@ namespace ZenleFen.ApiServiceModel
         /// Returns the HttpResponseMessage as object, or null when the call threw or the method was
         /// not GET, DELETE, PUT or POST.
         /// </summary>
-        public async Task<object> CallApiAsync(String path, String method, object postBody, Dictionary<string, string> headerParams)
+        public async Task<object> CallApiAsync(String path, String method, object postBody = null, Dictionary<string, string> headerParams = null)
         {
             using (new LogHelper.Logging(this, "CallApiAsync"))
             {

@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 using Newtonsoft.Json;
 using ZenleFen.Resources;
+using ZenleFen.Utils;
+using ZalvoLix.UsedVehicles.Models.Dto;
 
 namespace ZenleFen.UsedVehicles.Models.Dto
 {
@@ -723,6 +727,193 @@ namespace ZenleFen.UsedVehicles.Models.Dto
 		public int JsonRequestBehavior { get; set; }
 		public object MaxJsonLength { get; set; }
 		public object RecursionLimit { get; set; }
+
+		/// <summary>
+		/// One entry per displayed vehicle type (ResourceFile.UsedVehicleDisplayedTypes), with the
+		/// number of vehicles the facet counts give for that type at the searched location.
+		/// </summary>
+		public List<UsedVehicleSales> MapToUsedVehicleDto(string locationAlias = null)
+		{
+			var facetValues = Data?.Results?.Results?.Count?.Where(facet => facet?.Values != null).SelectMany(facet => facet.Values).ToList() ?? new List<Value>();
+			var usedVehicleSales = new List<UsedVehicleSales>();
+			foreach (var type in ResourceFile.UsedVehicleDisplayedTypes.Split('|'))
+			{
+				var count = facetValues.FirstOrDefault(value => string.Equals(value.Name, type, StringComparison.OrdinalIgnoreCase))?.AggregateCount ?? 0;
+				usedVehicleSales.Add(new UsedVehicleSales
+				{
+					Type = type,
+					Count = count,
+					HasCount = count > 0,
+					Image = CommonExtentions.VehicleImageSelector[type.ToLower()],
+					FormattedVehicleTypeDisplay = CommonExtentions.VehicleDisplay[type.ToLower()],
+					CurrentLocationAlias = locationAlias ?? string.Empty,
+					FirstPageUrl = string.Empty
+				});
+			}
+			return usedVehicleSales;
+		}
+
+		/// <summary>
+		/// The vehicles of one result page as listing rows, each with its captions.
+		/// </summary>
+		public UsedVehicleDetailsWithSorting MapToUsedVehicleDetailsDto()
+		{
+			var vehicles = Data?.Results?.Results?.Results ?? new List<UVSVehicleResult>();
+			return new UsedVehicleDetailsWithSorting
+			{
+				UsedVehicleSalesTypeDetails = new ObservableCollection<UsedVehicleSalesTypeDetails>(vehicles.Select(vehicle => new UsedVehicleSalesTypeDetails
+				{
+				Year = vehicle.Year,
+				VehicleMake = vehicle.ManufacturerName,
+				Odometer = vehicle.OdometerReading,
+				Price = vehicle.ListPrice > 0 ? Convert.ToString(vehicle.ListPrice) : string.Empty,
+				PriceCurrency = vehicle.Currency,
+				VehicleNumber = vehicle.ProductId,
+				VehicleType = vehicle.ProductTypeName,
+				Image = vehicle.Images?.FirstOrDefault()?.URL,
+				DetailImages = vehicle.ImagesJson,
+				ManufacturerName = vehicle.ManufacturerName,
+				EngineManufacturer = vehicle.EngineManufacturer,
+				EngineModel = vehicle.EngineModel,
+				TransmissionType = vehicle.TransmissionType,
+				TransmissionSpeeds = Convert.ToString(vehicle.TransmissionSpeeds),
+				LiftGate = vehicle.Liftgate,
+				Model = vehicle.Model,
+				VinNumber = vehicle.VinNumber,
+				EngineHp = Convert.ToString(vehicle.EngineHorsePower),
+				Suspension = vehicle.SuspensionType,
+				IsSpecialPrice = vehicle.IsManagerSpecial ? "YES" : "NO",
+				ProductTypeName = vehicle.ProductTypeName,
+				SalesBranchName = vehicle.SalesContactLocationName,
+				SalesSalesCity = vehicle.CityName,
+				SalesState = vehicle.StateName,
+				SalesZip = vehicle.ZipCode,
+				SalesLocationCode = Convert.ToString(vehicle.SalesContactLocationCode),
+				VehicleColor = vehicle.Color,
+				GVW = Convert.ToString(vehicle.GVW),
+				CA = Convert.ToString(vehicle.CabToAxle),
+				LiftGateType = vehicle.LiftgateType,
+				LiftGateExtended = Convert.ToString(vehicle.Extended),
+				LiftGateSideGate = Convert.ToString(vehicle.Sidegate),
+				Ramp = Convert.ToString(vehicle.Ramp),
+				RefrigeratorMake = vehicle.RefrigeratorManufacturer,
+				RefrigeratorModel = vehicle.RefrigeratorModel,
+				ReeferElectricStandby = vehicle.ElectricStandby,
+				ReeferEngineHours = Convert.ToString(vehicle.RefeerEngineHours),
+				ColdPlate = Convert.ToString(vehicle.ColdPlate),
+				BodyLength = Convert.ToString(vehicle.BodyLength),
+				BodyHeight = Convert.ToString(vehicle.BodyHeight),
+				BodyWidth = Convert.ToString(vehicle.BodyWidth),
+				RearDoor = vehicle.RearDoorType,
+				TransmissionManufacturer = vehicle.TransmissionManufacturer,
+				TransmissionModel = vehicle.TransmissionModel,
+				GearRatio = Convert.ToString(vehicle.GearRatio),
+				WetKit = Convert.ToString(vehicle.WetKit),
+				PtoPump = Convert.ToString(vehicle.PtoPump),
+				SuspensionManufacturer = vehicle.SuspensionManufacturer,
+				SuspensionModel = vehicle.SuspensionModel,
+				AirRideSlidingRearAxle = Convert.ToString(vehicle.AirRideSlidingRearAxle),
+				AirConditioner = vehicle.AirConditioner,
+				SeatType = vehicle.SeatType,
+				Etrac = Convert.ToString(vehicle.Etrac),
+				LogisticPost = Convert.ToString(vehicle.LogisticPosts),
+				RoadSideDoor = vehicle.RoadSideDoor,
+				DoubleSideDoor = Convert.ToString(vehicle.DoubleSideDoor),
+				CurbSideDoor = vehicle.CurbSideDoor,
+				CurtainSideDoor = Convert.ToString(vehicle.CurtainSideDoor),
+				Wheelbase = Convert.ToString(vehicle.WheelBase),
+				BreakType = vehicle.BrakeType,
+				RearAxleManufacturer = vehicle.RearAxleManufacturer,
+				RearAxleModel = vehicle.RearAxleModel,
+				RearAxleType = vehicle.RearAxleType,
+				Wheels = vehicle.WheelType,
+				LiterEngine = Convert.ToString(vehicle.LiterEngine),
+				SleeperSize = Convert.ToString(vehicle.SleeperSize),
+				SleeperType = vehicle.SleeperSizeType,
+				FifthWheelType = vehicle.FifthWheelType,
+				AluminumFuelTank = Convert.ToString(vehicle.AluminiumFuelTanks),
+				SingleFuelTank = Convert.ToString(vehicle.SingleFuelTank),
+				AirFairing = vehicle.AirFairings,
+				AirRideCab = Convert.ToString(vehicle.AirRideCab),
+				DoubleBunk = Convert.ToString(vehicle.DoubleBunk),
+				PowerLock = vehicle.PowerLocks,
+				PowerMirror = vehicle.PowerMirrors,
+				PowerWindow = vehicle.PowerWindows,
+				Apu = Convert.ToString(vehicle.Apu),
+				PlywoodLining = Convert.ToString(vehicle.PlywoodLining),
+				TranslucentRoof = vehicle.TranslucentRoof,
+				WoodSlats = Convert.ToString(vehicle.WoodSlats),
+				FloorType = vehicle.FloorType,
+				DropDeck = Convert.ToString(vehicle.DropDeck),
+				BellyBox = Convert.ToString(vehicle.BellyBox),
+				Reefer = vehicle.RefrigeratorManufacturer,
+				PhysicalLocationHierarchy = vehicle.StateName,
+				VinNumberLabel = vehicle.UVSVinNumberLabel,
+				EngineHpLabel = vehicle.UVSEngineHpLabel,
+				ReeferLabel = vehicle.UVSReeferLabel,
+				SuspensionLabel = vehicle.UVSSuspensionLabel,
+				VehicleColorLabel = vehicle.UVSVehicleColorLabel,
+				GVWLabel = vehicle.UVSGVWLabel,
+				CALabel = vehicle.UVSCALabel,
+				LiftGateTypeLabel = vehicle.UVSLiftGateTypeLabel,
+				LiftGateExtendedLabel = vehicle.UVSLiftGateExtendedLabel,
+				LiftGateSideGateLabel = vehicle.UVSLiftGateSideGateLabel,
+				RampLabel = vehicle.UVSRampLabel,
+				RefrigeratorMakeLabel = vehicle.UVSRefrigeratorMakeLabel,
+				RefrigeratorModelLabel = vehicle.UVSRefrigeratorModelLabel,
+				ReeferMlTipTempLabel = vehicle.UVSReeferMlTipTempLabel,
+				ReeferElectricStandbyLabel = vehicle.UVSReeferElectricStandbyLabel,
+				ReeferEngineHoursLabel = vehicle.UVSReeferEngineHoursLabel,
+				ColdPlateLabel = vehicle.UVSColdPlateLabel,
+				BodyLengthLabel = vehicle.UVSBodyLengthLabel,
+				BodyHeightLabel = vehicle.UVSBodyHeightLabel,
+				BodyWidthLabel = vehicle.UVSBodyWidthLabel,
+				RearDoorLabel = vehicle.UVSRearDoorLabel,
+				TransmissionManufacturerLabel = vehicle.UVSTransmissionManufacturerLabel,
+				TransmissionModelLabel = vehicle.UVSTransmissionModelLabel,
+				GearRatioLabel = vehicle.UVSGearRatioLabel,
+				WetKitLabel = vehicle.UVSWetKitLabel,
+				PtoPumpLabel = vehicle.UVSPtoPumpLabel,
+				SuspensionManufacturerLabel = vehicle.UVSSuspensionManufacturerLabel,
+				SuspensionModelLabel = vehicle.UVSSuspensionModelLabel,
+				AirRideSlidingRearAxleLabel = vehicle.UVSAirRideSlidingRearAxleLabel,
+				SeatTypeLabel = vehicle.UVSSeatTypeLabel,
+				EtracLabel = vehicle.UVSEtracLabel,
+				LogisticPostLabel = vehicle.UVSLogisticPostLabel,
+				RoadSideDoorLabel = vehicle.UVSRoadSideDoorLabel,
+				CurbSideDoorLabel = vehicle.UVSCurbSideDoorLabel,
+				CurtainSideDoorLabel = vehicle.UVSCurtainSideDoorLabel,
+				VehicleNumberLabel = vehicle.UVSVehicleNumberLabel,
+				WheelbaseLabel = vehicle.UVSWheelbaseLabel,
+				BreakTypeLabel = vehicle.UVSBreakTypeLabel,
+				LiterEngineLabel = vehicle.UVSLiterEngineLabel,
+				RearAxleManufacturerLabel = vehicle.UVSRearAxleManufacturerLabel,
+				RearAxleModelLabel = vehicle.UVSRearAxleModelLabel,
+				RearAxleTypeLabel = vehicle.UVSRearAxleTypeLabel,
+				WheelsLabel = vehicle.UVSWheelsLabel,
+				SleeperSizeLabel = vehicle.UVSSleeperSizeLabel,
+				SleeperTypeLabel = vehicle.UVSSleeperTypeLabel,
+				FifthWheelTypeLabel = vehicle.UVSFifthWheelTypeLabel,
+				AluminumFuelTankLabel = vehicle.UVSAluminumFuelTankLabel,
+				SingleFuelTankLabel = vehicle.UVSSingleFuelTankLabel,
+				AirFairingLabel = vehicle.UVSAirFairingLabel,
+				AirRideCabLabel = vehicle.UVSAirRideCabLabel,
+				DoubleBunkLabel = vehicle.UVSDoubleBunkLabel,
+				AirConditionerLabel = vehicle.UVSAirConditionerLabel,
+				PowerLockLabel = vehicle.UVSPowerLockLabel,
+				PowerMirrorLabel = vehicle.UVSPowerMirrorLabel,
+				PowerWindowLabel = vehicle.UVSPowerWindowLabel,
+				ApuLabel = vehicle.UVSApuLabel,
+				PlywoodLiningLabel = vehicle.UVSPlywoodLiningLabel,
+				TranslucentRoofLabel = vehicle.UVSTranslucentRoofLabel,
+				WoodSlatsLabel = vehicle.UVSWoodSlatsLabel,
+				FloorTypeLabel = vehicle.UVSFloorTypeLabel,
+				DropDeckLabel = vehicle.UVSDropDeckLabel,
+				BellyBoxLabel = vehicle.UVSBellyBoxLabel,
+				MOTUntilLabel = vehicle.UVSMOTUntilLabel,
+				}))
+			};
+		}
 	}
 	/// <summary>
 	/// An image entry parsed from UVSVehicleResult.ImagesJson.
