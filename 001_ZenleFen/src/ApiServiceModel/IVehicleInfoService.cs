@@ -41,7 +41,7 @@ namespace ZenleFen.ApiServiceModel
         /// <summary>
         /// Returns the raw Data payload rather than a dedicated response type.
         /// </summary>
-        Task<Data> CreateVehicleGroup(string postData);
+        Task<ServiceModels.Data> CreateVehicleGroup(string postData);
 
         Task<UpdateGroupResponse> UpdateVehicleGroup(string postData);
 

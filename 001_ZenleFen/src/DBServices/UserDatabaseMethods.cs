@@ -447,6 +447,22 @@ namespace ZenleFen.DBServices
             }
         }
 
+        /// <summary>
+        /// Adds the scanned vehicles to the ones already stored; callers remove a replaced one by
+        /// type first.
+        /// </summary>
+        public void SaveScannedVehicle(List<ScannedVechile> scannedVechileInfo)
+        {
+            try
+            {
+                ViewModelLocator.sqliteconnection.InsertAll(scannedVechileInfo);
+            }
+            catch (Exception ex)
+            {
+                Logging.WriteException(ex);
+            }
+        }
+
         public void DeleteScannedVehicle()
         {
             try

@@ -699,7 +699,7 @@ namespace ZenleFen.ViewModels
                     // Receipts are looked up by the user's Guid without dashes, uppercased.
                     // Without a user, the device identifier is used instead.
                     var Guid = userInfo?.Guid?.Replace("-", string.Empty).ToUpper() ?? GetMacAddress().Replace("-", string.Empty);
-                    var requestData = APISettings.Instance.CreateGraphQLRequest(GraphQLRequestType.FuelReceipts, ResourceFile.FuelReceiptQuery.Replace("{0}", Guid), GetHistoryPageQuery(), nextPageUrl: true);
+                    var requestData = APISettings.Instance.CreateGraphQLRequest(GraphQLRequestType.FuelReceipts, ResourceFile.FuelReceiptQuery.Replace("{0}", Guid), GetHistoryPageQuery(), getReceiptHistory: true);
                     GraphqlResponse response = await fuelDetailsService.GetReceiptHistory(requestData);
 
                     Model.Receipts = response?.data?.driver?.fuelReceipts;
@@ -765,7 +765,7 @@ namespace ZenleFen.ViewModels
                         IsExecutionCancelled = false;
                         var userInfo = userDatabaseMethods.GetUserInfo();
                         var Guid = userInfo?.Guid?.Replace("-", string.Empty).ToUpper() ?? GetMacAddress().Replace("-", string.Empty);
-                        var requestData = APISettings.Instance.CreateGraphQLRequest(GraphQLRequestType.FuelReceipts, ResourceFile.FuelReceiptQuery.Replace("{0}", Guid), GetHistoryPageQuery(), nextPageUrl: true);
+                        var requestData = APISettings.Instance.CreateGraphQLRequest(GraphQLRequestType.FuelReceipts, ResourceFile.FuelReceiptQuery.Replace("{0}", Guid), GetHistoryPageQuery(), getReceiptHistory: true);
                         return await fuelDetailsService.GetReceiptHistory(requestData);
                     }
                     else

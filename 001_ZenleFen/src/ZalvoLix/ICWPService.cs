@@ -39,11 +39,6 @@ namespace ZenleFen.ZalvoLix
         /// </summary>
         Task<List<WorkItem>> GetRescheduleWorkItems(string vehicle, string locationNumber);
 
-        /// <summary>
-        /// Returns the user's appointments that are in any of the listed statuses.
-        /// </summary>
-        Task<ObservableCollection<Appointment>> GetAppointmentByStatus(string userName, ObservableCollection<string> status);
-
         Task<bool> AddWorkRequest(string unitNumber, int subAreaId, int positionId, int complaintId, string comments, string username, string locationCode);
 
         /// <summary>

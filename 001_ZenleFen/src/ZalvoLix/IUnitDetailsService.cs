@@ -118,7 +118,7 @@ namespace ZenleFen.ZalvoLix
         /// <param name="transactionid"></param>
         /// <param name="nextpage"></param>
         /// <returns></returns>
-        Task<ObservableCollection<History>> GetGroupHistory(int groupId, string userName, string transactionid, string nextpage);
+        Task<ObservableCollection<History>> GetGroupHistory(int groupId, string userName, string transactionid, string nextpage = null);
 
         /// <summary>
         /// To end the shared group.
