@@ -770,7 +770,7 @@ namespace ZenleFen.UsedVehicles.Models.Dto
 				PriceCurrency = vehicle.Currency,
 				VehicleNumber = vehicle.ProductId,
 				VehicleType = vehicle.ProductTypeName,
-				Image = vehicle.Images?.FirstOrDefault()?.URL,
+				Image = string.IsNullOrEmpty(vehicle.ImagesJson) ? null : vehicle.Images?.FirstOrDefault()?.URL,
 				DetailImages = vehicle.ImagesJson,
 				ManufacturerName = vehicle.ManufacturerName,
 				EngineManufacturer = vehicle.EngineManufacturer,
