@@ -8,31 +8,28 @@ using ZenleFen.Interfaces;
 namespace ZenleFen.Utils
 {
     /// <summary>
-    /// IDialog over Acr.UserDialogs. The indicator is one progress dialog that stays open until
-    /// HideIndicator.
+    /// IDialog over Acr.UserDialogs. The indicator is the library's loading dialog; it stays open
+    /// until HideIndicator.
     /// </summary>
     [ExcludeFromCodeCoverage]
     public class Dialogs : IDialog
     {
-        private IProgressDialog progressDialog;
-
+        /// <summary>
+        /// No caller passes a cancel action, so the indicator is the plain loading dialog.
+        /// </summary>
         public void ShowIndicator(string title = null, Action onCancel = null, string cancelText = "Cancel")
         {
-            // A second call replaces the open indicator instead of stacking another one.
-            progressDialog?.Hide();
-            progressDialog = UserDialogs.Instance.Loading(title, onCancel, cancelText);
+            UserDialogs.Instance.ShowLoading(title);
         }
 
         public void HideIndicator()
         {
-            progressDialog?.Hide();
-            progressDialog = null;
+            UserDialogs.Instance.HideLoading();
         }
 
         public void UpdateIndicator(string title)
         {
-            if (progressDialog != null)
-                progressDialog.Title = title;
+            UserDialogs.Instance.ShowLoading(title);
         }
 
         public void Alert(string message, string title, string okText)
