@@ -22,17 +22,20 @@ namespace ZenleFen.Services
         {
             try
             {
-                if (CrossGeolocator.Current.IsListening)
-                    return;
-
+                // Started again on every location permission message, so the handler is attached
+                // once and listening starts only when it is off.
+                CrossGeolocator.Current.PositionChanged -= CurrentPositionChanged;
                 CrossGeolocator.Current.PositionChanged += CurrentPositionChanged;
-                await CrossGeolocator.Current.StartListeningAsync(TimeSpan.FromSeconds(1), 1, false, new ListenerSettings
+                if (!CrossGeolocator.Current.IsListening)
                 {
-                    ActivityType = ActivityType.AutomotiveNavigation,
-                    AllowBackgroundUpdates = false,
-                    DeferLocationUpdates = false,
-                    PauseLocationUpdatesAutomatically = false
-                });
+                    await CrossGeolocator.Current.StartListeningAsync(TimeSpan.FromSeconds(1), 1, false, new ListenerSettings
+                    {
+                        ActivityType = ActivityType.AutomotiveNavigation,
+                        AllowBackgroundUpdates = false,
+                        DeferLocationUpdates = false,
+                        PauseLocationUpdatesAutomatically = false
+                    });
+                }
             }
             catch (Exception ex)
             {
