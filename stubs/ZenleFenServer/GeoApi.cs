@@ -54,6 +54,10 @@ namespace ZenleFenServer
             ["UpdateEldDefectsQuery"] = "deferEldDefects",
             ["DefectStatusReasonsQuery"] = "defer",
             ["GetAreasListQuery"] = "areas",
+            ["GetLocationsQuery"] = "driver",
+            ["GetScannedVehiclesQuery"] = "driver",
+            ["ScanVehiclesQuery"] = "driver",
+            ["GetCheckInLocationQuery"] = "availableCheckIn",
         };
 
         delegate JsonNode Handler(Store store, GraphQLRequest q);
@@ -225,15 +229,21 @@ namespace ZenleFenServer
             }
             if (q.Asks("scannedVehicles"))
             {
-                var numbers = (q.Variables["drivingVehicles"] as JsonArray ?? new JsonArray()).Select(Str);
-                driver["scannedVehicles"] = new JsonArray(numbers.Select(store.Vehicle).Where(v => v != null).Select(v => (JsonNode)new JsonObject
+                // Scanned vehicles stay linked to the signed-in driver; ScanVehiclesQuery adds to them.
+                var linked = account == null ? new JsonArray() : (JsonArray)(account["scannedVehicles"] ??= new JsonArray());
+                foreach (var number in (q.Variables["drivingVehicles"] as JsonArray ?? new JsonArray()).Select(Str))
+                    if (store.Vehicle(number) != null && !linked.Any(n => Str(n) == number))
+                        linked.Add(number);
+                driver["scannedVehicles"] = new JsonArray(linked.Select(n => store.Vehicle(Str(n))).Where(v => v != null).Select(v => (JsonNode)new JsonObject
                 {
-                    ["accountNumber"] = AccountOf(v),
-                    ["vehicleNumber"] = UnitNumber(v),
-                    ["number"] = UnitNumber(v),
-                    ["vin"] = Str(v["unitSummary"]["vehicleVin"]),
-                    ["vehicleTypeName"] = Str(v["unitDetail"]["unitType"]),
-                    ["vehicle"] = new JsonObject { ["number"] = UnitNumber(v) },
+                    ["vehicle"] = new JsonObject
+                    {
+                        ["accountNumber"] = AccountOf(v),
+                        ["vehicleNumber"] = UnitNumber(v),
+                        ["number"] = UnitNumber(v),
+                        ["vin"] = Str(v["unitSummary"]["vehicleVin"]),
+                        ["vehicleTypeName"] = Str(v["unitDetail"]["unitType"]),
+                    },
                 }).ToArray());
             }
             return driver;
