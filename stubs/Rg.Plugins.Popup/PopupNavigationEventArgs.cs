@@ -1,0 +1,19 @@
+// Stand-in for Rg.Plugins.Popup's navigation events (package not served here; ZenleFen imports this namespace): which popup opened or closed.
+using System;
+using Rg.Plugins.Popup.Pages;
+
+namespace Rg.Plugins.Popup.Events
+{
+    public class PopupNavigationEventArgs : EventArgs
+    {
+        public PopupNavigationEventArgs(PopupPage page, bool isAnimated)
+        {
+            Page = page;
+            IsAnimated = isAnimated;
+        }
+
+        public PopupPage Page { get; }
+
+        public bool IsAnimated { get; }
+    }
+}
