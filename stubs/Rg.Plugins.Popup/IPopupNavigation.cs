@@ -1,8 +1,6 @@
 // Stand-in for Rg.Plugins.Popup's navigation contract (package not served here): only the members ZenleFen calls.
-using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Rg.Plugins.Popup.Events;
 using Rg.Plugins.Popup.Pages;
 
 namespace Rg.Plugins.Popup.Contracts
@@ -11,10 +9,6 @@ namespace Rg.Plugins.Popup.Contracts
     {
         /// <summary>Open popups, the last one on top.</summary>
         IReadOnlyList<PopupPage> PopupStack { get; }
-
-        event EventHandler<PopupNavigationEventArgs> Pushed;
-
-        event EventHandler<PopupNavigationEventArgs> Popped;
 
         Task PushAsync(PopupPage page, bool animate = true);
 

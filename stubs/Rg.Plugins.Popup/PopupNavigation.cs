@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Contracts;
-using Rg.Plugins.Popup.Events;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 
@@ -18,17 +17,12 @@ namespace Rg.Plugins.Popup.Services
 
         public IReadOnlyList<PopupPage> PopupStack => popupStack;
 
-        public event EventHandler<PopupNavigationEventArgs> Pushed;
-
-        public event EventHandler<PopupNavigationEventArgs> Popped;
-
         public Task PushAsync(PopupPage page, bool animate = true)
         {
             // The popup belongs to the app, like a page, so it finds the app's resources and can reach its navigation.
             page.Parent = Application.Current;
             popupStack.Add(page);
             page.SendAppearing();
-            Pushed?.Invoke(this, new PopupNavigationEventArgs(page, animate));
             return Task.CompletedTask;
         }
 
@@ -52,7 +46,6 @@ namespace Rg.Plugins.Popup.Services
                 return Task.CompletedTask;
             page.SendDisappearing();
             page.Parent = null;
-            Popped?.Invoke(this, new PopupNavigationEventArgs(page, animate));
             return Task.CompletedTask;
         }
     }
