@@ -163,7 +163,7 @@ namespace ZenleFen.Views
             }
         }
 
-        private void TabView_PositionChanged(object sender, PositionChangedEventArgs e)
+        private void TabView_PositionChanged(object sender, Xam.Plugin.TabView.PositionChangedEventArgs e)
         {
             // When the trailer list has items the last tab is at index 3; otherwise it is at index
             // 2.
