@@ -39,8 +39,7 @@ namespace Acr.UserDialogs
         public IDisposable Alert(AlertConfig config)
         {
             var closed = new Closer();
-            _ = ShowAlert(config.Title, config.Message, config.OkText, null)
-                .ContinueWith(t => { if (!closed.IsDisposed) config.OnAction?.Invoke(); }, TaskScheduler.Default);
+            Answer(ShowAlert(config.Title, config.Message, config.OkText, null), closed, ok => config.OnAction?.Invoke());
             return closed;
         }
 
@@ -52,8 +51,7 @@ namespace Acr.UserDialogs
         public IDisposable Confirm(ConfirmConfig config)
         {
             var closed = new Closer();
-            _ = ShowAlert(config.Title, config.Message, config.OkText, config.CancelText)
-                .ContinueWith(t => { if (!closed.IsDisposed) config.OnAction?.Invoke(t.Result); }, TaskScheduler.Default);
+            Answer(ShowAlert(config.Title, config.Message, config.OkText, config.CancelText), closed, ok => config.OnAction?.Invoke(ok));
             return closed;
         }
 
@@ -66,16 +64,10 @@ namespace Acr.UserDialogs
         {
             var closed = new Closer();
             var buttons = config.Options.Select(o => o.Text).ToArray();
-            _ = Device.InvokeOnMainThreadAsync(() => Application.Current.MainPage.DisplayActionSheet(config.Title, config.Cancel?.Text, config.Destructive?.Text, buttons))
-                .ContinueWith(t =>
-                {
-                    if (closed.IsDisposed)
-                        return;
-                    // The pressed text names the option; the cancel and destructive buttons are options too.
-                    var pressed = new[] { config.Cancel, config.Destructive }.Concat(config.Options)
-                        .FirstOrDefault(o => o != null && o.Text == t.Result);
-                    pressed?.Action?.Invoke();
-                }, TaskScheduler.Default);
+            var shown = Device.InvokeOnMainThreadAsync(() => Application.Current.MainPage.DisplayActionSheet(config.Title, config.Cancel?.Text, config.Destructive?.Text, buttons));
+            // The pressed text names the option; the cancel and destructive buttons are options too.
+            Answer(shown, closed, pressed => new[] { config.Cancel, config.Destructive }.Concat(config.Options)
+                .FirstOrDefault(o => o != null && o.Text == pressed)?.Action?.Invoke());
             return closed;
         }
 
@@ -115,6 +107,14 @@ namespace Acr.UserDialogs
                 return false;
             });
             return toast;
+        }
+
+        /// <summary>Hands the answer on where the dialog was answered, unless the dialog was disposed first.</summary>
+        private static async void Answer<T>(Task<T> shown, Closer closed, Action<T> onAnswer)
+        {
+            var answer = await shown;
+            if (!closed.IsDisposed)
+                onAnswer(answer);
         }
 
         private static Task<bool> ShowAlert(string title, string message, string okText, string cancelText)
