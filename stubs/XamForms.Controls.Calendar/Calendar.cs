@@ -129,7 +129,7 @@ namespace XamForms.Controls
         public string TitleRightArrowFontFamily { get => TitleRightArrow.FontFamily; set => TitleRightArrow.FontFamily = value; }
         public bool MonthNavigationShow { get => MonthNavigationLayout.IsVisible; set => MonthNavigationLayout.IsVisible = value; }
 
-        /// <summary>Tapping the title switches to a month/year picker in the package; here the title only shows the month.</summary>
+        /// <summary>Kept for the callers that set it; the title here always shows the month.</summary>
         public bool EnableTitleMonthYearView { get; set; }
 
         public DayOfWeek StartDay { get; set; } = DayOfWeek.Sunday;

@@ -73,7 +73,7 @@ namespace ZXing.Net.Mobile.Forms
         }
 
         /// <summary>Decodes a PNG or JPEG picture with the given options; null when no bar code is found.</summary>
-        public static Result Decode(byte[] picture, MobileBarcodeScanningOptions options)
+        private static Result Decode(byte[] picture, MobileBarcodeScanningOptions options)
         {
             var image = ImageResult.FromMemory(picture, ColorComponents.RedGreenBlueAlpha);
             var reader = new BarcodeReaderGeneric
