@@ -1,0 +1,154 @@
+// Stand-in for Android.Content in Mono.Android (Android is the host, absent here): contexts, intents, packages, resources.
+using System;
+using System.Linq;
+using System.Reflection;
+using Android.Content.PM;
+using Android.Content.Res;
+
+namespace Android.Content
+{
+    [Flags]
+    public enum ActivityFlags
+    {
+        ClearTop = 0x4000000,
+        NewTask = 0x10000000,
+    }
+
+    public class ComponentName : Java.Lang.Object
+    {
+        public ComponentName(string pkg, string cls) { PackageName = pkg; ClassName = cls; }
+        public string PackageName { get; }
+        public string ClassName { get; }
+    }
+
+    public class Intent : Java.Lang.Object
+    {
+        public Intent(string action) { Action = action; }
+        public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
+        public Intent(Context packageContext, Type type) { Type = type; }
+
+        public string Action { get; }
+        // The class of the activity or service that the intent names.
+        public Type Type { get; }
+        public virtual Android.Net.Uri Data { get; private set; }
+        public ActivityFlags Flags { get; private set; }
+        public virtual Intent SetData(Android.Net.Uri data) { Data = data; return this; }
+        public virtual Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
+        public override string ToString() => string.Join(" ", new[] { Action, Type?.FullName, Data?.ToString() }.Where(s => s != null));
+    }
+
+    public class Context : Java.Lang.Object
+    {
+        public const string ConnectivityService = "connectivity";
+        public const string LayoutInflaterService = "layout_inflater";
+        public const string LocationService = "location";
+        public const string PrintService = "print";
+
+        // Where the app hands an intent to Android: kind is "startActivity", "startService",
+        // "stopService" or "finish" (an activity closing). The host replaces this.
+        public static Action<string, Intent> Host = (kind, intent) => Console.WriteLine($"{kind}: {intent}");
+
+        public virtual Context ApplicationContext => Android.App.Application.Context;
+        public virtual AssetManager Assets { get; } = new AssetManager();
+        public virtual Resources Resources { get; } = new Resources();
+        // The package is named after the app's assembly, as the manifest's package is.
+        public virtual string PackageName => AppAssembly.GetName().Name.ToLowerInvariant();
+        public virtual PackageManager PackageManager => new PackageManager(AppAssembly);
+
+        internal Assembly AppAssembly => (Android.App.Application.Context ?? this).GetType().Assembly;
+
+        public virtual object GetSystemService(string name)
+        {
+            switch (name)
+            {
+                case ConnectivityService: return new Android.Net.ConnectivityManager();
+                case LayoutInflaterService: return Android.Views.LayoutInflater.From(this);
+                case LocationService: return new Android.Locations.LocationManager();
+                case PrintService: return new Android.Print.PrintManager();
+                default: return null;
+            }
+        }
+
+        public virtual void StartActivity(Intent intent) => Host("startActivity", intent);
+        public virtual ComponentName StartService(Intent service) { Host("startService", service); return new ComponentName(PackageName, service.Type?.FullName); }
+        public virtual bool StopService(Intent name) { Host("stopService", name); return true; }
+        public virtual Permission CheckSelfPermission(string permission) => Permission.Granted;
+    }
+
+    public class ContextWrapper : Context
+    {
+        public ContextWrapper() { }
+        public ContextWrapper(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) { Handle = javaReference; }
+    }
+}
+
+namespace Android.Content.PM
+{
+    [Flags]
+    public enum ConfigChanges
+    {
+        Orientation = 0x80,
+        ScreenSize = 0x400,
+    }
+
+    public enum Permission
+    {
+        Denied = -1,
+        Granted = 0,
+    }
+
+    public enum ScreenOrientation
+    {
+        Unspecified = -1,
+        Landscape = 0,
+        Portrait = 1,
+        FullUser = 13,
+    }
+
+    [Flags]
+    public enum PackageInfoFlags
+    {
+    }
+
+    public class PackageInfo : Java.Lang.Object
+    {
+        public string PackageName { get; set; }
+        public string VersionName { get; set; }
+    }
+
+    public class PackageManager : Java.Lang.Object
+    {
+        readonly Assembly app;
+        internal PackageManager(Assembly app) { this.app = app; }
+
+        // The version is the app assembly's, as the build writes it into the manifest.
+        public virtual PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) => new PackageInfo
+        {
+            PackageName = packageName,
+            VersionName = app.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? app.GetName().Version.ToString(3),
+        };
+
+        // Installed by the host, not by a store.
+        public virtual string GetInstallerPackageName(string packageName) => null;
+    }
+}
+
+namespace Android.Content.Res
+{
+    // The app has no assets folder here; assets are named only.
+    public class AssetManager : Java.Lang.Object
+    {
+    }
+
+    public class ColorStateList : Java.Lang.Object
+    {
+        public ColorStateList(Android.Graphics.Color color) { DefaultColor = color; }
+        public Android.Graphics.Color DefaultColor { get; }
+        public static ColorStateList ValueOf(Android.Graphics.Color color) => new ColorStateList(color);
+    }
+
+    public class Resources : Java.Lang.Object
+    {
+        public virtual Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
+    }
+}
