@@ -150,5 +150,31 @@ namespace Android.Content.Res
     public class Resources : Java.Lang.Object
     {
         public virtual Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
+
+        // The id of the app's resource of that type ("drawable", "layout", "id" ...) and name; 0 if there is none.
+        public virtual int GetIdentifier(string name, string defType, string defPackage)
+        {
+            var kind = char.ToUpperInvariant(defType[0]) + defType.Substring(1);
+            var found = Find(kind, f => f.Name == name);
+            return found == null ? 0 : (int)found.Value.Item2.GetNestedType(kind).GetField(name).GetValue(null);
+        }
+
+        // Looks through the loaded assemblies for the app's generated Resource class with an id
+        // of that kind (its nested class: Layout, Id, Drawable ...) that matches.
+        internal static (Assembly, Type, string)? Find(string kind, Func<FieldInfo, bool> match)
+        {
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+            {
+                Type[] types;
+                try { types = assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                foreach (var resource in types.Where(t => t.Name == "Resource" && t.GetNestedType(kind) != null))
+                {
+                    var field = resource.GetNestedType(kind).GetFields().FirstOrDefault(f => f.IsLiteral && match(f));
+                    if (field != null)
+                        return (assembly, resource, field.Name);
+                }
+            }
+            return null;
+        }
     }
 }

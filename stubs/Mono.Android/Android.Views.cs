@@ -147,7 +147,8 @@ namespace Android.Views
 
         public virtual View Inflate(int resource, ViewGroup root)
         {
-            var (assembly, resourceClass, name) = FindResource("Layout", resource);
+            var (assembly, resourceClass, name) = Resources.Find("Layout", f => (int)f.GetValue(null) == resource)
+                ?? throw new InvalidOperationException($"no layout 0x{resource:x8}");
             var file = assembly.GetManifestResourceNames().FirstOrDefault(n => n.Replace('\\', '/').EndsWith("layout/" + name + ".xml", StringComparison.OrdinalIgnoreCase))
                 ?? throw new InvalidOperationException($"layout {name} is not in {assembly.GetName().Name}");
             using (var stream = assembly.GetManifestResourceStream(file))
@@ -175,23 +176,6 @@ namespace Android.Views
             foreach (var child in element.Elements())
                 ((ViewGroup)view).AddView(Build(child, resourceClass));
             return view;
-        }
-
-        // Finds the app's generated Resource class holding the id, and the id's name.
-        internal static (Assembly, Type, string) FindResource(string kind, int id)
-        {
-            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
-            {
-                Type[] types;
-                try { types = assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-                foreach (var resource in types.Where(t => t.Name == "Resource" && t.GetNestedType(kind) != null))
-                {
-                    var field = resource.GetNestedType(kind).GetFields().FirstOrDefault(f => f.IsLiteral && (int)f.GetValue(null) == id);
-                    if (field != null)
-                        return (assembly, resource, field.Name);
-                }
-            }
-            throw new InvalidOperationException($"no resource {kind} 0x{id:x8}");
         }
     }
 }
