@@ -170,6 +170,7 @@ namespace Android.Views
                 case "LinearLayout": view = new Android.Widget.LinearLayout(context); break;
                 default: view = new Android.Widget.FrameLayout(context); break;
             }
+            view.ContentDescription = (string)element.Attribute(android + "contentDescription");
             var id = (string)element.Attribute(android + "id");
             if (id != null)
                 view.Id = (int)resourceClass.GetNestedType("Id").GetField(id.Substring(id.IndexOf('/') + 1)).GetValue(null);

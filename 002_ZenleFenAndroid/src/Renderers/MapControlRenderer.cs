@@ -28,6 +28,7 @@ using Android.OS;
 using Android;
 using Android.Views;
 using View = Android.Views.View;
+using ViewGroup = Android.Views.ViewGroup;
 using AndroidX.Core.Graphics;
 using ZenleFen.Resources;
 
