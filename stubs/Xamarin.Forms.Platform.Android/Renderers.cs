@@ -61,6 +61,9 @@ namespace Xamarin.Forms.Platform.Android
             Element = element;
             if (element != null) element.PropertyChanged += OnElementPropertyChanged;
             OnElementChanged(new ElementChangedEventArgs<TElement>(old, element));
+            // The native view is the control a view renderer made, else the renderer itself.
+            if (old == null && element != null)
+                Forms.SendViewInitialized(element, ChildCount > 0 ? GetChildAt(0) : this);
         }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e) => ElementChanged?.Invoke(this, e);
@@ -97,10 +100,7 @@ namespace Xamarin.Forms.Platform.Android
             {
                 var control = CreateNativeControl();
                 if (control != null)
-                {
                     SetNativeControl(control);
-                    Forms.SendViewInitialized(e.NewElement, control);
-                }
             }
             base.OnElementChanged(e);
         }
