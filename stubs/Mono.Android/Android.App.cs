@@ -34,7 +34,6 @@ namespace Android.App
         public virtual ScreenOrientation RequestedOrientation { get; set; } = ScreenOrientation.Unspecified;
         public virtual IWindowManager WindowManager { get; } = new WindowManager();
         public virtual Window Window { get; }
-        public bool IsFinishing { get; private set; }
 
         public Activity() { Window = new Window(this); }
 
@@ -50,7 +49,7 @@ namespace Android.App
         public virtual void OnBackPressed() => Finish();
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults) { }
 
-        public virtual void Finish() { IsFinishing = true; Host("finish", Intent); }
+        public virtual void Finish() => Host("finish", Intent);
         public virtual void FinishAffinity() => Finish();
 
         // For the host, which plays Android: it calls the protected lifecycle methods through these.
@@ -75,7 +74,6 @@ namespace Android.App
         public override Context ApplicationContext => this;
 
         public virtual void OnCreate() { }
-        public virtual void OnTerminate() { }
     }
 
     public abstract class Service : ContextWrapper
@@ -87,7 +85,6 @@ namespace Android.App
         public virtual void OnCreate() { }
         public virtual StartCommandResult OnStartCommand(Intent intent, [GeneratedEnum] StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
         public virtual void OnDestroy() { }
-        public void StopSelf() => StopService(new Intent(this, GetType()));
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -124,7 +121,6 @@ namespace Android.App
         public IntentFilterAttribute(string[] actions) { Actions = actions; }
         public string[] Actions { get; }
         public string[] Categories { get; set; }
-        public string DataHost { get; set; }
         public string DataScheme { get; set; }
     }
 }

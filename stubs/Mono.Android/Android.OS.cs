@@ -1,16 +1,12 @@
 // Stand-in for Android.OS in Mono.Android (Android is the host, absent here): Bundle, binders and the main thread's looper.
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Threading;
 
 namespace Android.OS
 {
     public class Bundle : Java.Lang.Object
     {
-        readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public void PutString(string key, string value) => values[key] = value;
-        public string GetString(string key) => values.TryGetValue(key, out var v) ? v as string : null;
     }
 
     public interface IBinder : Android.Runtime.IJavaObject
@@ -19,8 +15,8 @@ namespace Android.OS
 
     public class CancellationSignal : Java.Lang.Object
     {
-        public bool IsCanceled { get; private set; }
-        public void Cancel() => IsCanceled = true;
+        // Nothing cancels a print job here.
+        public bool IsCanceled => false;
     }
 
     public class ParcelFileDescriptor : Java.Lang.Object

@@ -8,10 +8,7 @@ namespace Android
     {
         public static class Permission
         {
-            public const string AccessCoarseLocation = "android.permission.ACCESS_COARSE_LOCATION";
-            public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
             public const string Camera = "android.permission.CAMERA";
-            public const string Internet = "android.permission.INTERNET";
         }
     }
 }
@@ -27,8 +24,6 @@ namespace Android.Net
         public static Uri Parse(string uriString) => new Uri(uriString);
         public string Scheme => uri.Scheme;
         public string EncodedAuthority => uri.Authority;
-        public string Host => uri.Host;
-        public string EncodedPath => uri.AbsolutePath;
         public IList<string> PathSegments => uri.AbsolutePath.Split('/').Where(s => s.Length > 0).ToList();
         public override string ToString() => text;
     }
