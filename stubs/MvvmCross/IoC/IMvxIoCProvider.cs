@@ -6,7 +6,6 @@ namespace MvvmCross.IoC
     public interface IMvxIoCProvider
     {
         T Resolve<T>() where T : class;
-        object Resolve(Type type);
         bool CanResolve<T>() where T : class;
         T IoCConstruct<T>() where T : class;
         object IoCConstruct(Type type);
