@@ -74,10 +74,12 @@ namespace MvvmCross.Forms.Presenters
                         masterDetail.Detail = new NavigationPage(page);
                         break;
                     }
-                    var previous = navigation.CurrentPage;
                     await navigation.PushAsync(page);
-                    if (previous != null && NoHistory(previous))
-                        navigation.Navigation.RemovePage(previous);
+                    if (attribute.NoHistory)
+                    {
+                        foreach (var earlier in navigation.Navigation.NavigationStack.Where(p => p != page).ToList())
+                            navigation.Navigation.RemovePage(earlier);
+                    }
                     break;
             }
         }
@@ -96,11 +98,6 @@ namespace MvvmCross.Forms.Presenters
             else
                 navigation.RemovePage(page);
             return true;
-        }
-
-        private static bool NoHistory(Page page)
-        {
-            return page.GetType().GetCustomAttribute<MvxMasterDetailPagePresentationAttribute>()?.NoHistory == true;
         }
 
         // The view model's own assembly is searched first, then every loaded assembly.

@@ -11,8 +11,8 @@ namespace MvvmCross.Forms.Presenters.Attributes
     }
 
     // Where MvxFormsPagePresenter shows a page: the master, the detail (pushed onto its NavigationPage
-    // when WrapInNavigationPage) or the application's root. A NoHistory page leaves the detail stack
-    // when the next page is pushed over it.
+    // when WrapInNavigationPage) or the application's root. A NoHistory page clears the detail stack
+    // under it, so there is no earlier page to go back to.
     [AttributeUsage(AttributeTargets.Class)]
     public class MvxMasterDetailPagePresentationAttribute : Attribute
     {
