@@ -20,14 +20,15 @@ namespace MvvmCross.Forms.Presenters
     {
         private readonly Dictionary<Type, Type> _pageTypes = new Dictionary<Type, Type>();
 
+        // Pages are handled on the UI thread: at once when called there, else queued to it.
         public Task Show(IMvxViewModel viewModel)
         {
-            return Device.InvokeOnMainThreadAsync(() => ShowPage(viewModel));
+            return Device.IsInvokeRequired ? Device.InvokeOnMainThreadAsync(() => ShowPage(viewModel)) : ShowPage(viewModel);
         }
 
         public Task<bool> Close(IMvxViewModel viewModel)
         {
-            return Device.InvokeOnMainThreadAsync(() => ClosePage(viewModel));
+            return Device.IsInvokeRequired ? Device.InvokeOnMainThreadAsync(() => ClosePage(viewModel)) : ClosePage(viewModel);
         }
 
         private async Task ShowPage(IMvxViewModel viewModel)
