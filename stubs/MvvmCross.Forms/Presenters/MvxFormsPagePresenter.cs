@@ -85,7 +85,8 @@ namespace MvvmCross.Forms.Presenters
             }
         }
 
-        // Takes the view model's page off the detail stack (or off MainPage's own stack when it is no master-detail).
+        // Takes the view model's page off the detail stack (or off MainPage's own stack when it is no master-detail);
+        // the root page of a stack stays.
         private async Task<bool> ClosePage(IMvxViewModel viewModel)
         {
             var mainPage = Application.Current.MainPage;
@@ -94,10 +95,10 @@ namespace MvvmCross.Forms.Presenters
             var page = stack?.LastOrDefault(p => p.BindingContext == viewModel);
             if (page == null)
                 return false;
-            if (page == stack.Last())
-                await navigation.PopAsync();
-            else
+            if (page != stack.Last())
                 navigation.RemovePage(page);
+            else if (await navigation.PopAsync() == null)
+                return false;
             return true;
         }
 
