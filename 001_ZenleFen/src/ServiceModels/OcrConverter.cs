@@ -26,6 +26,13 @@ namespace ZenleFen.ServiceModels
         public double confidence { get; set; }
     }
 
+    /// <summary>
+    /// One recognised character; the app reads only the whole text, so no member is kept.
+    /// </summary>
+    public class Symbol
+    {
+    }
+
     public class Paragraph
     {
         public BoundingBox2 boundingBox { get; set; }
@@ -36,6 +43,14 @@ namespace ZenleFen.ServiceModels
     {
         public List<Page> pages { get; set; }
         public string text { get; set; }
+
+        /// <summary>
+        /// One page of the recognised layout; the app reads only text. Nested so that the name
+        /// does not clash with Xamarin.Forms.Page where both namespaces are imported.
+        /// </summary>
+        public class Page
+        {
+        }
     }
     public class Respons
     {

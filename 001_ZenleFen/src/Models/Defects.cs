@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using ZenleFen.Utils;
+using ZenleFen.ViewModels;
+
+namespace ZenleFen.Models
+{
+    /// <summary>
+    /// One page of the defect history (data.defects).
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public class Defects
+    {
+        public int count { get; set; }
+        public List<Defect> results { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using ZenleFen.Utils;
+
+namespace ZenleFen.Models
+{
+    /// <summary>
+    /// A kind of used vehicle a location sells.
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public class UsedVehicleType
+    {
+
+    }
+}

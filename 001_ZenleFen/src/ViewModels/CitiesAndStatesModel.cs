@@ -1,0 +1,13 @@
+using ZenleFen.Utils;
+
+namespace ZenleFen.ViewModels
+{
+    /// <summary>
+    /// A city and its state.
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public class CitiesAndStatesModel
+    {
+        public string city { get; set; }
+    }
+}

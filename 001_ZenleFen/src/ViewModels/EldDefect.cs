@@ -1,0 +1,16 @@
+using ZenleFen.Utils;
+
+namespace ZenleFen.ViewModels
+{
+    /// <summary>
+    /// A defect the electronic logging device reported for the vehicle.
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public class EldDefect
+    {
+        public string comments { get; set; }
+        public int defectId { get; set; }
+        public string taskDescription { get; set; }
+        public string vehicleNumber { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using ZenleFen.Utils;
+
+namespace ZenleFen.ViewModels
+{
+    /// <summary>
+    /// A row of a pick list (a state, or a roadside issue) that can be selected.
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public class ListofStates : ObservableBase
+    {
+        bool _isSelected;
+        public bool IsSelected { get => _isSelected; set => SetProperty(ref _isSelected, value); }
+        public string SelectionImageAutomationId { get; set; }
+        public string StateName { get; set; }
+        public string StateNameAutomationId { get; set; }
+    }
+}

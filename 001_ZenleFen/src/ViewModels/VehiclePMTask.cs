@@ -1,0 +1,14 @@
+using ZenleFen.Utils;
+
+namespace ZenleFen.ViewModels
+{
+    /// <summary>
+    /// A preventive-maintenance task that is due on the vehicle.
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public class VehiclePMTask
+    {
+        public string description { get; set; }
+        public int taskId { get; set; }
+    }
+}
