@@ -13,7 +13,7 @@ using System.Collections.Generic;
 using Microsoft.AppCenter;
 using ZenleFen.Utils;
 using ZenleFen.Common;
-using static ZenleFen.Common.Constants;
+using static ZenleFen.Constants;
 using ZenleFen.ZalvoLix;
 
 namespace ZenleFen.ApiServiceModel

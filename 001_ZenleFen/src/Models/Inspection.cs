@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZenleFen.Utils;
-using ZenleFen.ViewModels;
 
 namespace ZenleFen.Models
 {

@@ -21,6 +21,7 @@ namespace ZenleFen.Models
         public string vehicleNumber { get; set; }
         public string vehicleVIN { get; set; }
         public string vehicleYear { get; set; }
+        public string Vehicle { get; set; }
         public string VerticaldotsAutomationId { get; set; }
         public string date { get; set; }
         public string state { get; set; }

@@ -9,15 +9,6 @@ namespace ZenleFen.Models
     [ExcludeFromCodeCoverage]
     public class Workflow
     {
-        public List<WorkflowStepResult> steps { get; set; }
-    }
-
-    /// <summary>
-    /// One step of a unit's service workflow.
-    /// </summary>
-    [ExcludeFromCodeCoverage]
-    public class WorkflowStepResult
-    {
-        public string description { get; set; }
+        public List<ActiveStatusStep> steps { get; set; }
     }
 }

@@ -9,5 +9,6 @@ namespace ZenleFen.ViewModels
     public class CitiesAndStatesModel
     {
         public string city { get; set; }
+        public string state { get; set; }
     }
 }

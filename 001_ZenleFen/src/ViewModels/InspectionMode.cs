@@ -10,6 +10,8 @@ namespace ZenleFen.ViewModels
         /// </summary>
         Kiosk = 0,
         PreTrip = 1,
-        PostTrip = 2
+        PostTrip = 2,
+        Pretrip = PreTrip,
+        Posttrip = PostTrip
     }
 }

@@ -74,7 +74,7 @@ namespace ZenleFen.ViewModels
                     // The request targets the list endpoint, for example "<base>.json" when
                     // jsonText is "json".
                     url = $"{firebaseurl}.{ResourceFile.jsonText}";
-                    var response = await restClient.GetAsync<List<Countries>>(url);
+                    var response = await restClient.GetAsync<List<CountryDetails>>(url);
                     var countryTask = this.GetCountryName();
                     var countryName = await countryTask;
                     // The warning needs both the list and a country name. An offline fetch or an
@@ -252,7 +252,7 @@ namespace ZenleFen.ViewModels
                                 }
                                 else if (ViewModelLocator.Locator.UserDatabaseMethods.IsKioskMode())
                                 {
-                                    App.AppInspectionMode = Models.Enums.InspectionMode.Kiosk;
+                                    App.AppInspectionMode = InspectionMode.Kiosk;
                                     (Xamarin.Forms.Application.Current.MainPage as MasterDetailPage).IsGestureEnabled = false;
                                     await NavigationService.Navigate<eDVIRWelcomeViewModel>();
                                 }
@@ -360,7 +360,7 @@ namespace ZenleFen.ViewModels
                         App.CheckInLocation.ShouldCheckin = true;
                         // Deep-link check-in runs in kiosk inspection mode, whatever mode was set
                         // earlier.
-                        App.AppInspectionMode = Models.Enums.InspectionMode.Kiosk;
+                        App.AppInspectionMode = InspectionMode.Kiosk;
                         ViewModelLocator.AnalyticsService.TrackEventInformation("eDVIR", "Inspection_Started", "eDVIR_Started_Checkin", 1);
                         ViewModelLocator.AnalyticsService.TrackEventInformation("eDVIR", "eDVIR_Initiate", "eDVIR_Initiate_FromQRCode", 1);
                         await NavigationService.Navigate<eDVIRVehicleSelectionViewModel>();

@@ -1,6 +1,6 @@
 using ZenleFen.Utils;
 
-namespace ZenleFen.ViewModels
+namespace ZenleFen.Models
 {
     /// <summary>
     /// A defect the electronic logging device reported for the vehicle.

@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
 using ZenleFen.Utils;
+using ZenleFen.ViewModels;
+using ZenleFen.ViewModels;
 
-namespace ZenleFen.ViewModels
+namespace ZenleFen.Models
 {
     /// <summary>
     /// A defect found in an inspection, or an open one carried over from the last inspection.
@@ -13,6 +16,9 @@ namespace ZenleFen.ViewModels
         public int id { get => _id; set => SetProperty(ref _id, value); }
         int _inspectionItemId;
         public int inspectionItemId { get => _inspectionItemId; set => SetProperty(ref _inspectionItemId, value); }
+        DateTime _date;
+        public DateTime date { get => _date; set => SetProperty(ref _date, value); }
+        public string FormattedDate => date.ToString("MM/dd/yyyy");
         string _displayName;
         public string displayName { get => _displayName; set => SetProperty(ref _displayName, value); }
         string _description;

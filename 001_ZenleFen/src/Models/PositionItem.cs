@@ -1,6 +1,7 @@
 using ZenleFen.Utils;
+using ZenleFen.ViewModels;
 
-namespace ZenleFen.ViewModels
+namespace ZenleFen.Models
 {
     /// <summary>
     /// A position on an inspection item (for example left front) that a defect can name.

@@ -1,6 +1,6 @@
 using ZenleFen.Utils;
 
-namespace ZenleFen.ViewModels
+namespace ZenleFen.Models
 {
     /// <summary>
     /// An item the driver inspects on a vehicle.

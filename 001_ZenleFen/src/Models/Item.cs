@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using ZenleFen.Utils;
+using ZenleFen.ViewModels;
 
-namespace ZenleFen.ViewModels
+namespace ZenleFen.Models
 {
     /// <summary>
     /// An item of the eDVIR inspection lists (front engine, coupling, in cab, trailer) with the
@@ -34,5 +35,7 @@ namespace ZenleFen.ViewModels
         public eDVIRType Type { get => _type; set => SetProperty(ref _type, value); }
         bool _topItem;
         public bool topItem { get => _topItem; set => SetProperty(ref _topItem, value); }
+        bool _isLastTopDefect;
+        public bool IsLastTopDefect { get => _isLastTopDefect; set => SetProperty(ref _isLastTopDefect, value); }
     }
 }

@@ -1,6 +1,7 @@
 using ZenleFen.Utils;
+using ZenleFen.ViewModels;
 
-namespace ZenleFen.ViewModels
+namespace ZenleFen.Models
 {
     /// <summary>
     /// A complaint that can be reported on an inspection item.

@@ -1,6 +1,6 @@
 using ZenleFen.Utils;
 
-namespace ZenleFen.ViewModels
+namespace ZenleFen.Models
 {
     /// <summary>
     /// A preventive-maintenance task that is due on the vehicle.

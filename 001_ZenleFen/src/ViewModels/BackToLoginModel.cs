@@ -1,0 +1,18 @@
+using ZenleFen.Utils;
+
+namespace ZenleFen.ViewModels
+{
+    /// <summary>
+    /// State of the page shown after a password reset or user-id reminder, which leads back to login.
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public class BackToLoginModel : ObservableBase
+    {
+        string _headerText;
+        public string HeaderText { get => _headerText; set => SetProperty(ref _headerText, value); }
+        bool _passwordReset;
+        public bool PasswordReset { get => _passwordReset; set => SetProperty(ref _passwordReset, value); }
+        string _userEmail;
+        public string UserEmail { get => _userEmail; set => SetProperty(ref _userEmail, value); }
+    }
+}
