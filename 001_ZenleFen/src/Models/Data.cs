@@ -68,7 +68,7 @@ namespace ZenleFen.Models
 		public string roadAssistancePhoneNumber { get; set; }
 		public Contract contract { get; set; }
 		public Units units { get; set; }
-		public FuelReceipts fuelReceipts { get; set; }
+		public FuelReceiptResults fuelReceipts { get; set; }
 		public List<ScannedVehicles> scannedVehicles { get; set; }
 
 		/// <summary>

@@ -11,6 +11,10 @@ namespace ZenleFen.Models
     [ExcludeFromCodeCoverage]
     public class Item : ObservableBase
     {
+        double _positionsListHeight;
+        public double positionsListHeight { get => _positionsListHeight; set => SetProperty(ref _positionsListHeight, value); }
+        public bool IsComplaintAvailable => complaints?.Count > 0;
+        public bool IsPositionAvailable => positions?.Count > 0;
         int _id;
         public int id { get => _id; set => SetProperty(ref _id, value); }
         string _displayName;

@@ -13,6 +13,10 @@ namespace ZenleFen.Models
     [ExcludeFromCodeCoverage]
     public class VehicleInformation : ObservableBase
     {
+        public double ButtonWidth { get; set; }
+        public string SelectionImage { get; set; }
+        public string TruckAutomationId { get; set; }
+        public string WarningIcon { get; set; }
         public string AccountNumber { get; set; }
         public ActiveStatusStep ActiveStatusStep { get; set; }
         public string AppointmentDate { get; set; }

@@ -9,6 +9,8 @@ namespace ZenleFen.ViewModels
     [ExcludeFromCodeCoverage]
     public class BarCodeScanModel : ObservableBase
     {
+        double _fontSize;
+        public double FontSize { get => _fontSize; set => SetProperty(ref _fontSize, value); }
         string _barCodeScanTitle;
         public string BarCodeScanTitle { get => _barCodeScanTitle; set => SetProperty(ref _barCodeScanTitle, value); }
         FontAttributes _fontAttr;

@@ -14,6 +14,8 @@ namespace ZenleFen.ViewModels
     [ExcludeFromCodeCoverage]
     public class FuelReceiptHistoryModel : ObservableBase
     {
+        string _emailPopUpHeader;
+        public string EmailPopUpHeader { get => _emailPopUpHeader; set => SetProperty(ref _emailPopUpHeader, value); }
         Result _currentReceipt;
         public Result CurrentReceipt { get => _currentReceipt; set => SetProperty(ref _currentReceipt, value); }
         ObservableCollection<Result> _currentReceiptHistoryList;
@@ -58,8 +60,8 @@ namespace ZenleFen.ViewModels
         public ObservableCollection<Result> ReceiptHistoryList { get => _receiptHistoryList; set => SetProperty(ref _receiptHistoryList, value); }
         List<Result> _receiptList;
         public List<Result> ReceiptList { get => _receiptList; set => SetProperty(ref _receiptList, value); }
-        FuelReceipts _receipts;
-        public FuelReceipts Receipts { get => _receipts; set => SetProperty(ref _receipts, value); }
+        FuelReceiptResults _receipts;
+        public FuelReceiptResults Receipts { get => _receipts; set => SetProperty(ref _receipts, value); }
         string _searchEntryBordercolor;
         public string SearchEntryBordercolor { get => _searchEntryBordercolor; set => SetProperty(ref _searchEntryBordercolor, value); }
         Rectangle _searchEntryLayoutBounds;

@@ -8,6 +8,7 @@ namespace ZenleFen.ViewModels
     [ExcludeFromCodeCoverage]
     public class ListofStates : ObservableBase
     {
+        public string SelectionImage { get; set; }
         bool _isSelected;
         public bool IsSelected { get => _isSelected; set => SetProperty(ref _isSelected, value); }
         public string SelectionImageAutomationId { get; set; }

@@ -1,5 +1,7 @@
 using ZenleFen.Utils;
 using ZenleFen.DBModels;
+using MvvmCross;
+using ZenleFen.ZalvoLix;
 
 namespace ZenleFen.ViewModels
 {
@@ -23,6 +25,7 @@ namespace ZenleFen.ViewModels
         public string LblEmailError { get => _lblEmailError; set => SetProperty(ref _lblEmailError, value); }
         string _lblPasswordError;
         public string LblPasswordError { get => _lblPasswordError; set => SetProperty(ref _lblPasswordError, value); }
+        public ILocationSearchService LocationSearchService => Mvx.IoCProvider.Resolve<ILocationSearchService>();
         string _message;
         public string Message { get => _message; set => SetProperty(ref _message, value); }
         string _passwordEntryBordercolor;

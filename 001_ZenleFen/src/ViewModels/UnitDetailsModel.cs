@@ -15,6 +15,8 @@ namespace ZenleFen.ViewModels
     [ExcludeFromCodeCoverage]
     public class UnitDetailsModel : ObservableBase
     {
+        bool _showShareGroupPopUp;
+        public bool ShowShareGroupPopUp { get => _showShareGroupPopUp; set => SetProperty(ref _showShareGroupPopUp, value); }
         UnitAppointment _appointment;
         public UnitAppointment Appointment { get => _appointment; set => SetProperty(ref _appointment, value); }
         bool _barCodeImageIsVisible;
@@ -92,8 +94,8 @@ namespace ZenleFen.ViewModels
         public List<string> ListVinType { get => _listVinType; set => SetProperty(ref _listVinType, value); }
         Color _phoneDisabledColor;
         public Color PhoneDisabledColor { get => _phoneDisabledColor; set => SetProperty(ref _phoneDisabledColor, value); }
-        FuelReceipts _receipts;
-        public FuelReceipts Receipts { get => _receipts; set => SetProperty(ref _receipts, value); }
+        FuelReceiptResults _receipts;
+        public FuelReceiptResults Receipts { get => _receipts; set => SetProperty(ref _receipts, value); }
         string _role;
         public string Role { get => _role; set => SetProperty(ref _role, value); }
         ObservableCollection<VehicleInformation> _scheduleServiceList;

@@ -11,6 +11,8 @@ namespace ZenleFen.ViewModels
     [ExcludeFromCodeCoverage]
     public class UsedVehicleTypeDetailsModel : ObservableBase
     {
+        bool _isVehicleStackVisible;
+        public bool IsVehicleStackVisible { get => _isVehicleStackVisible; set => SetProperty(ref _isVehicleStackVisible, value); }
         bool _barCodeImageIsVisible;
         public bool BarCodeImageIsVisible { get => _barCodeImageIsVisible; set => SetProperty(ref _barCodeImageIsVisible, value); }
         int _currentCount;

@@ -11,6 +11,10 @@ namespace ZenleFen.ViewModels
     [ExcludeFromCodeCoverage]
     public class ViewGroupHistoryModel : ObservableBase
     {
+        bool _isGroupHistoryListVisible;
+        public bool IsGroupHistoryListVisible { get => _isGroupHistoryListVisible; set => SetProperty(ref _isGroupHistoryListVisible, value); }
+        bool _showShareGroupPopUp;
+        public bool ShowShareGroupPopUp { get => _showShareGroupPopUp; set => SetProperty(ref _showShareGroupPopUp, value); }
         ObservableCollection<History> _groupHistoryList;
         public ObservableCollection<History> GroupHistoryList { get => _groupHistoryList; set => SetProperty(ref _groupHistoryList, value); }
         int _groupId;

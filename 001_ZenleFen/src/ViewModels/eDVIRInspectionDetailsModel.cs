@@ -11,6 +11,8 @@ namespace ZenleFen.ViewModels
     [ExcludeFromCodeCoverage]
     public class eDVIRInspectionDetailsModel : ObservableBase
     {
+        string _emailPopUpHeader;
+        public string EmailPopUpHeader { get => _emailPopUpHeader; set => SetProperty(ref _emailPopUpHeader, value); }
         string _businessName;
         public string BusinessName { get => _businessName; set => SetProperty(ref _businessName, value); }
         string _companyName;
