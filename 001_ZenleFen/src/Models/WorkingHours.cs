@@ -8,6 +8,5 @@ namespace ZenleFen.Models
     [ExcludeFromCodeCoverage]
     public class WorkingHours
     {
-
     }
 }

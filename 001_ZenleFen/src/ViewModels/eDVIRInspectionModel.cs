@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using ZenleFen.Utils;
 using ZenleFen.Models;
+using System.Linq;
 
 namespace ZenleFen.ViewModels
 {
@@ -27,7 +28,29 @@ namespace ZenleFen.ViewModels
         List<Item> _inCab;
         public List<Item> InCab { get => _inCab; set => SetProperty(ref _inCab, value); }
         ObservableCollection<InspectionItem> _inspectionItems;
-        public ObservableCollection<InspectionItem> InspectionItems { get => _inspectionItems; set => SetProperty(ref _inspectionItems, value); }
+        /// <summary>
+        /// Setting the items also fills the four section lists, each item in the list of its Type,
+        /// and points the item's positions and complaints back at it.
+        /// </summary>
+        public ObservableCollection<InspectionItem> InspectionItems
+        {
+            get => _inspectionItems;
+            set
+            {
+                SetProperty(ref _inspectionItems, value);
+                foreach (var item in value ?? new ObservableCollection<InspectionItem>())
+                {
+                    item.positions?.ForEach(p => p.parentId = item.id);
+                    item.complaints?.ForEach(c => c.parentId = item.id);
+                }
+                FrontEngine = value?.Where(i => i.Type == eDVIRType.FrontAndEngine).ToList<Item>();
+                Coupling = value?.Where(i => i.Type == eDVIRType.Coupling).ToList<Item>();
+                InCab = value?.Where(i => i.Type == eDVIRType.InCab).ToList<Item>();
+                Trailer = value?.Where(i => i.Type == eDVIRType.Trailer).ToList<Item>();
+            }
+        }
+
+        public bool IsTrailerTabVisible => Trailer?.Count > 0;
         ObservableCollection<Defect> _lastInspectionDefects;
         public ObservableCollection<Defect> LastInspectionDefects { get => _lastInspectionDefects; set => SetProperty(ref _lastInspectionDefects, value); }
         string _mileage;
