@@ -10,12 +10,12 @@ namespace ZenleFen.Models
     public class Complaint : ObservableBase
     {
         int _id;
-        public int id { get => _id; set => SetProperty(ref _id, value); }
+        public int id { get => _id; set { _id = value; RaisePropertyChanged(); } }
         int _parentId;
-        public int parentId { get => _parentId; set => SetProperty(ref _parentId, value); }
+        public int parentId { get => _parentId; set { _parentId = value; RaisePropertyChanged(); } }
         string _displayName;
-        public string displayName { get => _displayName; set => SetProperty(ref _displayName, value); }
+        public string displayName { get => _displayName; set { _displayName = value; RaisePropertyChanged(); } }
         bool _deleted;
-        public bool Deleted { get => _deleted; set => SetProperty(ref _deleted, value); }
+        public bool Deleted { get => _deleted; set { _deleted = value; RaisePropertyChanged(); } }
     }
 }

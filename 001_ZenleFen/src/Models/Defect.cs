@@ -13,28 +13,28 @@ namespace ZenleFen.Models
     public class Defect : ObservableBase
     {
         int _id;
-        public int id { get => _id; set => SetProperty(ref _id, value); }
+        public int id { get => _id; set { _id = value; RaisePropertyChanged(); } }
         int _inspectionItemId;
-        public int inspectionItemId { get => _inspectionItemId; set => SetProperty(ref _inspectionItemId, value); }
+        public int inspectionItemId { get => _inspectionItemId; set { _inspectionItemId = value; RaisePropertyChanged(); } }
         DateTime _date;
-        public DateTime date { get => _date; set => SetProperty(ref _date, value); }
+        public DateTime date { get => _date; set { _date = value; RaisePropertyChanged(); } }
         public string FormattedDate => date.ToString("MM/dd/yyyy");
         string _displayName;
-        public string displayName { get => _displayName; set => SetProperty(ref _displayName, value); }
+        public string displayName { get => _displayName; set { _displayName = value; RaisePropertyChanged(); } }
         string _description;
-        public string description { get => _description; set => SetProperty(ref _description, value); }
+        public string description { get => _description; set { _description = value; RaisePropertyChanged(); } }
         string _status;
-        public string status { get => _status; set => SetProperty(ref _status, value); }
+        public string status { get => _status; set { _status = value; RaisePropertyChanged(); } }
         Complaint _complaint;
-        public Complaint complaint { get => _complaint; set => SetProperty(ref _complaint, value); }
+        public Complaint complaint { get => _complaint; set { _complaint = value; RaisePropertyChanged(); } }
         List<PositionItem> _positions;
-        public List<PositionItem> positions { get => _positions; set => SetProperty(ref _positions, value); }
+        public List<PositionItem> positions { get => _positions; set { _positions = value; RaisePropertyChanged(); } }
         bool _isDefectStatusVisible;
-        public bool IsDefectStatusVisible { get => _isDefectStatusVisible; set => SetProperty(ref _isDefectStatusVisible, value); }
+        public bool IsDefectStatusVisible { get => _isDefectStatusVisible; set { _isDefectStatusVisible = value; RaisePropertyChanged(); } }
         bool _isDeferAllowed;
-        public bool IsDeferAllowed { get => _isDeferAllowed; set => SetProperty(ref _isDeferAllowed, value); }
+        public bool IsDeferAllowed { get => _isDeferAllowed; set { _isDeferAllowed = value; RaisePropertyChanged(); } }
         StillDefect _stillDefect;
-        public StillDefect StillDefect { get => _stillDefect; set => SetProperty(ref _stillDefect, value); }
+        public StillDefect StillDefect { get => _stillDefect; set { _stillDefect = value; RaisePropertyChanged(); } }
     }
 
     /// <summary>
@@ -44,8 +44,8 @@ namespace ZenleFen.Models
     public class StillDefect : ObservableBase
     {
         bool _isSelected;
-        public bool IsSelected { get => _isSelected; set => SetProperty(ref _isSelected, value); }
+        public bool IsSelected { get => _isSelected; set { _isSelected = value; RaisePropertyChanged(); } }
         string _yesStillDefectRadioButtonSelected;
-        public string YesStillDefectRadioButtonSelected { get => _yesStillDefectRadioButtonSelected; set => SetProperty(ref _yesStillDefectRadioButtonSelected, value); }
+        public string YesStillDefectRadioButtonSelected { get => _yesStillDefectRadioButtonSelected; set { _yesStillDefectRadioButtonSelected = value; RaisePropertyChanged(); } }
     }
 }

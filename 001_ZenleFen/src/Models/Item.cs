@@ -12,34 +12,34 @@ namespace ZenleFen.Models
     public class Item : ObservableBase
     {
         double _positionsListHeight;
-        public double positionsListHeight { get => _positionsListHeight; set => SetProperty(ref _positionsListHeight, value); }
+        public double positionsListHeight { get => _positionsListHeight; set { _positionsListHeight = value; RaisePropertyChanged(); } }
         public bool IsComplaintAvailable => complaints?.Count > 0;
         public bool IsPositionAvailable => positions?.Count > 0;
         int _id;
-        public int id { get => _id; set => SetProperty(ref _id, value); }
+        public int id { get => _id; set { _id = value; RaisePropertyChanged(); } }
         string _displayName;
-        public string displayName { get => _displayName; set => SetProperty(ref _displayName, value); }
+        public string displayName { get => _displayName; set { _displayName = value; RaisePropertyChanged(); } }
         string _comments;
-        public string Comments { get => _comments; set => SetProperty(ref _comments, value); }
+        public string Comments { get => _comments; set { _comments = value; RaisePropertyChanged(); } }
         string _defectCheckBoxSelected;
-        public string DefectCheckBoxSelected { get => _defectCheckBoxSelected; set => SetProperty(ref _defectCheckBoxSelected, value); }
+        public string DefectCheckBoxSelected { get => _defectCheckBoxSelected; set { _defectCheckBoxSelected = value; RaisePropertyChanged(); } }
         bool _isSaved;
-        public bool IsSaved { get => _isSaved; set => SetProperty(ref _isSaved, value); }
+        public bool IsSaved { get => _isSaved; set { _isSaved = value; RaisePropertyChanged(); } }
         bool _isVisible;
-        public bool IsVisible { get => _isVisible; set => SetProperty(ref _isVisible, value); }
+        public bool IsVisible { get => _isVisible; set { _isVisible = value; RaisePropertyChanged(); } }
         List<PositionItem> _positions;
-        public List<PositionItem> positions { get => _positions; set => SetProperty(ref _positions, value); }
+        public List<PositionItem> positions { get => _positions; set { _positions = value; RaisePropertyChanged(); } }
         List<Complaint> _complaints;
-        public List<Complaint> complaints { get => _complaints; set => SetProperty(ref _complaints, value); }
+        public List<Complaint> complaints { get => _complaints; set { _complaints = value; RaisePropertyChanged(); } }
         Complaint _selectedComplaint;
-        public Complaint selectedComplaint { get => _selectedComplaint; set => SetProperty(ref _selectedComplaint, value); }
+        public Complaint selectedComplaint { get => _selectedComplaint; set { _selectedComplaint = value; RaisePropertyChanged(); } }
         List<PositionItem> _selectedPositions;
-        public List<PositionItem> selectedPositions { get => _selectedPositions; set => SetProperty(ref _selectedPositions, value); }
+        public List<PositionItem> selectedPositions { get => _selectedPositions; set { _selectedPositions = value; RaisePropertyChanged(); } }
         eDVIRType _type;
-        public eDVIRType Type { get => _type; set => SetProperty(ref _type, value); }
+        public eDVIRType Type { get => _type; set { _type = value; RaisePropertyChanged(); } }
         bool _topItem;
-        public bool topItem { get => _topItem; set => SetProperty(ref _topItem, value); }
+        public bool topItem { get => _topItem; set { _topItem = value; RaisePropertyChanged(); } }
         bool _isLastTopDefect;
-        public bool IsLastTopDefect { get => _isLastTopDefect; set => SetProperty(ref _isLastTopDefect, value); }
+        public bool IsLastTopDefect { get => _isLastTopDefect; set { _isLastTopDefect = value; RaisePropertyChanged(); } }
     }
 }

@@ -10,12 +10,12 @@ namespace ZenleFen.Models
     public class PositionItem : ObservableBase
     {
         int _positionId;
-        public int positionId { get => _positionId; set => SetProperty(ref _positionId, value); }
+        public int positionId { get => _positionId; set { _positionId = value; RaisePropertyChanged(); } }
         int _parentId;
-        public int parentId { get => _parentId; set => SetProperty(ref _parentId, value); }
+        public int parentId { get => _parentId; set { _parentId = value; RaisePropertyChanged(); } }
         bool _isSelected;
-        public bool IsSelected { get => _isSelected; set => SetProperty(ref _isSelected, value); }
+        public bool IsSelected { get => _isSelected; set { _isSelected = value; RaisePropertyChanged(); } }
         string _positionCheckBoxButtonSelected;
-        public string PositionCheckBoxButtonSelected { get => _positionCheckBoxButtonSelected; set => SetProperty(ref _positionCheckBoxButtonSelected, value); }
+        public string PositionCheckBoxButtonSelected { get => _positionCheckBoxButtonSelected; set { _positionCheckBoxButtonSelected = value; RaisePropertyChanged(); } }
     }
 }

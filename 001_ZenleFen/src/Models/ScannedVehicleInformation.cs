@@ -19,9 +19,9 @@ namespace ZenleFen.Models
         public string CheckMarkTextAutomationId { get; set; }
         public string EditVehicleTextAutomationId { get; set; }
         bool _isSelected;
-        public bool IsSelected { get => _isSelected; set => SetProperty(ref _isSelected, value); }
+        public bool IsSelected { get => _isSelected; set { _isSelected = value; RaisePropertyChanged(); } }
         bool _isShowIssue;
-        public bool IsShowIssue { get => _isShowIssue; set => SetProperty(ref _isShowIssue, value); }
+        public bool IsShowIssue { get => _isShowIssue; set { _isShowIssue = value; RaisePropertyChanged(); } }
         public string PencilImageAutomationId { get; set; }
         public string separationLineAutomationId { get; set; }
         public string TruckIcon { get; set; }

@@ -41,7 +41,7 @@ namespace ZenleFen.Models
         public bool IsFromFuelReceipts { get; set; }
         public bool IsScanned { get; set; }
         bool _isSelected;
-        public bool IsSelected { get => _isSelected; set => SetProperty(ref _isSelected, value); }
+        public bool IsSelected { get => _isSelected; set { _isSelected = value; RaisePropertyChanged(); } }
         public bool IsShared { get; set; }
         public bool IsWarningIconVisible { get; set; }
         public string LocationName { get; set; }

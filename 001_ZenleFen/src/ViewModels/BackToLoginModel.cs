@@ -9,10 +9,10 @@ namespace ZenleFen.ViewModels
     public class BackToLoginModel : ObservableBase
     {
         string _headerText;
-        public string HeaderText { get => _headerText; set => SetProperty(ref _headerText, value); }
+        public string HeaderText { get => _headerText; set { _headerText = value; RaisePropertyChanged(); } }
         bool _passwordReset;
-        public bool PasswordReset { get => _passwordReset; set => SetProperty(ref _passwordReset, value); }
+        public bool PasswordReset { get => _passwordReset; set { _passwordReset = value; RaisePropertyChanged(); } }
         string _userEmail;
-        public string UserEmail { get => _userEmail; set => SetProperty(ref _userEmail, value); }
+        public string UserEmail { get => _userEmail; set { _userEmail = value; RaisePropertyChanged(); } }
     }
 }

@@ -10,22 +10,22 @@ namespace ZenleFen.ViewModels
     public class BarCodeScanModel : ObservableBase
     {
         double _fontSize;
-        public double FontSize { get => _fontSize; set => SetProperty(ref _fontSize, value); }
+        public double FontSize { get => _fontSize; set { _fontSize = value; RaisePropertyChanged(); } }
         string _barCodeScanTitle;
-        public string BarCodeScanTitle { get => _barCodeScanTitle; set => SetProperty(ref _barCodeScanTitle, value); }
+        public string BarCodeScanTitle { get => _barCodeScanTitle; set { _barCodeScanTitle = value; RaisePropertyChanged(); } }
         FontAttributes _fontAttr;
-        public FontAttributes FontAttr { get => _fontAttr; set => SetProperty(ref _fontAttr, value); }
+        public FontAttributes FontAttr { get => _fontAttr; set { _fontAttr = value; RaisePropertyChanged(); } }
         bool _hasBeenClosed;
-        public bool HasBeenClosed { get => _hasBeenClosed; set => SetProperty(ref _hasBeenClosed, value); }
+        public bool HasBeenClosed { get => _hasBeenClosed; set { _hasBeenClosed = value; RaisePropertyChanged(); } }
         TextAlignment _horizontalTextAlignment;
-        public TextAlignment HorizontalTextAlignment { get => _horizontalTextAlignment; set => SetProperty(ref _horizontalTextAlignment, value); }
+        public TextAlignment HorizontalTextAlignment { get => _horizontalTextAlignment; set { _horizontalTextAlignment = value; RaisePropertyChanged(); } }
         bool _isFromDriverScan;
-        public bool IsFromDriverScan { get => _isFromDriverScan; set => SetProperty(ref _isFromDriverScan, value); }
+        public bool IsFromDriverScan { get => _isFromDriverScan; set { _isFromDriverScan = value; RaisePropertyChanged(); } }
         bool _isFromFuelReceipts;
-        public bool IsFromFuelReceipts { get => _isFromFuelReceipts; set => SetProperty(ref _isFromFuelReceipts, value); }
+        public bool IsFromFuelReceipts { get => _isFromFuelReceipts; set { _isFromFuelReceipts = value; RaisePropertyChanged(); } }
         string _vehicle;
-        public string Vehicle { get => _vehicle; set => SetProperty(ref _vehicle, value); }
+        public string Vehicle { get => _vehicle; set { _vehicle = value; RaisePropertyChanged(); } }
         TextAlignment _verticalTextAlignment;
-        public TextAlignment VerticalTextAlignment { get => _verticalTextAlignment; set => SetProperty(ref _verticalTextAlignment, value); }
+        public TextAlignment VerticalTextAlignment { get => _verticalTextAlignment; set { _verticalTextAlignment = value; RaisePropertyChanged(); } }
     }
 }

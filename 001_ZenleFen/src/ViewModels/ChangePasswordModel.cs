@@ -10,34 +10,34 @@ namespace ZenleFen.ViewModels
     public class ChangePasswordModel : ObservableBase
     {
         string _changePasswordHeaderText;
-        public string ChangePasswordHeaderText { get => _changePasswordHeaderText; set => SetProperty(ref _changePasswordHeaderText, value); }
+        public string ChangePasswordHeaderText { get => _changePasswordHeaderText; set { _changePasswordHeaderText = value; RaisePropertyChanged(); } }
         string _confirmPassword;
-        public string ConfirmPassword { get => _confirmPassword; set => SetProperty(ref _confirmPassword, value); }
+        public string ConfirmPassword { get => _confirmPassword; set { _confirmPassword = value; RaisePropertyChanged(); } }
         string _confirmPasswordEntryBordercolor;
-        public string ConfirmPasswordEntryBordercolor { get => _confirmPasswordEntryBordercolor; set => SetProperty(ref _confirmPasswordEntryBordercolor, value); }
+        public string ConfirmPasswordEntryBordercolor { get => _confirmPasswordEntryBordercolor; set { _confirmPasswordEntryBordercolor = value; RaisePropertyChanged(); } }
         string _confirmPasswordErrorMessage;
-        public string ConfirmPasswordErrorMessage { get => _confirmPasswordErrorMessage; set => SetProperty(ref _confirmPasswordErrorMessage, value); }
+        public string ConfirmPasswordErrorMessage { get => _confirmPasswordErrorMessage; set { _confirmPasswordErrorMessage = value; RaisePropertyChanged(); } }
         string _entryConfirmPasswordText;
-        public string EntryConfirmPasswordText { get => _entryConfirmPasswordText; set => SetProperty(ref _entryConfirmPasswordText, value); }
+        public string EntryConfirmPasswordText { get => _entryConfirmPasswordText; set { _entryConfirmPasswordText = value; RaisePropertyChanged(); } }
         string _entryPasswordText;
-        public string EntryPasswordText { get => _entryPasswordText; set => SetProperty(ref _entryPasswordText, value); }
+        public string EntryPasswordText { get => _entryPasswordText; set { _entryPasswordText = value; RaisePropertyChanged(); } }
         GetUserProfile _getUserProfile;
-        public GetUserProfile GetUserProfile { get => _getUserProfile; set => SetProperty(ref _getUserProfile, value); }
+        public GetUserProfile GetUserProfile { get => _getUserProfile; set { _getUserProfile = value; RaisePropertyChanged(); } }
         bool _isConfirmPasswordErrorVisible;
-        public bool IsConfirmPasswordErrorVisible { get => _isConfirmPasswordErrorVisible; set => SetProperty(ref _isConfirmPasswordErrorVisible, value); }
+        public bool IsConfirmPasswordErrorVisible { get => _isConfirmPasswordErrorVisible; set { _isConfirmPasswordErrorVisible = value; RaisePropertyChanged(); } }
         bool _iSlabelResponsestatusVisible;
-        public bool ISlabelResponsestatusVisible { get => _iSlabelResponsestatusVisible; set => SetProperty(ref _iSlabelResponsestatusVisible, value); }
+        public bool ISlabelResponsestatusVisible { get => _iSlabelResponsestatusVisible; set { _iSlabelResponsestatusVisible = value; RaisePropertyChanged(); } }
         bool _isPasswordErrorVisible;
-        public bool IsPasswordErrorVisible { get => _isPasswordErrorVisible; set => SetProperty(ref _isPasswordErrorVisible, value); }
+        public bool IsPasswordErrorVisible { get => _isPasswordErrorVisible; set { _isPasswordErrorVisible = value; RaisePropertyChanged(); } }
         string _password;
-        public string Password { get => _password; set => SetProperty(ref _password, value); }
+        public string Password { get => _password; set { _password = value; RaisePropertyChanged(); } }
         string _passwordEntryBordercolor;
-        public string PasswordEntryBordercolor { get => _passwordEntryBordercolor; set => SetProperty(ref _passwordEntryBordercolor, value); }
+        public string PasswordEntryBordercolor { get => _passwordEntryBordercolor; set { _passwordEntryBordercolor = value; RaisePropertyChanged(); } }
         string _passwordErrorMessage;
-        public string PasswordErrorMessage { get => _passwordErrorMessage; set => SetProperty(ref _passwordErrorMessage, value); }
+        public string PasswordErrorMessage { get => _passwordErrorMessage; set { _passwordErrorMessage = value; RaisePropertyChanged(); } }
         string _responseStatus;
-        public string ResponseStatus { get => _responseStatus; set => SetProperty(ref _responseStatus, value); }
+        public string ResponseStatus { get => _responseStatus; set { _responseStatus = value; RaisePropertyChanged(); } }
         bool _showBusyIndicator;
-        public bool ShowBusyIndicator { get => _showBusyIndicator; set => SetProperty(ref _showBusyIndicator, value); }
+        public bool ShowBusyIndicator { get => _showBusyIndicator; set { _showBusyIndicator = value; RaisePropertyChanged(); } }
     }
 }

@@ -10,90 +10,90 @@ namespace ZenleFen.ViewModels
     public class ExpeditedRegistrationModel : ObservableBase
     {
         string _confirmPassword;
-        public string ConfirmPassword { get => _confirmPassword; set => SetProperty(ref _confirmPassword, value); }
+        public string ConfirmPassword { get => _confirmPassword; set { _confirmPassword = value; RaisePropertyChanged(); } }
         string _confirmPasswordEntryBordercolor;
-        public string ConfirmPasswordEntryBordercolor { get => _confirmPasswordEntryBordercolor; set => SetProperty(ref _confirmPasswordEntryBordercolor, value); }
+        public string ConfirmPasswordEntryBordercolor { get => _confirmPasswordEntryBordercolor; set { _confirmPasswordEntryBordercolor = value; RaisePropertyChanged(); } }
         string _confirmPasswordErrorMessage;
-        public string ConfirmPasswordErrorMessage { get => _confirmPasswordErrorMessage; set => SetProperty(ref _confirmPasswordErrorMessage, value); }
+        public string ConfirmPasswordErrorMessage { get => _confirmPasswordErrorMessage; set { _confirmPasswordErrorMessage = value; RaisePropertyChanged(); } }
         Color _disabledColor;
-        public Color DisabledColor { get => _disabledColor; set => SetProperty(ref _disabledColor, value); }
+        public Color DisabledColor { get => _disabledColor; set { _disabledColor = value; RaisePropertyChanged(); } }
         string _emailAddress;
-        public string EmailAddress { get => _emailAddress; set => SetProperty(ref _emailAddress, value); }
+        public string EmailAddress { get => _emailAddress; set { _emailAddress = value; RaisePropertyChanged(); } }
         string _emailBordercolor;
-        public string EmailBordercolor { get => _emailBordercolor; set => SetProperty(ref _emailBordercolor, value); }
+        public string EmailBordercolor { get => _emailBordercolor; set { _emailBordercolor = value; RaisePropertyChanged(); } }
         string _emailError;
-        public string EmailError { get => _emailError; set => SetProperty(ref _emailError, value); }
+        public string EmailError { get => _emailError; set { _emailError = value; RaisePropertyChanged(); } }
         string _emailPlaceholder;
-        public string EmailPlaceholder { get => _emailPlaceholder; set => SetProperty(ref _emailPlaceholder, value); }
+        public string EmailPlaceholder { get => _emailPlaceholder; set { _emailPlaceholder = value; RaisePropertyChanged(); } }
         string _entryConfirmPasswordText;
-        public string EntryConfirmPasswordText { get => _entryConfirmPasswordText; set => SetProperty(ref _entryConfirmPasswordText, value); }
+        public string EntryConfirmPasswordText { get => _entryConfirmPasswordText; set { _entryConfirmPasswordText = value; RaisePropertyChanged(); } }
         Entry _entryFirstName;
-        public Entry EntryFirstName { get => _entryFirstName; set => SetProperty(ref _entryFirstName, value); }
+        public Entry EntryFirstName { get => _entryFirstName; set { _entryFirstName = value; RaisePropertyChanged(); } }
         string _entryPasswordText;
-        public string EntryPasswordText { get => _entryPasswordText; set => SetProperty(ref _entryPasswordText, value); }
+        public string EntryPasswordText { get => _entryPasswordText; set { _entryPasswordText = value; RaisePropertyChanged(); } }
         Entry _entryUserPhone;
-        public Entry EntryUserPhone { get => _entryUserPhone; set => SetProperty(ref _entryUserPhone, value); }
+        public Entry EntryUserPhone { get => _entryUserPhone; set { _entryUserPhone = value; RaisePropertyChanged(); } }
         string _firstName;
-        public string FirstName { get => _firstName; set => SetProperty(ref _firstName, value); }
+        public string FirstName { get => _firstName; set { _firstName = value; RaisePropertyChanged(); } }
         string _firstNameBordercolor;
-        public string FirstNameBordercolor { get => _firstNameBordercolor; set => SetProperty(ref _firstNameBordercolor, value); }
+        public string FirstNameBordercolor { get => _firstNameBordercolor; set { _firstNameBordercolor = value; RaisePropertyChanged(); } }
         string _firstNameError;
-        public string FirstNameError { get => _firstNameError; set => SetProperty(ref _firstNameError, value); }
+        public string FirstNameError { get => _firstNameError; set { _firstNameError = value; RaisePropertyChanged(); } }
         string _fsRegisterErrorReport;
-        public string FsRegisterErrorReport { get => _fsRegisterErrorReport; set => SetProperty(ref _fsRegisterErrorReport, value); }
+        public string FsRegisterErrorReport { get => _fsRegisterErrorReport; set { _fsRegisterErrorReport = value; RaisePropertyChanged(); } }
         bool _isBusy;
-        public bool IsBusy { get => _isBusy; set => SetProperty(ref _isBusy, value); }
+        public bool IsBusy { get => _isBusy; set { _isBusy = value; RaisePropertyChanged(); } }
         bool _isConfirmPasswordErrorVisible;
-        public bool IsConfirmPasswordErrorVisible { get => _isConfirmPasswordErrorVisible; set => SetProperty(ref _isConfirmPasswordErrorVisible, value); }
+        public bool IsConfirmPasswordErrorVisible { get => _isConfirmPasswordErrorVisible; set { _isConfirmPasswordErrorVisible = value; RaisePropertyChanged(); } }
         bool _isCustomPassword;
-        public bool IsCustomPassword { get => _isCustomPassword; set => SetProperty(ref _isCustomPassword, value); }
+        public bool IsCustomPassword { get => _isCustomPassword; set { _isCustomPassword = value; RaisePropertyChanged(); } }
         bool _isEmailEnabled;
-        public bool IsEmailEnabled { get => _isEmailEnabled; set => SetProperty(ref _isEmailEnabled, value); }
+        public bool IsEmailEnabled { get => _isEmailEnabled; set { _isEmailEnabled = value; RaisePropertyChanged(); } }
         bool _isEmailErrorVisible;
-        public bool IsEmailErrorVisible { get => _isEmailErrorVisible; set => SetProperty(ref _isEmailErrorVisible, value); }
+        public bool IsEmailErrorVisible { get => _isEmailErrorVisible; set { _isEmailErrorVisible = value; RaisePropertyChanged(); } }
         bool _isEnabled;
-        public bool IsEnabled { get => _isEnabled; set => SetProperty(ref _isEnabled, value); }
+        public bool IsEnabled { get => _isEnabled; set { _isEnabled = value; RaisePropertyChanged(); } }
         bool _isExistingUser;
-        public bool IsExistingUser { get => _isExistingUser; set => SetProperty(ref _isExistingUser, value); }
+        public bool IsExistingUser { get => _isExistingUser; set { _isExistingUser = value; RaisePropertyChanged(); } }
         bool _isFirstNameErrorVisible;
-        public bool IsFirstNameErrorVisible { get => _isFirstNameErrorVisible; set => SetProperty(ref _isFirstNameErrorVisible, value); }
+        public bool IsFirstNameErrorVisible { get => _isFirstNameErrorVisible; set { _isFirstNameErrorVisible = value; RaisePropertyChanged(); } }
         bool _isFocused;
-        public bool IsFocused { get => _isFocused; set => SetProperty(ref _isFocused, value); }
+        public bool IsFocused { get => _isFocused; set { _isFocused = value; RaisePropertyChanged(); } }
         bool _iSlabelResponsestatusVisible;
-        public bool ISlabelResponsestatusVisible { get => _iSlabelResponsestatusVisible; set => SetProperty(ref _iSlabelResponsestatusVisible, value); }
+        public bool ISlabelResponsestatusVisible { get => _iSlabelResponsestatusVisible; set { _iSlabelResponsestatusVisible = value; RaisePropertyChanged(); } }
         bool _isLastNameErrorVisible;
-        public bool IsLastNameErrorVisible { get => _isLastNameErrorVisible; set => SetProperty(ref _isLastNameErrorVisible, value); }
+        public bool IsLastNameErrorVisible { get => _isLastNameErrorVisible; set { _isLastNameErrorVisible = value; RaisePropertyChanged(); } }
         bool _isPasswordErrorVisible;
-        public bool IsPasswordErrorVisible { get => _isPasswordErrorVisible; set => SetProperty(ref _isPasswordErrorVisible, value); }
+        public bool IsPasswordErrorVisible { get => _isPasswordErrorVisible; set { _isPasswordErrorVisible = value; RaisePropertyChanged(); } }
         bool _isPasswordVisible;
-        public bool IsPasswordVisible { get => _isPasswordVisible; set => SetProperty(ref _isPasswordVisible, value); }
+        public bool IsPasswordVisible { get => _isPasswordVisible; set { _isPasswordVisible = value; RaisePropertyChanged(); } }
         bool _isPhoneErrorVisible;
-        public bool IsPhoneErrorVisible { get => _isPhoneErrorVisible; set => SetProperty(ref _isPhoneErrorVisible, value); }
+        public bool IsPhoneErrorVisible { get => _isPhoneErrorVisible; set { _isPhoneErrorVisible = value; RaisePropertyChanged(); } }
         bool _isSkipVisible;
-        public bool IsSkipVisible { get => _isSkipVisible; set => SetProperty(ref _isSkipVisible, value); }
+        public bool IsSkipVisible { get => _isSkipVisible; set { _isSkipVisible = value; RaisePropertyChanged(); } }
         string _lastName;
-        public string LastName { get => _lastName; set => SetProperty(ref _lastName, value); }
+        public string LastName { get => _lastName; set { _lastName = value; RaisePropertyChanged(); } }
         string _lastNameBordercolor;
-        public string LastNameBordercolor { get => _lastNameBordercolor; set => SetProperty(ref _lastNameBordercolor, value); }
+        public string LastNameBordercolor { get => _lastNameBordercolor; set { _lastNameBordercolor = value; RaisePropertyChanged(); } }
         string _lastNameError;
-        public string LastNameError { get => _lastNameError; set => SetProperty(ref _lastNameError, value); }
+        public string LastNameError { get => _lastNameError; set { _lastNameError = value; RaisePropertyChanged(); } }
         string _noRadioButtonSelected;
-        public string NoRadioButtonSelected { get => _noRadioButtonSelected; set => SetProperty(ref _noRadioButtonSelected, value); }
+        public string NoRadioButtonSelected { get => _noRadioButtonSelected; set { _noRadioButtonSelected = value; RaisePropertyChanged(); } }
         string _password;
-        public string Password { get => _password; set => SetProperty(ref _password, value); }
+        public string Password { get => _password; set { _password = value; RaisePropertyChanged(); } }
         string _passwordEntryBordercolor;
-        public string PasswordEntryBordercolor { get => _passwordEntryBordercolor; set => SetProperty(ref _passwordEntryBordercolor, value); }
+        public string PasswordEntryBordercolor { get => _passwordEntryBordercolor; set { _passwordEntryBordercolor = value; RaisePropertyChanged(); } }
         string _passwordErrorMessage;
-        public string PasswordErrorMessage { get => _passwordErrorMessage; set => SetProperty(ref _passwordErrorMessage, value); }
+        public string PasswordErrorMessage { get => _passwordErrorMessage; set { _passwordErrorMessage = value; RaisePropertyChanged(); } }
         string _phoneNumber;
-        public string PhoneNumber { get => _phoneNumber; set => SetProperty(ref _phoneNumber, value); }
+        public string PhoneNumber { get => _phoneNumber; set { _phoneNumber = value; RaisePropertyChanged(); } }
         string _phoneNumberBordercolor;
-        public string PhoneNumberBordercolor { get => _phoneNumberBordercolor; set => SetProperty(ref _phoneNumberBordercolor, value); }
+        public string PhoneNumberBordercolor { get => _phoneNumberBordercolor; set { _phoneNumberBordercolor = value; RaisePropertyChanged(); } }
         string _phoneNumberError;
-        public string PhoneNumberError { get => _phoneNumberError; set => SetProperty(ref _phoneNumberError, value); }
+        public string PhoneNumberError { get => _phoneNumberError; set { _phoneNumberError = value; RaisePropertyChanged(); } }
         string _responseStatus;
-        public string ResponseStatus { get => _responseStatus; set => SetProperty(ref _responseStatus, value); }
+        public string ResponseStatus { get => _responseStatus; set { _responseStatus = value; RaisePropertyChanged(); } }
         string _yesRadioButtonSelected;
-        public string YesRadioButtonSelected { get => _yesRadioButtonSelected; set => SetProperty(ref _yesRadioButtonSelected, value); }
+        public string YesRadioButtonSelected { get => _yesRadioButtonSelected; set { _yesRadioButtonSelected = value; RaisePropertyChanged(); } }
     }
 }

@@ -15,78 +15,78 @@ namespace ZenleFen.ViewModels
     public class FuelReceiptHistoryModel : ObservableBase
     {
         string _emailPopUpHeader;
-        public string EmailPopUpHeader { get => _emailPopUpHeader; set => SetProperty(ref _emailPopUpHeader, value); }
+        public string EmailPopUpHeader { get => _emailPopUpHeader; set { _emailPopUpHeader = value; RaisePropertyChanged(); } }
         Result _currentReceipt;
-        public Result CurrentReceipt { get => _currentReceipt; set => SetProperty(ref _currentReceipt, value); }
+        public Result CurrentReceipt { get => _currentReceipt; set { _currentReceipt = value; RaisePropertyChanged(); } }
         ObservableCollection<Result> _currentReceiptHistoryList;
-        public ObservableCollection<Result> CurrentReceiptHistoryList { get => _currentReceiptHistoryList; set => SetProperty(ref _currentReceiptHistoryList, value); }
+        public ObservableCollection<Result> CurrentReceiptHistoryList { get => _currentReceiptHistoryList; set { _currentReceiptHistoryList = value; RaisePropertyChanged(); } }
         ImageSource _currentReceiptImage;
-        public ImageSource CurrentReceiptImage { get => _currentReceiptImage; set => SetProperty(ref _currentReceiptImage, value); }
+        public ImageSource CurrentReceiptImage { get => _currentReceiptImage; set { _currentReceiptImage = value; RaisePropertyChanged(); } }
         Editor _customEditor;
-        public Editor CustomEditor { get => _customEditor; set => SetProperty(ref _customEditor, value); }
+        public Editor CustomEditor { get => _customEditor; set { _customEditor = value; RaisePropertyChanged(); } }
         int _defaultIndex;
-        public int DefaultIndex { get => _defaultIndex; set => SetProperty(ref _defaultIndex, value); }
+        public int DefaultIndex { get => _defaultIndex; set { _defaultIndex = value; RaisePropertyChanged(); } }
         Color _editorBorderColor;
-        public Color EditorBorderColor { get => _editorBorderColor; set => SetProperty(ref _editorBorderColor, value); }
+        public Color EditorBorderColor { get => _editorBorderColor; set { _editorBorderColor = value; RaisePropertyChanged(); } }
         string _emailText;
-        public string EmailText { get => _emailText; set => SetProperty(ref _emailText, value); }
+        public string EmailText { get => _emailText; set { _emailText = value; RaisePropertyChanged(); } }
         bool _filterButtonIsVisible;
-        public bool FilterButtonIsVisible { get => _filterButtonIsVisible; set => SetProperty(ref _filterButtonIsVisible, value); }
+        public bool FilterButtonIsVisible { get => _filterButtonIsVisible; set { _filterButtonIsVisible = value; RaisePropertyChanged(); } }
         bool _filterDatesIsVisible;
-        public bool FilterDatesIsVisible { get => _filterDatesIsVisible; set => SetProperty(ref _filterDatesIsVisible, value); }
+        public bool FilterDatesIsVisible { get => _filterDatesIsVisible; set { _filterDatesIsVisible = value; RaisePropertyChanged(); } }
         DateTime _firstDate;
-        public DateTime FirstDate { get => _firstDate; set => SetProperty(ref _firstDate, value); }
+        public DateTime FirstDate { get => _firstDate; set { _firstDate = value; RaisePropertyChanged(); } }
         Color _headerColor;
-        public Color HeaderColor { get => _headerColor; set => SetProperty(ref _headerColor, value); }
+        public Color HeaderColor { get => _headerColor; set { _headerColor = value; RaisePropertyChanged(); } }
         bool _isBodyVisible;
-        public bool IsBodyVisible { get => _isBodyVisible; set => SetProperty(ref _isBodyVisible, value); }
+        public bool IsBodyVisible { get => _isBodyVisible; set { _isBodyVisible = value; RaisePropertyChanged(); } }
         bool _isEmailVisible;
-        public bool IsEmailVisible { get => _isEmailVisible; set => SetProperty(ref _isEmailVisible, value); }
+        public bool IsEmailVisible { get => _isEmailVisible; set { _isEmailVisible = value; RaisePropertyChanged(); } }
         bool _isNoDataFound;
-        public bool IsNoDataFound { get => _isNoDataFound; set => SetProperty(ref _isNoDataFound, value); }
+        public bool IsNoDataFound { get => _isNoDataFound; set { _isNoDataFound = value; RaisePropertyChanged(); } }
         List<string> _listDate;
-        public List<string> ListDate { get => _listDate; set => SetProperty(ref _listDate, value); }
+        public List<string> ListDate { get => _listDate; set { _listDate = value; RaisePropertyChanged(); } }
         Thickness _listmargin;
-        public Thickness Listmargin { get => _listmargin; set => SetProperty(ref _listmargin, value); }
+        public Thickness Listmargin { get => _listmargin; set { _listmargin = value; RaisePropertyChanged(); } }
         List<string> _listTotal;
-        public List<string> ListTotal { get => _listTotal; set => SetProperty(ref _listTotal, value); }
+        public List<string> ListTotal { get => _listTotal; set { _listTotal = value; RaisePropertyChanged(); } }
         double _listViewHeight;
-        public double ListViewHeight { get => _listViewHeight; set => SetProperty(ref _listViewHeight, value); }
+        public double ListViewHeight { get => _listViewHeight; set { _listViewHeight = value; RaisePropertyChanged(); } }
         List<string> _listVinType;
-        public List<string> ListVinType { get => _listVinType; set => SetProperty(ref _listVinType, value); }
+        public List<string> ListVinType { get => _listVinType; set { _listVinType = value; RaisePropertyChanged(); } }
         bool _overlayDateIsVisible;
-        public bool OverlayDateIsVisible { get => _overlayDateIsVisible; set => SetProperty(ref _overlayDateIsVisible, value); }
+        public bool OverlayDateIsVisible { get => _overlayDateIsVisible; set { _overlayDateIsVisible = value; RaisePropertyChanged(); } }
         ObservableCollection<Result> _receiptHistoryList;
-        public ObservableCollection<Result> ReceiptHistoryList { get => _receiptHistoryList; set => SetProperty(ref _receiptHistoryList, value); }
+        public ObservableCollection<Result> ReceiptHistoryList { get => _receiptHistoryList; set { _receiptHistoryList = value; RaisePropertyChanged(); } }
         List<Result> _receiptList;
-        public List<Result> ReceiptList { get => _receiptList; set => SetProperty(ref _receiptList, value); }
+        public List<Result> ReceiptList { get => _receiptList; set { _receiptList = value; RaisePropertyChanged(); } }
         FuelReceiptResults _receipts;
-        public FuelReceiptResults Receipts { get => _receipts; set => SetProperty(ref _receipts, value); }
+        public FuelReceiptResults Receipts { get => _receipts; set { _receipts = value; RaisePropertyChanged(); } }
         string _searchEntryBordercolor;
-        public string SearchEntryBordercolor { get => _searchEntryBordercolor; set => SetProperty(ref _searchEntryBordercolor, value); }
+        public string SearchEntryBordercolor { get => _searchEntryBordercolor; set { _searchEntryBordercolor = value; RaisePropertyChanged(); } }
         Rectangle _searchEntryLayoutBounds;
-        public Rectangle SearchEntryLayoutBounds { get => _searchEntryLayoutBounds; set => SetProperty(ref _searchEntryLayoutBounds, value); }
+        public Rectangle SearchEntryLayoutBounds { get => _searchEntryLayoutBounds; set { _searchEntryLayoutBounds = value; RaisePropertyChanged(); } }
         string _searchImage;
-        public string SearchImage { get => _searchImage; set => SetProperty(ref _searchImage, value); }
+        public string SearchImage { get => _searchImage; set { _searchImage = value; RaisePropertyChanged(); } }
         string _searchVehicleText;
-        public string SearchVehicleText { get => _searchVehicleText; set => SetProperty(ref _searchVehicleText, value); }
+        public string SearchVehicleText { get => _searchVehicleText; set { _searchVehicleText = value; RaisePropertyChanged(); } }
         DateTime _secondDate;
-        public DateTime SecondDate { get => _secondDate; set => SetProperty(ref _secondDate, value); }
+        public DateTime SecondDate { get => _secondDate; set { _secondDate = value; RaisePropertyChanged(); } }
         string _selectedDateType;
-        public string SelectedDateType { get => _selectedDateType; set => SetProperty(ref _selectedDateType, value); }
+        public string SelectedDateType { get => _selectedDateType; set { _selectedDateType = value; RaisePropertyChanged(); } }
         string _selectedTotalType;
-        public string SelectedTotalType { get => _selectedTotalType; set => SetProperty(ref _selectedTotalType, value); }
+        public string SelectedTotalType { get => _selectedTotalType; set { _selectedTotalType = value; RaisePropertyChanged(); } }
         string _selectedVinType;
-        public string SelectedVinType { get => _selectedVinType; set => SetProperty(ref _selectedVinType, value); }
+        public string SelectedVinType { get => _selectedVinType; set { _selectedVinType = value; RaisePropertyChanged(); } }
         bool _showBusyIndicator;
-        public bool ShowBusyIndicator { get => _showBusyIndicator; set => SetProperty(ref _showBusyIndicator, value); }
+        public bool ShowBusyIndicator { get => _showBusyIndicator; set { _showBusyIndicator = value; RaisePropertyChanged(); } }
         bool _showEnterEmailPopUp;
-        public bool ShowEnterEmailPopUp { get => _showEnterEmailPopUp; set => SetProperty(ref _showEnterEmailPopUp, value); }
+        public bool ShowEnterEmailPopUp { get => _showEnterEmailPopUp; set { _showEnterEmailPopUp = value; RaisePropertyChanged(); } }
         bool _showImage;
-        public bool ShowImage { get => _showImage; set => SetProperty(ref _showImage, value); }
+        public bool ShowImage { get => _showImage; set { _showImage = value; RaisePropertyChanged(); } }
         bool _showLeftColumn;
-        public bool ShowLeftColumn { get => _showLeftColumn; set => SetProperty(ref _showLeftColumn, value); }
+        public bool ShowLeftColumn { get => _showLeftColumn; set { _showLeftColumn = value; RaisePropertyChanged(); } }
         string _textDate;
-        public string TextDate { get => _textDate; set => SetProperty(ref _textDate, value); }
+        public string TextDate { get => _textDate; set { _textDate = value; RaisePropertyChanged(); } }
     }
 }

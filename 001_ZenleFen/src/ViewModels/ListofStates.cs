@@ -10,7 +10,7 @@ namespace ZenleFen.ViewModels
     {
         public string SelectionImage { get; set; }
         bool _isSelected;
-        public bool IsSelected { get => _isSelected; set => SetProperty(ref _isSelected, value); }
+        public bool IsSelected { get => _isSelected; set { _isSelected = value; RaisePropertyChanged(); } }
         public string SelectionImageAutomationId { get; set; }
         public string StateName { get; set; }
         public string StateNameAutomationId { get; set; }

@@ -16,104 +16,104 @@ namespace ZenleFen.ViewModels
     public class LocationSearchModel : ObservableBase
     {
         CustomPin _alrarelPin;
-        public CustomPin AlrarelPin { get => _alrarelPin; set => SetProperty(ref _alrarelPin, value); }
+        public CustomPin AlrarelPin { get => _alrarelPin; set { _alrarelPin = value; RaisePropertyChanged(); } }
         string _city;
-        public string City { get => _city; set => SetProperty(ref _city, value); }
+        public string City { get => _city; set { _city = value; RaisePropertyChanged(); } }
         string _currentLocationImage;
-        public string CurrentLocationImage { get => _currentLocationImage; set => SetProperty(ref _currentLocationImage, value); }
+        public string CurrentLocationImage { get => _currentLocationImage; set { _currentLocationImage = value; RaisePropertyChanged(); } }
         public MockServices.IDemoLocationSearchDatabaseMethods DemoLocationSearchDatabaseMethods => ViewModelLocator.Locator.DemoLocationsDatabaseMethods;
         bool _doesDBHasData;
-        public bool DoesDBHasData { get => _doesDBHasData; set => SetProperty(ref _doesDBHasData, value); }
+        public bool DoesDBHasData { get => _doesDBHasData; set { _doesDBHasData = value; RaisePropertyChanged(); } }
         double _drivingDistance;
-        public double DrivingDistance { get => _drivingDistance; set => SetProperty(ref _drivingDistance, value); }
+        public double DrivingDistance { get => _drivingDistance; set { _drivingDistance = value; RaisePropertyChanged(); } }
         FilterToggleEnum _filterToggleType;
-        public FilterToggleEnum FilterToggleType { get => _filterToggleType; set => SetProperty(ref _filterToggleType, value); }
+        public FilterToggleEnum FilterToggleType { get => _filterToggleType; set { _filterToggleType = value; RaisePropertyChanged(); } }
         string _fuelPriceDateText;
-        public string FuelPriceDateText { get => _fuelPriceDateText; set => SetProperty(ref _fuelPriceDateText, value); }
+        public string FuelPriceDateText { get => _fuelPriceDateText; set { _fuelPriceDateText = value; RaisePropertyChanged(); } }
         List<GeoLocation> _geoLocationList;
-        public List<GeoLocation> GeoLocationList { get => _geoLocationList; set => SetProperty(ref _geoLocationList, value); }
+        public List<GeoLocation> GeoLocationList { get => _geoLocationList; set { _geoLocationList = value; RaisePropertyChanged(); } }
         bool _isAlrarel;
-        public bool IsAlrarel { get => _isAlrarel; set => SetProperty(ref _isAlrarel, value); }
+        public bool IsAlrarel { get => _isAlrarel; set { _isAlrarel = value; RaisePropertyChanged(); } }
         bool _isAlrarelFuelIconVisible;
-        public bool IsAlrarelFuelIconVisible { get => _isAlrarelFuelIconVisible; set => SetProperty(ref _isAlrarelFuelIconVisible, value); }
+        public bool IsAlrarelFuelIconVisible { get => _isAlrarelFuelIconVisible; set { _isAlrarelFuelIconVisible = value; RaisePropertyChanged(); } }
         bool _isCurrentLocationTapped;
-        public bool IsCurrentLocationTapped { get => _isCurrentLocationTapped; set => SetProperty(ref _isCurrentLocationTapped, value); }
+        public bool IsCurrentLocationTapped { get => _isCurrentLocationTapped; set { _isCurrentLocationTapped = value; RaisePropertyChanged(); } }
         bool _iSFilterVisibile;
-        public bool ISFilterVisibile { get => _iSFilterVisibile; set => SetProperty(ref _iSFilterVisibile, value); }
+        public bool ISFilterVisibile { get => _iSFilterVisibile; set { _iSFilterVisibile = value; RaisePropertyChanged(); } }
         bool _iSFuelFilterVisible;
-        public bool ISFuelFilterVisible { get => _iSFuelFilterVisible; set => SetProperty(ref _iSFuelFilterVisible, value); }
+        public bool ISFuelFilterVisible { get => _iSFuelFilterVisible; set { _iSFuelFilterVisible = value; RaisePropertyChanged(); } }
         bool _isLocationSearchComponentEnabled;
-        public bool IsLocationSearchComponentEnabled { get => _isLocationSearchComponentEnabled; set => SetProperty(ref _isLocationSearchComponentEnabled, value); }
+        public bool IsLocationSearchComponentEnabled { get => _isLocationSearchComponentEnabled; set { _isLocationSearchComponentEnabled = value; RaisePropertyChanged(); } }
         bool _isRedoSearch;
-        public bool IsRedoSearch { get => _isRedoSearch; set => SetProperty(ref _isRedoSearch, value); }
+        public bool IsRedoSearch { get => _isRedoSearch; set { _isRedoSearch = value; RaisePropertyChanged(); } }
         bool _iSRentalFilterVisibile;
-        public bool ISRentalFilterVisibile { get => _iSRentalFilterVisibile; set => SetProperty(ref _iSRentalFilterVisibile, value); }
+        public bool ISRentalFilterVisibile { get => _iSRentalFilterVisibile; set { _iSRentalFilterVisibile = value; RaisePropertyChanged(); } }
         bool _isSearched;
-        public bool IsSearched { get => _isSearched; set => SetProperty(ref _isSearched, value); }
+        public bool IsSearched { get => _isSearched; set { _isSearched = value; RaisePropertyChanged(); } }
         bool _iSServiceFilterVisibile;
-        public bool ISServiceFilterVisibile { get => _iSServiceFilterVisibile; set => SetProperty(ref _iSServiceFilterVisibile, value); }
+        public bool ISServiceFilterVisibile { get => _iSServiceFilterVisibile; set { _iSServiceFilterVisibile = value; RaisePropertyChanged(); } }
         bool _iSUsedTrucksFilterVisible;
-        public bool ISUsedTrucksFilterVisible { get => _iSUsedTrucksFilterVisible; set => SetProperty(ref _iSUsedTrucksFilterVisible, value); }
+        public bool ISUsedTrucksFilterVisible { get => _iSUsedTrucksFilterVisible; set { _iSUsedTrucksFilterVisible = value; RaisePropertyChanged(); } }
         bool _isVehicleScanned;
-        public bool IsVehicleScanned { get => _isVehicleScanned; set => SetProperty(ref _isVehicleScanned, value); }
+        public bool IsVehicleScanned { get => _isVehicleScanned; set { _isVehicleScanned = value; RaisePropertyChanged(); } }
         bool _isVisibleFuelPriceDate;
-        public bool IsVisibleFuelPriceDate { get => _isVisibleFuelPriceDate; set => SetProperty(ref _isVisibleFuelPriceDate, value); }
+        public bool IsVisibleFuelPriceDate { get => _isVisibleFuelPriceDate; set { _isVisibleFuelPriceDate = value; RaisePropertyChanged(); } }
         bool _isVisibleRedoSerach;
-        public bool IsVisibleRedoSerach { get => _isVisibleRedoSerach; set => SetProperty(ref _isVisibleRedoSerach, value); }
+        public bool IsVisibleRedoSerach { get => _isVisibleRedoSerach; set { _isVisibleRedoSerach = value; RaisePropertyChanged(); } }
         bool _isVisibleRegisterSuccessPopUp;
-        public bool IsVisibleRegisterSuccessPopUp { get => _isVisibleRegisterSuccessPopUp; set => SetProperty(ref _isVisibleRegisterSuccessPopUp, value); }
+        public bool IsVisibleRegisterSuccessPopUp { get => _isVisibleRegisterSuccessPopUp; set { _isVisibleRegisterSuccessPopUp = value; RaisePropertyChanged(); } }
         double _latitude;
-        public double Latitude { get => _latitude; set => SetProperty(ref _latitude, value); }
+        public double Latitude { get => _latitude; set { _latitude = value; RaisePropertyChanged(); } }
         bool _locationDiesel;
-        public bool LocationDiesel { get => _locationDiesel; set => SetProperty(ref _locationDiesel, value); }
+        public bool LocationDiesel { get => _locationDiesel; set { _locationDiesel = value; RaisePropertyChanged(); } }
         Fuel _locationFuel;
-        public Fuel LocationFuel { get => _locationFuel; set => SetProperty(ref _locationFuel, value); }
+        public Fuel LocationFuel { get => _locationFuel; set { _locationFuel = value; RaisePropertyChanged(); } }
         int _locationId;
-        public int LocationId { get => _locationId; set => SetProperty(ref _locationId, value); }
+        public int LocationId { get => _locationId; set { _locationId = value; RaisePropertyChanged(); } }
         string _locationName;
-        public string LocationName { get => _locationName; set => SetProperty(ref _locationName, value); }
+        public string LocationName { get => _locationName; set { _locationName = value; RaisePropertyChanged(); } }
         Rental _locationRentals;
-        public Rental LocationRentals { get => _locationRentals; set => SetProperty(ref _locationRentals, value); }
+        public Rental LocationRentals { get => _locationRentals; set { _locationRentals = value; RaisePropertyChanged(); } }
         List<LocationSearchModel> _locationSearchModelList;
-        public List<LocationSearchModel> LocationSearchModelList { get => _locationSearchModelList; set => SetProperty(ref _locationSearchModelList, value); }
+        public List<LocationSearchModel> LocationSearchModelList { get => _locationSearchModelList; set { _locationSearchModelList = value; RaisePropertyChanged(); } }
         Shop _locationShop;
-        public Shop LocationShop { get => _locationShop; set => SetProperty(ref _locationShop, value); }
+        public Shop LocationShop { get => _locationShop; set { _locationShop = value; RaisePropertyChanged(); } }
         Models.UsedVehicleSales _locationUsedVehicleSales;
-        public Models.UsedVehicleSales LocationUsedVehicleSales { get => _locationUsedVehicleSales; set => SetProperty(ref _locationUsedVehicleSales, value); }
+        public Models.UsedVehicleSales LocationUsedVehicleSales { get => _locationUsedVehicleSales; set { _locationUsedVehicleSales = value; RaisePropertyChanged(); } }
         double _longitude;
-        public double Longitude { get => _longitude; set => SetProperty(ref _longitude, value); }
+        public double Longitude { get => _longitude; set { _longitude = value; RaisePropertyChanged(); } }
         double _mapAltiude;
-        public double MapAltiude { get => _mapAltiude; set => SetProperty(ref _mapAltiude, value); }
+        public double MapAltiude { get => _mapAltiude; set { _mapAltiude = value; RaisePropertyChanged(); } }
         ObservableCollection<LocationSearchModel> _mapPageModels;
-        public ObservableCollection<LocationSearchModel> MapPageModels { get => _mapPageModels; set => SetProperty(ref _mapPageModels, value); }
+        public ObservableCollection<LocationSearchModel> MapPageModels { get => _mapPageModels; set { _mapPageModels = value; RaisePropertyChanged(); } }
         MapControl _myMap;
-        public MapControl MyMap { get => _myMap; set => SetProperty(ref _myMap, value); }
+        public MapControl MyMap { get => _myMap; set { _myMap = value; RaisePropertyChanged(); } }
         double _previousMapAltiude;
-        public double PreviousMapAltiude { get => _previousMapAltiude; set => SetProperty(ref _previousMapAltiude, value); }
+        public double PreviousMapAltiude { get => _previousMapAltiude; set { _previousMapAltiude = value; RaisePropertyChanged(); } }
         double _radiusWhileZooming;
-        public double RadiusWhileZooming { get => _radiusWhileZooming; set => SetProperty(ref _radiusWhileZooming, value); }
+        public double RadiusWhileZooming { get => _radiusWhileZooming; set { _radiusWhileZooming = value; RaisePropertyChanged(); } }
         double _redoSearchLocationLatitude;
-        public double RedoSearchLocationLatitude { get => _redoSearchLocationLatitude; set => SetProperty(ref _redoSearchLocationLatitude, value); }
+        public double RedoSearchLocationLatitude { get => _redoSearchLocationLatitude; set { _redoSearchLocationLatitude = value; RaisePropertyChanged(); } }
         double _redoSearchLocationLongitude;
-        public double RedoSearchLocationLongitude { get => _redoSearchLocationLongitude; set => SetProperty(ref _redoSearchLocationLongitude, value); }
+        public double RedoSearchLocationLongitude { get => _redoSearchLocationLongitude; set { _redoSearchLocationLongitude = value; RaisePropertyChanged(); } }
         string _searchByLocationName;
-        public string SearchByLocationName { get => _searchByLocationName; set => SetProperty(ref _searchByLocationName, value); }
+        public string SearchByLocationName { get => _searchByLocationName; set { _searchByLocationName = value; RaisePropertyChanged(); } }
         string _searchEntryBordercolor;
-        public string SearchEntryBordercolor { get => _searchEntryBordercolor; set => SetProperty(ref _searchEntryBordercolor, value); }
+        public string SearchEntryBordercolor { get => _searchEntryBordercolor; set { _searchEntryBordercolor = value; RaisePropertyChanged(); } }
         string _searchText;
-        public string SearchText { get => _searchText; set => SetProperty(ref _searchText, value); }
+        public string SearchText { get => _searchText; set { _searchText = value; RaisePropertyChanged(); } }
         bool _showBusyIndicator;
-        public bool ShowBusyIndicator { get => _showBusyIndicator; set => SetProperty(ref _showBusyIndicator, value); }
+        public bool ShowBusyIndicator { get => _showBusyIndicator; set { _showBusyIndicator = value; RaisePropertyChanged(); } }
         string _state;
-        public string State { get => _state; set => SetProperty(ref _state, value); }
+        public string State { get => _state; set { _state = value; RaisePropertyChanged(); } }
         string _street2;
-        public string Street2 { get => _street2; set => SetProperty(ref _street2, value); }
+        public string Street2 { get => _street2; set { _street2 = value; RaisePropertyChanged(); } }
         double _userLocationLatitude;
-        public double UserLocationLatitude { get => _userLocationLatitude; set => SetProperty(ref _userLocationLatitude, value); }
+        public double UserLocationLatitude { get => _userLocationLatitude; set { _userLocationLatitude = value; RaisePropertyChanged(); } }
         double _userLocationLongitude;
-        public double UserLocationLongitude { get => _userLocationLongitude; set => SetProperty(ref _userLocationLongitude, value); }
+        public double UserLocationLongitude { get => _userLocationLongitude; set { _userLocationLongitude = value; RaisePropertyChanged(); } }
         string _zip;
-        public string Zip { get => _zip; set => SetProperty(ref _zip, value); }
+        public string Zip { get => _zip; set { _zip = value; RaisePropertyChanged(); } }
 
         public LocationSearchModel()
         {

@@ -14,27 +14,27 @@ namespace ZenleFen.ViewModels
         public MockServices.IDemoLocationSearchDatabaseMethods DemoLocationSearchDatabaseMethods => ViewModelLocator.Locator.DemoLocationsDatabaseMethods;
         public MockServices.IDemoUserDatabaseMethods DemoUserDatabaseMethods => ViewModelLocator.Locator.DemoUserDatabaseMethods;
         string _emailEntryBordercolor;
-        public string EmailEntryBordercolor { get => _emailEntryBordercolor; set => SetProperty(ref _emailEntryBordercolor, value); }
+        public string EmailEntryBordercolor { get => _emailEntryBordercolor; set { _emailEntryBordercolor = value; RaisePropertyChanged(); } }
         public bool isBusy;
-        public bool IsBusy { get => isBusy; set => SetProperty(ref isBusy, value); }
+        public bool IsBusy { get => isBusy; set { isBusy = value; RaisePropertyChanged(); } }
         bool _isEmailVisible;
-        public bool IsEmailVisible { get => _isEmailVisible; set => SetProperty(ref _isEmailVisible, value); }
+        public bool IsEmailVisible { get => _isEmailVisible; set { _isEmailVisible = value; RaisePropertyChanged(); } }
         bool _isPasswordVisible;
-        public bool IsPasswordVisible { get => _isPasswordVisible; set => SetProperty(ref _isPasswordVisible, value); }
+        public bool IsPasswordVisible { get => _isPasswordVisible; set { _isPasswordVisible = value; RaisePropertyChanged(); } }
         string _lblEmailError;
-        public string LblEmailError { get => _lblEmailError; set => SetProperty(ref _lblEmailError, value); }
+        public string LblEmailError { get => _lblEmailError; set { _lblEmailError = value; RaisePropertyChanged(); } }
         string _lblPasswordError;
-        public string LblPasswordError { get => _lblPasswordError; set => SetProperty(ref _lblPasswordError, value); }
+        public string LblPasswordError { get => _lblPasswordError; set { _lblPasswordError = value; RaisePropertyChanged(); } }
         public ILocationSearchService LocationSearchService => Mvx.IoCProvider.Resolve<ILocationSearchService>();
         string _message;
-        public string Message { get => _message; set => SetProperty(ref _message, value); }
+        public string Message { get => _message; set { _message = value; RaisePropertyChanged(); } }
         string _passwordEntryBordercolor;
-        public string PasswordEntryBordercolor { get => _passwordEntryBordercolor; set => SetProperty(ref _passwordEntryBordercolor, value); }
+        public string PasswordEntryBordercolor { get => _passwordEntryBordercolor; set { _passwordEntryBordercolor = value; RaisePropertyChanged(); } }
         string _txtEmail;
-        public string TxtEmail { get => _txtEmail; set => SetProperty(ref _txtEmail, value); }
+        public string TxtEmail { get => _txtEmail; set { _txtEmail = value; RaisePropertyChanged(); } }
         string _txtPassword;
-        public string TxtPassword { get => _txtPassword; set => SetProperty(ref _txtPassword, value); }
+        public string TxtPassword { get => _txtPassword; set { _txtPassword = value; RaisePropertyChanged(); } }
         UserInformation _userInformation;
-        public UserInformation UserInformation { get => _userInformation; set => SetProperty(ref _userInformation, value); }
+        public UserInformation UserInformation { get => _userInformation; set { _userInformation = value; RaisePropertyChanged(); } }
     }
 }

@@ -12,24 +12,24 @@ namespace ZenleFen.ViewModels
     public class MyGroupModel : ObservableBase
     {
         ObservableCollection<GroupInfo> _groupList;
-        public ObservableCollection<GroupInfo> GroupList { get => _groupList; set => SetProperty(ref _groupList, value); }
+        public ObservableCollection<GroupInfo> GroupList { get => _groupList; set { _groupList = value; RaisePropertyChanged(); } }
         bool _isFromScheduleService;
-        public bool IsFromScheduleService { get => _isFromScheduleService; set => SetProperty(ref _isFromScheduleService, value); }
+        public bool IsFromScheduleService { get => _isFromScheduleService; set { _isFromScheduleService = value; RaisePropertyChanged(); } }
         bool _isNewGroupNameLayoutVisible;
-        public bool IsNewGroupNameLayoutVisible { get => _isNewGroupNameLayoutVisible; set => SetProperty(ref _isNewGroupNameLayoutVisible, value); }
+        public bool IsNewGroupNameLayoutVisible { get => _isNewGroupNameLayoutVisible; set { _isNewGroupNameLayoutVisible = value; RaisePropertyChanged(); } }
         bool _isNoDataFound;
-        public bool IsNoDataFound { get => _isNoDataFound; set => SetProperty(ref _isNoDataFound, value); }
+        public bool IsNoDataFound { get => _isNoDataFound; set { _isNoDataFound = value; RaisePropertyChanged(); } }
         bool _isReNameGroup;
-        public bool IsReNameGroup { get => _isReNameGroup; set => SetProperty(ref _isReNameGroup, value); }
+        public bool IsReNameGroup { get => _isReNameGroup; set { _isReNameGroup = value; RaisePropertyChanged(); } }
         string _newGroupHeading;
-        public string NewGroupHeading { get => _newGroupHeading; set => SetProperty(ref _newGroupHeading, value); }
+        public string NewGroupHeading { get => _newGroupHeading; set { _newGroupHeading = value; RaisePropertyChanged(); } }
         string _newGroupName;
-        public string NewGroupName { get => _newGroupName; set => SetProperty(ref _newGroupName, value); }
+        public string NewGroupName { get => _newGroupName; set { _newGroupName = value; RaisePropertyChanged(); } }
         Color _nextButtonColor;
-        public Color NextButtonColor { get => _nextButtonColor; set => SetProperty(ref _nextButtonColor, value); }
+        public Color NextButtonColor { get => _nextButtonColor; set { _nextButtonColor = value; RaisePropertyChanged(); } }
         Group _seletedGroupInfo;
-        public Group SeletedGroupInfo { get => _seletedGroupInfo; set => SetProperty(ref _seletedGroupInfo, value); }
+        public Group SeletedGroupInfo { get => _seletedGroupInfo; set { _seletedGroupInfo = value; RaisePropertyChanged(); } }
         bool _showBusyIndicator;
-        public bool ShowBusyIndicator { get => _showBusyIndicator; set => SetProperty(ref _showBusyIndicator, value); }
+        public bool ShowBusyIndicator { get => _showBusyIndicator; set { _showBusyIndicator = value; RaisePropertyChanged(); } }
     }
 }

@@ -12,42 +12,42 @@ namespace ZenleFen.ViewModels
     public class NewVehicleGroupModel : ObservableBase
     {
         List<AddVehicles> _addVehicles;
-        public List<AddVehicles> AddVehicles { get => _addVehicles; set => SetProperty(ref _addVehicles, value); }
+        public List<AddVehicles> AddVehicles { get => _addVehicles; set { _addVehicles = value; RaisePropertyChanged(); } }
         List<DeleteVehicles> _deleteVehicles;
-        public List<DeleteVehicles> DeleteVehicles { get => _deleteVehicles; set => SetProperty(ref _deleteVehicles, value); }
+        public List<DeleteVehicles> DeleteVehicles { get => _deleteVehicles; set { _deleteVehicles = value; RaisePropertyChanged(); } }
         bool _isNoDataFound;
-        public bool IsNoDataFound { get => _isNoDataFound; set => SetProperty(ref _isNoDataFound, value); }
+        public bool IsNoDataFound { get => _isNoDataFound; set { _isNoDataFound = value; RaisePropertyChanged(); } }
         List<string> _listLocationName;
-        public List<string> ListLocationName { get => _listLocationName; set => SetProperty(ref _listLocationName, value); }
+        public List<string> ListLocationName { get => _listLocationName; set { _listLocationName = value; RaisePropertyChanged(); } }
         List<string> _listVinType;
-        public List<string> ListVinType { get => _listVinType; set => SetProperty(ref _listVinType, value); }
+        public List<string> ListVinType { get => _listVinType; set { _listVinType = value; RaisePropertyChanged(); } }
         string _newGroupNameText;
-        public string NewGroupNameText { get => _newGroupNameText; set => SetProperty(ref _newGroupNameText, value); }
+        public string NewGroupNameText { get => _newGroupNameText; set { _newGroupNameText = value; RaisePropertyChanged(); } }
         ObservableCollection<VehicleInformation> _newVehicleList;
-        public ObservableCollection<VehicleInformation> NewVehicleList { get => _newVehicleList; set => SetProperty(ref _newVehicleList, value); }
+        public ObservableCollection<VehicleInformation> NewVehicleList { get => _newVehicleList; set { _newVehicleList = value; RaisePropertyChanged(); } }
         ObservableCollection<VehicleInformation> _scheduleServiceList;
-        public ObservableCollection<VehicleInformation> ScheduleServiceList { get => _scheduleServiceList; set => SetProperty(ref _scheduleServiceList, value); }
+        public ObservableCollection<VehicleInformation> ScheduleServiceList { get => _scheduleServiceList; set { _scheduleServiceList = value; RaisePropertyChanged(); } }
         ObservableCollection<VehicleInformation> _scheduleServiceSortList;
-        public ObservableCollection<VehicleInformation> ScheduleServiceSortList { get => _scheduleServiceSortList; set => SetProperty(ref _scheduleServiceSortList, value); }
+        public ObservableCollection<VehicleInformation> ScheduleServiceSortList { get => _scheduleServiceSortList; set { _scheduleServiceSortList = value; RaisePropertyChanged(); } }
         string _searchImage;
-        public string SearchImage { get => _searchImage; set => SetProperty(ref _searchImage, value); }
+        public string SearchImage { get => _searchImage; set { _searchImage = value; RaisePropertyChanged(); } }
         string _searchVehicleText;
-        public string SearchVehicleText { get => _searchVehicleText; set => SetProperty(ref _searchVehicleText, value); }
+        public string SearchVehicleText { get => _searchVehicleText; set { _searchVehicleText = value; RaisePropertyChanged(); } }
         string _selectedDateType;
-        public string SelectedDateType { get => _selectedDateType; set => SetProperty(ref _selectedDateType, value); }
+        public string SelectedDateType { get => _selectedDateType; set { _selectedDateType = value; RaisePropertyChanged(); } }
         int _selectedIndex;
-        public int SelectedIndex { get => _selectedIndex; set => SetProperty(ref _selectedIndex, value); }
+        public int SelectedIndex { get => _selectedIndex; set { _selectedIndex = value; RaisePropertyChanged(); } }
         int _selectedPickerDateTypeIndex;
-        public int SelectedPickerDateTypeIndex { get => _selectedPickerDateTypeIndex; set => SetProperty(ref _selectedPickerDateTypeIndex, value); }
+        public int SelectedPickerDateTypeIndex { get => _selectedPickerDateTypeIndex; set { _selectedPickerDateTypeIndex = value; RaisePropertyChanged(); } }
         string _selectedVinType;
-        public string SelectedVinType { get => _selectedVinType; set => SetProperty(ref _selectedVinType, value); }
+        public string SelectedVinType { get => _selectedVinType; set { _selectedVinType = value; RaisePropertyChanged(); } }
         int _selectedVinTypeIndex;
-        public int SelectedVinTypeIndex { get => _selectedVinTypeIndex; set => SetProperty(ref _selectedVinTypeIndex, value); }
+        public int SelectedVinTypeIndex { get => _selectedVinTypeIndex; set { _selectedVinTypeIndex = value; RaisePropertyChanged(); } }
         public bool showBusyIndicator;
-        public bool ShowBusyIndicator { get => showBusyIndicator; set => SetProperty(ref showBusyIndicator, value); }
+        public bool ShowBusyIndicator { get => showBusyIndicator; set { showBusyIndicator = value; RaisePropertyChanged(); } }
         bool _showLeftColumn;
-        public bool ShowLeftColumn { get => _showLeftColumn; set => SetProperty(ref _showLeftColumn, value); }
+        public bool ShowLeftColumn { get => _showLeftColumn; set { _showLeftColumn = value; RaisePropertyChanged(); } }
         UnitInformation _unitInfo;
-        public UnitInformation UnitInfo { get => _unitInfo; set => SetProperty(ref _unitInfo, value); }
+        public UnitInformation UnitInfo { get => _unitInfo; set { _unitInfo = value; RaisePropertyChanged(); } }
     }
 }

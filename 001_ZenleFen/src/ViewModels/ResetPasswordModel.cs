@@ -9,14 +9,14 @@ namespace ZenleFen.ViewModels
     public class ResetPasswordModel : ObservableBase
     {
         string _entryBorderColor;
-        public string EntryBorderColor { get => _entryBorderColor; set => SetProperty(ref _entryBorderColor, value); }
+        public string EntryBorderColor { get => _entryBorderColor; set { _entryBorderColor = value; RaisePropertyChanged(); } }
         string _errorMessage;
-        public string ErrorMessage { get => _errorMessage; set => SetProperty(ref _errorMessage, value); }
+        public string ErrorMessage { get => _errorMessage; set { _errorMessage = value; RaisePropertyChanged(); } }
         bool _isNotValidEmail;
-        public bool IsNotValidEmail { get => _isNotValidEmail; set => SetProperty(ref _isNotValidEmail, value); }
+        public bool IsNotValidEmail { get => _isNotValidEmail; set { _isNotValidEmail = value; RaisePropertyChanged(); } }
         bool _isOverlayVisible;
-        public bool IsOverlayVisible { get => _isOverlayVisible; set => SetProperty(ref _isOverlayVisible, value); }
+        public bool IsOverlayVisible { get => _isOverlayVisible; set { _isOverlayVisible = value; RaisePropertyChanged(); } }
         string _userEmail;
-        public string UserEmail { get => _userEmail; set => SetProperty(ref _userEmail, value); }
+        public string UserEmail { get => _userEmail; set { _userEmail = value; RaisePropertyChanged(); } }
     }
 }

@@ -16,125 +16,125 @@ namespace ZenleFen.ViewModels
     {
         public MockServices.IDemoUserDatabaseMethods DemoUserDatabaseMethods => ViewModelLocator.Locator.DemoUserDatabaseMethods;
         Color _driverBackgroundColor;
-        public Color DriverBackgroundColor { get => _driverBackgroundColor; set => SetProperty(ref _driverBackgroundColor, value); }
+        public Color DriverBackgroundColor { get => _driverBackgroundColor; set { _driverBackgroundColor = value; RaisePropertyChanged(); } }
         string _driverCheckImage;
-        public string DriverCheckImage { get => _driverCheckImage; set => SetProperty(ref _driverCheckImage, value); }
+        public string DriverCheckImage { get => _driverCheckImage; set { _driverCheckImage = value; RaisePropertyChanged(); } }
         Color _driverTextColor;
-        public Color DriverTextColor { get => _driverTextColor; set => SetProperty(ref _driverTextColor, value); }
+        public Color DriverTextColor { get => _driverTextColor; set { _driverTextColor = value; RaisePropertyChanged(); } }
         string _editLesseeEntryBordercolor;
-        public string EditLesseeEntryBordercolor { get => _editLesseeEntryBordercolor; set => SetProperty(ref _editLesseeEntryBordercolor, value); }
+        public string EditLesseeEntryBordercolor { get => _editLesseeEntryBordercolor; set { _editLesseeEntryBordercolor = value; RaisePropertyChanged(); } }
         string _emailAddress;
-        public string EmailAddress { get => _emailAddress; set => SetProperty(ref _emailAddress, value); }
+        public string EmailAddress { get => _emailAddress; set { _emailAddress = value; RaisePropertyChanged(); } }
         string _enterNumber;
-        public string EnterNumber { get => _enterNumber; set => SetProperty(ref _enterNumber, value); }
+        public string EnterNumber { get => _enterNumber; set { _enterNumber = value; RaisePropertyChanged(); } }
         Entitlements _entitlements;
-        public Entitlements Entitlements { get => _entitlements; set => SetProperty(ref _entitlements, value); }
+        public Entitlements Entitlements { get => _entitlements; set { _entitlements = value; RaisePropertyChanged(); } }
         string _entryBordercolor;
-        public string EntryBordercolor { get => _entryBordercolor; set => SetProperty(ref _entryBordercolor, value); }
+        public string EntryBordercolor { get => _entryBordercolor; set { _entryBordercolor = value; RaisePropertyChanged(); } }
         string _errorMessage;
-        public string ErrorMessage { get => _errorMessage; set => SetProperty(ref _errorMessage, value); }
+        public string ErrorMessage { get => _errorMessage; set { _errorMessage = value; RaisePropertyChanged(); } }
         Color _fleetBackgroundColor;
-        public Color FleetBackgroundColor { get => _fleetBackgroundColor; set => SetProperty(ref _fleetBackgroundColor, value); }
+        public Color FleetBackgroundColor { get => _fleetBackgroundColor; set { _fleetBackgroundColor = value; RaisePropertyChanged(); } }
         string _fleetCheckImage;
-        public string FleetCheckImage { get => _fleetCheckImage; set => SetProperty(ref _fleetCheckImage, value); }
+        public string FleetCheckImage { get => _fleetCheckImage; set { _fleetCheckImage = value; RaisePropertyChanged(); } }
         Color _fleetTextColor;
-        public Color FleetTextColor { get => _fleetTextColor; set => SetProperty(ref _fleetTextColor, value); }
+        public Color FleetTextColor { get => _fleetTextColor; set { _fleetTextColor = value; RaisePropertyChanged(); } }
         bool _isBusy;
-        public bool IsBusy { get => _isBusy; set => SetProperty(ref _isBusy, value); }
+        public bool IsBusy { get => _isBusy; set { _isBusy = value; RaisePropertyChanged(); } }
         bool _isDriverQuestionAnswered;
-        public bool IsDriverQuestionAnswered { get => _isDriverQuestionAnswered; set => SetProperty(ref _isDriverQuestionAnswered, value); }
+        public bool IsDriverQuestionAnswered { get => _isDriverQuestionAnswered; set { _isDriverQuestionAnswered = value; RaisePropertyChanged(); } }
         bool _isDriverQuestionVisible;
-        public bool IsDriverQuestionVisible { get => _isDriverQuestionVisible; set => SetProperty(ref _isDriverQuestionVisible, value); }
+        public bool IsDriverQuestionVisible { get => _isDriverQuestionVisible; set { _isDriverQuestionVisible = value; RaisePropertyChanged(); } }
         bool _isDriverSelected;
-        public bool IsDriverSelected { get => _isDriverSelected; set => SetProperty(ref _isDriverSelected, value); }
+        public bool IsDriverSelected { get => _isDriverSelected; set { _isDriverSelected = value; RaisePropertyChanged(); } }
         bool _isEdit;
-        public bool IsEdit { get => _isEdit; set => SetProperty(ref _isEdit, value); }
+        public bool IsEdit { get => _isEdit; set { _isEdit = value; RaisePropertyChanged(); } }
         bool _isEditedLesseeErrorVisible;
-        public bool IsEditedLesseeErrorVisible { get => _isEditedLesseeErrorVisible; set => SetProperty(ref _isEditedLesseeErrorVisible, value); }
+        public bool IsEditedLesseeErrorVisible { get => _isEditedLesseeErrorVisible; set { _isEditedLesseeErrorVisible = value; RaisePropertyChanged(); } }
         bool _isEditEnable;
-        public bool IsEditEnable { get => _isEditEnable; set => SetProperty(ref _isEditEnable, value); }
+        public bool IsEditEnable { get => _isEditEnable; set { _isEditEnable = value; RaisePropertyChanged(); } }
         bool _isEditFleet;
-        public bool IsEditFleet { get => _isEditFleet; set => SetProperty(ref _isEditFleet, value); }
+        public bool IsEditFleet { get => _isEditFleet; set { _isEditFleet = value; RaisePropertyChanged(); } }
         bool _isEditOther;
-        public bool IsEditOther { get => _isEditOther; set => SetProperty(ref _isEditOther, value); }
+        public bool IsEditOther { get => _isEditOther; set { _isEditOther = value; RaisePropertyChanged(); } }
         bool _isEditTextBoxVisible;
-        public bool IsEditTextBoxVisible { get => _isEditTextBoxVisible; set => SetProperty(ref _isEditTextBoxVisible, value); }
+        public bool IsEditTextBoxVisible { get => _isEditTextBoxVisible; set { _isEditTextBoxVisible = value; RaisePropertyChanged(); } }
         bool _isEntryVisible;
-        public bool IsEntryVisible { get => _isEntryVisible; set => SetProperty(ref _isEntryVisible, value); }
+        public bool IsEntryVisible { get => _isEntryVisible; set { _isEntryVisible = value; RaisePropertyChanged(); } }
         bool _isErrorMessageVisibile;
-        public bool IsErrorMessageVisibile { get => _isErrorMessageVisibile; set => SetProperty(ref _isErrorMessageVisibile, value); }
+        public bool IsErrorMessageVisibile { get => _isErrorMessageVisibile; set { _isErrorMessageVisibile = value; RaisePropertyChanged(); } }
         bool _isFleetListVisible;
-        public bool IsFleetListVisible { get => _isFleetListVisible; set => SetProperty(ref _isFleetListVisible, value); }
+        public bool IsFleetListVisible { get => _isFleetListVisible; set { _isFleetListVisible = value; RaisePropertyChanged(); } }
         bool _isFleetQuestionAnswered;
-        public bool IsFleetQuestionAnswered { get => _isFleetQuestionAnswered; set => SetProperty(ref _isFleetQuestionAnswered, value); }
+        public bool IsFleetQuestionAnswered { get => _isFleetQuestionAnswered; set { _isFleetQuestionAnswered = value; RaisePropertyChanged(); } }
         bool _isFleetVisible;
-        public bool IsFleetVisible { get => _isFleetVisible; set => SetProperty(ref _isFleetVisible, value); }
+        public bool IsFleetVisible { get => _isFleetVisible; set { _isFleetVisible = value; RaisePropertyChanged(); } }
         bool _isFromManageProfile;
-        public bool IsFromManageProfile { get => _isFromManageProfile; set => SetProperty(ref _isFromManageProfile, value); }
+        public bool IsFromManageProfile { get => _isFromManageProfile; set { _isFromManageProfile = value; RaisePropertyChanged(); } }
         bool _isListVisible;
-        public bool IsListVisible { get => _isListVisible; set => SetProperty(ref _isListVisible, value); }
+        public bool IsListVisible { get => _isListVisible; set { _isListVisible = value; RaisePropertyChanged(); } }
         bool _isManageProfileLabel;
-        public bool IsManageProfileLabel { get => _isManageProfileLabel; set => SetProperty(ref _isManageProfileLabel, value); }
+        public bool IsManageProfileLabel { get => _isManageProfileLabel; set { _isManageProfileLabel = value; RaisePropertyChanged(); } }
         bool _isOthersQuestionAnswered;
-        public bool IsOthersQuestionAnswered { get => _isOthersQuestionAnswered; set => SetProperty(ref _isOthersQuestionAnswered, value); }
+        public bool IsOthersQuestionAnswered { get => _isOthersQuestionAnswered; set { _isOthersQuestionAnswered = value; RaisePropertyChanged(); } }
         bool _isOthersVisible;
-        public bool IsOthersVisible { get => _isOthersVisible; set => SetProperty(ref _isOthersVisible, value); }
+        public bool IsOthersVisible { get => _isOthersVisible; set { _isOthersVisible = value; RaisePropertyChanged(); } }
         bool _isQuestionAnswered;
-        public bool IsQuestionAnswered { get => _isQuestionAnswered; set => SetProperty(ref _isQuestionAnswered, value); }
+        public bool IsQuestionAnswered { get => _isQuestionAnswered; set { _isQuestionAnswered = value; RaisePropertyChanged(); } }
         bool _isQuestionVisible;
-        public bool IsQuestionVisible { get => _isQuestionVisible; set => SetProperty(ref _isQuestionVisible, value); }
+        public bool IsQuestionVisible { get => _isQuestionVisible; set { _isQuestionVisible = value; RaisePropertyChanged(); } }
         bool _isRentalAccount;
-        public bool IsRentalAccount { get => _isRentalAccount; set => SetProperty(ref _isRentalAccount, value); }
+        public bool IsRentalAccount { get => _isRentalAccount; set { _isRentalAccount = value; RaisePropertyChanged(); } }
         bool _isRentalListVisible;
-        public bool IsRentalListVisible { get => _isRentalListVisible; set => SetProperty(ref _isRentalListVisible, value); }
+        public bool IsRentalListVisible { get => _isRentalListVisible; set { _isRentalListVisible = value; RaisePropertyChanged(); } }
         bool _isRentalsQuestionAnswered;
-        public bool IsRentalsQuestionAnswered { get => _isRentalsQuestionAnswered; set => SetProperty(ref _isRentalsQuestionAnswered, value); }
+        public bool IsRentalsQuestionAnswered { get => _isRentalsQuestionAnswered; set { _isRentalsQuestionAnswered = value; RaisePropertyChanged(); } }
         bool _isRentalVisible;
-        public bool IsRentalVisible { get => _isRentalVisible; set => SetProperty(ref _isRentalVisible, value); }
+        public bool IsRentalVisible { get => _isRentalVisible; set { _isRentalVisible = value; RaisePropertyChanged(); } }
         bool _isSuccess;
-        public bool IsSuccess { get => _isSuccess; set => SetProperty(ref _isSuccess, value); }
+        public bool IsSuccess { get => _isSuccess; set { _isSuccess = value; RaisePropertyChanged(); } }
         public string lesseeEditEntryBordercolor;
-        public string LesseeEditEntryBordercolor { get => lesseeEditEntryBordercolor; set => SetProperty(ref lesseeEditEntryBordercolor, value); }
+        public string LesseeEditEntryBordercolor { get => lesseeEditEntryBordercolor; set { lesseeEditEntryBordercolor = value; RaisePropertyChanged(); } }
         string _lesseeErrorMessageInEdit;
-        public string LesseeErrorMessageInEdit { get => _lesseeErrorMessageInEdit; set => SetProperty(ref _lesseeErrorMessageInEdit, value); }
+        public string LesseeErrorMessageInEdit { get => _lesseeErrorMessageInEdit; set { _lesseeErrorMessageInEdit = value; RaisePropertyChanged(); } }
         List<string> _lesseeList;
-        public List<string> LesseeList { get => _lesseeList; set => SetProperty(ref _lesseeList, value); }
+        public List<string> LesseeList { get => _lesseeList; set { _lesseeList = value; RaisePropertyChanged(); } }
         List<string> _lesseeNumbers;
-        public List<string> LesseeNumbers { get => _lesseeNumbers; set => SetProperty(ref _lesseeNumbers, value); }
+        public List<string> LesseeNumbers { get => _lesseeNumbers; set { _lesseeNumbers = value; RaisePropertyChanged(); } }
         Entitlements _manageProfileEntitlements;
-        public Entitlements ManageProfileEntitlements { get => _manageProfileEntitlements; set => SetProperty(ref _manageProfileEntitlements, value); }
+        public Entitlements ManageProfileEntitlements { get => _manageProfileEntitlements; set { _manageProfileEntitlements = value; RaisePropertyChanged(); } }
         string _noRadioButtonSelected;
-        public string NoRadioButtonSelected { get => _noRadioButtonSelected; set => SetProperty(ref _noRadioButtonSelected, value); }
+        public string NoRadioButtonSelected { get => _noRadioButtonSelected; set { _noRadioButtonSelected = value; RaisePropertyChanged(); } }
         Color _otherBackgroundColor;
-        public Color OtherBackgroundColor { get => _otherBackgroundColor; set => SetProperty(ref _otherBackgroundColor, value); }
+        public Color OtherBackgroundColor { get => _otherBackgroundColor; set { _otherBackgroundColor = value; RaisePropertyChanged(); } }
         string _otherCheckImage;
-        public string OtherCheckImage { get => _otherCheckImage; set => SetProperty(ref _otherCheckImage, value); }
+        public string OtherCheckImage { get => _otherCheckImage; set { _otherCheckImage = value; RaisePropertyChanged(); } }
         Color _otherTextColor;
-        public Color OtherTextColor { get => _otherTextColor; set => SetProperty(ref _otherTextColor, value); }
+        public Color OtherTextColor { get => _otherTextColor; set { _otherTextColor = value; RaisePropertyChanged(); } }
         ReadUserProfile _readUserProfile;
-        public ReadUserProfile ReadUserProfile { get => _readUserProfile; set => SetProperty(ref _readUserProfile, value); }
+        public ReadUserProfile ReadUserProfile { get => _readUserProfile; set { _readUserProfile = value; RaisePropertyChanged(); } }
         ObservableCollection<string> _rentalAccountNumbers;
-        public ObservableCollection<string> RentalAccountNumbers { get => _rentalAccountNumbers; set => SetProperty(ref _rentalAccountNumbers, value); }
+        public ObservableCollection<string> RentalAccountNumbers { get => _rentalAccountNumbers; set { _rentalAccountNumbers = value; RaisePropertyChanged(); } }
         Color _rentalBackgroundColor;
-        public Color RentalBackgroundColor { get => _rentalBackgroundColor; set => SetProperty(ref _rentalBackgroundColor, value); }
+        public Color RentalBackgroundColor { get => _rentalBackgroundColor; set { _rentalBackgroundColor = value; RaisePropertyChanged(); } }
         string _rentalCheckImage;
-        public string RentalCheckImage { get => _rentalCheckImage; set => SetProperty(ref _rentalCheckImage, value); }
+        public string RentalCheckImage { get => _rentalCheckImage; set { _rentalCheckImage = value; RaisePropertyChanged(); } }
         Color _renterTextColor;
-        public Color RenterTextColor { get => _renterTextColor; set => SetProperty(ref _renterTextColor, value); }
+        public Color RenterTextColor { get => _renterTextColor; set { _renterTextColor = value; RaisePropertyChanged(); } }
         RegistrationStepOneModel _stepOneModel;
-        public RegistrationStepOneModel StepOneModel { get => _stepOneModel; set => SetProperty(ref _stepOneModel, value); }
+        public RegistrationStepOneModel StepOneModel { get => _stepOneModel; set { _stepOneModel = value; RaisePropertyChanged(); } }
         List<string> _tempLesseeAndAcountList;
-        public List<string> TempLesseeAndAcountList { get => _tempLesseeAndAcountList; set => SetProperty(ref _tempLesseeAndAcountList, value); }
+        public List<string> TempLesseeAndAcountList { get => _tempLesseeAndAcountList; set { _tempLesseeAndAcountList = value; RaisePropertyChanged(); } }
         string _transactionId;
-        public string TransactionId { get => _transactionId; set => SetProperty(ref _transactionId, value); }
+        public string TransactionId { get => _transactionId; set { _transactionId = value; RaisePropertyChanged(); } }
         UpdateUserProfile _updateUserProfileRequest;
-        public UpdateUserProfile UpdateUserProfileRequest { get => _updateUserProfileRequest; set => SetProperty(ref _updateUserProfileRequest, value); }
+        public UpdateUserProfile UpdateUserProfileRequest { get => _updateUserProfileRequest; set { _updateUserProfileRequest = value; RaisePropertyChanged(); } }
         public IUserDatabaseMethods UserDatabaseMethods => ViewModelLocator.Locator.UserDatabaseMethods;
         ServiceModels.UserProfile _userProfile;
-        public ServiceModels.UserProfile UserProfile { get => _userProfile; set => SetProperty(ref _userProfile, value); }
+        public ServiceModels.UserProfile UserProfile { get => _userProfile; set { _userProfile = value; RaisePropertyChanged(); } }
         GetUserProfile _userProfileResponse;
-        public GetUserProfile UserProfileResponse { get => _userProfileResponse; set => SetProperty(ref _userProfileResponse, value); }
+        public GetUserProfile UserProfileResponse { get => _userProfileResponse; set { _userProfileResponse = value; RaisePropertyChanged(); } }
         string _yesRadioButtonSelected;
-        public string YesRadioButtonSelected { get => _yesRadioButtonSelected; set => SetProperty(ref _yesRadioButtonSelected, value); }
+        public string YesRadioButtonSelected { get => _yesRadioButtonSelected; set { _yesRadioButtonSelected = value; RaisePropertyChanged(); } }
     }
 }

@@ -16,17 +16,17 @@ namespace ZenleFen.ViewModels
     public class UnitDetailsModel : ObservableBase
     {
         bool _showShareGroupPopUp;
-        public bool ShowShareGroupPopUp { get => _showShareGroupPopUp; set => SetProperty(ref _showShareGroupPopUp, value); }
+        public bool ShowShareGroupPopUp { get => _showShareGroupPopUp; set { _showShareGroupPopUp = value; RaisePropertyChanged(); } }
         UnitAppointment _appointment;
-        public UnitAppointment Appointment { get => _appointment; set => SetProperty(ref _appointment, value); }
+        public UnitAppointment Appointment { get => _appointment; set { _appointment = value; RaisePropertyChanged(); } }
         bool _barCodeImageIsVisible;
-        public bool BarCodeImageIsVisible { get => _barCodeImageIsVisible; set => SetProperty(ref _barCodeImageIsVisible, value); }
+        public bool BarCodeImageIsVisible { get => _barCodeImageIsVisible; set { _barCodeImageIsVisible = value; RaisePropertyChanged(); } }
         int _defaultIndex;
-        public int DefaultIndex { get => _defaultIndex; set => SetProperty(ref _defaultIndex, value); }
+        public int DefaultIndex { get => _defaultIndex; set { _defaultIndex = value; RaisePropertyChanged(); } }
         List<EldDefect> _eldDefects;
-        public List<EldDefect> EldDefects { get => _eldDefects; set => SetProperty(ref _eldDefects, value); }
+        public List<EldDefect> EldDefects { get => _eldDefects; set { _eldDefects = value; RaisePropertyChanged(); } }
         Color _emailDisabledColor;
-        public Color EmailDisabledColor { get => _emailDisabledColor; set => SetProperty(ref _emailDisabledColor, value); }
+        public Color EmailDisabledColor { get => _emailDisabledColor; set { _emailDisabledColor = value; RaisePropertyChanged(); } }
 
         /// <summary>
         /// The page query of the first vehicle request, sorted by the selected display type and then
@@ -57,88 +57,88 @@ namespace ZenleFen.ViewModels
             return string.Format(ResourceFile.PageQuery, orderBy, filter);
         }
         int _groupId;
-        public int GroupId { get => _groupId; set => SetProperty(ref _groupId, value); }
+        public int GroupId { get => _groupId; set { _groupId = value; RaisePropertyChanged(); } }
         string _groupName;
-        public string GroupName { get => _groupName; set => SetProperty(ref _groupName, value); }
+        public string GroupName { get => _groupName; set { _groupName = value; RaisePropertyChanged(); } }
         bool _hasPreviousInspections;
-        public bool HasPreviousInspections { get => _hasPreviousInspections; set => SetProperty(ref _hasPreviousInspections, value); }
+        public bool HasPreviousInspections { get => _hasPreviousInspections; set { _hasPreviousInspections = value; RaisePropertyChanged(); } }
         bool _hideShareEmailInput;
-        public bool HideShareEmailInput { get => _hideShareEmailInput; set => SetProperty(ref _hideShareEmailInput, value); }
+        public bool HideShareEmailInput { get => _hideShareEmailInput; set { _hideShareEmailInput = value; RaisePropertyChanged(); } }
         bool _hideSharePhoneInput;
-        public bool HideSharePhoneInput { get => _hideSharePhoneInput; set => SetProperty(ref _hideSharePhoneInput, value); }
+        public bool HideSharePhoneInput { get => _hideSharePhoneInput; set { _hideSharePhoneInput = value; RaisePropertyChanged(); } }
         ObservableCollection<InspectionItem> _inspectionItems;
-        public ObservableCollection<InspectionItem> InspectionItems { get => _inspectionItems; set => SetProperty(ref _inspectionItems, value); }
+        public ObservableCollection<InspectionItem> InspectionItems { get => _inspectionItems; set { _inspectionItems = value; RaisePropertyChanged(); } }
         bool _isLoginInthisPage;
-        public bool IsLoginInthisPage { get => _isLoginInthisPage; set => SetProperty(ref _isLoginInthisPage, value); }
+        public bool IsLoginInthisPage { get => _isLoginInthisPage; set { _isLoginInthisPage = value; RaisePropertyChanged(); } }
         bool _isNoDataFound;
-        public bool IsNoDataFound { get => _isNoDataFound; set => SetProperty(ref _isNoDataFound, value); }
+        public bool IsNoDataFound { get => _isNoDataFound; set { _isNoDataFound = value; RaisePropertyChanged(); } }
         bool _isShareGroupLayoutVisible;
-        public bool IsShareGroupLayoutVisible { get => _isShareGroupLayoutVisible; set => SetProperty(ref _isShareGroupLayoutVisible, value); }
+        public bool IsShareGroupLayoutVisible { get => _isShareGroupLayoutVisible; set { _isShareGroupLayoutVisible = value; RaisePropertyChanged(); } }
         bool _isVisibleMyGroupsButton;
-        public bool IsVisibleMyGroupsButton { get => _isVisibleMyGroupsButton; set => SetProperty(ref _isVisibleMyGroupsButton, value); }
+        public bool IsVisibleMyGroupsButton { get => _isVisibleMyGroupsButton; set { _isVisibleMyGroupsButton = value; RaisePropertyChanged(); } }
         bool _isVisibleMyScanButton;
-        public bool IsVisibleMyScanButton { get => _isVisibleMyScanButton; set => SetProperty(ref _isVisibleMyScanButton, value); }
+        public bool IsVisibleMyScanButton { get => _isVisibleMyScanButton; set { _isVisibleMyScanButton = value; RaisePropertyChanged(); } }
         Inspection _lastInspection;
-        public Inspection LastInspection { get => _lastInspection; set => SetProperty(ref _lastInspection, value); }
+        public Inspection LastInspection { get => _lastInspection; set { _lastInspection = value; RaisePropertyChanged(); } }
         ObservableCollection<Defect> _lastInspectionDefects;
-        public ObservableCollection<Defect> LastInspectionDefects { get => _lastInspectionDefects; set => SetProperty(ref _lastInspectionDefects, value); }
+        public ObservableCollection<Defect> LastInspectionDefects { get => _lastInspectionDefects; set { _lastInspectionDefects = value; RaisePropertyChanged(); } }
         List<string> _listDateType;
-        public List<string> ListDateType { get => _listDateType; set => SetProperty(ref _listDateType, value); }
+        public List<string> ListDateType { get => _listDateType; set { _listDateType = value; RaisePropertyChanged(); } }
         List<string> _listLocationName;
-        public List<string> ListLocationName { get => _listLocationName; set => SetProperty(ref _listLocationName, value); }
+        public List<string> ListLocationName { get => _listLocationName; set { _listLocationName = value; RaisePropertyChanged(); } }
         Thickness _listmargin;
-        public Thickness Listmargin { get => _listmargin; set => SetProperty(ref _listmargin, value); }
+        public Thickness Listmargin { get => _listmargin; set { _listmargin = value; RaisePropertyChanged(); } }
         double _listViewHeight;
-        public double ListViewHeight { get => _listViewHeight; set => SetProperty(ref _listViewHeight, value); }
+        public double ListViewHeight { get => _listViewHeight; set { _listViewHeight = value; RaisePropertyChanged(); } }
         List<string> _listVinType;
-        public List<string> ListVinType { get => _listVinType; set => SetProperty(ref _listVinType, value); }
+        public List<string> ListVinType { get => _listVinType; set { _listVinType = value; RaisePropertyChanged(); } }
         Color _phoneDisabledColor;
-        public Color PhoneDisabledColor { get => _phoneDisabledColor; set => SetProperty(ref _phoneDisabledColor, value); }
+        public Color PhoneDisabledColor { get => _phoneDisabledColor; set { _phoneDisabledColor = value; RaisePropertyChanged(); } }
         FuelReceiptResults _receipts;
-        public FuelReceiptResults Receipts { get => _receipts; set => SetProperty(ref _receipts, value); }
+        public FuelReceiptResults Receipts { get => _receipts; set { _receipts = value; RaisePropertyChanged(); } }
         string _role;
-        public string Role { get => _role; set => SetProperty(ref _role, value); }
+        public string Role { get => _role; set { _role = value; RaisePropertyChanged(); } }
         ObservableCollection<VehicleInformation> _scheduleServiceList;
-        public ObservableCollection<VehicleInformation> ScheduleServiceList { get => _scheduleServiceList; set => SetProperty(ref _scheduleServiceList, value); }
+        public ObservableCollection<VehicleInformation> ScheduleServiceList { get => _scheduleServiceList; set { _scheduleServiceList = value; RaisePropertyChanged(); } }
         ObservableCollection<VehicleInformation> _scheduleServiceSortList;
-        public ObservableCollection<VehicleInformation> ScheduleServiceSortList { get => _scheduleServiceSortList; set => SetProperty(ref _scheduleServiceSortList, value); }
+        public ObservableCollection<VehicleInformation> ScheduleServiceSortList { get => _scheduleServiceSortList; set { _scheduleServiceSortList = value; RaisePropertyChanged(); } }
         string _searchEntryBordercolor;
-        public string SearchEntryBordercolor { get => _searchEntryBordercolor; set => SetProperty(ref _searchEntryBordercolor, value); }
+        public string SearchEntryBordercolor { get => _searchEntryBordercolor; set { _searchEntryBordercolor = value; RaisePropertyChanged(); } }
         string _searchImage;
-        public string SearchImage { get => _searchImage; set => SetProperty(ref _searchImage, value); }
+        public string SearchImage { get => _searchImage; set { _searchImage = value; RaisePropertyChanged(); } }
         Rectangle _searchLayoutBounds;
-        public Rectangle SearchLayoutBounds { get => _searchLayoutBounds; set => SetProperty(ref _searchLayoutBounds, value); }
+        public Rectangle SearchLayoutBounds { get => _searchLayoutBounds; set { _searchLayoutBounds = value; RaisePropertyChanged(); } }
         string _searchVehicleText;
-        public string SearchVehicleText { get => _searchVehicleText; set => SetProperty(ref _searchVehicleText, value); }
+        public string SearchVehicleText { get => _searchVehicleText; set { _searchVehicleText = value; RaisePropertyChanged(); } }
         string _selectedDateType;
-        public string SelectedDateType { get => _selectedDateType; set => SetProperty(ref _selectedDateType, value); }
+        public string SelectedDateType { get => _selectedDateType; set { _selectedDateType = value; RaisePropertyChanged(); } }
         int _selectedIndex;
-        public int SelectedIndex { get => _selectedIndex; set => SetProperty(ref _selectedIndex, value); }
+        public int SelectedIndex { get => _selectedIndex; set { _selectedIndex = value; RaisePropertyChanged(); } }
         int _selectedPickerDateTypeIndex;
-        public int SelectedPickerDateTypeIndex { get => _selectedPickerDateTypeIndex; set => SetProperty(ref _selectedPickerDateTypeIndex, value); }
+        public int SelectedPickerDateTypeIndex { get => _selectedPickerDateTypeIndex; set { _selectedPickerDateTypeIndex = value; RaisePropertyChanged(); } }
         string _selectedVinType;
-        public string SelectedVinType { get => _selectedVinType; set => SetProperty(ref _selectedVinType, value); }
+        public string SelectedVinType { get => _selectedVinType; set { _selectedVinType = value; RaisePropertyChanged(); } }
         int _selectedVinTypeIndex;
-        public int SelectedVinTypeIndex { get => _selectedVinTypeIndex; set => SetProperty(ref _selectedVinTypeIndex, value); }
+        public int SelectedVinTypeIndex { get => _selectedVinTypeIndex; set { _selectedVinTypeIndex = value; RaisePropertyChanged(); } }
         int _selectIndex;
-        public int SelectIndex { get => _selectIndex; set => SetProperty(ref _selectIndex, value); }
+        public int SelectIndex { get => _selectIndex; set { _selectIndex = value; RaisePropertyChanged(); } }
         string _shareEmail;
-        public string ShareEmail { get => _shareEmail; set => SetProperty(ref _shareEmail, value); }
+        public string ShareEmail { get => _shareEmail; set { _shareEmail = value; RaisePropertyChanged(); } }
         Color _shareGroupButtonColor;
-        public Color ShareGroupButtonColor { get => _shareGroupButtonColor; set => SetProperty(ref _shareGroupButtonColor, value); }
+        public Color ShareGroupButtonColor { get => _shareGroupButtonColor; set { _shareGroupButtonColor = value; RaisePropertyChanged(); } }
         string _shareGroupQuestion;
-        public string ShareGroupQuestion { get => _shareGroupQuestion; set => SetProperty(ref _shareGroupQuestion, value); }
+        public string ShareGroupQuestion { get => _shareGroupQuestion; set { _shareGroupQuestion = value; RaisePropertyChanged(); } }
         string _sharePhone;
-        public string SharePhone { get => _sharePhone; set => SetProperty(ref _sharePhone, value); }
+        public string SharePhone { get => _sharePhone; set { _sharePhone = value; RaisePropertyChanged(); } }
         bool _showBusyIndicator;
-        public bool ShowBusyIndicator { get => _showBusyIndicator; set => SetProperty(ref _showBusyIndicator, value); }
+        public bool ShowBusyIndicator { get => _showBusyIndicator; set { _showBusyIndicator = value; RaisePropertyChanged(); } }
         bool _showHeader;
-        public bool ShowHeader { get => _showHeader; set => SetProperty(ref _showHeader, value); }
+        public bool ShowHeader { get => _showHeader; set { _showHeader = value; RaisePropertyChanged(); } }
         bool _showLeftColumn;
-        public bool ShowLeftColumn { get => _showLeftColumn; set => SetProperty(ref _showLeftColumn, value); }
+        public bool ShowLeftColumn { get => _showLeftColumn; set { _showLeftColumn = value; RaisePropertyChanged(); } }
         UnitInformation _unitInfo;
-        public UnitInformation UnitInfo { get => _unitInfo; set => SetProperty(ref _unitInfo, value); }
+        public UnitInformation UnitInfo { get => _unitInfo; set { _unitInfo = value; RaisePropertyChanged(); } }
         List<VehiclePMTask> _vehiclePMTasks;
-        public List<VehiclePMTask> VehiclePMTasks { get => _vehiclePMTasks; set => SetProperty(ref _vehiclePMTasks, value); }
+        public List<VehiclePMTask> VehiclePMTasks { get => _vehiclePMTasks; set { _vehiclePMTasks = value; RaisePropertyChanged(); } }
     }
 }

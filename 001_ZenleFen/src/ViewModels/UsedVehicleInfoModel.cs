@@ -14,88 +14,88 @@ namespace ZenleFen.ViewModels
     public class UsedVehicleInfoModel : ObservableBase
     {
         string _additionalComments;
-        public string AdditionalComments { get => _additionalComments; set => SetProperty(ref _additionalComments, value); }
+        public string AdditionalComments { get => _additionalComments; set { _additionalComments = value; RaisePropertyChanged(); } }
         string _appointmentCheckImage;
-        public string AppointmentCheckImage { get => _appointmentCheckImage; set => SetProperty(ref _appointmentCheckImage, value); }
+        public string AppointmentCheckImage { get => _appointmentCheckImage; set { _appointmentCheckImage = value; RaisePropertyChanged(); } }
         ObservableCollection<DateTime> _availableDates;
-        public ObservableCollection<DateTime> AvailableDates { get => _availableDates; set => SetProperty(ref _availableDates, value); }
+        public ObservableCollection<DateTime> AvailableDates { get => _availableDates; set { _availableDates = value; RaisePropertyChanged(); } }
         ObservableCollection<string> _availableTimeSlotesBasedOnDate;
-        public ObservableCollection<string> AvailableTimeSlotesBasedOnDate { get => _availableTimeSlotesBasedOnDate; set => SetProperty(ref _availableTimeSlotesBasedOnDate, value); }
+        public ObservableCollection<string> AvailableTimeSlotesBasedOnDate { get => _availableTimeSlotesBasedOnDate; set { _availableTimeSlotesBasedOnDate = value; RaisePropertyChanged(); } }
         UsedVehicleSalesTypeDetails _currentUsedVehicleDetails;
-        public UsedVehicleSalesTypeDetails CurrentUsedVehicleDetails { get => _currentUsedVehicleDetails; set => SetProperty(ref _currentUsedVehicleDetails, value); }
+        public UsedVehicleSalesTypeDetails CurrentUsedVehicleDetails { get => _currentUsedVehicleDetails; set { _currentUsedVehicleDetails = value; RaisePropertyChanged(); } }
         ScrollView _customScroll;
-        public ScrollView CustomScroll { get => _customScroll; set => SetProperty(ref _customScroll, value); }
+        public ScrollView CustomScroll { get => _customScroll; set { _customScroll = value; RaisePropertyChanged(); } }
         int _defaultTimeSlotIndex;
-        public int DefaultTimeSlotIndex { get => _defaultTimeSlotIndex; set => SetProperty(ref _defaultTimeSlotIndex, value); }
+        public int DefaultTimeSlotIndex { get => _defaultTimeSlotIndex; set { _defaultTimeSlotIndex = value; RaisePropertyChanged(); } }
         string _emailAddress;
-        public string EmailAddress { get => _emailAddress; set => SetProperty(ref _emailAddress, value); }
+        public string EmailAddress { get => _emailAddress; set { _emailAddress = value; RaisePropertyChanged(); } }
         string _emailBordercolor;
-        public string EmailBordercolor { get => _emailBordercolor; set => SetProperty(ref _emailBordercolor, value); }
+        public string EmailBordercolor { get => _emailBordercolor; set { _emailBordercolor = value; RaisePropertyChanged(); } }
         string _emailError;
-        public string EmailError { get => _emailError; set => SetProperty(ref _emailError, value); }
+        public string EmailError { get => _emailError; set { _emailError = value; RaisePropertyChanged(); } }
         string _firstName;
-        public string FirstName { get => _firstName; set => SetProperty(ref _firstName, value); }
+        public string FirstName { get => _firstName; set { _firstName = value; RaisePropertyChanged(); } }
         string _firstNameBordercolor;
-        public string FirstNameBordercolor { get => _firstNameBordercolor; set => SetProperty(ref _firstNameBordercolor, value); }
+        public string FirstNameBordercolor { get => _firstNameBordercolor; set { _firstNameBordercolor = value; RaisePropertyChanged(); } }
         string _firstNameError;
-        public string FirstNameError { get => _firstNameError; set => SetProperty(ref _firstNameError, value); }
+        public string FirstNameError { get => _firstNameError; set { _firstNameError = value; RaisePropertyChanged(); } }
         string _fullVehicleDetailsUrl;
-        public string FullVehicleDetailsUrl { get => _fullVehicleDetailsUrl; set => SetProperty(ref _fullVehicleDetailsUrl, value); }
+        public string FullVehicleDetailsUrl { get => _fullVehicleDetailsUrl; set { _fullVehicleDetailsUrl = value; RaisePropertyChanged(); } }
         string _howSoonBordercolor;
-        public string HowSoonBordercolor { get => _howSoonBordercolor; set => SetProperty(ref _howSoonBordercolor, value); }
+        public string HowSoonBordercolor { get => _howSoonBordercolor; set { _howSoonBordercolor = value; RaisePropertyChanged(); } }
         string _howSoonError;
-        public string HowSoonError { get => _howSoonError; set => SetProperty(ref _howSoonError, value); }
+        public string HowSoonError { get => _howSoonError; set { _howSoonError = value; RaisePropertyChanged(); } }
         int _howSoonType;
-        public int HowSoonType { get => _howSoonType; set => SetProperty(ref _howSoonType, value); }
+        public int HowSoonType { get => _howSoonType; set { _howSoonType = value; RaisePropertyChanged(); } }
         bool _isAppointmentCheckImageSelected;
-        public bool IsAppointmentCheckImageSelected { get => _isAppointmentCheckImageSelected; set => SetProperty(ref _isAppointmentCheckImageSelected, value); }
+        public bool IsAppointmentCheckImageSelected { get => _isAppointmentCheckImageSelected; set { _isAppointmentCheckImageSelected = value; RaisePropertyChanged(); } }
         bool _isEmailErrorVisible;
-        public bool IsEmailErrorVisible { get => _isEmailErrorVisible; set => SetProperty(ref _isEmailErrorVisible, value); }
+        public bool IsEmailErrorVisible { get => _isEmailErrorVisible; set { _isEmailErrorVisible = value; RaisePropertyChanged(); } }
         bool _isExpressInterestDateTimeviewVisible;
-        public bool IsExpressInterestDateTimeviewVisible { get => _isExpressInterestDateTimeviewVisible; set => SetProperty(ref _isExpressInterestDateTimeviewVisible, value); }
+        public bool IsExpressInterestDateTimeviewVisible { get => _isExpressInterestDateTimeviewVisible; set { _isExpressInterestDateTimeviewVisible = value; RaisePropertyChanged(); } }
         bool _isExpressInterestlayoutVisible;
-        public bool IsExpressInterestlayoutVisible { get => _isExpressInterestlayoutVisible; set => SetProperty(ref _isExpressInterestlayoutVisible, value); }
+        public bool IsExpressInterestlayoutVisible { get => _isExpressInterestlayoutVisible; set { _isExpressInterestlayoutVisible = value; RaisePropertyChanged(); } }
         bool _isFirstNameErrorVisible;
-        public bool IsFirstNameErrorVisible { get => _isFirstNameErrorVisible; set => SetProperty(ref _isFirstNameErrorVisible, value); }
+        public bool IsFirstNameErrorVisible { get => _isFirstNameErrorVisible; set { _isFirstNameErrorVisible = value; RaisePropertyChanged(); } }
         bool _isFocused;
-        public bool IsFocused { get => _isFocused; set => SetProperty(ref _isFocused, value); }
+        public bool IsFocused { get => _isFocused; set { _isFocused = value; RaisePropertyChanged(); } }
         bool _isHowSoonErrorVisible;
-        public bool IsHowSoonErrorVisible { get => _isHowSoonErrorVisible; set => SetProperty(ref _isHowSoonErrorVisible, value); }
+        public bool IsHowSoonErrorVisible { get => _isHowSoonErrorVisible; set { _isHowSoonErrorVisible = value; RaisePropertyChanged(); } }
         bool _isLastNameErrorVisible;
-        public bool IsLastNameErrorVisible { get => _isLastNameErrorVisible; set => SetProperty(ref _isLastNameErrorVisible, value); }
+        public bool IsLastNameErrorVisible { get => _isLastNameErrorVisible; set { _isLastNameErrorVisible = value; RaisePropertyChanged(); } }
         bool _isLoginInthisPage;
-        public bool IsLoginInthisPage { get => _isLoginInthisPage; set => SetProperty(ref _isLoginInthisPage, value); }
+        public bool IsLoginInthisPage { get => _isLoginInthisPage; set { _isLoginInthisPage = value; RaisePropertyChanged(); } }
         bool _isPhoneErrorVisible;
-        public bool IsPhoneErrorVisible { get => _isPhoneErrorVisible; set => SetProperty(ref _isPhoneErrorVisible, value); }
+        public bool IsPhoneErrorVisible { get => _isPhoneErrorVisible; set { _isPhoneErrorVisible = value; RaisePropertyChanged(); } }
         bool _isTrailer;
-        public bool IsTrailer { get => _isTrailer; set => SetProperty(ref _isTrailer, value); }
+        public bool IsTrailer { get => _isTrailer; set { _isTrailer = value; RaisePropertyChanged(); } }
         string _lastName;
-        public string LastName { get => _lastName; set => SetProperty(ref _lastName, value); }
+        public string LastName { get => _lastName; set { _lastName = value; RaisePropertyChanged(); } }
         string _lastNameBordercolor;
-        public string LastNameBordercolor { get => _lastNameBordercolor; set => SetProperty(ref _lastNameBordercolor, value); }
+        public string LastNameBordercolor { get => _lastNameBordercolor; set { _lastNameBordercolor = value; RaisePropertyChanged(); } }
         string _lastNameError;
-        public string LastNameError { get => _lastNameError; set => SetProperty(ref _lastNameError, value); }
+        public string LastNameError { get => _lastNameError; set { _lastNameError = value; RaisePropertyChanged(); } }
         string _nextButtonText;
-        public string NextButtonText { get => _nextButtonText; set => SetProperty(ref _nextButtonText, value); }
+        public string NextButtonText { get => _nextButtonText; set { _nextButtonText = value; RaisePropertyChanged(); } }
         string _phoneNumber;
-        public string PhoneNumber { get => _phoneNumber; set => SetProperty(ref _phoneNumber, value); }
+        public string PhoneNumber { get => _phoneNumber; set { _phoneNumber = value; RaisePropertyChanged(); } }
         public string phoneNumberBordercolor;
-        public string PhoneNumberBordercolor { get => phoneNumberBordercolor; set => SetProperty(ref phoneNumberBordercolor, value); }
+        public string PhoneNumberBordercolor { get => phoneNumberBordercolor; set { phoneNumberBordercolor = value; RaisePropertyChanged(); } }
         string _phoneNumberError;
-        public string PhoneNumberError { get => _phoneNumberError; set => SetProperty(ref _phoneNumberError, value); }
+        public string PhoneNumberError { get => _phoneNumberError; set { _phoneNumberError = value; RaisePropertyChanged(); } }
         string _selectedDate;
-        public string SelectedDate { get => _selectedDate; set => SetProperty(ref _selectedDate, value); }
+        public string SelectedDate { get => _selectedDate; set { _selectedDate = value; RaisePropertyChanged(); } }
         string _selectedTime;
-        public string SelectedTime { get => _selectedTime; set => SetProperty(ref _selectedTime, value); }
+        public string SelectedTime { get => _selectedTime; set { _selectedTime = value; RaisePropertyChanged(); } }
         ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales _selectedUsedVehicleType;
-        public ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales SelectedUsedVehicleType { get => _selectedUsedVehicleType; set => SetProperty(ref _selectedUsedVehicleType, value); }
+        public ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales SelectedUsedVehicleType { get => _selectedUsedVehicleType; set { _selectedUsedVehicleType = value; RaisePropertyChanged(); } }
         string _selectTimeMessage;
-        public string SelectTimeMessage { get => _selectTimeMessage; set => SetProperty(ref _selectTimeMessage, value); }
+        public string SelectTimeMessage { get => _selectTimeMessage; set { _selectTimeMessage = value; RaisePropertyChanged(); } }
         bool _showBusyIndicator;
-        public bool ShowBusyIndicator { get => _showBusyIndicator; set => SetProperty(ref _showBusyIndicator, value); }
+        public bool ShowBusyIndicator { get => _showBusyIndicator; set { _showBusyIndicator = value; RaisePropertyChanged(); } }
         ObservableCollection<SpecialDate> _specialAvailableDates;
-        public ObservableCollection<SpecialDate> SpecialAvailableDates { get => _specialAvailableDates; set => SetProperty(ref _specialAvailableDates, value); }
+        public ObservableCollection<SpecialDate> SpecialAvailableDates { get => _specialAvailableDates; set { _specialAvailableDates = value; RaisePropertyChanged(); } }
         UsedVehicleSalesTypeDetails _usedVehicleSalesTypeDetails;
-        public UsedVehicleSalesTypeDetails UsedVehicleSalesTypeDetails { get => _usedVehicleSalesTypeDetails; set => SetProperty(ref _usedVehicleSalesTypeDetails, value); }
+        public UsedVehicleSalesTypeDetails UsedVehicleSalesTypeDetails { get => _usedVehicleSalesTypeDetails; set { _usedVehicleSalesTypeDetails = value; RaisePropertyChanged(); } }
     }
 }

@@ -12,46 +12,46 @@ namespace ZenleFen.ViewModels
     public class UsedVehicleTypeDetailsModel : ObservableBase
     {
         bool _isVehicleStackVisible;
-        public bool IsVehicleStackVisible { get => _isVehicleStackVisible; set => SetProperty(ref _isVehicleStackVisible, value); }
+        public bool IsVehicleStackVisible { get => _isVehicleStackVisible; set { _isVehicleStackVisible = value; RaisePropertyChanged(); } }
         bool _barCodeImageIsVisible;
-        public bool BarCodeImageIsVisible { get => _barCodeImageIsVisible; set => SetProperty(ref _barCodeImageIsVisible, value); }
+        public bool BarCodeImageIsVisible { get => _barCodeImageIsVisible; set { _barCodeImageIsVisible = value; RaisePropertyChanged(); } }
         int _currentCount;
-        public int CurrentCount { get => _currentCount; set => SetProperty(ref _currentCount, value); }
+        public int CurrentCount { get => _currentCount; set { _currentCount = value; RaisePropertyChanged(); } }
         int _currentPage;
-        public int CurrentPage { get => _currentPage; set => SetProperty(ref _currentPage, value); }
+        public int CurrentPage { get => _currentPage; set { _currentPage = value; RaisePropertyChanged(); } }
         UsedVehicleDetailsWithSorting _currentVehicleTypeResponse;
-        public UsedVehicleDetailsWithSorting CurrentVehicleTypeResponse { get => _currentVehicleTypeResponse; set => SetProperty(ref _currentVehicleTypeResponse, value); }
+        public UsedVehicleDetailsWithSorting CurrentVehicleTypeResponse { get => _currentVehicleTypeResponse; set { _currentVehicleTypeResponse = value; RaisePropertyChanged(); } }
         bool _isBrowsAll;
-        public bool IsBrowsAll { get => _isBrowsAll; set => SetProperty(ref _isBrowsAll, value); }
+        public bool IsBrowsAll { get => _isBrowsAll; set { _isBrowsAll = value; RaisePropertyChanged(); } }
         bool _isLoginInthisPage;
-        public bool IsLoginInthisPage { get => _isLoginInthisPage; set => SetProperty(ref _isLoginInthisPage, value); }
+        public bool IsLoginInthisPage { get => _isLoginInthisPage; set { _isLoginInthisPage = value; RaisePropertyChanged(); } }
         bool _isNoDataFound;
-        public bool IsNoDataFound { get => _isNoDataFound; set => SetProperty(ref _isNoDataFound, value); }
+        public bool IsNoDataFound { get => _isNoDataFound; set { _isNoDataFound = value; RaisePropertyChanged(); } }
         bool _isSearchSuggestionsVisible;
-        public bool IsSearchSuggestionsVisible { get => _isSearchSuggestionsVisible; set => SetProperty(ref _isSearchSuggestionsVisible, value); }
+        public bool IsSearchSuggestionsVisible { get => _isSearchSuggestionsVisible; set { _isSearchSuggestionsVisible = value; RaisePropertyChanged(); } }
         UsedVehicleDetailsWithSorting _pagedVehicleTypeResponse;
-        public UsedVehicleDetailsWithSorting PagedVehicleTypeResponse { get => _pagedVehicleTypeResponse; set => SetProperty(ref _pagedVehicleTypeResponse, value); }
+        public UsedVehicleDetailsWithSorting PagedVehicleTypeResponse { get => _pagedVehicleTypeResponse; set { _pagedVehicleTypeResponse = value; RaisePropertyChanged(); } }
         int _pages;
-        public int Pages { get => _pages; set => SetProperty(ref _pages, value); }
+        public int Pages { get => _pages; set { _pages = value; RaisePropertyChanged(); } }
         int _pageSize;
-        public int PageSize { get => _pageSize; set => SetProperty(ref _pageSize, value); }
+        public int PageSize { get => _pageSize; set { _pageSize = value; RaisePropertyChanged(); } }
         string _searchEntryBordercolor;
-        public string SearchEntryBordercolor { get => _searchEntryBordercolor; set => SetProperty(ref _searchEntryBordercolor, value); }
+        public string SearchEntryBordercolor { get => _searchEntryBordercolor; set { _searchEntryBordercolor = value; RaisePropertyChanged(); } }
         Rectangle _searchEntryLayoutBounds;
-        public Rectangle SearchEntryLayoutBounds { get => _searchEntryLayoutBounds; set => SetProperty(ref _searchEntryLayoutBounds, value); }
+        public Rectangle SearchEntryLayoutBounds { get => _searchEntryLayoutBounds; set { _searchEntryLayoutBounds = value; RaisePropertyChanged(); } }
         string _searchImage;
-        public string SearchImage { get => _searchImage; set => SetProperty(ref _searchImage, value); }
+        public string SearchImage { get => _searchImage; set { _searchImage = value; RaisePropertyChanged(); } }
         string _searchVehicleText;
-        public string SearchVehicleText { get => _searchVehicleText; set => SetProperty(ref _searchVehicleText, value); }
+        public string SearchVehicleText { get => _searchVehicleText; set { _searchVehicleText = value; RaisePropertyChanged(); } }
         List<ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales> _selectedUsedVehicle;
-        public List<ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales> SelectedUsedVehicle { get => _selectedUsedVehicle; set => SetProperty(ref _selectedUsedVehicle, value); }
+        public List<ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales> SelectedUsedVehicle { get => _selectedUsedVehicle; set { _selectedUsedVehicle = value; RaisePropertyChanged(); } }
         ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales _selectedUsedVehicleType;
-        public ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales SelectedUsedVehicleType { get => _selectedUsedVehicleType; set => SetProperty(ref _selectedUsedVehicleType, value); }
+        public ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales SelectedUsedVehicleType { get => _selectedUsedVehicleType; set { _selectedUsedVehicleType = value; RaisePropertyChanged(); } }
         bool _showBusyIndicator;
-        public bool ShowBusyIndicator { get => _showBusyIndicator; set => SetProperty(ref _showBusyIndicator, value); }
+        public bool ShowBusyIndicator { get => _showBusyIndicator; set { _showBusyIndicator = value; RaisePropertyChanged(); } }
         string _suggestion;
-        public string Suggestion { get => _suggestion; set => SetProperty(ref _suggestion, value); }
+        public string Suggestion { get => _suggestion; set { _suggestion = value; RaisePropertyChanged(); } }
         List<ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales> _usedVehicle;
-        public List<ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales> UsedVehicle { get => _usedVehicle; set => SetProperty(ref _usedVehicle, value); }
+        public List<ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales> UsedVehicle { get => _usedVehicle; set { _usedVehicle = value; RaisePropertyChanged(); } }
     }
 }

@@ -15,66 +15,66 @@ namespace ZenleFen.ViewModels
     public class eDVIRDefectsModel : ObservableBase
     {
         IEnumerable<Defect> _currentDefectsList;
-        public IEnumerable<Defect> CurrentDefectsList { get => _currentDefectsList; set => SetProperty(ref _currentDefectsList, value); }
+        public IEnumerable<Defect> CurrentDefectsList { get => _currentDefectsList; set { _currentDefectsList = value; RaisePropertyChanged(); } }
         Editor _customEditor;
-        public Editor CustomEditor { get => _customEditor; set => SetProperty(ref _customEditor, value); }
+        public Editor CustomEditor { get => _customEditor; set { _customEditor = value; RaisePropertyChanged(); } }
         int _defaultIndex;
-        public int DefaultIndex { get => _defaultIndex; set => SetProperty(ref _defaultIndex, value); }
+        public int DefaultIndex { get => _defaultIndex; set { _defaultIndex = value; RaisePropertyChanged(); } }
         Defects _defects;
-        public Defects Defects { get => _defects; set => SetProperty(ref _defects, value); }
+        public Defects Defects { get => _defects; set { _defects = value; RaisePropertyChanged(); } }
         List<Defect> _defectsList;
-        public List<Defect> DefectsList { get => _defectsList; set => SetProperty(ref _defectsList, value); }
+        public List<Defect> DefectsList { get => _defectsList; set { _defectsList = value; RaisePropertyChanged(); } }
         List<DeferredReason> _deferReasons;
-        public List<DeferredReason> DeferReasons { get => _deferReasons; set => SetProperty(ref _deferReasons, value); }
+        public List<DeferredReason> DeferReasons { get => _deferReasons; set { _deferReasons = value; RaisePropertyChanged(); } }
         Color _editorBorderColor;
-        public Color EditorBorderColor { get => _editorBorderColor; set => SetProperty(ref _editorBorderColor, value); }
+        public Color EditorBorderColor { get => _editorBorderColor; set { _editorBorderColor = value; RaisePropertyChanged(); } }
         bool _filterButtonIsVisible;
-        public bool FilterButtonIsVisible { get => _filterButtonIsVisible; set => SetProperty(ref _filterButtonIsVisible, value); }
+        public bool FilterButtonIsVisible { get => _filterButtonIsVisible; set { _filterButtonIsVisible = value; RaisePropertyChanged(); } }
         bool _filterDatesIsVisible;
-        public bool FilterDatesIsVisible { get => _filterDatesIsVisible; set => SetProperty(ref _filterDatesIsVisible, value); }
+        public bool FilterDatesIsVisible { get => _filterDatesIsVisible; set { _filterDatesIsVisible = value; RaisePropertyChanged(); } }
         DateTime _firstDate;
-        public DateTime FirstDate { get => _firstDate; set => SetProperty(ref _firstDate, value); }
+        public DateTime FirstDate { get => _firstDate; set { _firstDate = value; RaisePropertyChanged(); } }
         ObservableCollection<Grouping> _groupedDefectsList;
-        public ObservableCollection<Grouping> GroupedDefectsList { get => _groupedDefectsList; set => SetProperty(ref _groupedDefectsList, value); }
+        public ObservableCollection<Grouping> GroupedDefectsList { get => _groupedDefectsList; set { _groupedDefectsList = value; RaisePropertyChanged(); } }
         Color _headerColor;
-        public Color HeaderColor { get => _headerColor; set => SetProperty(ref _headerColor, value); }
+        public Color HeaderColor { get => _headerColor; set { _headerColor = value; RaisePropertyChanged(); } }
         bool _isBodyVisible;
-        public bool IsBodyVisible { get => _isBodyVisible; set => SetProperty(ref _isBodyVisible, value); }
+        public bool IsBodyVisible { get => _isBodyVisible; set { _isBodyVisible = value; RaisePropertyChanged(); } }
         bool _isDeferDefectPopUpVisible;
-        public bool IsDeferDefectPopUpVisible { get => _isDeferDefectPopUpVisible; set => SetProperty(ref _isDeferDefectPopUpVisible, value); }
+        public bool IsDeferDefectPopUpVisible { get => _isDeferDefectPopUpVisible; set { _isDeferDefectPopUpVisible = value; RaisePropertyChanged(); } }
         bool _isNoDataFound;
-        public bool IsNoDataFound { get => _isNoDataFound; set => SetProperty(ref _isNoDataFound, value); }
+        public bool IsNoDataFound { get => _isNoDataFound; set { _isNoDataFound = value; RaisePropertyChanged(); } }
         List<string> _listDate;
-        public List<string> ListDate { get => _listDate; set => SetProperty(ref _listDate, value); }
+        public List<string> ListDate { get => _listDate; set { _listDate = value; RaisePropertyChanged(); } }
         List<string> _listIssue;
-        public List<string> ListIssue { get => _listIssue; set => SetProperty(ref _listIssue, value); }
+        public List<string> ListIssue { get => _listIssue; set { _listIssue = value; RaisePropertyChanged(); } }
         Thickness _listmargin;
-        public Thickness Listmargin { get => _listmargin; set => SetProperty(ref _listmargin, value); }
+        public Thickness Listmargin { get => _listmargin; set { _listmargin = value; RaisePropertyChanged(); } }
         List<string> _listStatus;
-        public List<string> ListStatus { get => _listStatus; set => SetProperty(ref _listStatus, value); }
+        public List<string> ListStatus { get => _listStatus; set { _listStatus = value; RaisePropertyChanged(); } }
         int _listViewHeight;
-        public int ListViewHeight { get => _listViewHeight; set => SetProperty(ref _listViewHeight, value); }
+        public int ListViewHeight { get => _listViewHeight; set { _listViewHeight = value; RaisePropertyChanged(); } }
         bool _overlayDateIsVisible;
-        public bool OverlayDateIsVisible { get => _overlayDateIsVisible; set => SetProperty(ref _overlayDateIsVisible, value); }
+        public bool OverlayDateIsVisible { get => _overlayDateIsVisible; set { _overlayDateIsVisible = value; RaisePropertyChanged(); } }
         DateTime _secondDate;
-        public DateTime SecondDate { get => _secondDate; set => SetProperty(ref _secondDate, value); }
+        public DateTime SecondDate { get => _secondDate; set { _secondDate = value; RaisePropertyChanged(); } }
         string _selectedDateType;
-        public string SelectedDateType { get => _selectedDateType; set => SetProperty(ref _selectedDateType, value); }
+        public string SelectedDateType { get => _selectedDateType; set { _selectedDateType = value; RaisePropertyChanged(); } }
         string _selectedStatusType;
-        public string SelectedStatusType { get => _selectedStatusType; set => SetProperty(ref _selectedStatusType, value); }
+        public string SelectedStatusType { get => _selectedStatusType; set { _selectedStatusType = value; RaisePropertyChanged(); } }
         string _selectedTotalType;
-        public string SelectedTotalType { get => _selectedTotalType; set => SetProperty(ref _selectedTotalType, value); }
+        public string SelectedTotalType { get => _selectedTotalType; set { _selectedTotalType = value; RaisePropertyChanged(); } }
         string _selectedVinType;
-        public string SelectedVinType { get => _selectedVinType; set => SetProperty(ref _selectedVinType, value); }
+        public string SelectedVinType { get => _selectedVinType; set { _selectedVinType = value; RaisePropertyChanged(); } }
         bool _showBusyIndicator;
-        public bool ShowBusyIndicator { get => _showBusyIndicator; set => SetProperty(ref _showBusyIndicator, value); }
+        public bool ShowBusyIndicator { get => _showBusyIndicator; set { _showBusyIndicator = value; RaisePropertyChanged(); } }
         bool _showImage;
-        public bool ShowImage { get => _showImage; set => SetProperty(ref _showImage, value); }
+        public bool ShowImage { get => _showImage; set { _showImage = value; RaisePropertyChanged(); } }
         bool _showLeftColumn;
-        public bool ShowLeftColumn { get => _showLeftColumn; set => SetProperty(ref _showLeftColumn, value); }
+        public bool ShowLeftColumn { get => _showLeftColumn; set { _showLeftColumn = value; RaisePropertyChanged(); } }
         string _textDate;
-        public string TextDate { get => _textDate; set => SetProperty(ref _textDate, value); }
+        public string TextDate { get => _textDate; set { _textDate = value; RaisePropertyChanged(); } }
         string _vehicleNumber;
-        public string VehicleNumber { get => _vehicleNumber; set => SetProperty(ref _vehicleNumber, value); }
+        public string VehicleNumber { get => _vehicleNumber; set { _vehicleNumber = value; RaisePropertyChanged(); } }
     }
 }

@@ -12,50 +12,50 @@ namespace ZenleFen.ViewModels
     public class eDVIRInspectionDetailsModel : ObservableBase
     {
         string _emailPopUpHeader;
-        public string EmailPopUpHeader { get => _emailPopUpHeader; set => SetProperty(ref _emailPopUpHeader, value); }
+        public string EmailPopUpHeader { get => _emailPopUpHeader; set { _emailPopUpHeader = value; RaisePropertyChanged(); } }
         string _businessName;
-        public string BusinessName { get => _businessName; set => SetProperty(ref _businessName, value); }
+        public string BusinessName { get => _businessName; set { _businessName = value; RaisePropertyChanged(); } }
         string _companyName;
-        public string CompanyName { get => _companyName; set => SetProperty(ref _companyName, value); }
+        public string CompanyName { get => _companyName; set { _companyName = value; RaisePropertyChanged(); } }
         Editor _customEditor;
-        public Editor CustomEditor { get => _customEditor; set => SetProperty(ref _customEditor, value); }
+        public Editor CustomEditor { get => _customEditor; set { _customEditor = value; RaisePropertyChanged(); } }
         string _dateOfInspection;
-        public string DateOfInspection { get => _dateOfInspection; set => SetProperty(ref _dateOfInspection, value); }
+        public string DateOfInspection { get => _dateOfInspection; set { _dateOfInspection = value; RaisePropertyChanged(); } }
         string _driverMailId;
-        public string DriverMailId { get => _driverMailId; set => SetProperty(ref _driverMailId, value); }
+        public string DriverMailId { get => _driverMailId; set { _driverMailId = value; RaisePropertyChanged(); } }
         string _driverName;
-        public string DriverName { get => _driverName; set => SetProperty(ref _driverName, value); }
+        public string DriverName { get => _driverName; set { _driverName = value; RaisePropertyChanged(); } }
         ObservableCollection<ScannedVehicleInformation> _driverVehicleInfoList;
-        public ObservableCollection<ScannedVehicleInformation> DriverVehicleInfoList { get => _driverVehicleInfoList; set => SetProperty(ref _driverVehicleInfoList, value); }
+        public ObservableCollection<ScannedVehicleInformation> DriverVehicleInfoList { get => _driverVehicleInfoList; set { _driverVehicleInfoList = value; RaisePropertyChanged(); } }
         Color _editorBorderColor;
-        public Color EditorBorderColor { get => _editorBorderColor; set => SetProperty(ref _editorBorderColor, value); }
+        public Color EditorBorderColor { get => _editorBorderColor; set { _editorBorderColor = value; RaisePropertyChanged(); } }
         string _emailText;
-        public string EmailText { get => _emailText; set => SetProperty(ref _emailText, value); }
+        public string EmailText { get => _emailText; set { _emailText = value; RaisePropertyChanged(); } }
         Inspection _inspection;
-        public Inspection Inspection { get => _inspection; set => SetProperty(ref _inspection, value); }
+        public Inspection Inspection { get => _inspection; set { _inspection = value; RaisePropertyChanged(); } }
         ObservableCollection<Defect> _inspectionDefects;
-        public ObservableCollection<Defect> InspectionDefects { get => _inspectionDefects; set => SetProperty(ref _inspectionDefects, value); }
+        public ObservableCollection<Defect> InspectionDefects { get => _inspectionDefects; set { _inspectionDefects = value; RaisePropertyChanged(); } }
         int _inspectionId;
-        public int InspectionId { get => _inspectionId; set => SetProperty(ref _inspectionId, value); }
+        public int InspectionId { get => _inspectionId; set { _inspectionId = value; RaisePropertyChanged(); } }
         ObservableCollection<InspectionItem> _inspectionItems;
-        public ObservableCollection<InspectionItem> InspectionItems { get => _inspectionItems; set => SetProperty(ref _inspectionItems, value); }
+        public ObservableCollection<InspectionItem> InspectionItems { get => _inspectionItems; set { _inspectionItems = value; RaisePropertyChanged(); } }
         bool _isBodyVisible;
-        public bool IsBodyVisible { get => _isBodyVisible; set => SetProperty(ref _isBodyVisible, value); }
+        public bool IsBodyVisible { get => _isBodyVisible; set { _isBodyVisible = value; RaisePropertyChanged(); } }
         bool _isEmailVisible;
-        public bool IsEmailVisible { get => _isEmailVisible; set => SetProperty(ref _isEmailVisible, value); }
+        public bool IsEmailVisible { get => _isEmailVisible; set { _isEmailVisible = value; RaisePropertyChanged(); } }
         string _locationName;
-        public string LocationName { get => _locationName; set => SetProperty(ref _locationName, value); }
+        public string LocationName { get => _locationName; set { _locationName = value; RaisePropertyChanged(); } }
         string _mileage;
-        public string Mileage { get => _mileage; set => SetProperty(ref _mileage, value); }
+        public string Mileage { get => _mileage; set { _mileage = value; RaisePropertyChanged(); } }
         string _phoneNumber;
-        public string PhoneNumber { get => _phoneNumber; set => SetProperty(ref _phoneNumber, value); }
+        public string PhoneNumber { get => _phoneNumber; set { _phoneNumber = value; RaisePropertyChanged(); } }
         string _shopStreetAddress;
-        public string ShopStreetAddress { get => _shopStreetAddress; set => SetProperty(ref _shopStreetAddress, value); }
+        public string ShopStreetAddress { get => _shopStreetAddress; set { _shopStreetAddress = value; RaisePropertyChanged(); } }
         bool _showBusinessName;
-        public bool ShowBusinessName { get => _showBusinessName; set => SetProperty(ref _showBusinessName, value); }
+        public bool ShowBusinessName { get => _showBusinessName; set { _showBusinessName = value; RaisePropertyChanged(); } }
         bool _showBusyIndicator;
-        public bool ShowBusyIndicator { get => _showBusyIndicator; set => SetProperty(ref _showBusyIndicator, value); }
+        public bool ShowBusyIndicator { get => _showBusyIndicator; set { _showBusyIndicator = value; RaisePropertyChanged(); } }
         bool _showEnterEmailPopUp;
-        public bool ShowEnterEmailPopUp { get => _showEnterEmailPopUp; set => SetProperty(ref _showEnterEmailPopUp, value); }
+        public bool ShowEnterEmailPopUp { get => _showEnterEmailPopUp; set { _showEnterEmailPopUp = value; RaisePropertyChanged(); } }
     }
 }

@@ -14,19 +14,19 @@ namespace ZenleFen.ViewModels
     public class eDVIRInspectionModel : ObservableBase
     {
         UnitAppointment _appointment;
-        public UnitAppointment Appointment { get => _appointment; set => SetProperty(ref _appointment, value); }
+        public UnitAppointment Appointment { get => _appointment; set { _appointment = value; RaisePropertyChanged(); } }
         List<Item> _coupling;
-        public List<Item> Coupling { get => _coupling; set => SetProperty(ref _coupling, value); }
+        public List<Item> Coupling { get => _coupling; set { _coupling = value; RaisePropertyChanged(); } }
         ObservableCollection<Defect> _currentInspectionDefects;
-        public ObservableCollection<Defect> CurrentInspectionDefects { get => _currentInspectionDefects; set => SetProperty(ref _currentInspectionDefects, value); }
+        public ObservableCollection<Defect> CurrentInspectionDefects { get => _currentInspectionDefects; set { _currentInspectionDefects = value; RaisePropertyChanged(); } }
         ObservableCollection<ScannedVehicleInformation> _driverVehicleInfoList;
-        public ObservableCollection<ScannedVehicleInformation> DriverVehicleInfoList { get => _driverVehicleInfoList; set => SetProperty(ref _driverVehicleInfoList, value); }
+        public ObservableCollection<ScannedVehicleInformation> DriverVehicleInfoList { get => _driverVehicleInfoList; set { _driverVehicleInfoList = value; RaisePropertyChanged(); } }
         List<EldDefect> _eldDefects;
-        public List<EldDefect> EldDefects { get => _eldDefects; set => SetProperty(ref _eldDefects, value); }
+        public List<EldDefect> EldDefects { get => _eldDefects; set { _eldDefects = value; RaisePropertyChanged(); } }
         List<Item> _frontEngine;
-        public List<Item> FrontEngine { get => _frontEngine; set => SetProperty(ref _frontEngine, value); }
+        public List<Item> FrontEngine { get => _frontEngine; set { _frontEngine = value; RaisePropertyChanged(); } }
         List<Item> _inCab;
-        public List<Item> InCab { get => _inCab; set => SetProperty(ref _inCab, value); }
+        public List<Item> InCab { get => _inCab; set { _inCab = value; RaisePropertyChanged(); } }
         ObservableCollection<InspectionItem> _inspectionItems;
         /// <summary>
         /// Setting the items also fills the four section lists, each item in the list of its Type,
@@ -37,7 +37,8 @@ namespace ZenleFen.ViewModels
             get => _inspectionItems;
             set
             {
-                SetProperty(ref _inspectionItems, value);
+                _inspectionItems = value;
+                RaisePropertyChanged();
                 foreach (var item in value ?? new ObservableCollection<InspectionItem>())
                 {
                     item.positions?.ForEach(p => p.parentId = item.id);
@@ -52,18 +53,18 @@ namespace ZenleFen.ViewModels
 
         public bool IsTrailerTabVisible => Trailer?.Count > 0;
         ObservableCollection<Defect> _lastInspectionDefects;
-        public ObservableCollection<Defect> LastInspectionDefects { get => _lastInspectionDefects; set => SetProperty(ref _lastInspectionDefects, value); }
+        public ObservableCollection<Defect> LastInspectionDefects { get => _lastInspectionDefects; set { _lastInspectionDefects = value; RaisePropertyChanged(); } }
         string _mileage;
-        public string Mileage { get => _mileage; set => SetProperty(ref _mileage, value); }
+        public string Mileage { get => _mileage; set { _mileage = value; RaisePropertyChanged(); } }
         bool _showBusyIndicator;
-        public bool ShowBusyIndicator { get => _showBusyIndicator; set => SetProperty(ref _showBusyIndicator, value); }
+        public bool ShowBusyIndicator { get => _showBusyIndicator; set { _showBusyIndicator = value; RaisePropertyChanged(); } }
         Color _submitButtonColor;
-        public Color SubmitButtonColor { get => _submitButtonColor; set => SetProperty(ref _submitButtonColor, value); }
+        public Color SubmitButtonColor { get => _submitButtonColor; set { _submitButtonColor = value; RaisePropertyChanged(); } }
         List<Item> _trailer;
-        public List<Item> Trailer { get => _trailer; set => SetProperty(ref _trailer, value); }
+        public List<Item> Trailer { get => _trailer; set { _trailer = value; RaisePropertyChanged(); } }
         bool _useUpcomingAppointment;
-        public bool UseUpcomingAppointment { get => _useUpcomingAppointment; set => SetProperty(ref _useUpcomingAppointment, value); }
+        public bool UseUpcomingAppointment { get => _useUpcomingAppointment; set { _useUpcomingAppointment = value; RaisePropertyChanged(); } }
         List<VehiclePMTask> _vehiclePMTasks;
-        public List<VehiclePMTask> VehiclePMTasks { get => _vehiclePMTasks; set => SetProperty(ref _vehiclePMTasks, value); }
+        public List<VehiclePMTask> VehiclePMTasks { get => _vehiclePMTasks; set { _vehiclePMTasks = value; RaisePropertyChanged(); } }
     }
 }

@@ -11,18 +11,18 @@ namespace ZenleFen.ViewModels
     public class eDVIRKioskActionModel : ObservableBase
     {
         UnitAppointment _appointment;
-        public UnitAppointment Appointment { get => _appointment; set => SetProperty(ref _appointment, value); }
+        public UnitAppointment Appointment { get => _appointment; set { _appointment = value; RaisePropertyChanged(); } }
         ObservableCollection<Defect> _currentInspectionDefects;
-        public ObservableCollection<Defect> CurrentInspectionDefects { get => _currentInspectionDefects; set => SetProperty(ref _currentInspectionDefects, value); }
+        public ObservableCollection<Defect> CurrentInspectionDefects { get => _currentInspectionDefects; set { _currentInspectionDefects = value; RaisePropertyChanged(); } }
         ObservableCollection<ScannedVehicleInformation> _driverVehicleInfoList;
-        public ObservableCollection<ScannedVehicleInformation> DriverVehicleInfoList { get => _driverVehicleInfoList; set => SetProperty(ref _driverVehicleInfoList, value); }
+        public ObservableCollection<ScannedVehicleInformation> DriverVehicleInfoList { get => _driverVehicleInfoList; set { _driverVehicleInfoList = value; RaisePropertyChanged(); } }
         Inspection _lastInspection;
-        public Inspection LastInspection { get => _lastInspection; set => SetProperty(ref _lastInspection, value); }
+        public Inspection LastInspection { get => _lastInspection; set { _lastInspection = value; RaisePropertyChanged(); } }
         bool _showBusyIndicator;
-        public bool ShowBusyIndicator { get => _showBusyIndicator; set => SetProperty(ref _showBusyIndicator, value); }
+        public bool ShowBusyIndicator { get => _showBusyIndicator; set { _showBusyIndicator = value; RaisePropertyChanged(); } }
         string _trailerNumber;
-        public string TrailerNumber { get => _trailerNumber; set => SetProperty(ref _trailerNumber, value); }
+        public string TrailerNumber { get => _trailerNumber; set { _trailerNumber = value; RaisePropertyChanged(); } }
         string _vehicleNumber;
-        public string VehicleNumber { get => _vehicleNumber; set => SetProperty(ref _vehicleNumber, value); }
+        public string VehicleNumber { get => _vehicleNumber; set { _vehicleNumber = value; RaisePropertyChanged(); } }
     }
 }
