@@ -15,6 +15,14 @@ namespace ZenleFen.ViewModels
     [ExcludeFromCodeCoverage]
     public class LocationSearchModel : ObservableBase
     {
+        object _mapIcon;
+        public object MapIcon { get => _mapIcon; set { _mapIcon = value; RaisePropertyChanged(); } }
+        string _imageState;
+        public string ImageState { get => _imageState; set { _imageState = value; RaisePropertyChanged(); } }
+        string _markerTitle;
+        public string MarkerTitle { get => _markerTitle; set { _markerTitle = value; RaisePropertyChanged(); } }
+        string _markerAddress;
+        public string MarkerAddress { get => _markerAddress; set { _markerAddress = value; RaisePropertyChanged(); } }
         CustomPin _alrarelPin;
         public CustomPin AlrarelPin { get => _alrarelPin; set { _alrarelPin = value; RaisePropertyChanged(); } }
         string _city;
