@@ -1,12 +1,14 @@
-using System.Collections.ObjectModel;
+using ZenleFen.Models;
 using ZenleFen.Utils;
+using System.Collections.ObjectModel;
 
 namespace ZenleFen.Models
 {
+  
     /// <summary>
-    /// placeholder
+    /// The pending work items of a vehicle, the dates service can be booked on, and the total
+    /// estimated hours of the items.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public class PendingWorkItemsAndAvailableDates
     {
         public ObservableCollection<GetPendingWorkItemsResult> GetPendingWorkItemsResult { get; set; }
