@@ -31,7 +31,8 @@ namespace ZenleFen.ViewModels
         /// <summary>
         /// The page query of the first vehicle request, sorted by the selected display type and then
         /// location. A search of three or more characters looks in every display field; otherwise only
-        /// vehicles with the selected field set are asked for.
+        /// vehicles with the selected field set are asked for. The filter is one term, so a group
+        /// condition can be added to it with AND.
         /// </summary>
         public string GetPageQuery()
         {
@@ -48,7 +49,7 @@ namespace ZenleFen.ViewModels
             if (!string.IsNullOrEmpty(SearchVehicleText) && SearchVehicleText.Trim().Length >= 3)
             {
                 string searchText = SearchVehicleText.Trim().Replace("'", string.Empty);
-                filter = string.Join(" OR ", searchFields.Values.Select(f => $"({f}!= null AND {f}.ToLower().Contains('{searchText}'.ToLower()))"));
+                filter = "(" + string.Join(" OR ", searchFields.Values.Select(f => $"({f}!= null AND {f}.ToLower().Contains('{searchText}'.ToLower()))")) + ")";
             }
             else if (field != null)
             {
