@@ -3,10 +3,10 @@ using Xamarin.Forms;
 namespace ZenleFen.Views
 {
     [Utils.ExcludeFromCodeCoverage]
-    public class UnderLineLabel : Label
+    public class CustomUnderLineLabel : Label
     {
         #region Constructor
-        public UnderLineLabel()           
+        public CustomUnderLineLabel()           
         {           
             
         }
@@ -14,17 +14,29 @@ namespace ZenleFen.Views
 
         #region Properties
         /// <summary>
-        /// Bindable, one-way, default false. Nothing in this class reads the value or changes how
-        /// the text is drawn.
+        /// Bindable, one-way, default false. The platform renderer underlines the text when set.
         /// </summary>
-        public static readonly BindableProperty IsUnderlinedProperty =
-            BindableProperty.Create("IsUnderlined", typeof(bool), typeof(UnderLineLabel), false, defaultBindingMode: BindingMode.OneWay);
+        public static readonly BindableProperty ShallUnderLineProperty =
+            BindableProperty.Create("ShallUnderLine", typeof(bool), typeof(CustomUnderLineLabel), false, defaultBindingMode: BindingMode.OneWay);
 
-        public bool IsUnderlined
+        public bool ShallUnderLine
         {
-            get { return (bool)GetValue(IsUnderlinedProperty); }
-            set { SetValue(IsUnderlinedProperty, value); }
+            get { return (bool)GetValue(ShallUnderLineProperty); }
+            set { SetValue(ShallUnderLineProperty, value); }
         }
+
+        /// <summary>
+        /// The underlined part: from StartIndex, NoOfChar characters, or up to EndIndex; all zero
+        /// underlines the whole text.
+        /// </summary>
+        public int StartIndex { get; set; }
+        public int EndIndex { get; set; }
+        public int NoOfChar { get; set; }
+
+        /// <summary>
+        /// Keeps the text at the top-left instead of centring it vertically.
+        /// </summary>
+        public bool ShallMoveTop { get; set; }
         #endregion        
     }
 }
