@@ -19,6 +19,11 @@ namespace ZenleFen.Views
         /// </summary>
         public bool IsListItemSelectionEnable { get; set; }
 
+        /// <summary>
+        /// Whether the platform list lets the user scroll it.
+        /// </summary>
+        public bool IsScrollEnabled { get; set; } = true;
+
         private double lastScrollY;
 
         public CustomListView()
