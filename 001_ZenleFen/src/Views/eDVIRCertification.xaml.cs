@@ -6,6 +6,8 @@ namespace ZenleFen.Views
 {
     public partial class eDVIRCertification : MvxContentPage<eDVIRCertificationViewModel>
     {
+        public eDVIRCertification() { InitializeComponent(); }
+
         private sealed partial class aad
         {
             internal object LoadDataTemplate()
