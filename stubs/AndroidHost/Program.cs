@@ -121,16 +121,17 @@ namespace AndroidHost
             while (HttpWatch.InFlight > 0);
         }
 
-        // Runs the function on the UI thread and returns its result.
+        // Runs the function on the UI thread and returns its result. What the app throws there
+        // goes to the UI thread's own handling (FATAL EXCEPTION), and the result is then the default.
         public static T OnUi<T>(Func<T> function)
         {
             var done = new TaskCompletionSource<T>();
             UiThread.Post(() =>
             {
                 try { done.SetResult(function()); }
-                catch (Exception e) { done.SetException(e); }
+                finally { done.TrySetResult(default); }
             });
-            return done.Task.GetAwaiter().GetResult();
+            return done.Task.Result;
         }
 
         // The folder that holds 002_ZenleFenAndroid, found upwards from here or from the program.

@@ -248,10 +248,10 @@ namespace AndroidHost
                     var shown = element is Layout ? null : Property(element, "Text") ?? Property(element, "Source");
                     item.Text = shown as string;
                     item.Value = shown as string ?? (shown is ImageSource source ? Source(source) : null);
-                    if (item.Value == null && item.Address == null && !Tappable(element))
-                        return null;
                     break;
             }
+            if (string.IsNullOrEmpty(item.Value) && item.Address == null && !Tappable(element))
+                return null;
             if (Tappable(element)) item.Value = (item.Value == null ? "" : item.Value + " ") + "(tap)";
             if (element is VisualElement visual && !visual.IsEnabled) item.Value = (item.Value == null ? "" : item.Value + " ") + "(disabled)";
             return item;
