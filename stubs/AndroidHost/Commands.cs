@@ -269,11 +269,13 @@ namespace AndroidHost
             return $"\"{address}\" takes no swipe";
         }
 
-        // The back key: a dialog is dismissed, a popup handles it or closes, else the activity has it.
+        // The back key: a dialog is dismissed, a popup handles it or closes, the open menu drawer
+        // closes, else the activity has it.
         static string Back()
         {
             Touch();
             var dialog = Screen.TopDialog;
+            var flyout = Application.Current?.MainPage as FlyoutPage;
             if (dialog != null)
                 Screen.Close(dialog, null);
             else if (PopupNavigation.Instance.PopupStack.LastOrDefault() is PopupPage popup)
@@ -281,6 +283,8 @@ namespace AndroidHost
                 if (!popup.SendBackButtonPressed())
                     PopupNavigation.Instance.PopAsync();
             }
+            else if (flyout != null && flyout.IsPresented && Screen.TopPage() == flyout.Flyout)
+                flyout.IsPresented = false;
             else
                 Program.Activity.OnBackPressed();
             return null;
