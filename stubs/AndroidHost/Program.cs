@@ -30,21 +30,22 @@ namespace AndroidHost
             string uri = null;
             for (int i = 0; i < args.Length; i++)
             {
-                string Next() => i + 1 < args.Length ? args[++i] : throw new ArgumentException(Usage);
+                var value = i + 1 < args.Length ? args[i + 1] : null;
                 switch (args[i])
                 {
-                    case "--location": Environment.SetEnvironmentVariable("DEVICE_LOCATION", Next()); break;
-                    case "--offline": Environment.SetEnvironmentVariable("DEVICE_OFFLINE", "1"); break;
-                    case "--camera": Environment.SetEnvironmentVariable("DEVICE_CAMERA_FILE", Path.GetFullPath(Next())); break;
-                    case "--uri": uri = Next(); break;
-                    // The app keeps its files under the home folder (SQLite, PCLStorage); a fresh
-                    // folder here is a freshly installed app.
-                    case "--data":
-                        Environment.SetEnvironmentVariable("HOME", Path.GetFullPath(Next()));
+                    case "--offline": Environment.SetEnvironmentVariable("DEVICE_OFFLINE", "1"); continue;
+                    case "--location" when value != null: Environment.SetEnvironmentVariable("DEVICE_LOCATION", value); break;
+                    case "--camera" when value != null: Environment.SetEnvironmentVariable("DEVICE_CAMERA_FILE", Path.GetFullPath(value)); break;
+                    case "--uri" when value != null: uri = value; break;
+                    // The app keeps its files under the home folder (SQLite in Documents, PCLStorage
+                    // in .local/share); a fresh folder here is a freshly installed app.
+                    case "--data" when value != null:
+                        Environment.SetEnvironmentVariable("HOME", Path.GetFullPath(value));
                         Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
                         break;
                     default: Console.Error.WriteLine(Usage); return 2;
                 }
+                i++;
             }
 
             // Android gives the app its own files folder; here that is the home's Documents folder
