@@ -27,6 +27,9 @@ namespace AndroidHost
             string error;
             switch (verb)
             {
+                case "tap" or "type" or "enter" or "pick" or "swipe" when rest.Length == 0:
+                    error = $"{verb} needs an address";
+                    break;
                 case "wait":
                     if (!int.TryParse(rest, out var ms)) { error = "wait takes milliseconds"; break; }
                     Thread.Sleep(ms);
