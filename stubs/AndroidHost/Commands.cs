@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
@@ -13,7 +12,6 @@ namespace AndroidHost
 {
     static class Commands
     {
-        static readonly BindablePropertyKey IsFocusedKey = VisualElement.IsFocusedPropertyKey;
         static VisualElement focused;
         static int gestureId;
 
@@ -24,6 +22,8 @@ namespace AndroidHost
             var rest = line.Substring(verb.Length).Trim();
             var first = rest.Split(' ')[0];
             var tail = rest.Substring(first.Length).Trim();
+            var last = rest.Split(' ').Last();
+            var head = rest.Substring(0, rest.Length - last.Length).Trim();
             string error;
             switch (verb)
             {
@@ -38,7 +38,7 @@ namespace AndroidHost
                 case "type": error = Program.OnUi(() => Type(first, tail)); break;
                 case "enter": error = Program.OnUi(() => Enter(rest)); break;
                 case "pick": error = Program.OnUi(() => Pick(first, tail)); break;
-                case "swipe": error = Program.OnUi(() => Swipe(rest.Substring(0, rest.Length - rest.Split(' ').Last().Length).Trim(), rest.Split(' ').Last())); break;
+                case "swipe": error = Program.OnUi(() => Swipe(head, last)); break;
                 case "back": error = Program.OnUi(Back); break;
                 case "menu": error = Program.OnUi(Menu); break;
                 default: error = $"unknown command \"{verb}\" (tap, type, enter, pick, swipe, back, menu, wait, quit)"; break;
@@ -311,7 +311,7 @@ namespace AndroidHost
                 return;
             Unfocus();
             focused = element;
-            ((IElementController)element).SetValueFromRenderer(IsFocusedKey, true);
+            ((IElementController)element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
         }
 
         static void Unfocus()
@@ -319,7 +319,7 @@ namespace AndroidHost
             var element = focused;
             focused = null;
             if (element != null)
-                ((IElementController)element).SetValueFromRenderer(IsFocusedKey, false);
+                ((IElementController)element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
         }
     }
 }
