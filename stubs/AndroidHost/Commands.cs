@@ -4,9 +4,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
+using Android.OS;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 
 namespace AndroidHost
 {
@@ -41,7 +43,21 @@ namespace AndroidHost
                 case "swipe": error = Program.OnUi(() => Swipe(head, last)); break;
                 case "back": error = Program.OnUi(Back); break;
                 case "menu": error = Program.OnUi(Menu); break;
-                default: error = $"unknown command \"{verb}\" (tap, type, enter, pick, swipe, back, menu, wait, quit)"; break;
+                // The home key sends the app to the background; coming back to it resumes it.
+                case "home":
+                    UiThread.Post(() => Program.Activity.PerformPause());
+                    UiThread.Post(() => Program.Activity.PerformSaveInstanceState(new Bundle()));
+                    UiThread.Post(() => Program.Activity.PerformStop());
+                    return true;
+                case "resume":
+                    UiThread.Post(() => Program.Activity.PerformStart());
+                    UiThread.Post(() => Program.Activity.PerformResume());
+                    return true;
+                // The phone loses or regains its network (the connectivity stand-in notices within a second).
+                case "network" when rest == "off" || rest == "on":
+                    Environment.SetEnvironmentVariable("DEVICE_OFFLINE", rest == "off" ? "1" : null);
+                    return true;
+                default: error = $"unknown command \"{line}\" (tap, type, enter, pick, swipe, back, menu, home, resume, network on|off, wait, quit)"; break;
             }
             if (error != null)
                 Console.WriteLine("error: " + error);
