@@ -13,5 +13,8 @@ namespace Rg.Plugins.Popup.Pages
         {
             BackgroundClicked?.Invoke(this, EventArgs.Empty);
         }
+
+        /// <summary>Back is not handled by a popup unless it overrides this, so back closes it.</summary>
+        protected override bool OnBackButtonPressed() => false;
     }
 }
