@@ -29,6 +29,8 @@ namespace ZenleFen.Views
             layoutHamburgerMenu.MvxNavigationService = ViewModel.NavigationService;
             // The view model moves this map itself, so it must hold it before Initialize runs.
             ViewModel.Model.MyMap = MyMap;
+            // The map draws one marker per location of this collection, which the view model fills.
+            MyMap.MapPageModel = ViewModel.Model.MapPageModels;
             SearchEntry.TextChanged += ViewModel.SearchLocation_TextChanged;
             // When the menu opened this page for a login (IsLoadLocationSearch false), the map is
             // loaded after the login or its skip instead.
