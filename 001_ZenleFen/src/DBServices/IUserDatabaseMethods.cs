@@ -50,5 +50,7 @@ namespace ZenleFen.DBServices
         /// Returns null, not an empty list, when the read fails.
         /// </summary>
         List<ScannedVehicleInformation> GetScannedVehicle();
+        void SaveScannedVehicle(List<ScannedVechile> scannedVechileInfo);
+        void DeleteScannedVehicleUsingVehicleType(ScannedVehicleInformation vehicleType);
     }
 }

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenleFen.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoginOverLay : AbsoluteLayout
     {
         private StackLayout loginOverLayLayout;
@@ -21,11 +20,6 @@ namespace ZenleFen.Views
         private StackLayout stackUserID;
         private CustomUnderLineLabel lblUserID;
         private CustomUnderLineLabel lblSkip;
-
-        public LoginOverLay()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {

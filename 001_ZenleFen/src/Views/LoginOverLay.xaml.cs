@@ -6,7 +6,6 @@ using MvvmCross;
 using MvvmCross.Forms.Presenters;
 using MvvmCross.ViewModels;
 using ZenleFen.Resources;
-using ZenleFen.Views.ExtPage;
 using MvvmCross.Forms.Views;
 
 namespace ZenleFen.Views

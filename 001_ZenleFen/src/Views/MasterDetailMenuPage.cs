@@ -38,6 +38,11 @@ namespace ZenleFen.Views
         private CustomUnderLineLabel lblLogout;
         private ContentView busyIndicatorLayout;
 
+        public MasterDetailMenuPage()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// The busy overlay is added after the content so it draws on top and covers the menu while
         /// BusyIndicator is true.

@@ -9,8 +9,6 @@ using Xamarin.Essentials;
 
 namespace ZenleFen.Views
 {
-    [MvxMasterDetailPagePresentation(MasterDetailPosition.Detail)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewVehicleGroup : MvxContentPage<NewVehicleGroupViewModel>
     {
         private StackLayout entryStack;
@@ -27,11 +25,6 @@ namespace ZenleFen.Views
         private CustomListView NewVehicleGroupListView;
         private StackLayout saveLayout;
         private StackLayout NodataLayout;
-
-        public NewVehicleGroup()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Throws InvalidCastException if the resource is missing or of another type, so resource

@@ -5,11 +5,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ZenleFen.Views {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views\\VehicleGroups\\NewVehicleGroup.xaml")]
-    [MvxMasterDetailPagePresentationAttribute(MasterDetailPosition.Detail)]
 	public partial class NewVehicleGroup : MvxContentPage<NewVehicleGroupViewModel> {
-        private sealed partial class VehicleCellTemplate {
+        private sealed partial class GroupItemTemplate {
+            internal object[] parentValues;
+            internal NewVehicleGroup root;
+
             /// <summary>
             /// Builds one list row: a two-row outer grid with the vehicle grid in row 0 and a
             /// separator in row 1. A new ViewCell is made on each call, so rows never share views.

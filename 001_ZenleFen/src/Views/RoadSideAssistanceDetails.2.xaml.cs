@@ -5,14 +5,8 @@ using ZenleFen.ViewModels;
 
 namespace ZenleFen.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RoadSideAssistanceDetails : MvxContentPage<RoadSideAssistanceDetailsViewmodel>
     {
-        public RoadSideAssistanceDetails()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one list row in code: the truck icon, then the vehicle number with its status
         /// icons and text, then the edit link, with a separator underneath. Every binding path is

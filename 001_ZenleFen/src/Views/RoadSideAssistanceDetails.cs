@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenleFen.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RoadSideAssistanceDetails : MvxContentPage<RoadSideAssistanceDetailsViewmodel>
     {
         /// <summary>

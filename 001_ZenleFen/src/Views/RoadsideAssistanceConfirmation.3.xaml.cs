@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using MvvmCross.Forms.Views;
-using ZenleFen.Service;
 using ZenleFen.ViewModels;
 
 using Xamarin.Forms;
@@ -8,14 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenleFen.Views
 {
-        [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RoadsideAssistanceConfirmation : MvxContentPage<RoadsideAssistanceConfirmationViewModel>
     {
-        public RoadsideAssistanceConfirmation()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one list row: a 50-unit top row holding the truck icon and the vehicle details,
         /// and an auto-height second row holding a separator.

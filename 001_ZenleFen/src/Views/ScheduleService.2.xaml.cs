@@ -14,8 +14,6 @@ using ZenleFen.Services;
 namespace ZenleFen.Views
 {
     [ExcludeFromCodeCoverage]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [MvxMasterDetailPagePresentation(MasterDetailPosition.Detail)]
     public partial class ScheduleService : MvxContentPage<UnitDetailsViewModel>
     {
         #region EventHandlers

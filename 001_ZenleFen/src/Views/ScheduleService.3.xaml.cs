@@ -10,14 +10,24 @@ using Xamarin.Forms.Xaml;
 namespace ZenleFen.Views
 {
     [ExcludeFromCodeCoverage]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [MvxMasterDetailPagePresentation(MasterDetailPosition.Detail)]
     public partial class ScheduleService : MvxContentPage<UnitDetailsViewModel>
     {
-        public ScheduleService()
-        {
-            InitializeComponent();
-        }
+        private StackLayout entryStack;
+        private Header layoutHamburgerMenu;
+        private PageHeader pageHeader;
+        private AbsoluteLayout SearchEntryLayout;
+        private StackLayout EntrySearchLayout;
+        private CustomEntry searchEntryAndroid;
+        private StackLayout mygroupsStack;
+        private StackLayout scanNowStack;
+        private StackLayout listViewStack;
+        private Grid HeadingGrid;
+        private ColumnDefinition vehicleColumnwidth;
+        private CustomPicker PickerVinType;
+        private CustomPicker PickerDateType;
+        private CustomListView ScheduleServiceListView;
+        private StackLayout NodataLayout;
+        private ContentView warnDriverOverLay;
 
         /// <summary>
         /// Builds the page in code in a fixed stacking order: later children of the root layout
@@ -284,7 +294,7 @@ namespace ZenleFen.Views
             ScheduleServiceListView.SetBinding(ListView.ItemsSourceProperty, "Model.ScheduleServiceList");
             ScheduleServiceListView.ItemTapped += ScheduleServiceListView_ItemTapped;
             AutomationProperties.SetIsInAccessibleTree(ScheduleServiceListView, false);
-            ScheduleServiceListView.ItemTemplate = new DataTemplate(LoadScheduleServiceItemTemplate);
+            ScheduleServiceListView.ItemTemplate = new DataTemplate(CreateScheduleServiceViewCell);
             listViewStack.Children.Add(ScheduleServiceListView);
 
             rootLayout.Children.Add(listViewStack);

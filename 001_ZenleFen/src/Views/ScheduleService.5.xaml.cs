@@ -1,7 +1,6 @@
 using System;
 using MvvmCross.Forms.Presenters.Attributes;
 using MvvmCross.Forms.Views;
-using ZenleFen.Events;
 using ZenleFen.Helpers;
 using ZenleFen.Models;
 using ZenleFen.ViewModels;
@@ -11,27 +10,9 @@ using Xamarin.Forms.Xaml;
 namespace ZenleFen.Views
 {
 	[ZenleFen.Utils.ExcludeFromCodeCoverage]
-	[XamlCompilation(XamlCompilationOptions.Compile)]
-	[MvxMasterDetailPagePresentation(MasterDetailPosition.Detail)]
 	public partial class ScheduleService : MvxContentPage<UnitDetailsViewModel>
 	{
-		///<Summary>"Initial constructor for this page."</Summary>
-		public ScheduleService ()
-		{
-			InitializeComponent();
-		}
-
 		#region private functions
-
-		///<Summary>"Handler to handle details of an appointment view tap."</Summary>
-		private void ViewAppointment_Clicked(object sender, EventArgs e)
-		{
-		}
-
-		///<Summary>"Handler to handle vehicle info view tap."</Summary>
-		private void VehicleInfo_Clicked(object sender, EventArgs e)
-		{
-		}
 
 		///<Summary>"Looks up a resource of this page, falling back to the application resources."</Summary>
 		private object GetStaticResource(string key)
@@ -250,63 +231,6 @@ namespace ZenleFen.Views
 			// The cell is rebuilt on each call; every handler attached above belongs to this
 			// instance only.
 			return new ViewCell { View = rowGrid };
-		}
-
-		#endregion
-
-		#region Event Handlers
-
-		///<Summary>"Handler to handle swipe left event."</Summary>
-		void ScheduleService_OnSwipeLeft(object sender, EventArgs e)
-		{
-			// A hard cast: a binding context of another type throws here. It is null before
-			// MvvmCross assigns the view model, hence the check.
-			var viewModel = (UnitDetailsViewModel)BindingContext;
-			if(viewModel != null)
-			{
-				viewModel.IsPresented = true;
-			}
-		}
-
-		///<Summary>"Handler to handle swipe right event."</Summary>
-		void ScheduleService_OnSwipeRight(object sender, EventArgs e)
-		{
-		}
-
-		///<Summary>"Handler to handle tap of header region of schedule service tile."</Summary>
-		void ScheduleService_OnTapped(object sender, EventArgs e)
-		{
-		}
-
-		///<Summary>"Handler to handle swipe right event.List Item"</Summary>
-		private void ScheduleServiceChildItem_OnSwipeRight(object sender, EventArgs e)
-		{
-			var viewModel = (UnitDetailsViewModel)BindingContext;
-
-			if(viewModel != null)
-			{
-				viewModel.IsPresented = true;
-			}
-		}
-
-		///<Summary>"Handler to handle long press on schedule service tile."</Summary>
-		public void Handle_LongPressed(object sender, EventArgs e)
-		{
-			// No null check here, unlike the swipe handlers. A null BindingContext makes the call
-			// below throw, the catch swallows it, and the event is still published.
-			var viewModel = (UnitDetailsViewModel)BindingContext;
-			try
-			{
-				viewModel.ShowHideMatchingRecord();
-			}
-			catch(Exception)
-			{
-
-			}
-			// Runs even when the view model call throws, so the record event is still raised. The
-			// cast assumes the sender is a StackLayout; the row's LongPressGestureView takes
-			// StackLayout spacing, and its BindingContext is the row item passed with the event.
-			EventManager.OnPropertyChange(new PropertyChnageEvent(this, EventConstants.Record, ((StackLayout)sender).BindingContext));
 		}
 
 		#endregion

@@ -9,15 +9,23 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenleFen.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [MvxMasterDetailPagePresentation(MasterDetailPosition.Detail)]
     public partial class ViewGroup : MvxContentPage<ViewModels.ViewGroupViewModel>
     {
-      
-        public ViewGroup()
-        {
-            InitializeComponent();
-        }
+        private StackLayout entryStack;
+        private Header layoutHamburgerMenu;
+        private PageHeader pageHeader;
+        private AbsoluteLayout SearchEntryLayout;
+        private StackLayout EntrySearchLayout;
+        private CustomEntry searchEntryAndroid;
+        private StackLayout mygroupsStack;
+        private StackLayout listViewStack;
+        private Grid HeadingGrid;
+        private ColumnDefinition vehicleColumnwidth;
+        private CustomPicker PickerVinType;
+        private CustomPicker PickerDateType;
+        private CustomListView ScheduleServiceListView;
+        private StackLayout NodataLayout;
+        private ShareVehicleGroup sharegroupName;
 
         double width = 0;
         double height = 0;
@@ -45,64 +53,6 @@ namespace ZenleFen.Views
                     SearchEntryLayout.WidthRequest = width - 80;
                 }
             }
-        }
-
-        public void SearchEntryStackTapped(object sender, EventArgs e)
-        {
-            searchEntryAndroid.Focus();
-
-            // Focusing the search hides the share-group panel so it does not cover the entry.
-            sharegroupName.IsVisible = false;
-        }
-
-        private void ClearImagetapped_Tapped(object sender, EventArgs e)
-        {
-            searchEntryAndroid.Text = "";
-
-            searchEntryAndroid.Focus();
-        }
-
-        public void PickerVinType_SelectedIndexChanged(object sender, EventArgs e)
-        {
-          
-            Debug.WriteLine("Selcted VIN Type");
-
-        }
-        public void PickerDateType_SelectedIndexChanged(object sender, EventArgs e)
-        {
-
-            Debug.WriteLine("Selcted Date Type");
-
-        }
-        private void VinTypeDropdownImgTapped(object sender, EventArgs e)
-        {
-            PickerVinType.Focus();
-        }
-        private void DateTypeDropdownImgTapped(object sender, EventArgs e)
-        {
-            PickerDateType.Focus();
-        }
-
-        public void ShareGroupTapGestureRecognizer_OnTapped(object sender, EventArgs e)
-        {
-            sharegroupName.IsVisible = true;
-        }
-
-        public void MyGroupsTapGestureRecognizer_OnTapped(object sender, EventArgs e)
-        {
-            sharegroupName.IsVisible = false;
-        }
-
-        public void ShareGroupRecognizer_OnTapped(object sender, EventArgs e)
-        {
-            sharegroupName.IsVisible = false;
-        }
-
-        public void ScheduleServiceListView_ItemTapped(object sender, ItemTappedEventArgs e)
-        {
-            // Clearing the selection lets the same row be tapped again, because ItemTapped carries
-            // no selection state.
-            ScheduleServiceListView.SelectedItem = null;
         }
 
         private void InitializeComponent()
@@ -353,7 +303,7 @@ namespace ZenleFen.Views
             ScheduleServiceListView.SetBinding(ListView.ItemsSourceProperty, "Model.ScheduleServiceList");
             ScheduleServiceListView.ItemTapped += ScheduleServiceListView_ItemTapped;
             AutomationProperties.SetIsInAccessibleTree(ScheduleServiceListView, false);
-            ScheduleServiceListView.ItemTemplate = new DataTemplate(LoadScheduleServiceTemplate);
+            ScheduleServiceListView.ItemTemplate = LoadDataTemplate();
             listViewStack.Children.Add(ScheduleServiceListView);
 
             // Empty list message

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using MvvmCross.Forms.Views;
 using ZenleFen.ViewModels;
 using MvvmCross.Forms.Presenters.Attributes;
-using ZenleFen.Constants;
 using Rg.Plugins.Popup.Contracts;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;

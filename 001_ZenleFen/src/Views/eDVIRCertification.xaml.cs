@@ -8,6 +8,8 @@ namespace ZenleFen.Views
     {
         private sealed partial class aad
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 // Three Auto rows hold name, description and complaint; three equal Star columns

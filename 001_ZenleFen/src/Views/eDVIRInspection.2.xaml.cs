@@ -1,5 +1,4 @@
 using System.Linq;
-using ZenleFen.Components;
 using ZenleFen.Helpers;
 using ZenleFen.ViewModels;
 using Xamarin.Forms;

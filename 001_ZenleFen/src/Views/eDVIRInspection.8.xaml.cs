@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 namespace ZenleFen.Views
 {
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class eDVIRInspection : MvxContentPage<eDVIRInspectionViewModel>
     {
         /// <summary>

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZenleFen.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class eDVIRInspectionDetails : MvxContentPage<eDVIRInspectionDetailsViewModel>
 	{
 		private DataTemplate CreateInspectionItemTemplate()

@@ -1,8 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MvvmCross.Forms.Views;
-using ZenleFen.Custom_renderer;
-using ZenleFen.Helper;
 using ZenleFen.Helpers;
 using ZenleFen.Interfaces;
 using ZenleFen.ViewModels;
@@ -13,6 +11,8 @@ namespace ZenleFen.Views
     {
         private sealed partial class InspectionItemTemplate
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one list row as a ViewCell over a five-row grid: the name in row 0, then
             /// issue, comments, position and status in rows 1 to 4.

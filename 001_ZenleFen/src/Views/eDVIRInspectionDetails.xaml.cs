@@ -1,5 +1,4 @@
 using MvvmCross.Forms.Views;
-using ZenleFen.AppTheme;
 using ZenleFen.ViewModels;
 using System;
 using Xamarin.Forms;
