@@ -33,7 +33,7 @@ namespace ZenleFen
         public static bool IsFuelFilterApplied = false;
         public static bool IsRentalFilterApplied = false;
         public static bool IsFilterApplied { get; set; } = false;
-        public static List<ZalvoLix.UsedVehicles.Models.Dto.UsedVehicleSalesSummary> UsedVehicleSalesSummary { get; set; }
+        public static List<global::ZalvoLix.UsedVehicles.Models.Dto.UsedVehicleSalesSummary> UsedVehicleSalesSummary { get; set; }
         public static bool IsFromRoadSideAssistance { get; set; } = false;
 
         public static bool IsUsedTrucksFilterApplied = false;

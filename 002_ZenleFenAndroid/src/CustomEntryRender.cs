@@ -15,7 +15,6 @@ using Android.Util;
 using FFImageLoading.Forms.Platform;
 using Java.Util;
 using ZenleFen.Android;
-using XamarinLoggerServices;
 
 [assembly: ExportRenderer(typeof(ZenleFen.Views.CustomEntry), typeof(CustomEntryRender))]
 namespace ZenleFen.Android

@@ -16,7 +16,6 @@ using Android.Util;
 using FFImageLoading.Forms.Platform;
 using Java.Util;
 using ZenleFen.Android;
-using XamarinLoggerServices;
 using Android.Text;
 
 [assembly: ExportRenderer(typeof(ZenleFen.Views.CustomUnderLineLabel), typeof(CustomUnderLineLabelRender))]

@@ -3,9 +3,7 @@ using System;
 using Android.Graphics;
 using System.IO;
 using System.Threading.Tasks;
-using Common.Logger;
 using System.Linq;
-using ZenleFen.Utils.Logger;
 using Plugin.CurrentActivity;
 
 namespace ZenleFen.Android

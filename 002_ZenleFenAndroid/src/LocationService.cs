@@ -14,7 +14,6 @@ using ZenleFen.Models;
 using ZenleFen.Interfaces;
 using System.Linq;
 using ZenleFen.Helpers;
-using ZenleFen.Utils.Logger;
 
 namespace ZenleFen.Android
 {

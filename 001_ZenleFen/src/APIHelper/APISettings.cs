@@ -12,6 +12,7 @@ using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using ZenleFen.Views;
 using Newtonsoft.Json;
 using System.Text.RegularExpressions;
+using Group = ZenleFen.Models.Group;
 
 namespace ZenleFen.APIHelper
 {

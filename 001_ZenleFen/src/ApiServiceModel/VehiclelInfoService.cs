@@ -177,7 +177,7 @@ namespace ZenleFen.ApiServiceModel
                     requests = requestList
                 };
                 var url = ResourceFile.GOOGLE_VISION_API_ROOT + APISettings.Instance.GoogleAPIKey();
-                jsonOCRResponse = await _restClient.PostAsync<JsonOCRResponses>(url, postData: requestBody, headerParams: HeaderParams);
+                jsonOCRResponse = await _restClient.PostAsync<JsonOCRResponses>(url, postBody: requestBody, headerParams: HeaderParams);
             }
             catch (Exception ex)
             {
@@ -197,7 +197,7 @@ namespace ZenleFen.ApiServiceModel
                 var serviceMethodName = APISettings.Instance.FormUrlforCloudFunctions();
                 CloudFunctionRequest cloudFunctionRequest = new CloudFunctionRequest();
                 cloudFunctionRequest.request = new List<string>(fullJsonText.Split('\n'));
-                cloudFunctionResponse = await _restClient.PostAsync<CloudFunctionResponse>(serviceMethodName, postData: cloudFunctionRequest, headerParams: HeaderParams);
+                cloudFunctionResponse = await _restClient.PostAsync<CloudFunctionResponse>(serviceMethodName, postBody: cloudFunctionRequest, headerParams: HeaderParams);
             }
             catch (Exception ex)
             {

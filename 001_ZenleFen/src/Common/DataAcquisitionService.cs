@@ -1,6 +1,4 @@
 using ZenleFen.Utils;
-using ZenleFen.ViewModel.ViewModelData;
-using ZenleFen.Strings;
 
 namespace ZenleFen.Common
 {

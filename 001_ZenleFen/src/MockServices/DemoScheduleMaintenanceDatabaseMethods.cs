@@ -609,7 +609,7 @@ namespace ZenleFen.MockServices
                 if (pendingWorkItems == null || pendingWorkItems?.data == null)
                 {
                     pendingWorkItems = new GraphqlResponse();
-                    pendingWorkItems.data = new Data();
+                    pendingWorkItems.data = new Models.Data();
                 }
                 WorkItem workitem = new WorkItem();
                 workitem.createdByCustomer = true;

@@ -1,6 +1,5 @@
 using Rg.Plugins.Popup.Pages;
 using ZenleFen.Interfaces;
-using ZenleFen.Models.ViewModels;
 using ZenleFen.ServiceModels;
 using ZenleFen.Utils;
 using System;

@@ -13,7 +13,6 @@ using ZenleFen.Resources;
 using ZenleFen.DBServices;
 using ZenleFen.Utils;
 using ZenleFen.Utils.Interfaces;
-using ZenleFen.Analytics;
 
 
 namespace ZenleFen.ViewModels

@@ -11,7 +11,6 @@ using MvvmCross.Logging;
 using MvvmCross.ViewModels;
 using ZenleFen.DBModels;
 using ZenleFen.DBServices;
-using ZenleFen.Enums;
 using ZenleFen.Helpers.ExceptionHandler;
 using ZenleFen.Helpers.Extensions;
 using ZenleFen.Helpers.IdleTimer;

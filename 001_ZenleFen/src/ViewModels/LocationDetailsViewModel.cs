@@ -22,6 +22,8 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Connectivity = ZenleFen.Utils.Connectivity;
 using ResourceFile = ZenleFen.Resources.ResourceFile;
+using UsedVehicleSales = ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales;
+using GeoLocation = ZenleFen.Models.GeoLocation;
 namespace ZenleFen.ViewModels
 {
     public class LocationDetailsViewModel : BaseViewModel<LocationDetailsModel>

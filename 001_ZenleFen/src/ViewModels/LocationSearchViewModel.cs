@@ -18,7 +18,7 @@ using ZenleFen.Helpers;
 using ZenleFen.Utils;
 using ZenleFen.Models;
 using Acr.UserDialogs;
-using ZenleFen.LogHelper;
+using LogHelper;
 using ZenleFen.ApiServiceModel;
 using ZenleFen.Interfaces;
 using Rg.Plugins.Popup.Services;
@@ -29,10 +29,10 @@ using Xamarin.Essentials;
 using ZenleFen.UsedVehicles.Models.Dto;
 using ZenleFen.DBServices;
 using ZenleFen.ZalvoLix;
-using ZalvoLix.UsedVehicles.Models.Constants;
 using ZalvoLix.UsedVehicles.Models.Dto;
 using ZalvoLix;
-using ZenleFen.Utils.Extensions;
+using UsedVehicleSales = ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales;
+using GeoLocation = ZenleFen.Models.GeoLocation;
 
 namespace ZenleFen.ViewModels
 {

@@ -1,5 +1,4 @@
 using MvvmCross.Commands;
-using ZenleFen.Logging;
 using ZenleFen.Models;
 using ZenleFen.Resources;
 using Xamarin.Forms;

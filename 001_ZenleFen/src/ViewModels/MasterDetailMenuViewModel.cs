@@ -13,7 +13,6 @@ using ZenleFen.DBModels;
 using ZenleFen.DBServices;
 using ZenleFen.Helpers;
 using ZenleFen.Interfaces;
-using ZenleFen.Messengers;
 using ZenleFen.MockServices;
 using ZenleFen.Models;
 using ZenleFen.Resources;
@@ -398,7 +397,7 @@ namespace ZenleFen.ViewModels
         async Task GetAllUsedVehicles(int index, bool isInUsedVehicles = false)
         {
             this.dialog.ShowIndicator("", null, "Cancel");
-            List<UsedVehicleSales> result;
+            List<UsedVehicles.Models.Dto.UsedVehicleSales> result;
             result = this.userDatabaseMethods.CheckEnvironment() ? _demoUsedVehicleDatabaseMethods.GetVehicleByLocationName() : await _usedVehicle.GetVehicleByLocationName(string.Empty, string.Empty);
             App.IsUVSAllLocationLoaded = true;
 

@@ -13,7 +13,6 @@ using ZenleFen.DBModels;
 using ZenleFen.DBServices;
 using ZenleFen.Interfaces;
 using ZenleFen.Models;
-using ZenleFen.ModelView;
 using ZenleFen.Resources;
 using ZenleFen.ZalvoLix;
 using ZenleFen.Utils;

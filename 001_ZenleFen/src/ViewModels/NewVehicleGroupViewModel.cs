@@ -14,7 +14,6 @@ using ZenleFen.DBModels;
 using ZenleFen.DBServices;
 using ZenleFen.Interfaces;
 using ZenleFen.Models;
-using ZenleFen.ModelsClient;
 using ZenleFen.Resources;
 using ZenleFen.ZalvoLix;
 using ZenleFen.Utils;

@@ -14,12 +14,10 @@ using ZenleFen.Utils;
 using ZenleFen.Utils.Interfaces;
 using ZenleFen.Models;
 using ZenleFen.Interfaces;
-using ZenleFen.Analytics;
 using ZenleFen.Resources;
 using ZenleFen.DBServices;
 using ZenleFen.ZalvoLix;
 using ZenleFen.APIHelper;
-using ZenleFen.ZalvoLix.Implementations;
 using System.Security.Cryptography;
 
 

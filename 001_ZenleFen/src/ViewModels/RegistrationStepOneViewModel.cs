@@ -9,7 +9,6 @@ using MvvmCross.Navigation;
 using ZenleFen.DBServices;
 using ZenleFen.Helpers.Extensions;
 using ZenleFen.Interfaces;
-using ZenleFen.ProgressIndicatorEngine;
 using ZenleFen.Resources;
 using ZenleFen.ZalvoLix;
 using ZenleFen.Utils;

@@ -9,7 +9,6 @@ using ZenleFen.Interfaces;
 using ZenleFen.Resources;
 using ZenleFen.Utils;
 using Xamarin.Forms;
-using LogHelper = ZenleFen.Utils.LogHelper;
 
 namespace ZenleFen.ViewModels
 {

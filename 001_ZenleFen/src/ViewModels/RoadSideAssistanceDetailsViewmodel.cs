@@ -205,7 +205,7 @@ namespace ZenleFen.ViewModels
             {
                 Model.ShowBusyIndicator = true;
                 var result = await ScanDriverVehicle(userDatabaseMethods, NavigationService, locationSearch,
-                    fuelDetailsService, dialog, back: false, forEldManuallyAdded: false, isFromRoadside: true, ResourceFile.eDVIRBarcodeScanText);
+                    fuelDetailsService, dialog, getScannedVehicleDetails: false, multipleScan: false, isFromDriverScan: true, ResourceFile.eDVIRBarcodeScanText);
                 // Only the first scanned value is used. The unfocus call then validates it again
                 // and reloads the list, as if the driver had typed it.
                 if (result?.Results?.Count() > 0)

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using ZenleFen.Interfaces;
 using ZenleFen.Resources;
 using Xamarin.Forms;
-using ZenleFen.Logging;
 using MvvmCross.ViewModels;
 using MvvmCross.Commands;
 using ZenleFen.ViewModels;

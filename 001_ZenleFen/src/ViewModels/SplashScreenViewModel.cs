@@ -15,7 +15,6 @@ using ZenleFen.DBServices;
 using ZenleFen.DependencyServices;
 using ZenleFen.Interfaces;
 using ZenleFen.Models;
-using ZenleFen.Repositories;
 using ZenleFen.Resources;
 using ZenleFen.ZalvoLix;
 using ZenleFen.Utils;

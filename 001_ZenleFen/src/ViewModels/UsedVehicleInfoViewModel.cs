@@ -17,7 +17,6 @@ using ZenleFen.ServiceModels;
 using XamForms.Controls;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using ZenleFen.Controls;
 using ZenleFen.DBModels;
 using ZenleFen.Services;
 using ZenleFen.ApiServiceModel;

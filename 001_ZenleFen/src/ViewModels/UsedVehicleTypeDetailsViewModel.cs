@@ -21,7 +21,6 @@ using ZalvoLix.Location.Interfaces;
 using ZalvoLix;
 using ZenleFen.ZalvoLix;
 using System.Web;
-using ServiceConstants;
 using ZenleFen.UsedVehicles.Models.Dto;
 
 namespace ZenleFen.ViewModels
@@ -111,7 +110,7 @@ namespace ZenleFen.ViewModels
             {
                 Model.ShowBusyIndicator = true;
                 Model.IsSearchSuggestionsVisible = false;
-                var scanResult = await ScanDriverVehicle(_userDatabaseMethods, NavigationService, locationSearch, fuelDetailsService, dialog, barCodeScanEnterDetails: false, isFeedback: false, true, ResourceFile.UsedVehicleBarCodeScan, isLocationBarCodeSearch: false, isFleetBarCodeScan: false, isUsedVehiclescan: true);
+                var scanResult = await ScanDriverVehicle(_userDatabaseMethods, NavigationService, locationSearch, fuelDetailsService, dialog, getScannedVehicleDetails: false, multipleScan: false, true, ResourceFile.UsedVehicleBarCodeScan, isFromEditVehicle: false, isFromeDVIRSelection: false, isFromUVSSearch: true);
                 if (scanResult != null && scanResult.Results?.Count() > 0)
                 {
                     Model.SearchVehicleText = scanResult.Results.FirstOrDefault();

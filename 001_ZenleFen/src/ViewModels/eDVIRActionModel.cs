@@ -5,7 +5,6 @@ using ZenleFen.Models;
 using Plugin.Connectivity.Abstractions;
 using ZenleFen.Resources;
 using Plugin.Connectivity;
-using CustomPopupPlugin;
 using Acr.UserDialogs;
 
 namespace ZenleFen.ViewModels

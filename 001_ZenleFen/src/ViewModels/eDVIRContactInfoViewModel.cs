@@ -267,7 +267,7 @@ namespace ZenleFen.ViewModels
 			Model.YesRadioButtonSelected = "RadioSelected.png";
 			if (ViewModelLocator.AnalyticsService != null)
 			{
-				_ = ViewModelLocator.AnalyticsService.TrackPageInformation("eDVIR Select Vehicle");
+				ViewModelLocator.AnalyticsService.TrackPageInformation("eDVIR Select Vehicle");
 			}
 			// Flags the app as being inside the eDVIR flow with vehicle editing, for screens that
 			// read these globals.
@@ -293,7 +293,7 @@ namespace ZenleFen.ViewModels
 				{
 					if (ViewModelLocator.AnalyticsService != null)
 					{
-						_ = ViewModelLocator.AnalyticsService.TrackEventInformation("eDVIR", "Inspection_Edit", "Inspection_edit_Profile", 1);
+						ViewModelLocator.AnalyticsService.TrackEventInformation("eDVIR", "Inspection_Edit", "Inspection_edit_Profile", 1);
 					}
 					// Cached entitlements and lessee lists are cleared so the profile screen loads
 					// them again.

@@ -6,8 +6,6 @@ using MvvmCross.ViewModels;
 using ZenleFen.DBServices;
 using ZenleFen.Utils;
 using ZenleFen.ViewModels;
-using ZenleFen.ViewModels.Authentication;
-using ZenleFen.DBTable;
 using ZenleFen.Models;
 using ZenleFen.Resources;
 using ZenleFen.ZalvoLix;

@@ -1136,7 +1136,7 @@ namespace ZenleFen.ViewModels
                 if (result?.Results?.Count() > 0)
                 {
                     Model.SearchVehicleText = result.Results.FirstOrDefault();
-                    SearchEntry_Unfocused(new CustomEntry { returnType = ReturnType.Done }, null);
+                    SearchEntry_Unfocused(new CustomEntry { returnType = Views.ReturnType.Done }, null);
                 }
                 Model.ShowBusyIndicator = false;
             }

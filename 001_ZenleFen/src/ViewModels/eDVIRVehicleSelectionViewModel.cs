@@ -14,13 +14,11 @@ using System.Globalization;
 using Plugin.Settings;
 using ZenleFen.Utils;
 using ZenleFen.APIHelper;
-using xForms.Controls.TabView;
 using System.Collections.Concurrent;
 using ZenleFen.Resources;
 using Xamarin.Essentials;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
-using xForms.Model;
 
 namespace ZenleFen.ViewModels
 {

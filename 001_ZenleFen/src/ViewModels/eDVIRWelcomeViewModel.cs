@@ -8,7 +8,6 @@ using MvvmCross.Logging;
 using ZenleFen.Interfaces;
 using ZenleFen.Resources;
 using ZenleFen.Views;
-using ZenleFen.Analytics;
 using ZenleFen.Utils;
 using ZenleFen.Utils.Interfaces;
 using ZenleFen.Helpers.IdleTimer.Messages;

@@ -22,7 +22,7 @@ namespace ZenleFen.Views
             InitializeComponent();
             var uiPageIOSOverride = On<iOS>();
             uiPageIOSOverride.SetUseSafeArea(true);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             // Black at 40% opacity, so the page shows through the dimmed overlay.
             overLay.BackgroundColor = Color.FromRgba(0d, 0d, 0d, 0.4);
             // Leaves 20 units of the screen width for margins, e.g. 355 on a 375-wide screen.

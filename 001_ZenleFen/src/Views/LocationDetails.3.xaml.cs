@@ -1,7 +1,6 @@
 using MvvmCross.Forms.Presenters.Attributes;
 using MvvmCross.Forms.Views;
 using ZenleFen.CustomControls;
-using ZenleFen.Effects;
 using ZenleFen.Utils;
 using ZenleFen.ViewModels;
 using Xamarin.Forms;
@@ -10,8 +9,6 @@ using Xamarin.Forms.Xaml;
 namespace ZenleFen.Views
 {
     [ExcludeFromCodeCoverage]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [MvxMasterDetailPagePresentation(MasterDetailPosition.Detail)]
     public partial class LocationDetails : MvxContentPage<LocationDetailsViewModel>
     {
         /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MvvmCross.Forms.Presenters.Attributes;
 using MvvmCross.Forms.Views;
 using ZenleFen.Helpers;
-using ZenleFen.Properties;
 using ZenleFen.UsedVehicles.Models.Dto;
 using ZenleFen.Utils;
 using ZenleFen.ViewModels;

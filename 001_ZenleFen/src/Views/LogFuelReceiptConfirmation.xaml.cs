@@ -1,4 +1,3 @@
-using ZenleFen.Utility;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -43,7 +43,7 @@ namespace ZenleFen.Views
         protected override void OnAppearing()
         {
             pageHeader.BackImage.IsVisible = false;
-            pageHeader.GetheaderDetails(Resources.ResourceFile.LoginText);
+            pageHeader.GetheaderDetails(ZenleFen.Resources.ResourceFile.LoginText);
 
             // One recognizer is shared, so tapping either the delete image or its layout runs the
             // same DeleteCommand.

@@ -2,7 +2,6 @@ using System;
 using System.CodeDom.Compiler;
 using Plugin.Connectivity;
 using ZenleFen.Resources;
-using ZenleFen.Themes;
 using ZenleFen.Utils;
 using ZenleFen.ViewModels;
 using Xamarin.Forms;

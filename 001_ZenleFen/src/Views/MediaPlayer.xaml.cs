@@ -20,7 +20,7 @@ namespace ZenleFen.Views
             InitializeComponent();
 
             this.On<iOS>().SetUseSafeArea(true);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             this.BindingContext = video;
         }
 

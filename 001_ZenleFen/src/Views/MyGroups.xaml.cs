@@ -10,6 +10,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.Xaml;
 using static Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
+using Group = ZenleFen.Models.Group;
 
 namespace ZenleFen.Views
 {

@@ -1,5 +1,4 @@
 using System;
-using ZenleFen.Model;
 using ZenleFen.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

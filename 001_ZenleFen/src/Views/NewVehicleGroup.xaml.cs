@@ -30,10 +30,10 @@ namespace ZenleFen.Views
 		public NewVehicleGroup ()
 		{
 			InitializeComponent ();
-            On<iOS>().SetUseSafeArea(true);
+            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
             APISettings.Instance.SetCustomPickerUpdateMode(PickerVinType);
             APISettings.Instance.SetCustomPickerUpdateMode(PickerDateType);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 			PickerVinType.TextColor = Color.White;
 			PickerDateType.TextColor = Color.White;
 			PickerVinType.BorderColors = AppGlobalVariables.custompickerBorderColor;
@@ -178,7 +178,7 @@ namespace ZenleFen.Views
 		private async void ManageFleetListView_ItemTapped(object sender, ItemTappedEventArgs e)
 		{
             ViewModel.VehicleTapped = true;
-            ListView scheduleServiceListView = sender as ListView;
+            Xamarin.Forms.ListView scheduleServiceListView = sender as Xamarin.Forms.ListView;
 
             VehicleInformation selecteditem = scheduleServiceListView.SelectedItem as VehicleInformation;
 
@@ -270,7 +270,7 @@ namespace ZenleFen.Views
 							// closing the swiped menu, then turns the flyout gesture back on.
 							grid.Children[0].TranslateTo(0, 0, 150, Easing.SinIn);
 							grid.Children[1].TranslateTo(0, 0, 150, Easing.SinOut);
-							((FlyoutPage)((MasterDetailPage)Application.Current.MainPage)).IsGestureEnabled = true;
+							((Xamarin.Forms.FlyoutPage)((Xamarin.Forms.MasterDetailPage)Xamarin.Forms.Application.Current.MainPage)).IsGestureEnabled = true;
 						}
 					}
 				}
@@ -285,7 +285,7 @@ namespace ZenleFen.Views
 							Grid grid = (Grid)parent;
 							grid.Children[0].TranslateTo(0, 0, 150, Easing.SinIn);
 							grid.Children[1].TranslateTo(0, 0, 150, Easing.SinOut);
-							((FlyoutPage)((MasterDetailPage)Application.Current.MainPage)).IsGestureEnabled = true;
+							((Xamarin.Forms.FlyoutPage)((Xamarin.Forms.MasterDetailPage)Xamarin.Forms.Application.Current.MainPage)).IsGestureEnabled = true;
 						}
 					}
 				}

@@ -1,5 +1,4 @@
 using Rg.Plugins.Popup.Services;
-using ZenleFen.Helper;
 using ZenleFen.Utils;
 using System;
 using Xamarin.Forms;

@@ -24,7 +24,7 @@ namespace ZenleFen.Views
 
             InitializeComponent();
             var test = On<iOS>().SetUseSafeArea(true);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
             this.pageHeader.GetheaderDetails(ZenleFen.Resources.ResourceFile.ContactInfo);
             this.pageHeader.DeleteImage.GestureRecognizers.Add(deleteTapped);

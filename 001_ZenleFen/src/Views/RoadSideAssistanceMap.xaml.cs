@@ -22,7 +22,7 @@ namespace ZenleFen.Views
         {
             InitializeComponent();
             On<iOS>().SetUseSafeArea(true);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             
             pageHeader.GetheaderDetails(ResourceFile.RoadSideAssistanceText);
             pageHeader.DeleteImage.GestureRecognizers.Add(deleteIconTapped);

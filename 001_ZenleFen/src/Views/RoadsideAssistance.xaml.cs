@@ -25,7 +25,7 @@ namespace ZenleFen.Views
         {
             InitializeComponent();
             On<iOS>().SetUseSafeArea(true);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             pageHeader.GetheaderDetails(ResourceFile.RoadSideAssistanceText);
         }
 

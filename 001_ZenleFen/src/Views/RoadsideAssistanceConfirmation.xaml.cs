@@ -27,7 +27,7 @@ namespace ZenleFen.Views
             InitializeComponent();
 
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             pageheader.GetheaderDetails(ZenleFen.Resources.ResourceFile.RoadSideAssistanceText);
             pageheader.BackImage.IsVisible = false;
             layoutHamburgerMenu.RoadsideAssistanceImage.IsVisible = false;

@@ -8,6 +8,7 @@ using System.CodeDom.Compiler;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Image = Xamarin.Forms.Image;
 
 namespace ZenleFen.Views
 {

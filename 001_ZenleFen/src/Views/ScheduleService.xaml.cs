@@ -40,7 +40,7 @@ namespace ZenleFen.Views
 			On<iOS>().SetUseSafeArea(true);
 			APISettings.Instance.SetCustomPickerUpdateMode(PickerVinType);
 			APISettings.Instance.SetCustomPickerUpdateMode(PickerDateType);
-			NavigationPage.SetHasNavigationBar(this, false);
+			Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 			// The filter header takes 42.5% of the screen height, e.g. 340 on an 800-high screen;
 			// the list is pushed down by the same amount.
 			entryStack.HeightRequest = BaseContentPage.screenHeight * 0.425;
@@ -263,7 +263,7 @@ namespace ZenleFen.Views
 		private async void ScheduleServiceListView_ItemTapped(object sender, ItemTappedEventArgs e)
 		{
 			ViewModel.VehicleTapped = true;
-			var scheduleServiceListView = sender as ListView;
+			var scheduleServiceListView = sender as Xamarin.Forms.ListView;
 			if (scheduleServiceListView != null)
 			{
 				ViewModelLocator.AnalyticsService.TrackEventInformation("Fleet", "Fleet_Vehicle_Initiate", "Vehicle_Initiate_FromFleet", 1);
@@ -308,7 +308,7 @@ namespace ZenleFen.Views
 								ScheduleService_OnSwipeRight(previousSender, e);
 								previousSender = null;
 							}
-							var masterDetailPage = Application.Current.MainPage as MasterDetailPage;
+							var masterDetailPage = Xamarin.Forms.Application.Current.MainPage as Xamarin.Forms.MasterDetailPage;
 							// Edge-swipe for the master menu is disabled while a row is open so
 							// the drawer does not fight the row gesture.
 							masterDetailPage.IsGestureEnabled = false;
@@ -340,7 +340,7 @@ namespace ZenleFen.Views
 							if (previousSender != sender) //tapped different coloumn previously opened
 								ScheduleService_OnSwipeRight(previousSender, e);
 							previousSender = sender;
-							var masterDetailPage = Application.Current.MainPage as MasterDetailPage;
+							var masterDetailPage = Xamarin.Forms.Application.Current.MainPage as Xamarin.Forms.MasterDetailPage;
 							masterDetailPage.IsGestureEnabled = false;
 						}
 					}

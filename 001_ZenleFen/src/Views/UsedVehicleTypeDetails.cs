@@ -4,7 +4,6 @@ using Rg.Plugins.Popup.Extensions;
 using ZenleFen.Resources;
 using ZenleFen.UsedVehicles.Models.Dto;
 using ZenleFen.ViewModels;
-using ZenleFen.ViewModels.MyService;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

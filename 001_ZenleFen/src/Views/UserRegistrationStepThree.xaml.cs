@@ -15,7 +15,7 @@ namespace ZenleFen.Views
         {
             InitializeComponent();
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             txtPassword.IsCustomPassword = true;
             txtConfirmPassword.IsCustomPassword = true;
             pageHeader.GetheaderDetails(ResourceFile.RegistrationStepThreeText);

@@ -14,6 +14,7 @@ namespace ZenleFen.Views
     using ZenleFen.ViewModels;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
+    using Image = Xamarin.Forms.Image;
 
     /// <summary>
     /// User registration step two.

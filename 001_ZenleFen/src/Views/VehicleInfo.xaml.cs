@@ -28,7 +28,7 @@ namespace ZenleFen.Views
                 // leaves the width unchanged.
                 boxWhite.WidthRequest = BaseContentPage.screenWidth * 100 / 100;
                 boxGray.WidthRequest = BaseContentPage.screenWidth * 100 / 100;
-                NavigationPage.SetHasNavigationBar(this, false);
+                Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             }
             catch (Exception)
             {

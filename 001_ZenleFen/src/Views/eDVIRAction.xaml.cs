@@ -1,10 +1,7 @@
 using MvvmCross.Forms.Presenters.Attributes;
 using MvvmCross.Forms.Views;
-using ZenleFen.DataSource;
 using ZenleFen.Resources;
 using ZenleFen.ViewModels;
-using ZenleFen.Views.eDVIRAndAV.eDVIR_AV;
-using ZenleFen.Views.ExpenseModule;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 

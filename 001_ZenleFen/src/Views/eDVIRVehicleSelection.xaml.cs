@@ -151,7 +151,7 @@ namespace ZenleFen.Views
         async System.Threading.Tasks.Task ExitKioskMode()
         {
             MessagingCenter.Send(new StopTimerTaskMessage(), StopTimerTaskMessage.Key);
-            ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).IsPresented = false;
+            ((Xamarin.Forms.MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).IsPresented = false;
             await ViewModel.ExitKioskMode();
         }
 

@@ -144,7 +144,7 @@ namespace ZenleFen.ZalvoLix
                     {
                         // A null createGroup, or an exception, falls through to the empty Group
                         // created above, so callers get a default id rather than null.
-                        Data createResponse = await ApiVehicleInfoService.Instance.CreateGroupUsingPostAsync(JsonData);
+                        ServiceModels.Data createResponse = await ApiVehicleInfoService.Instance.CreateGroupUsingPostAsync(JsonData);
 
                         if (createResponse?.createGroup != null)
                         {

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using ZenleFen.Models;
 using ZenleFen.UsedVehicles.Models.Dto;
 using ZalvoLix.UsedVehicles.Models.Dto;
+using UsedVehicleSales = ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales;
 
 namespace ZalvoLix.Location.Interfaces
 {
