@@ -1,5 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Xamarin.Forms.Internals;
 using MvvmCross.Forms.Views;
 using ZenleFen.Helpers;
 using ZenleFen.Interfaces;
