@@ -120,7 +120,7 @@ namespace ZenleFen.ViewModels
         public ObservableCollection<string> ReAvailableTimeSlotesBasedOnDate { get => _reAvailableTimeSlotesBasedOnDate; set { _reAvailableTimeSlotesBasedOnDate = value; RaisePropertyChanged(); } }
         ObservableCollection<AvailableTimeSlot> _requestedAvailableDates;
         public ObservableCollection<AvailableTimeSlot> RequestedAvailableDates { get => _requestedAvailableDates; set { _requestedAvailableDates = value; RaisePropertyChanged(); } }
-        string _requestedDateTimeMessage;
+        string _requestedDateTimeMessage = string.Empty;
         public string RequestedDateTimeMessage { get => _requestedDateTimeMessage; set { _requestedDateTimeMessage = value; RaisePropertyChanged(); } }
         ObservableCollection<SpecialDate> _requestedSpecialAvailableDates;
         public ObservableCollection<SpecialDate> RequestedSpecialAvailableDates { get => _requestedSpecialAvailableDates; set { _requestedSpecialAvailableDates = value; RaisePropertyChanged(); } }
