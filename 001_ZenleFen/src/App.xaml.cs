@@ -113,6 +113,8 @@ namespace ZenleFen
             AlertAction += AlertCloseAction;
             // This handler stays attached for the life of the app and is never removed.
             CrossConnectivity.Current.ConnectivityChanged += ConnectivityChanged;
+            // The locator and the API service must exist before the first view model needs them.
+            InitializeApp();
         }
 
         private void AlertCloseAction()

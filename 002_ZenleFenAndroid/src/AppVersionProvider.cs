@@ -4,6 +4,7 @@ using ZenleFen.Utils.Interfaces;
 using System.Net.NetworkInformation;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZenleFen.Android.AppVersionProvider))]
 namespace ZenleFen.Android
 {
     public class AppVersionProvider : IAppVersionProvider

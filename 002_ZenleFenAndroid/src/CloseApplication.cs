@@ -1,6 +1,7 @@
 using Xamarin.Forms;
 using Android.App;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZenleFen.Android.CloseApplication))]
 namespace ZenleFen.Android
 {
 	public class CloseApplication : ICloseApplication

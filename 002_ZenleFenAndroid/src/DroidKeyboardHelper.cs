@@ -5,6 +5,7 @@ using Android.Views.InputMethods;
 using Android.Content;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZenleFen.Android.DroidKeyboardHelper))]
 namespace ZenleFen.Android
 {
     public class DroidKeyboardHelper : IKeyboardHelper

@@ -8,6 +8,7 @@ using System.Linq;
 using ZenleFen.Utils.Logger;
 using Plugin.CurrentActivity;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZenleFen.Android.ImageHelper))]
 namespace ZenleFen.Android
 {
 	public class ImageHelper : IImageHelper

@@ -16,6 +16,7 @@ using System.Linq;
 using ZenleFen.Helpers;
 using ZenleFen.Utils.Logger;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZenleFen.Android.LocationService))]
 namespace ZenleFen.Android
 {
     /// <summary>

@@ -5,6 +5,7 @@ using System.IO;
 using Android.Content;
 using Android.Provider;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZenleFen.Android.PrintService))]
 namespace ZenleFen.Android
 {
     class PrintService : IPrintService

@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using ZenleFen.Android;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZenleFen.Android.SQLiteService))]
 namespace ZenleFen.Android
 {
     public class SQLiteService : ISQLite

@@ -2,6 +2,7 @@ using Xamarin.Forms;
 using Android.Widget;
 using Android.App;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZenleFen.Android.ToastMessage))]
 namespace ZenleFen.Android
 {
 	public class ToastMessage : IToastMessage

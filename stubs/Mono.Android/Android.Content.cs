@@ -1,5 +1,6 @@
 // Stand-in for Android.Content in Mono.Android (Android is the host, absent here): contexts, intents, packages, resources.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Android.Content.PM;
@@ -23,6 +24,13 @@ namespace Android.Content
 
     public class Intent : Java.Lang.Object
     {
+        public const string ActionSend = "android.intent.action.SEND";
+        public const string ExtraEmail = "android.intent.extra.EMAIL";
+        public const string ExtraSubject = "android.intent.extra.SUBJECT";
+        public const string ExtraText = "android.intent.extra.TEXT";
+
+        readonly List<KeyValuePair<string, string>> extras = new List<KeyValuePair<string, string>>();
+
         public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
         public Intent(Context packageContext, Type type) { Type = type; }
@@ -34,7 +42,10 @@ namespace Android.Content
         public ActivityFlags Flags { get; private set; }
         public virtual Intent SetData(Android.Net.Uri data) { Data = data; return this; }
         public virtual Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
-        public override string ToString() => string.Join(" ", new[] { Action, Type?.FullName, Data?.ToString() }.Where(s => s != null));
+        public virtual Intent PutExtra(string name, string value) { extras.Add(new KeyValuePair<string, string>(name, value)); return this; }
+        public virtual Intent PutExtra(string name, string[] value) => PutExtra(name, string.Join(",", value));
+        // The action, the class, the data and each extra as name=value.
+        public override string ToString() => string.Join(" ", new[] { Action, Type?.FullName, Data?.ToString() }.Where(s => s != null).Concat(extras.Select(e => e.Key + "=" + e.Value)));
     }
 
     public class Context : Java.Lang.Object
@@ -114,6 +125,17 @@ namespace Android.Content.PM
     {
         public string PackageName { get; set; }
         public string VersionName { get; set; }
+        internal Assembly App;
+
+        // android:versionCode of the manifest the app carries (AndroidManifest.xml, as the Android build packages it).
+        public int VersionCode
+        {
+            get
+            {
+                using (var manifest = App.GetManifestResourceStream("AndroidManifest.xml"))
+                    return int.Parse(System.Xml.Linq.XDocument.Load(manifest).Root.Attribute(System.Xml.Linq.XName.Get("versionCode", "http://schemas.android.com/apk/res/android")).Value);
+            }
+        }
     }
 
     public class PackageManager : Java.Lang.Object
@@ -126,6 +148,7 @@ namespace Android.Content.PM
         {
             PackageName = packageName,
             VersionName = app.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? app.GetName().Version.ToString(3),
+            App = app,
         };
 
         // Installed by the host, not by a store.

@@ -9,21 +9,23 @@ namespace Xamarin.Forms.Platform.Android
     public class FormsAppCompatActivity : Activity
     {
         Application application;
+        bool started;
         bool sleeping;
 
         public static int TabLayoutResource { get; set; }
         public static int ToolbarResource { get; set; }
 
-        // Makes the app the current one and starts it; its MainPage is then what is on screen. Its
-        // elements, modal pages and what is added to them later are attached to this platform (so
-        // pages can show alerts), and the main page and modal pages fill the screen.
+        // Makes the app the current one; its MainPage is then what is on screen, and the app starts
+        // when the activity starts. Its elements, modal pages and what is added to them later are
+        // attached to this platform (so pages can show alerts), and the main page and modal pages
+        // fill the screen. The pages on screen get Appearing and Disappearing as they come and go.
         protected void LoadApplication(Application application)
         {
             this.application = application;
             Application.Current = application;
             application.ModalPushing += (sender, e) => Track(e.Modal);
             Track(application);
-            application.SendStart();
+            new PageVisibility(application);
         }
 
         static void Track(Element root)
@@ -43,7 +45,18 @@ namespace Xamarin.Forms.Platform.Android
                 Attach(child);
         }
 
-        // The app sleeps while the activity is stopped and resumes with it.
+        // The app starts with the activity's first start, sleeps while the activity is stopped and
+        // resumes with it.
+        protected override void OnStart()
+        {
+            base.OnStart();
+            if (!started && application != null)
+            {
+                started = true;
+                application.SendStart();
+            }
+        }
+
         protected override void OnResume()
         {
             base.OnResume();
