@@ -8,12 +8,14 @@ namespace Xamarin.Forms.Platform.Android
     // The pages on screen are the top modal page, or else the main page, with a master-detail
     // page's master and detail and a navigation or tabbed page's current page, in turn. Whenever
     // that changes (the main page, a master or detail, a push or pop, a modal), the pages that left
-    // get Disappearing (innermost first) and the pages that came get Appearing (outermost first).
+    // get Disappearing (innermost first) and the pages that came get Appearing (outermost first),
+    // once the UI thread has finished what it is doing, as native views are attached after the
+    // change that made them.
     sealed class PageVisibility
     {
         readonly Application application;
         List<Page> visible = new List<Page>();
-        bool updating, changedAgain;
+        bool posted;
 
         public PageVisibility(Application application)
         {
@@ -26,37 +28,25 @@ namespace Xamarin.Forms.Platform.Android
 
         void Update()
         {
-            // A page's Appearing may change what is on screen again; that change is taken in turn.
-            if (updating)
-            {
-                changedAgain = true;
+            if (posted)
                 return;
-            }
-            updating = true;
-            try
+            posted = true;
+            Device.BeginInvokeOnMainThread(() =>
             {
-                do
-                {
-                    changedAgain = false;
-                    var now = OnScreen();
-                    var gone = visible.Except(now).Reverse().ToList();
-                    var come = now.Except(visible).ToList();
-                    foreach (var page in gone)
-                        page.PropertyChanged -= PagePropertyChanged;
-                    foreach (var page in come)
-                        page.PropertyChanged += PagePropertyChanged;
-                    visible = now;
-                    foreach (var page in gone)
-                        page.SendDisappearing();
-                    foreach (var page in come)
-                        page.SendAppearing();
-                }
-                while (changedAgain);
-            }
-            finally
-            {
-                updating = false;
-            }
+                posted = false;
+                var now = OnScreen();
+                var gone = visible.Except(now).Reverse().ToList();
+                var come = now.Except(visible).ToList();
+                foreach (var page in gone)
+                    page.PropertyChanged -= PagePropertyChanged;
+                foreach (var page in come)
+                    page.PropertyChanged += PagePropertyChanged;
+                visible = now;
+                foreach (var page in gone)
+                    page.SendDisappearing();
+                foreach (var page in come)
+                    page.SendAppearing();
+            });
         }
 
         void PagePropertyChanged(object sender, PropertyChangedEventArgs e)
