@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Linq;
 using Plugin.CurrentActivity;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZenleFen.Android.ImageHelper))]
 namespace ZenleFen.Android
 {
 	public class ImageHelper : IImageHelper

@@ -15,6 +15,7 @@ using ZenleFen.Interfaces;
 using System.Linq;
 using ZenleFen.Helpers;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZenleFen.Android.LocationService))]
 namespace ZenleFen.Android
 {
     /// <summary>
