@@ -35,6 +35,7 @@ namespace ZenleFen
         public static bool IsFilterApplied { get; set; } = false;
         public static List<global::ZalvoLix.UsedVehicles.Models.Dto.UsedVehicleSalesSummary> UsedVehicleSalesSummary { get; set; }
         public static bool IsFromRoadSideAssistance { get; set; } = false;
+        public AppUserInterface AppUserInterface { get; } = new AppUserInterface();
 
         public static bool IsUsedTrucksFilterApplied = false;
         public static bool IsFromFuelReceipts { get; set; } = false;

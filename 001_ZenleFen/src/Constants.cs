@@ -15,5 +15,11 @@ namespace ZenleFen
         /// Radius in miles of the map around the driver's position on the roadside screens.
         /// </summary>
         public static double EditLocationMapRadius = 0.5;
+
+        /// <summary>
+        /// Whether the location permission still has to be asked; the location service clears it
+        /// once the permission is granted.
+        /// </summary>
+        public static bool askLocationPermissions = true;
     }
 }

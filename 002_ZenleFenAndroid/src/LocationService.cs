@@ -18,6 +18,8 @@ using ZenleFen.Helpers;
 [assembly: Xamarin.Forms.Dependency(typeof(ZenleFen.Android.LocationService))]
 namespace ZenleFen.Android
 {
+    using Location = global::Android.Locations.Location;
+
     /// <summary>
     /// Uses the platform LocationManager directly and raises locationObtained for every fix
     /// received while GPS is enabled.

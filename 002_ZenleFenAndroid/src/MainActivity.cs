@@ -38,6 +38,7 @@ using Rg.Plugins.Popup;
 using ZXing.Net.Mobile.Android;
 using SegmentedControl.FormsPlugin.Android;
 using ZenleFen.APIHelper;
+using Result = Android.App.Result;
 
 namespace ZenleFen.Android
 {

@@ -43,6 +43,11 @@ namespace Acr.UserDialogs
             return closed;
         }
 
+        public IDisposable Alert(string message, string title = null, string okText = null)
+        {
+            return Alert(new AlertConfig { Message = message, Title = title, OkText = okText ?? "Ok" });
+        }
+
         public Task AlertAsync(string message, string title = null, string okText = null)
         {
             return ShowAlert(title, message, okText ?? "Ok", null);

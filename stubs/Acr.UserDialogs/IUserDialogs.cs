@@ -14,6 +14,8 @@ namespace Acr.UserDialogs
 
         IDisposable Alert(AlertConfig config);
 
+        IDisposable Alert(string message, string title = null, string okText = null);
+
         Task AlertAsync(string message, string title = null, string okText = null);
 
         IDisposable Confirm(ConfirmConfig config);

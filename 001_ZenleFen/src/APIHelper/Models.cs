@@ -5,7 +5,7 @@ namespace ZenleFen.APIHelper
     /// </summary>
     public enum CurrentEnvironment
     {
-        Dev, QA, Prod, Demo
+        Dev, QA, Prod, Demo, UAT
     }
 
     /// <summary>

@@ -1,3 +1,5 @@
+using System;
+
 namespace ZenleFen.Helpers
 {
     /// <summary>
@@ -10,5 +12,15 @@ namespace ZenleFen.Helpers
         /// fleet after the driver scan.
         /// </summary>
         public static bool IsFromLoginLogout { get; set; }
+
+        /// <summary>
+        /// The log file's weekly clearing (LogHelper): true until the first save of a week, which
+        /// stamps FileDateCreation and arms DeleteJustOnce.
+        /// </summary>
+        public static bool IsSavedForFirstTime { get; set; } = true;
+
+        public static DateTime FileDateCreation { get; set; }
+
+        public static bool DeleteJustOnce { get; set; }
     }
 }

@@ -15,7 +15,7 @@ namespace ZenleFen.Models
         public string date { get; set; }
         public string vehicleNumber { get; set; }
         public string trailerNumber { get; set; }
-        public string mileage { get; set; }
+        public int mileage { get; set; }
         public string comments { get; set; }
         public string locationCode { get; set; }
         public bool checkin { get; set; }

@@ -8,5 +8,7 @@ namespace ZenleFen.Models
     [ExcludeFromCodeCoverage]
     public class UsedVehicleType
     {
+        public string Type { get; set; }
+        public int Count { get; set; }
     }
 }

@@ -85,8 +85,8 @@ namespace ZenleFen.ViewModels
         public bool ShowRetakeButton { get => _showRetakeButton; set { _showRetakeButton = value; RaisePropertyChanged(); } }
         bool _showSelectState;
         public bool ShowSelectState { get => _showSelectState; set { _showSelectState = value; RaisePropertyChanged(); } }
-        int _stackLayoutTranslation;
-        public int StackLayoutTranslation { get => _stackLayoutTranslation; set { _stackLayoutTranslation = value; RaisePropertyChanged(); } }
+        double _stackLayoutTranslation;
+        public double StackLayoutTranslation { get => _stackLayoutTranslation; set { _stackLayoutTranslation = value; RaisePropertyChanged(); } }
         string _state;
         public string State { get => _state; set { _state = value; RaisePropertyChanged(); } }
         Color _submitButtonColor;

@@ -1055,7 +1055,7 @@ namespace ZenleFen.ViewModels
             }
             catch (Exception ex)
             {
-                ZenleFen.LogHelper.Logging.WriteException(ex);
+                global::LogHelper.Logging.WriteException(ex);
                 return string.Empty;
             }
         }

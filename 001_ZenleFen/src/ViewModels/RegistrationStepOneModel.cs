@@ -67,8 +67,8 @@ namespace ZenleFen.ViewModels
         public string PhoneNumberBordercolor { get => phoneNumberBordercolor; set { phoneNumberBordercolor = value; RaisePropertyChanged(); } }
         string _phoneNumberError;
         public string PhoneNumberError { get => _phoneNumberError; set { _phoneNumberError = value; RaisePropertyChanged(); } }
-        RegistrationStepOneViewModel.PhoneType _selectedPhoneType;
-        public RegistrationStepOneViewModel.PhoneType SelectedPhoneType { get => _selectedPhoneType; set { _selectedPhoneType = value; RaisePropertyChanged(); } }
+        int _selectedPhoneType;
+        public int SelectedPhoneType { get => _selectedPhoneType; set { _selectedPhoneType = value; RaisePropertyChanged(); } }
         string _yesRadioButtonSelected;
         public string YesRadioButtonSelected { get => _yesRadioButtonSelected; set { _yesRadioButtonSelected = value; RaisePropertyChanged(); } }
         string _zipCode;

@@ -43,7 +43,7 @@ namespace ZenleFen.ViewModels
             Model = new RegistrationStepOneModel();
 
             Model.IsEnabled = true;
-            Model.SelectedPhoneType = PhoneType.Mobile;
+            Model.SelectedPhoneType = (int)PhoneType.Mobile;
             // White borders mean no error. Red borders are set by validation, and gray is used for
             // a disabled email field.
             Model.FirstNameBordercolor = Model.LastNameBordercolor = Model.EmailBordercolor = Model.PhoneNumberBordercolor = Model.ZipCodeBordercolor = Model.BusinessNameBordercolor = ResourceFile.WhiteBordercolor;

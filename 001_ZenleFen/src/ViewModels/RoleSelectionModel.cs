@@ -103,8 +103,8 @@ namespace ZenleFen.ViewModels
         public List<string> LesseeNumbers { get => _lesseeNumbers; set { _lesseeNumbers = value; RaisePropertyChanged(); } }
         Entitlements _manageProfileEntitlements;
         public Entitlements ManageProfileEntitlements { get => _manageProfileEntitlements; set { _manageProfileEntitlements = value; RaisePropertyChanged(); } }
-        string _noRadioButtonSelected;
-        public string NoRadioButtonSelected { get => _noRadioButtonSelected; set { _noRadioButtonSelected = value; RaisePropertyChanged(); } }
+        ImageSource _noRadioButtonSelected;
+        public ImageSource NoRadioButtonSelected { get => _noRadioButtonSelected; set { _noRadioButtonSelected = value; RaisePropertyChanged(); } }
         Color _otherBackgroundColor;
         public Color OtherBackgroundColor { get => _otherBackgroundColor; set { _otherBackgroundColor = value; RaisePropertyChanged(); } }
         string _otherCheckImage;
@@ -134,7 +134,7 @@ namespace ZenleFen.ViewModels
         public ServiceModels.UserProfile UserProfile { get => _userProfile; set { _userProfile = value; RaisePropertyChanged(); } }
         GetUserProfile _userProfileResponse;
         public GetUserProfile UserProfileResponse { get => _userProfileResponse; set { _userProfileResponse = value; RaisePropertyChanged(); } }
-        string _yesRadioButtonSelected;
-        public string YesRadioButtonSelected { get => _yesRadioButtonSelected; set { _yesRadioButtonSelected = value; RaisePropertyChanged(); } }
+        ImageSource _yesRadioButtonSelected;
+        public ImageSource YesRadioButtonSelected { get => _yesRadioButtonSelected; set { _yesRadioButtonSelected = value; RaisePropertyChanged(); } }
     }
 }

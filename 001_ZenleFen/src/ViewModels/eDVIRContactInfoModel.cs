@@ -92,8 +92,8 @@ namespace ZenleFen.ViewModels
         public string NoRadioButtonSelected { get => _noRadioButtonSelected; set { _noRadioButtonSelected = value; RaisePropertyChanged(); } }
         string _phoneNumber;
         public string PhoneNumber { get => _phoneNumber; set { _phoneNumber = value; RaisePropertyChanged(); } }
-        DateTime _pickupDate;
-        public DateTime PickupDate { get => _pickupDate; set { _pickupDate = value; RaisePropertyChanged(); } }
+        DateTime? _pickupDate;
+        public DateTime? PickupDate { get => _pickupDate; set { _pickupDate = value; RaisePropertyChanged(); } }
         string _searchEntryBordercolor;
         public string SearchEntryBordercolor { get => _searchEntryBordercolor; set { _searchEntryBordercolor = value; RaisePropertyChanged(); } }
         string _selectedDate;

@@ -14,8 +14,8 @@ namespace ZenleFen.ViewModels
     [ExcludeFromCodeCoverage]
     public class eDVIRDefectsModel : ObservableBase
     {
-        IEnumerable<Defect> _currentDefectsList;
-        public IEnumerable<Defect> CurrentDefectsList { get => _currentDefectsList; set { _currentDefectsList = value; RaisePropertyChanged(); } }
+        List<Defect> _currentDefectsList;
+        public List<Defect> CurrentDefectsList { get => _currentDefectsList; set { _currentDefectsList = value; RaisePropertyChanged(); } }
         Editor _customEditor;
         public Editor CustomEditor { get => _customEditor; set { _customEditor = value; RaisePropertyChanged(); } }
         int _defaultIndex;

@@ -15,6 +15,12 @@ namespace ZenleFen.Views
         public event EventHandler<bool> IsEndOfScroll;
 
         /// <summary>
+        /// Raised when the selection changes, with the selected item as a tapped item, so one
+        /// handler can serve both ItemTapped and ItemSelected.
+        /// </summary>
+        public new event EventHandler<ItemTappedEventArgs> ItemSelected;
+
+        /// <summary>
         /// Whether a tapped row shows the platform's selection highlight.
         /// </summary>
         public bool IsListItemSelectionEnable { get; set; }
@@ -28,6 +34,7 @@ namespace ZenleFen.Views
 
         public CustomListView()
         {
+            base.ItemSelected += (sender, e) => ItemSelected?.Invoke(this, new ItemTappedEventArgs(null, e.SelectedItem, e.SelectedItemIndex));
             Scrolled += (sender, e) =>
             {
                 // Moving the content up (a larger offset) is ScrolledUp; coming back to the top is

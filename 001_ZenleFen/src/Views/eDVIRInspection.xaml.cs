@@ -143,6 +143,11 @@ namespace ZenleFen.Views
             }
         }
 
+        /// <summary>
+        /// With no defect form open, submitting certifies the inspection.
+        /// </summary>
+        private System.Threading.Tasks.Task NavigateTableView() => ViewModel.CertifyInspection();
+
         private void TabView_PositionChanging(object sender, PositionChangingEventArgs e)
         {
             // The keyboard is hidden before the check, so it closes even when the change is
