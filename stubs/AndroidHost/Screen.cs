@@ -159,6 +159,8 @@ namespace AndroidHost
             {
                 foreach (var pin in map.Pins)
                     items.Add(new Item { Target = pin, Depth = depth + 1, Kind = "Pin", Value = $"{pin.Label} ({Number(pin.Position.Latitude)},{Number(pin.Position.Longitude)}) {pin.Address}".TrimEnd(), Text = pin.Label, Hidden = hidden });
+                foreach (var marker in Markers(map))
+                    items.Add(new Item { Target = marker, Depth = depth + 1, Kind = "Pin", Value = $"{marker.Title} ({Number(marker.Position.Latitude)},{Number(marker.Position.Longitude)}) {marker.Snippet}".TrimEnd(), Text = marker.Title, Hidden = hidden });
                 return;
             }
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
@@ -241,7 +243,8 @@ namespace AndroidHost
                     item.Value = web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource ? "(html)" : null;
                     break;
                 case Map map:
-                    item.Value = map.VisibleRegion == null ? map.Pins.Count + " pins" : $"{map.Pins.Count} pins around ({Number(map.VisibleRegion.Center.Latitude)},{Number(map.VisibleRegion.Center.Longitude)})";
+                    var count = map.Pins.Count + Markers(map).Count;
+                    item.Value = map.VisibleRegion == null ? count + " pins" : $"{count} pins around ({Number(map.VisibleRegion.Center.Latitude)},{Number(map.VisibleRegion.Center.Longitude)})";
                     break;
                 default:
                     // Other views that show a text or a source (the app's own and the packages' views).
@@ -256,6 +259,10 @@ namespace AndroidHost
             if (element is VisualElement visual && !visual.IsEnabled) item.Value = (item.Value == null ? "" : item.Value + " ") + "(disabled)";
             return item;
         }
+
+        // The markers a map's renderer has put on its native map (custom renderers draw their own).
+        static IReadOnlyList<Android.Gms.Maps.Model.Marker> Markers(Map map) =>
+            ((Platform.GetRenderer(map)?.View as Android.Views.ViewGroup)?.GetChildAt(0) as Android.Gms.Maps.MapView)?.Map?.Markers ?? new List<Android.Gms.Maps.Model.Marker>();
 
         static object Property(object target, string name) => target.GetType().GetProperties().FirstOrDefault(p => p.Name == name && p.GetIndexParameters().Length == 0)?.GetValue(target);
 

@@ -40,6 +40,7 @@ namespace Xamarin.Forms.Platform.Android
         static void Attach(Element element)
         {
             if (element is VisualElement visual) visual.IsPlatformEnabled = true;
+            if (element is View view) Platform.Render(view, Forms.Context);
             if (element is Page page && page.Parent is Application)
                 page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
             foreach (var child in ((IElementController)element).LogicalChildren)

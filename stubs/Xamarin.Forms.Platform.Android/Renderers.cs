@@ -32,6 +32,17 @@ namespace Xamarin.Forms.Platform.Android
             renderer?.SetElement(element);
             return renderer;
         }
+
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<VisualElement, IVisualElementRenderer> renderers = new System.Runtime.CompilerServices.ConditionalWeakTable<VisualElement, IVisualElementRenderer>();
+
+        // The renderer the platform made for the element when it came on screen; null if none is registered.
+        public static IVisualElementRenderer GetRenderer(VisualElement element) => renderers.TryGetValue(element, out var renderer) ? renderer : null;
+
+        internal static void Render(VisualElement element, Context context)
+        {
+            if (!renderers.TryGetValue(element, out _))
+                renderers.Add(element, CreateRendererWithContext(element, context));
+        }
     }
 
     public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element

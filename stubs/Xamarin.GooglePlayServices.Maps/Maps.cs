@@ -21,6 +21,9 @@ namespace Android.Gms.Maps
         GoogleMap map;
         public MapView(Context context) : base(context) { }
 
+        // The map once it has been handed over; null before.
+        public GoogleMap Map => map;
+
         // The map is handed over on the main thread, after the call returns.
         public void GetMapAsync(IOnMapReadyCallback callback) => Looper.MainLooper.Post(() => callback.OnMapReady(map = map ?? new GoogleMap()));
     }
