@@ -85,6 +85,8 @@ namespace ZenleFen.Tests
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
+            // The server watches no files: many servers on one machine exhaust the inotify watches.
+            info.Environment["DOTNET_hostBuilder__reloadConfigOnChange"] = "false";
             var process = Process.Start(info);
             if (arguments.Length == 0)
             {
