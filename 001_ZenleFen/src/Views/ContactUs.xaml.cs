@@ -27,6 +27,7 @@ namespace ZenleFen.Views
         public ContactUs()
         {
             InitializeComponent();
+            videosListView.ItemTemplate = CreateVideoTemplate();
             On<iOS>().SetUseSafeArea(true);
             String url = "https://chat.example/chat.htm?fName={0}&lName={1}&email={2}";
             var user = ViewModelLocator.Locator.UserDatabaseMethods.GetUserInfo();
