@@ -16,7 +16,7 @@ namespace Xamarin.Forms.Platform.Android
         public static int ToolbarResource { get; set; }
 
         // Makes the app the current one; its MainPage is then what is on screen, and the app starts
-        // when the activity starts. Its elements, modal pages and what is added to them later are
+        // when the activity starts. Its elements (a main page set later too), modal pages and what is added to them later are
         // attached to this platform (so pages can show alerts), and the main page and modal pages
         // fill the screen. The pages on screen get Appearing and Disappearing as they come and go.
         protected void LoadApplication(Application application)
@@ -24,6 +24,7 @@ namespace Xamarin.Forms.Platform.Android
             this.application = application;
             Application.Current = application;
             application.ModalPushing += (sender, e) => Track(e.Modal);
+            application.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(Application.MainPage) && application.MainPage != null) Attach(application.MainPage); };
             Track(application);
             new PageVisibility(application);
         }
