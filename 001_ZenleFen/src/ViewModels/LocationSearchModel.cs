@@ -104,7 +104,8 @@ namespace ZenleFen.ViewModels
         public double RedoSearchLocationLatitude { get => _redoSearchLocationLatitude; set { _redoSearchLocationLatitude = value; RaisePropertyChanged(); } }
         double _redoSearchLocationLongitude;
         public double RedoSearchLocationLongitude { get => _redoSearchLocationLongitude; set { _redoSearchLocationLongitude = value; RaisePropertyChanged(); } }
-        string _searchByLocationName;
+        // The demo map opens on Florida (Initialize centres it there), so that is the name first searched.
+        string _searchByLocationName = "Florida";
         public string SearchByLocationName { get => _searchByLocationName; set { _searchByLocationName = value; RaisePropertyChanged(); } }
         string _searchEntryBordercolor;
         public string SearchEntryBordercolor { get => _searchEntryBordercolor; set { _searchEntryBordercolor = value; RaisePropertyChanged(); } }
