@@ -57,7 +57,11 @@ namespace AndroidHost
                 case "network" when rest == "off" || rest == "on":
                     Environment.SetEnvironmentVariable("DEVICE_OFFLINE", rest == "off" ? "1" : null);
                     return true;
-                default: error = $"unknown command \"{line}\" (tap, type, enter, pick, swipe, back, menu, home, resume, network on|off, wait, quit)"; break;
+                // The phone moves to LAT,LNG (the location stand-ins read the position anew each time).
+                case "location" when rest.Split(',').Length == 2:
+                    Environment.SetEnvironmentVariable("DEVICE_LOCATION", rest);
+                    return true;
+                default: error = $"unknown command \"{line}\" (tap, type, enter, pick, swipe, back, menu, home, resume, network on|off, location LAT,LNG, wait, quit)"; break;
             }
             if (error != null)
                 Console.WriteLine("error: " + error);

@@ -12,9 +12,9 @@ namespace Plugin.Geolocator
         public static IGeolocator Current { get; } = new DeviceGeolocator();
     }
 
-    // Without DEVICE_LOCATION the phone has no location service to offer. While listening, the position
-    // is read every minimumTime and reported when it has moved minimumDistance metres, with the speed
-    // between the two readings.
+    // Without DEVICE_LOCATION the phone has no location service to offer. While listening (which may
+    // start before the location is on), the position is read every minimumTime and reported when it
+    // has moved minimumDistance metres, with the speed between the two readings.
     sealed class DeviceGeolocator : IGeolocator
     {
         Timer timer;
@@ -41,7 +41,7 @@ namespace Plugin.Geolocator
 
         public Task<bool> StartListeningAsync(TimeSpan minimumTime, double minimumDistance, bool includeHeading = false, ListenerSettings listenerSettings = null)
         {
-            if (timer != null || Read() == null)
+            if (timer != null)
                 return Task.FromResult(false);
             last = null;
             timer = new Timer(_ => Report(minimumDistance), null, TimeSpan.Zero, minimumTime);
