@@ -3,12 +3,14 @@ using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
 using ZenleFen.Interfaces;
 using ZenleFen.Utils;
+using ZenleFen.ViewModels;
+using Xamarin.Forms;
 
 namespace ZenleFen.Services
 {
     /// <summary>
     /// Follows the device position and keeps the last reported speed in miles per hour, so
-    /// screens can tell whether the user is driving.
+    /// screens can tell whether the user is driving; they hear a ListeningSpeed message when it stops.
     /// </summary>
     [ExcludeFromCodeCoverage]
     public class SpeedMeter : ISpeedMeter
@@ -59,8 +61,12 @@ namespace ZenleFen.Services
 
         private void CurrentPositionChanged(object sender, PositionEventArgs e)
         {
+            var wasMoving = Speed >= 10;
             // The position reports metres per second; 4.47 m/s is about 10 mph.
             Speed = Math.Abs(e.Position.Speed * 2.23693629);
+            // Below 10 mph the screens count the vehicle as stopped; they are told once when it stops.
+            if (wasMoving && Speed < 10)
+                Device.BeginInvokeOnMainThread(() => MessagingCenter.Send(new ListeningSpeed { IsStopped = true }, ListeningSpeed.Key));
         }
     }
 }
