@@ -133,7 +133,7 @@ namespace ZenleFen.ViewModels
         public string SharePhone { get => _sharePhone; set { _sharePhone = value; RaisePropertyChanged(); } }
         bool _showBusyIndicator;
         public bool ShowBusyIndicator { get => _showBusyIndicator; set { _showBusyIndicator = value; RaisePropertyChanged(); } }
-        bool _showHeader;
+        bool _showHeader = true;
         public bool ShowHeader { get => _showHeader; set { _showHeader = value; RaisePropertyChanged(); } }
         bool _showLeftColumn;
         public bool ShowLeftColumn { get => _showLeftColumn; set { _showLeftColumn = value; RaisePropertyChanged(); } }

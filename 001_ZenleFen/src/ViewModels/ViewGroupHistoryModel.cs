@@ -11,7 +11,7 @@ namespace ZenleFen.ViewModels
     [ExcludeFromCodeCoverage]
     public class ViewGroupHistoryModel : ObservableBase
     {
-        bool _isGroupHistoryListVisible;
+        bool _isGroupHistoryListVisible = true;
         public bool IsGroupHistoryListVisible { get => _isGroupHistoryListVisible; set { _isGroupHistoryListVisible = value; RaisePropertyChanged(); } }
         bool _showShareGroupPopUp;
         public bool ShowShareGroupPopUp { get => _showShareGroupPopUp; set { _showShareGroupPopUp = value; RaisePropertyChanged(); } }
