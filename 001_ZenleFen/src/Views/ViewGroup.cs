@@ -301,7 +301,6 @@ namespace ZenleFen.Views
                 BackgroundColor = StaticResource<Color>("AppLevelWhiteBackGroundColor")
             };
             ScheduleServiceListView.SetBinding(ListView.ItemsSourceProperty, "Model.ScheduleServiceList");
-            ScheduleServiceListView.ItemTapped += ScheduleServiceListView_ItemTapped;
             AutomationProperties.SetIsInAccessibleTree(ScheduleServiceListView, false);
             ScheduleServiceListView.ItemTemplate = LoadDataTemplate();
             listViewStack.Children.Add(ScheduleServiceListView);
