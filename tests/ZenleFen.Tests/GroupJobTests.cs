@@ -10,11 +10,11 @@ namespace ZenleFen.Tests
 
         public GroupJobTests(AppSession app) => this.app = app;
 
-        // Start, agree to the terms (the home map may greet with the matching-rates notice), log in
-        // as the fleet manager from the home's View Fleet button, then open My Groups from the fleet.
+        // Start, agree to the terms, log in as the fleet manager from the home's View Fleet button,
+        // then open My Groups from the fleet.
         static readonly string[] ToMyGroups =
         {
-            "tap btnAgree", "wait 3000", "tap OK", "tap btnMyVehicles",
+            "tap btnAgree", "wait 3000", "tap btnMyVehicles",
             "type auEmailAddress fleet@zenlefen.test", "type auPassword Fleet#2026", "tap Submit", "tap auMyGroups",
         };
 
