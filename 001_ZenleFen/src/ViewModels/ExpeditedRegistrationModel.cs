@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using ZenleFen.Resources;
 using ZenleFen.Utils;
 
 namespace ZenleFen.ViewModels
@@ -23,7 +24,7 @@ namespace ZenleFen.ViewModels
         public string EmailBordercolor { get => _emailBordercolor; set { _emailBordercolor = value; RaisePropertyChanged(); } }
         string _emailError;
         public string EmailError { get => _emailError; set { _emailError = value; RaisePropertyChanged(); } }
-        string _emailPlaceholder;
+        string _emailPlaceholder = ResourceFile.EmailText;
         public string EmailPlaceholder { get => _emailPlaceholder; set { _emailPlaceholder = value; RaisePropertyChanged(); } }
         string _entryConfirmPasswordText;
         public string EntryConfirmPasswordText { get => _entryConfirmPasswordText; set { _entryConfirmPasswordText = value; RaisePropertyChanged(); } }
@@ -47,7 +48,8 @@ namespace ZenleFen.ViewModels
         public bool IsConfirmPasswordErrorVisible { get => _isConfirmPasswordErrorVisible; set { _isConfirmPasswordErrorVisible = value; RaisePropertyChanged(); } }
         bool _isCustomPassword;
         public bool IsCustomPassword { get => _isCustomPassword; set { _isCustomPassword = value; RaisePropertyChanged(); } }
-        bool _isEmailEnabled;
+        // The form starts on "Yes" (email), as YesCommand sets it.
+        bool _isEmailEnabled = true;
         public bool IsEmailEnabled { get => _isEmailEnabled; set { _isEmailEnabled = value; RaisePropertyChanged(); } }
         bool _isEmailErrorVisible;
         public bool IsEmailErrorVisible { get => _isEmailErrorVisible; set { _isEmailErrorVisible = value; RaisePropertyChanged(); } }

@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using ZenleFen.Resources;
 using ZenleFen.Utils;
 
 namespace ZenleFen.ViewModels
@@ -21,7 +22,7 @@ namespace ZenleFen.ViewModels
         public string EmailBordercolor { get => _emailBordercolor; set { _emailBordercolor = value; RaisePropertyChanged(); } }
         string _emailError;
         public string EmailError { get => _emailError; set { _emailError = value; RaisePropertyChanged(); } }
-        string _emailPlaceholder;
+        string _emailPlaceholder = ResourceFile.EmailText;
         public string EmailPlaceholder { get => _emailPlaceholder; set { _emailPlaceholder = value; RaisePropertyChanged(); } }
         Entry _entryFirstName;
         public Entry EntryFirstName { get => _entryFirstName; set { _entryFirstName = value; RaisePropertyChanged(); } }
@@ -35,7 +36,8 @@ namespace ZenleFen.ViewModels
         public string FirstNameError { get => _firstNameError; set { _firstNameError = value; RaisePropertyChanged(); } }
         bool _isBusy;
         public bool IsBusy { get => _isBusy; set { _isBusy = value; RaisePropertyChanged(); } }
-        bool _isEmailEnabled;
+        // The form starts on "Yes" (email), as YesCommand sets it.
+        bool _isEmailEnabled = true;
         public bool IsEmailEnabled { get => _isEmailEnabled; set { _isEmailEnabled = value; RaisePropertyChanged(); } }
         bool _isEmailErrorVisible;
         public bool IsEmailErrorVisible { get => _isEmailErrorVisible; set { _isEmailErrorVisible = value; RaisePropertyChanged(); } }

@@ -91,7 +91,8 @@ namespace ZenleFen.ViewModels
         public bool IsRentalsQuestionAnswered { get => _isRentalsQuestionAnswered; set { _isRentalsQuestionAnswered = value; RaisePropertyChanged(); } }
         bool _isRentalVisible;
         public bool IsRentalVisible { get => _isRentalVisible; set { _isRentalVisible = value; RaisePropertyChanged(); } }
-        bool _isSuccess;
+        // True until a number fails validation: with no number to check (the "No" answer) submit goes on.
+        bool _isSuccess = true;
         public bool IsSuccess { get => _isSuccess; set { _isSuccess = value; RaisePropertyChanged(); } }
         public string lesseeEditEntryBordercolor;
         public string LesseeEditEntryBordercolor { get => lesseeEditEntryBordercolor; set { lesseeEditEntryBordercolor = value; RaisePropertyChanged(); } }
