@@ -186,7 +186,8 @@ namespace ZenleFenServer
             var result = new List<(JsonObject, bool)>();
             foreach (var v in store.Items("vehicles"))
             {
-                var own = accounts.Contains((AccountOf(v) ?? "").TrimStart('0'));
+                // A driver's scanned (linked) vehicles are his own too.
+                var own = accounts.Contains((AccountOf(v) ?? "").TrimStart('0')) || Scanned(account).Contains(UnitNumber(v));
                 if (own || groups.Any(g => InGroup(g, UnitNumber(v))))
                     result.Add((v, !own));
             }
@@ -268,12 +269,14 @@ namespace ZenleFenServer
                 .Where(v => !groupId.Success || groups.Any(g => Str(g["id"]) == groupId.Groups[1].Value && InGroup(g, UnitNumber(v.Vehicle))))
                 .Where(v => Matches(page, UnitNumber(v.Vehicle), Str(v.Vehicle["unitSummary"]["vehicleVin"]), Str(v.Vehicle["unitSummary"]["customerUnitNumber"]), Str(v.Vehicle["unitSummary"]["locationName"])))
                 .OrderBy(v => UnitNumber(v.Vehicle))
-                .Select(v => UnitRow(store, v.Vehicle, v.Shared, groups))
+                .Select(v => UnitRow(store, v.Vehicle, v.Shared, groups, Scanned(account).Contains(UnitNumber(v.Vehicle))))
                 .ToList();
             return Page(rows, page);
         }
 
-        static JsonNode UnitRow(Store store, JsonObject vehicle, bool shared, List<JsonObject> groups)
+        static List<string> Scanned(JsonObject account) => (account?["scannedVehicles"] as JsonArray ?? new JsonArray()).Select(Str).ToList();
+
+        static JsonNode UnitRow(Store store, JsonObject vehicle, bool shared, List<JsonObject> groups, bool scanned)
         {
             var row = vehicle.DeepClone().AsObject();
             row.Remove("workItems");
@@ -286,6 +289,7 @@ namespace ZenleFenServer
             row["hasPendingTasks"] = (vehicle["workItems"] as JsonArray)?.Count > 0 || store.Items("workRequests").Any(w => Same(Str(w["unitNumber"]), unit));
             row["groups"] = new JsonArray(groups.Where(g => InGroup(g, unit)).Select(g => (JsonNode)new JsonObject { ["id"] = (int)Num(g["id"]), ["name"] = Str(g["name"]) }).ToArray());
             row["unitDetail"]["isShared"] = shared;
+            row["unitDetail"]["isScanned"] = scanned;
             return row;
         }
 
