@@ -186,7 +186,9 @@ namespace ZenleFenServer
 
             app.MapGet(Root + "/users/{email}/customer/resetpassword", (string email) =>
             {
-                var account = store.Account(email);
+                // An e-mail or a user ID (the phone number), as for the user-ID reminder.
+                var account = store.Account(email) ?? store.Items("accounts").FirstOrDefault(a =>
+                    Digits(Str(a["UserProfile"]["mobile"])) is var d && d.Length > 0 && d == Digits(email));
                 if (account != null)
                 {
                     account["failedAttempts"] = 0;

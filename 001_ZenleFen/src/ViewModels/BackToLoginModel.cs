@@ -10,7 +10,8 @@ namespace ZenleFen.ViewModels
     {
         string _headerText;
         public string HeaderText { get => _headerText; set { _headerText = value; RaisePropertyChanged(); } }
-        bool _passwordReset;
+        // ResetPassword passes no flag; ForgotUserID sets it to false.
+        bool _passwordReset = true;
         public bool PasswordReset { get => _passwordReset; set { _passwordReset = value; RaisePropertyChanged(); } }
         string _userEmail;
         public string UserEmail { get => _userEmail; set { _userEmail = value; RaisePropertyChanged(); } }
