@@ -1,0 +1,163 @@
+using System;
+using System.IO;
+using System.Linq;
+using StbImageWriteSharp;
+using Xunit;
+using ZXing;
+using ZXing.Common;
+
+namespace ZenleFen.Tests
+{
+    /// <summary>The account and access jobs (jobs.md §1.A, jobs 1-11), run from the start on the Android host.</summary>
+    [Collection("app")]
+    public class AccountJobTests
+    {
+        const string Home = "--location 25.76,-80.19";
+        // Agree to the terms; the home map's once-a-day matching-rates notice is answered when it comes.
+        static readonly string[] Start = { "tap btnAgree", "wait 2000", "tap OK" };
+        readonly AppSession app;
+
+        public AccountJobTests(AppSession app) => this.app = app;
+
+        static string[] Lines(params object[] parts) =>
+            parts.SelectMany(p => p is string[] many ? many : new[] { (string)p }).ToArray();
+
+        static string[] Login(string user, string password) =>
+            new[] { "tap nameHamburgerMenu", "tap auLoginOrLogout", "type auEmailAddress " + user, "type auPassword " + password, "tap Submit" };
+
+        static readonly string[] Logout = { "tap nameHamburgerMenu", "tap auLoginOrLogout", "tap Logout", "tap OK" };
+
+        // A new driver (no lessee) registered through the three steps and back on the home map, logged in.
+        static string[] Register(string email, string password) => new[]
+        {
+            "tap nameHamburgerMenu", "tap auLoginOrLogout", "tap auCreateANewAlrarelAccount",
+            "type entryUserEmail " + email, "type entryUserPhone 3055550123", "type entryUserFirstName Nora", "type entryUserLastName Diaz",
+            "tap btnNext", "tap auDriverRole", "tap lblNo", "tap btnSubmit",
+            "type txtPassword " + password, "type txtConfirmPassword " + password, "tap btnNext", "tap btnContinue",
+        };
+
+        static string NewEmail() => "nora" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@diazhauling.com";
+
+        [Fact]
+        public void Terms_ReadAgainFromMenu_ShowsTermsAndClosesToHome()
+        {
+            var output = app.Run(Home, Lines(Start, "tap nameHamburgerMenu", "tap auTandC", "tap imageDelete"));
+
+            var terms = AppSession.ScreenAfter(output, "tap auTandC");
+            Assert.Contains("== AgreeTerms", terms);
+            Assert.Contains("TermsOfUseContentWebView", terms);
+            Assert.DoesNotContain("btnAgree", terms);
+            Assert.Contains("== LocationSearch", AppSession.ScreenAfter(output, "tap imageDelete"));
+        }
+
+        [Fact]
+        public void Login_EmailAndPassword_MenuOffersProfileAndLogout()
+        {
+            var output = app.Run(Home, Lines(Start, Login("fleet@zenlefen.test", "Fleet#2026"), "tap nameHamburgerMenu"));
+
+            var menu = AppSession.ScreenAfter(output, "tap nameHamburgerMenu");
+            Assert.Contains("auManageProfile: My Profile", menu);
+            Assert.Contains("auLoginOrLogout: Logout", menu);
+        }
+
+        [Fact]
+        public void Logout_Confirmed_MenuOffersLoginAgain()
+        {
+            var output = app.Run(Home, Lines(Start, Login("fleet@zenlefen.test", "Fleet#2026"), "tap nameHamburgerMenu", "tap auLoginOrLogout", "tap Logout", "tap OK", "tap auMenuClose"));
+
+            Assert.Contains("Are you sure you want to log out?", AppSession.ScreenAfter(output, "tap auLoginOrLogout"));
+            var menu = AppSession.ScreenAfter(output, "tap OK");
+            Assert.Contains("== LocationSearch", menu);
+            Assert.Contains("Log In to See Fuel Prices", menu);
+        }
+
+        [Fact]
+        public void Register_ThreeSteps_NewAccountLogsIn()
+        {
+            var email = NewEmail();
+            var output = app.Run(Home, Lines(Start, Register(email, "Nora#Diaz77"), Logout, Login(email, "Nora#Diaz77"), "tap nameHamburgerMenu"));
+
+            Assert.Contains("Registration Step 2 of 3", AppSession.ScreenAfter(output, "tap auDriverRole"));
+            Assert.Contains("Registration Step 3 of 3", AppSession.ScreenAfter(output, "tap btnSubmit"));
+            Assert.Contains("Congratulations!", output);
+            var menu = AppSession.ScreenAfter(output, "tap nameHamburgerMenu");
+            Assert.Contains("auManageProfile: My Profile", menu);
+            Assert.Contains("auLoginOrLogout: Logout", menu);
+        }
+
+        [Fact]
+        public void ResetPassword_PhoneUserId_ShowsBackToLogin()
+        {
+            var output = app.Run(Home, Lines(Start, "tap nameHamburgerMenu", "tap auLoginOrLogout", "tap auForgotPassword", "type entryUserEmail 3055550101", "tap btnSubmitIOS"));
+
+            var page = AppSession.ScreenAfter(output, "tap btnSubmitIOS");
+            Assert.Contains("== BackToLoginAfterReset", page);
+            Assert.Contains("headerLabel: Reset Password", page);
+            Assert.Contains("lblUserEmail: 3055550101", page);
+        }
+
+        [Fact]
+        public void ForgotUserId_RegisteredEmail_ShowsBackToLogin()
+        {
+            var email = NewEmail();
+            var output = app.Run(Home, Lines(Start, Register(email, "Nora#Diaz77"), Logout,
+                "tap nameHamburgerMenu", "tap auLoginOrLogout", "tap auForgotUserID", "type entryUserEmail " + email, "tap btnSubmit"));
+
+            var page = AppSession.ScreenAfter(output, "tap btnSubmit");
+            Assert.Contains("== BackToLoginAfterReset", page);
+            Assert.Contains("headerLabel: Forgot User ID", page);
+            Assert.Contains("lblUserEmail: " + email, page);
+        }
+
+        [Fact]
+        public void Profile_EditBusiness_ComesBackWhenReopened()
+        {
+            var output = app.Run(Home, Lines(Start, Register(NewEmail(), "Nora#Diaz77"), "tap nameHamburgerMenu", "tap auManageProfile",
+                "type entryUserBusiness Diaz Logistics", "tap btnUpdate", "tap nameHamburgerMenu", "tap auManageProfile"));
+
+            var profile = AppSession.ScreenAfter(output, "tap auManageProfile");
+            Assert.Contains("== ManageProfile", profile);
+            Assert.Contains("entryUserFirstName: \"Nora\"", profile);
+            Assert.Contains("entryUserBusiness: \"Diaz Logistics\"", profile);
+            Assert.Contains("lblRoles: Driver", profile);
+        }
+
+        [Fact]
+        public void ChangePassword_NewPassword_LogsInWithIt()
+        {
+            var email = NewEmail();
+            var output = app.Run(Home, Lines(Start, Register(email, "Nora#Diaz77"), "tap nameHamburgerMenu", "tap auManageProfile", "tap lblChangePassword",
+                "type txtPassword Nora#Diaz88", "type txtConfirmPassword Nora#Diaz88", "tap btnNextAndroid", Logout, Login(email, "Nora#Diaz88"), "tap nameHamburgerMenu"));
+
+            Assert.Contains("== ChangePassword", AppSession.ScreenAfter(output, "tap lblChangePassword"));
+            Assert.Contains("== ManageProfile", AppSession.ScreenAfter(output, "tap btnNextAndroid"));
+            Assert.Contains("auLoginOrLogout: Logout", AppSession.ScreenAfter(output, "tap nameHamburgerMenu"));
+        }
+
+        [Fact]
+        public void ScanVehicle_DriverCameraSeesUnit_VehicleInFleet()
+        {
+            var picture = Path.Combine(Path.GetTempPath(), "zenlefen-unit-" + Guid.NewGuid().ToString("N") + ".png");
+            var pixels = new BarcodeWriterPixelData { Format = BarcodeFormat.CODE_128, Options = new EncodingOptions { Width = 400, Height = 120, Margin = 10 } }.Write("101001");
+            // The writer gives BGRA; the PNG takes RGBA.
+            for (int i = 0; i < pixels.Pixels.Length; i += 4)
+                (pixels.Pixels[i], pixels.Pixels[i + 2]) = (pixels.Pixels[i + 2], pixels.Pixels[i]);
+            using (var file = File.Create(picture))
+                new ImageWriter().WritePng(pixels.Pixels, pixels.Width, pixels.Height, ColorComponents.RedGreenBlueAlpha, file);
+            try
+            {
+                // The new driver's home map scans the vehicle as it loads; the fleet then lists it.
+                var output = app.Run(Home + " --camera " + picture, Lines(Start, Register(NewEmail(), "Nora#Diaz77"), "tap nameHamburgerMenu", "tap auViewFleet"));
+
+                var fleet = AppSession.ScreenAfter(output, "tap auViewFleet");
+                Assert.Contains("== ScheduleService", fleet);
+                Assert.Contains("- 101001", fleet);
+                Assert.DoesNotContain("- 101002", fleet);
+            }
+            finally
+            {
+                File.Delete(picture);
+            }
+        }
+    }
+}
