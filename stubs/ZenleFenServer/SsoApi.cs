@@ -14,7 +14,7 @@ namespace ZenleFenServer
             app.MapPost(Root + "/users/{email}/login", async (string email, HttpRequest request) =>
             {
                 var password = Str((await Http.Body(request))?["UserProfile"]?["password"]);
-                var account = store.Account(email);
+                var account = ByUserId(store, email);
                 if (account == null)
                     return Login("404", "User not found", null, "0", null);
                 var isCustomer = Str(account["isCustomer"]) ?? "0";
@@ -186,9 +186,7 @@ namespace ZenleFenServer
 
             app.MapGet(Root + "/users/{email}/customer/resetpassword", (string email) =>
             {
-                // An e-mail or a user ID (the phone number), as for the user-ID reminder.
-                var account = store.Account(email) ?? store.Items("accounts").FirstOrDefault(a =>
-                    Digits(Str(a["UserProfile"]["mobile"])) is var d && d.Length > 0 && d == Digits(email));
+                var account = ByUserId(store, email);
                 if (account != null)
                 {
                     account["failedAttempts"] = 0;
@@ -305,6 +303,10 @@ namespace ZenleFenServer
             var wanted = Digits(number).TrimStart('0');
             return wanted.Length == 0 ? null : store.Items("customerAccounts").FirstOrDefault(a => Digits(Str(a["number"])).TrimStart('0') == wanted);
         }
+
+        // An e-mail, or a user ID that is the account's phone number (as for the user-ID reminder).
+        static JsonObject ByUserId(Store store, string id) => store.Account(id) ?? store.Items("accounts").FirstOrDefault(a =>
+            Digits(Str(a["UserProfile"]["mobile"])) is var d && d.Length > 0 && d == Digits(id));
 
         static string Digits(string s) => new string((s ?? "").Where(char.IsDigit).ToArray());
     }

@@ -51,9 +51,10 @@ namespace ZenleFen.Tests
         }
 
         [Fact]
-        public void Login_EmailAndPassword_MenuOffersProfileAndLogout()
+        public void Login_PhoneAndPassword_MenuOffersProfileAndLogout()
         {
-            var output = app.Run(Home, Lines(Start, Login("fleet@zenlefen.test", "Fleet#2026"), "tap nameHamburgerMenu"));
+            // The phone number as the user ID (the other tests log in by e-mail).
+            var output = app.Run(Home, Lines(Start, Login("3055550101", "Fleet#2026"), "tap nameHamburgerMenu"));
 
             var menu = AppSession.ScreenAfter(output, "tap nameHamburgerMenu");
             Assert.Contains("auManageProfile: My Profile", menu);
