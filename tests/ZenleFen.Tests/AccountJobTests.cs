@@ -111,16 +111,19 @@ namespace ZenleFen.Tests
         }
 
         [Fact]
-        public void Profile_EditBusiness_ComesBackWhenReopened()
+        public void Profile_EditRolesLesseeAndBusiness_ComeBackWhenReopened()
         {
+            // Roles and lessees are edited on registration step two, opened from the profile.
             var output = app.Run(Home, Lines(Start, Register(NewEmail(), "Nora#Diaz77"), "tap nameHamburgerMenu", "tap auManageProfile",
+                "tap lblEditRoles", "tap auFleetRole", "tap lblYes", "type txtNumber 10012345", "enter txtNumber", "tap btnSubmit",
                 "type entryUserBusiness Diaz Logistics", "tap btnUpdate", "tap nameHamburgerMenu", "tap auManageProfile"));
 
             var profile = AppSession.ScreenAfter(output, "tap auManageProfile");
             Assert.Contains("== ManageProfile", profile);
             Assert.Contains("entryUserFirstName: \"Nora\"", profile);
             Assert.Contains("entryUserBusiness: \"Diaz Logistics\"", profile);
-            Assert.Contains("lblRoles: Driver", profile);
+            Assert.Contains("lblRoles: Driver, Manager", profile);
+            Assert.Contains("lblLesseeAndAccountNumbers: 10012345", profile);
         }
 
         [Fact]
