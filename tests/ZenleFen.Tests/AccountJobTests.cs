@@ -13,8 +13,7 @@ namespace ZenleFen.Tests
     public class AccountJobTests
     {
         const string Home = "--location 25.76,-80.19";
-        // Agree to the terms; the home map's once-a-day matching-rates notice is answered when it comes.
-        static readonly string[] Start = { "tap btnAgree", "wait 2000", "tap OK" };
+        static readonly string[] Start = { "tap btnAgree", "wait 2000" };
         readonly AppSession app;
 
         public AccountJobTests(AppSession app) => this.app = app;
@@ -22,10 +21,11 @@ namespace ZenleFen.Tests
         static string[] Lines(params object[] parts) =>
             parts.SelectMany(p => p is string[] many ? many : new[] { (string)p }).ToArray();
 
+        // A signed-in user without a lessee gets the home map's matching-rates notice once a day ("OK" closes it).
         static string[] Login(string user, string password) =>
-            new[] { "tap nameHamburgerMenu", "tap auLoginOrLogout", "type auEmailAddress " + user, "type auPassword " + password, "tap Submit" };
+            new[] { "tap nameHamburgerMenu", "tap auLoginOrLogout", "type auEmailAddress " + user, "type auPassword " + password, "tap Submit", "tap OK" };
 
-        static readonly string[] Logout = { "tap nameHamburgerMenu", "tap auLoginOrLogout", "tap Logout", "tap OK" };
+        static readonly string[] Logout = { "tap nameHamburgerMenu", "tap auLoginOrLogout", "tap Logout" };
 
         // A new driver (no lessee) registered through the three steps and back on the home map, logged in.
         static string[] Register(string email, string password) => new[]
@@ -33,7 +33,7 @@ namespace ZenleFen.Tests
             "tap nameHamburgerMenu", "tap auLoginOrLogout", "tap auCreateANewAlrarelAccount",
             "type entryUserEmail " + email, "type entryUserPhone 3055550123", "type entryUserFirstName Nora", "type entryUserLastName Diaz",
             "tap btnNext", "tap auDriverRole", "tap lblNo", "tap btnSubmit",
-            "type txtPassword " + password, "type txtConfirmPassword " + password, "tap btnNext", "tap btnContinue",
+            "type txtPassword " + password, "type txtConfirmPassword " + password, "tap btnNext", "tap OK", "tap btnContinue",
         };
 
         static string NewEmail() => "nora" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@diazhauling.com";
@@ -64,12 +64,12 @@ namespace ZenleFen.Tests
         [Fact]
         public void Logout_Confirmed_MenuOffersLoginAgain()
         {
-            var output = app.Run(Home, Lines(Start, Login("fleet@zenlefen.test", "Fleet#2026"), "tap nameHamburgerMenu", "tap auLoginOrLogout", "tap Logout", "tap OK", "tap auMenuClose"));
+            var output = app.Run(Home, Lines(Start, Login("fleet@zenlefen.test", "Fleet#2026"), "tap nameHamburgerMenu", "tap auLoginOrLogout", "tap Logout"));
 
             Assert.Contains("Are you sure you want to log out?", AppSession.ScreenAfter(output, "tap auLoginOrLogout"));
-            var menu = AppSession.ScreenAfter(output, "tap OK");
-            Assert.Contains("== LocationSearch", menu);
-            Assert.Contains("Log In to See Fuel Prices", menu);
+            var home = AppSession.ScreenAfter(output, "tap Logout");
+            Assert.Contains("== LocationSearch", home);
+            Assert.Contains("Log In to See Fuel Prices", home);
         }
 
         [Fact]
