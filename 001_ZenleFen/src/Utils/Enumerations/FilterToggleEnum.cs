@@ -1,10 +1,10 @@
 namespace ZenleFen.Utils.Enumerations
 {
     /// <summary>
-    /// Whether the map's filter panel is shown or hidden.
+    /// Whether the map's filter panel is shown or hidden; a new map starts with it hidden.
     /// </summary>
     public enum FilterToggleEnum
     {
-        FilterShow, FilterHide
+        FilterHide, FilterShow
     }
 }
