@@ -24,8 +24,7 @@ namespace Xamarin.Forms.Platform.Android
             this.application = application;
             Application.Current = application;
             application.ModalPushing += (sender, e) => Track(e.Modal);
-            // Setting MainPage raises no DescendantAdded on the application, so a new main page is attached here.
-            application.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(Application.MainPage) && application.MainPage != null) Attach(application.MainPage); };
+            application.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(Application.MainPage)) Attach(application.MainPage); };
             Track(application);
             new PageVisibility(application);
         }
