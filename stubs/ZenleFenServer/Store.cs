@@ -70,6 +70,10 @@ namespace ZenleFenServer
                 var copy = l.DeepClone().AsObject();
                 copy["LocationSummary"]["ProximityDistance"] = Math.Round(miles, 2);
                 copy["LocationSummary"]["DrivingDistance"] = Math.Round(miles * 1.2, 2);
+                // The used trucks for sale at the location, counted per type, as the map's location query returns them.
+                if (copy["UsedVehicleSales"] is JsonObject sales)
+                    sales["VehicleTypes"] = new JsonArray(Items("usedTrucks").Where(t => Str(t["Location"]) == Str(sales["Alias"])).GroupBy(t => Str(t["ProductTypeName"]))
+                        .Select(g => (JsonNode)new JsonObject { ["Type"] = g.Key, ["Count"] = g.Count() }).ToArray());
                 found.Add((miles, copy));
             }
             return found.OrderBy(f => f.Item1).Select(f => f.Item2).ToList();
