@@ -446,7 +446,7 @@ namespace ZenleFen.ViewModels
             {
                 // The error border color doubles as the enabled state: ValidatedToSubmit sets it
                 // when the selection is valid, and only then does submit proceed.
-                if (Model.SubmitButtonColor != Color.FromHex(AppGlobalVariables.entryBorderErrorColor))
+                if (Model.SubmitButtonColor == Color.FromHex(AppGlobalVariables.entryBorderErrorColor))
                 {
                     // With the placeholder issue still chosen, the issue picker is shown instead
                     // of submitting.
