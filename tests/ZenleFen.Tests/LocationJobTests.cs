@@ -1,0 +1,87 @@
+using Xunit;
+
+namespace ZenleFen.Tests
+{
+    /// <summary>
+    /// Jobs 12-16: the home map's locations (search, filters, details) and roadside assistance.
+    /// Each run starts a fresh app near Miami; "tap OK" answers the once-a-day matching-rates offer.
+    /// </summary>
+    [Collection("app")]
+    public class LocationJobTests
+    {
+        const string NearMiami = "--location 25.76,-80.19";
+        readonly AppSession app;
+
+        public LocationJobTests(AppSession app) => this.app = app;
+
+        [Fact]
+        public void SearchLocations_Place_ListsLocationsThere()
+        {
+            var output = app.Run(NearMiami, "tap btnAgree", "tap OK", "wait 1000", "type SearchEntry Atlanta", "enter SearchEntry");
+
+            Assert.Contains("Miami Medley", AppSession.ScreenAfter(output, "wait 1000"));
+            var found = AppSession.ScreenAfter(output, "enter SearchEntry");
+            Assert.Contains("== LocationSearch", found);
+            Assert.Contains("Atlanta Fulton Industrial", found);
+            Assert.Contains("Atlanta Airport", found);
+            Assert.DoesNotContain("Miami Medley", found);
+        }
+
+        [Fact]
+        public void FilterLocations_Fuel_ShowsOnlyFuelLocations()
+        {
+            var output = app.Run(NearMiami, "tap btnAgree", "tap OK", "wait 1000", "tap filterIcon", "tap filterFuel", "tap filterFuel");
+
+            Assert.Contains("Image#filterRental", AppSession.ScreenAfter(output, "tap filterIcon"));
+            var fuel = output.Substring(output.IndexOf("> tap filterFuel"));
+            var filtered = fuel.Substring(0, fuel.IndexOf("> tap filterFuel", 1));
+            Assert.Contains("Image#filterFuel: LocationFuelRed.png", filtered);
+            Assert.Contains("Miami Medley", filtered);
+            Assert.DoesNotContain("Miami Airport", filtered);
+            Assert.Contains("Miami Airport", AppSession.ScreenAfter(output, "tap filterFuel"));
+        }
+
+        [Fact]
+        public void LocationDetails_OpenAndAct_ShowsHoursCallsAndRents()
+        {
+            var output = app.Run(NearMiami, "tap btnAgree", "tap OK", "wait 1000", "tap Miami Medley", "tap lblNumber", "tap imgRental", "tap btnAction");
+
+            var details = AppSession.ScreenAfter(output, "tap Miami Medley");
+            Assert.Contains("== LocationDetails", details);
+            Assert.Contains("Location Code: 0101", details);
+            Assert.Contains("10050 NW 116th Way", details);
+            Assert.Contains("Label#auDayGrp1: Mon-Fri", details);
+            Assert.Contains("open: tel:305-555-0110", AppSession.ScreenAfter(output, "tap lblNumber"));
+            Assert.Contains("Button#btnAction: [Rent a Vehicle]", AppSession.ScreenAfter(output, "tap imgRental"));
+            var rent = AppSession.ScreenAfter(output, "tap btnAction");
+            Assert.Contains("== RentalOnlineRegistration", rent);
+            Assert.Contains("locationcode=0101", rent);
+        }
+
+        [Fact]
+        public void RoadsideAssistance_SubmitCase_ShowsCaseNumberFromServer()
+        {
+            var output = app.Run(NearMiami, "tap btnAgree", "tap OK", "wait 1000", "tap nameTruck", "tap btnYesIOS",
+                "type searchEntry 101001", "enter searchEntry", "tap lblNo", "tap issueLabel", "tap Flat or damaged tire",
+                "tap OK", "tap OK", "tap auSelectIssue", "tap auSubmit",
+                "type entryUserFirstName Dana", "type entryUserLastName Diaz", "type entryUserPhoneNumber 3055550102", "tap btnCertifyIOS");
+
+            Assert.Contains("- 101001", AppSession.ScreenAfter(output, "enter searchEntry"));
+            Assert.Contains("== RoadsideAssistanceContactInfo", AppSession.ScreenAfter(output, "tap auSubmit"));
+            var confirmation = AppSession.ScreenAfter(output, "tap btnCertifyIOS");
+            Assert.Contains("== RoadsideAssistanceConfirmation", confirmation);
+            Assert.Matches(@"Case Number: RSA\d+", confirmation);
+            Assert.Contains("Label#auDriverVehicleNumber: 101001", confirmation);
+            Assert.Contains("Label#auDriverName: Dana Diaz", confirmation);
+        }
+
+        [Fact]
+        public void RoadsideCallNow_Tap_DialsRoadsideAssistance()
+        {
+            var output = app.Run(NearMiami, "tap btnAgree", "tap OK", "wait 1000", "tap nameTruck", "tap btnYesIOS", "tap lblcallusnow");
+
+            Assert.Contains("== eDVIRVehicleSelection", AppSession.ScreenAfter(output, "tap btnYesIOS"));
+            Assert.Contains("open: tel:18005550105", AppSession.ScreenAfter(output, "tap lblcallusnow"));
+        }
+    }
+}
