@@ -4,7 +4,7 @@ namespace ZenleFen.Tests
 {
     /// <summary>
     /// Jobs 12-16: the home map's locations (search, filters, details) and roadside assistance.
-    /// Each run starts a fresh app near Miami; "tap OK" answers the once-a-day matching-rates offer.
+    /// Each run starts a fresh app near Miami and agrees to the terms.
     /// </summary>
     [Collection("app")]
     public class LocationJobTests
@@ -17,7 +17,7 @@ namespace ZenleFen.Tests
         [Fact]
         public void SearchLocations_Place_ListsLocationsThere()
         {
-            var output = app.Run(NearMiami, "tap btnAgree", "tap OK", "wait 1000", "type SearchEntry Atlanta", "enter SearchEntry");
+            var output = app.Run(NearMiami, "tap btnAgree", "wait 1000", "type SearchEntry Atlanta", "enter SearchEntry");
 
             Assert.Contains("Miami Medley", AppSession.ScreenAfter(output, "wait 1000"));
             var found = AppSession.ScreenAfter(output, "enter SearchEntry");
@@ -30,7 +30,7 @@ namespace ZenleFen.Tests
         [Fact]
         public void FilterLocations_Fuel_ShowsOnlyFuelLocations()
         {
-            var output = app.Run(NearMiami, "tap btnAgree", "tap OK", "wait 1000", "tap filterIcon", "tap filterFuel", "tap filterFuel");
+            var output = app.Run(NearMiami, "tap btnAgree", "wait 1000", "tap filterIcon", "tap filterFuel", "tap filterFuel");
 
             Assert.Contains("Image#filterRental", AppSession.ScreenAfter(output, "tap filterIcon"));
             var fuel = output.Substring(output.IndexOf("> tap filterFuel"));
@@ -44,7 +44,7 @@ namespace ZenleFen.Tests
         [Fact]
         public void LocationDetails_OpenAndAct_ShowsHoursCallsAndRents()
         {
-            var output = app.Run(NearMiami, "tap btnAgree", "tap OK", "wait 1000", "tap Miami Medley", "tap lblNumber", "tap imgRental", "tap btnAction");
+            var output = app.Run(NearMiami, "tap btnAgree", "wait 1000", "tap Miami Medley", "tap lblNumber", "tap imgRental", "tap btnAction");
 
             var details = AppSession.ScreenAfter(output, "tap Miami Medley");
             Assert.Contains("== LocationDetails", details);
@@ -61,7 +61,7 @@ namespace ZenleFen.Tests
         [Fact]
         public void RoadsideAssistance_SubmitCase_ShowsCaseNumberFromServer()
         {
-            var output = app.Run(NearMiami, "tap btnAgree", "tap OK", "wait 1000", "tap nameTruck", "tap btnYesIOS",
+            var output = app.Run(NearMiami, "tap btnAgree", "wait 1000", "tap nameTruck", "tap btnYesIOS",
                 "type searchEntry 101001", "enter searchEntry", "tap lblNo", "tap issueLabel", "tap Flat or damaged tire",
                 "tap OK", "tap OK", "tap auSelectIssue", "tap auSubmit",
                 "type entryUserFirstName Dana", "type entryUserLastName Diaz", "type entryUserPhoneNumber 3055550102", "tap btnCertifyIOS");
@@ -78,7 +78,7 @@ namespace ZenleFen.Tests
         [Fact]
         public void RoadsideCallNow_Tap_DialsRoadsideAssistance()
         {
-            var output = app.Run(NearMiami, "tap btnAgree", "tap OK", "wait 1000", "tap nameTruck", "tap btnYesIOS", "tap lblcallusnow");
+            var output = app.Run(NearMiami, "tap btnAgree", "wait 1000", "tap nameTruck", "tap btnYesIOS", "tap lblcallusnow");
 
             Assert.Contains("== eDVIRVehicleSelection", AppSession.ScreenAfter(output, "tap btnYesIOS"));
             Assert.Contains("open: tel:18005550105", AppSession.ScreenAfter(output, "tap lblcallusnow"));

@@ -471,6 +471,8 @@ namespace ZenleFen.Android.Renderers
                     }
                     break;
                 case NotifyCollectionChangedAction.Replace:
+                // Clear (the view model's ClearAllAlrarelPins) resets the list: its markers go too.
+                case NotifyCollectionChangedAction.Reset:
                     // A Replace marks the next camera change as coming from a pin reset, so it is
                     // not treated as a user move. All markers are cleared here and none are
                     // re-added in this branch.
