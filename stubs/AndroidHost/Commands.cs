@@ -280,6 +280,14 @@ namespace AndroidHost
             var item = Find(address);
             if (item == null)
                 return $"no \"{address}\" on screen";
+            // A finger dragging a map its renderer shows moves the camera the other way (the map follows the finger).
+            if (item.Target is Xamarin.Forms.Maps.Map map && Screen.NativeMap(map) is Android.Gms.Maps.GoogleMap native)
+            {
+                var screen = new Android.Util.DisplayMetrics();
+                var center = native.Projection.FromScreenLocation(new Android.Graphics.Point(screen.WidthPixels / 2 - dx, screen.HeightPixels / 2 - dy));
+                native.MoveCamera(Android.Gms.Maps.CameraUpdateFactory.NewLatLngZoom(center, native.CameraPosition.Zoom));
+                return null;
+            }
             for (var target = item.Target as Element; target != null && !(target is Page); target = target.Parent)
             {
                 if (!(target is View view)) continue;

@@ -264,6 +264,10 @@ namespace AndroidHost
         static IReadOnlyList<Android.Gms.Maps.Model.Marker> Markers(Map map) =>
             ((Platform.GetRenderer(map)?.View as Android.Views.ViewGroup)?.GetChildAt(0) as Android.Gms.Maps.MapView)?.Map?.Markers ?? new List<Android.Gms.Maps.Model.Marker>();
 
+        // The native map a map's renderer shows; null when it has none.
+        public static Android.Gms.Maps.GoogleMap NativeMap(Map map) =>
+            ((Platform.GetRenderer(map)?.View as Android.Views.ViewGroup)?.GetChildAt(0) as Android.Gms.Maps.MapView)?.Map;
+
         static object Property(object target, string name) => target.GetType().GetProperties().FirstOrDefault(p => p.Name == name && p.GetIndexParameters().Length == 0)?.GetValue(target);
 
         static bool Tappable(Element element) => element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();

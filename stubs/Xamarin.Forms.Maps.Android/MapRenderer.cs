@@ -3,6 +3,7 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.Gms.Maps;
+using Android.Gms.Maps.Model;
 using Android.OS;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
@@ -18,8 +19,27 @@ namespace Xamarin.Forms.Maps.Android
         public MapRenderer() : base(Forms.Context) { }
         public MapRenderer(Context context) : base(context) { }
 
-        // The Play services map, once the map view has handed it over.
-        protected GoogleMap NativeMap { get; set; }
+        GoogleMap nativeMap;
+
+        // The Play services map, once the map view has handed it over; it starts on the region the map shows.
+        protected GoogleMap NativeMap { get => nativeMap; set { nativeMap = value; ShowRegion(); } }
+
+        // The native camera follows the region the map is moved to (MoveToRegion).
+        protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if (e.PropertyName == nameof(Map.VisibleRegion))
+                ShowRegion();
+        }
+
+        void ShowRegion()
+        {
+            var region = Element?.VisibleRegion;
+            if (region != null && nativeMap != null)
+                nativeMap.MoveCamera(CameraUpdateFactory.NewLatLngBounds(new LatLngBounds(
+                    new LatLng(region.Center.Latitude - region.LatitudeDegrees / 2, region.Center.Longitude - region.LongitudeDegrees / 2),
+                    new LatLng(region.Center.Latitude + region.LatitudeDegrees / 2, region.Center.Longitude + region.LongitudeDegrees / 2)), 0));
+        }
 
         protected override MapView CreateNativeControl() => new MapView(Context);
     }
