@@ -15,11 +15,16 @@ namespace ZenleFen.Tests
         public LocationJobTests(AppSession app) => this.app = app;
 
         [Fact]
-        public void SearchLocations_Place_ListsLocationsThere()
+        public void SearchLocations_RedoAndPlace_ListsLocationsThere()
         {
-            var output = app.Run(NearMiami, "tap btnAgree", "wait 1000", "type SearchEntry Atlanta", "enter SearchEntry");
+            var output = app.Run(NearMiami, "tap btnAgree", "wait 1000", "swipe MyMap right", "swipe MyMap right", "swipe MyMap right",
+                "tap redoSearch", "type SearchEntry Atlanta", "enter SearchEntry");
 
-            Assert.Contains("Miami Medley", AppSession.ScreenAfter(output, "wait 1000"));
+            var home = AppSession.ScreenAfter(output, "wait 1000");
+            Assert.True(home.IndexOf("- Miami Airport") < home.IndexOf("- Miami Medley"), "nearest first around the start");
+            var redo = AppSession.ScreenAfter(output, "tap redoSearch");
+            Assert.DoesNotContain("pins around (25.76,-80.19)", redo);
+            Assert.True(redo.IndexOf("- Miami Medley") >= 0 && redo.IndexOf("- Miami Medley") < redo.IndexOf("- Miami Airport"), "nearest first around the moved map");
             var found = AppSession.ScreenAfter(output, "enter SearchEntry");
             Assert.Contains("== LocationSearch", found);
             Assert.Contains("Atlanta Fulton Industrial", found);
