@@ -152,7 +152,12 @@ namespace AndroidHost
             }
             if (element is ListView list)
             {
+                // The list's header and footer views scroll with its rows.
+                if (list.HeaderElement != null)
+                    Walk(list.HeaderElement, depth, items, hidden);
                 Rows(list, depth, items, hidden);
+                if (list.FooterElement != null)
+                    Walk(list.FooterElement, depth, items, hidden);
                 return;
             }
             if (element is Map map)

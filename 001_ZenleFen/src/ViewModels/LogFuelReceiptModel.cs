@@ -23,7 +23,7 @@ namespace ZenleFen.ViewModels
         public string Dollar { get => _dollar; set { _dollar = value; RaisePropertyChanged(); } }
         Color _editorBorderColor;
         public Color EditorBorderColor { get => _editorBorderColor; set { _editorBorderColor = value; RaisePropertyChanged(); } }
-        string _emailText;
+        string _emailText = string.Empty;
         public string EmailText { get => _emailText; set { _emailText = value; RaisePropertyChanged(); } }
         Thickness _entryDollarMargin;
         public Thickness EntryDollarMargin { get => _entryDollarMargin; set { _entryDollarMargin = value; RaisePropertyChanged(); } }
@@ -33,7 +33,7 @@ namespace ZenleFen.ViewModels
         public string FuelDatesubmit { get => _fuelDatesubmit; set { _fuelDatesubmit = value; RaisePropertyChanged(); } }
         Image _fuelImage;
         public Image FuelImage { get => _fuelImage; set { _fuelImage = value; RaisePropertyChanged(); } }
-        string _gallons;
+        string _gallons = string.Empty;
         public string Gallons { get => _gallons; set { _gallons = value; RaisePropertyChanged(); } }
         string _gallonsText;
         public string GallonsText { get => _gallonsText; set { _gallonsText = value; RaisePropertyChanged(); } }
@@ -53,7 +53,7 @@ namespace ZenleFen.ViewModels
         public Color NextButtonColor { get => _nextButtonColor; set { _nextButtonColor = value; RaisePropertyChanged(); } }
         string _perGal;
         public string PerGal { get => _perGal; set { _perGal = value; RaisePropertyChanged(); } }
-        string _price;
+        string _price = string.Empty;
         public string Price { get => _price; set { _price = value; RaisePropertyChanged(); } }
         string _pricePerGallonText;
         public string PricePerGallonText { get => _pricePerGallonText; set { _pricePerGallonText = value; RaisePropertyChanged(); } }
@@ -67,7 +67,7 @@ namespace ZenleFen.ViewModels
         public string SelectedLanguageName { get => _selectedLanguageName; set { _selectedLanguageName = value; RaisePropertyChanged(); } }
         public string selectedState;
         public string SelectedState { get => selectedState; set { selectedState = value; RaisePropertyChanged(); } }
-        string _shareEmails;
+        string _shareEmails = string.Empty;
         public string ShareEmails { get => _shareEmails; set { _shareEmails = value; RaisePropertyChanged(); } }
         Color _shareTextColor;
         public Color ShareTextColor { get => _shareTextColor; set { _shareTextColor = value; RaisePropertyChanged(); } }
@@ -91,7 +91,7 @@ namespace ZenleFen.ViewModels
         public string State { get => _state; set { _state = value; RaisePropertyChanged(); } }
         Color _submitButtonColor;
         public Color SubmitButtonColor { get => _submitButtonColor; set { _submitButtonColor = value; RaisePropertyChanged(); } }
-        string _total;
+        string _total = string.Empty;
         public string Total { get => _total; set { _total = value; RaisePropertyChanged(); } }
         string _totalprice;
         public string Totalprice { get => _totalprice; set { _totalprice = value; RaisePropertyChanged(); } }
