@@ -11,7 +11,8 @@ namespace ZenleFen.ViewModels
     [ExcludeFromCodeCoverage]
     public class UsedVehicleTypeDetailsModel : ObservableBase
     {
-        bool _isVehicleStackVisible;
+        // The search and barcode bar above the type tabs; nothing hides it.
+        bool _isVehicleStackVisible = true;
         public bool IsVehicleStackVisible { get => _isVehicleStackVisible; set { _isVehicleStackVisible = value; RaisePropertyChanged(); } }
         bool _barCodeImageIsVisible;
         public bool BarCodeImageIsVisible { get => _barCodeImageIsVisible; set { _barCodeImageIsVisible = value; RaisePropertyChanged(); } }
@@ -33,7 +34,8 @@ namespace ZenleFen.ViewModels
         public UsedVehicleDetailsWithSorting PagedVehicleTypeResponse { get => _pagedVehicleTypeResponse; set { _pagedVehicleTypeResponse = value; RaisePropertyChanged(); } }
         int _pages;
         public int Pages { get => _pages; set { _pages = value; RaisePropertyChanged(); } }
-        int _pageSize;
+        // Vehicles asked for per page of the type list.
+        int _pageSize = 20;
         public int PageSize { get => _pageSize; set { _pageSize = value; RaisePropertyChanged(); } }
         string _searchEntryBordercolor;
         public string SearchEntryBordercolor { get => _searchEntryBordercolor; set { _searchEntryBordercolor = value; RaisePropertyChanged(); } }
@@ -42,7 +44,8 @@ namespace ZenleFen.ViewModels
         string _searchImage;
         public string SearchImage { get => _searchImage; set { _searchImage = value; RaisePropertyChanged(); } }
         string _searchVehicleText;
-        public string SearchVehicleText { get => _searchVehicleText; set { _searchVehicleText = value; RaisePropertyChanged(); } }
+        // The typed text is what the "Search for" row offers.
+        public string SearchVehicleText { get => _searchVehicleText; set { _searchVehicleText = value; Suggestion = value; RaisePropertyChanged(); } }
         List<ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales> _selectedUsedVehicle;
         public List<ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales> SelectedUsedVehicle { get => _selectedUsedVehicle; set { _selectedUsedVehicle = value; RaisePropertyChanged(); } }
         ZenleFen.UsedVehicles.Models.Dto.UsedVehicleSales _selectedUsedVehicleType;

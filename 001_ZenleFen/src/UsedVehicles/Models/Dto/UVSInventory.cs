@@ -750,6 +750,10 @@ namespace ZenleFen.UsedVehicles.Models.Dto
 					FirstPageUrl = string.Empty
 				});
 			}
+			// The first type that has vehicles is the one the search shows.
+			var shown = usedVehicleSales.FirstOrDefault(sales => sales.HasCount);
+			if (shown != null)
+				shown.IsSelected = true;
 			return usedVehicleSales;
 		}
 
