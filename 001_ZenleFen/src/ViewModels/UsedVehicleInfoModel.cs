@@ -48,7 +48,7 @@ namespace ZenleFen.ViewModels
         int _howSoonType;
         public int HowSoonType { get => _howSoonType; set { _howSoonType = value; RaisePropertyChanged(); } }
         bool _isAppointmentCheckImageSelected;
-        public bool IsAppointmentCheckImageSelected { get => _isAppointmentCheckImageSelected; set { _isAppointmentCheckImageSelected = value; RaisePropertyChanged(); } }
+        public bool IsAppointmentCheckImageSelected { get => _isAppointmentCheckImageSelected; set { _isAppointmentCheckImageSelected = value; RaisePropertyChanged(); RaisePropertyChanged(nameof(NextButtonText)); } }
         bool _isEmailErrorVisible;
         public bool IsEmailErrorVisible { get => _isEmailErrorVisible; set { _isEmailErrorVisible = value; RaisePropertyChanged(); } }
         bool _isExpressInterestDateTimeviewVisible;
@@ -75,8 +75,9 @@ namespace ZenleFen.ViewModels
         public string LastNameBordercolor { get => _lastNameBordercolor; set { _lastNameBordercolor = value; RaisePropertyChanged(); } }
         string _lastNameError;
         public string LastNameError { get => _lastNameError; set { _lastNameError = value; RaisePropertyChanged(); } }
-        string _nextButtonText;
-        public string NextButtonText { get => _nextButtonText; set { _nextButtonText = value; RaisePropertyChanged(); } }
+        // The form's button reads Next while an appointment is requested (the date and time step
+        // follows), else Submit.
+        public string NextButtonText => IsAppointmentCheckImageSelected ? ZenleFen.Resources.ResourceFile.Next : ZenleFen.Resources.ResourceFile.Submit;
         string _phoneNumber;
         public string PhoneNumber { get => _phoneNumber; set { _phoneNumber = value; RaisePropertyChanged(); } }
         public string phoneNumberBordercolor;
