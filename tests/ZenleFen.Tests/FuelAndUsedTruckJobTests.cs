@@ -1,0 +1,168 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace ZenleFen.Tests
+{
+    /// <summary>
+    /// Fuel receipts (jobs 34-36), used trucks for sale and rentals (jobs 37-39), run from the start.
+    /// </summary>
+    [Collection("app")]
+    public class FuelAndUsedTruckJobTests
+    {
+        readonly AppSession app;
+
+        public FuelAndUsedTruckJobTests(AppSession app) => this.app = app;
+
+        // Terms, the once-a-day fuel-rates notice, then the driver logs in and opens the fuel receipts.
+        static readonly string[] DriverToFuelReceipts =
+        {
+            "tap btnAgree", "wait 3000", "tap OK", "tap nameHamburgerMenu", "tap auLoginOrLogout",
+            "type auEmailAddress driver@zenlefen.test", "type auPassword Driver#2026", "tap Submit", "wait 1000",
+            "tap nameHamburgerMenu", "tap Log Fuel Receipts",
+        };
+
+        // The first vehicle of the fleet, the camera's receipt picture (read by OCR), submitted.
+        static readonly string[] LogReceipt = { "tap auVechicle1", "tap Camera", "tap SubmitButton" };
+
+        static readonly string[] ToUsedTrucks = { "tap btnAgree", "wait 3000", "tap OK", "tap nameHamburgerMenu", "tap Browse Vehicles" };
+
+        // A fuel receipt dated two days ago, rendered as a picture the camera returns.
+        static readonly DateTime ReceiptDay = DateTime.Today.AddDays(-2);
+        static readonly Lazy<string> Receipt = new Lazy<string>(() =>
+        {
+            var file = Path.Combine(Path.GetTempPath(), "zenlefen-test-receipt.png");
+            var text = $"SUNSHINE FUEL STOP\n1200 NW 74TH AVE\nMIAMI, FL 33126\nDATE: {ReceiptDay.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}\nDIESEL\nGALLONS 50.000\nPRICE/GAL $3.999\nTOTAL $199.95";
+            var info = new ProcessStartInfo("convert") { UseShellExecute = false };
+            foreach (var argument in new[] { "-size", "600x420", "xc:white", "-font", "DejaVu-Sans-Mono", "-pointsize", "26", "-fill", "black", "-annotate", "+30+50", text, file })
+                info.ArgumentList.Add(argument);
+            using (var convert = Process.Start(info))
+                convert.WaitForExit();
+            Assert.True(File.Exists(file), "ImageMagick's convert made no receipt picture");
+            return file;
+        });
+
+        static string Date => ReceiptDay.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+
+        [Fact]
+        public void LogFuelReceipt_PhotoSharedAndSubmitted_ShowsReadValuesAndConfirmation()
+        {
+            var output = app.Run($"--location 25.76,-80.19 --camera {Receipt.Value}", DriverToFuelReceipts.Concat(new[]
+            {
+                "tap auVechicle1", "tap Camera", "tap ShareLabel", "type txtEmail boss@zenlefen.test", "tap auShareSubmitAndroid", "tap SubmitButton",
+            }).ToArray());
+
+            var read = AppSession.ScreenAfter(output, "tap Camera");
+            Assert.Contains("DatePicker#SelectDatePicker: " + ReceiptDay.ToString("yyyy-MM-dd"), read);
+            Assert.Contains("CustomPicker#SelectStatePicker: Florida", read);
+            Assert.Contains("CustomEntry#entryTotal: \"199.95\"", read);
+            Assert.Contains("CustomEntry#entryGallons: \"50.000\"", read);
+            Assert.Contains("CustomEntry#entryPrice: \"3.999\"", read);
+            var confirmation = AppSession.ScreenAfter(output, "tap SubmitButton");
+            Assert.Contains("Label#headerLabel: Confirmation", confirmation);
+            Assert.Contains("The receipt will be shared with boss@zenlefen.test.", confirmation);
+            Assert.Contains("Label#auFuelDate: " + Date, confirmation);
+            Assert.Contains("Label#auTotal: $ 199.95", confirmation);
+        }
+
+        [Fact]
+        public void FuelReceiptHistory_AfterLoggingOne_ListsItWithItsDetails()
+        {
+            var output = app.Run($"--location 25.76,-80.19 --camera {Receipt.Value}", DriverToFuelReceipts.Concat(LogReceipt).Concat(new[]
+            {
+                "tap imageDelete", "tap HistoryLabel", "tap auVechicle1", "tap ViewImageLayout",
+            }).ToArray());
+
+            var history = AppSession.ScreenAfter(output, "tap HistoryLabel");
+            Assert.Contains("== FuelReceiptHistory", history);
+            Assert.Contains($"- 101001 | {Date} | FL | 199.95 | 50 | 3.999", history);
+            var details = AppSession.ScreenAfter(output, "tap auVechicle1");
+            Assert.Contains("== ReceiptHistoryDetails", details);
+            Assert.Contains("Label#VehicleVINLabel: 1FUJHHDR5NLAB1001", details);
+            Assert.Contains("Label#DateLabel: " + Date, details);
+            Assert.Contains("Image#ReceiptImage: (StreamImageSource)", AppSession.ScreenAfter(output, "tap ViewImageLayout"));
+        }
+
+        [Fact]
+        public void ShareFuelReceipt_FromHistoryDetails_ConfirmsTheAddress()
+        {
+            var output = app.Run($"--location 25.76,-80.19 --camera {Receipt.Value}", DriverToFuelReceipts.Concat(LogReceipt).Concat(new[]
+            {
+                "tap imageDelete", "tap HistoryLabel", "tap auVechicle1", "tap ShareImageLayout",
+                "type txtEmail not-an-address", "tap auShareSubmitAndroid",
+                "type txtEmail boss@zenlefen.test", "tap auShareSubmitAndroid",
+            }).ToArray());
+
+            Assert.Contains("CustomEditor#txtEmail: \"\"", AppSession.ScreenAfter(output, "tap ShareImageLayout"));
+            Assert.Contains("Label: Please enter a valid email address.", AppSession.ScreenAfter(output, "type txtEmail boss@zenlefen.test"));
+            var shared = AppSession.ScreenAfter(output, "tap auShareSubmitAndroid");
+            Assert.Contains("toast: The receipt was shared with boss@zenlefen.test.", shared);
+            Assert.DoesNotContain("CustomEditor#txtEmail", shared);
+        }
+
+        [Fact]
+        public void BrowseUsedTrucks_ByTypeAndKeyword_ListsTheMatchingTrucks()
+        {
+            var output = app.Run("--location 25.76,-80.19", ToUsedTrucks.Concat(new[] { "tap auTractors", "type searchEntry Isuzu", "enter searchEntry" }).ToArray());
+
+            var trucks = AppSession.ScreenAfter(output, "tap Browse Vehicles");
+            Assert.Contains("== UsedVehicleTypeDetails", trucks);
+            Assert.Contains("- 2020 International MV607 Truck | 148,900 mi | 46500", trucks);
+            Assert.DoesNotContain("Tractor |", trucks);
+            var tractors = AppSession.ScreenAfter(output, "tap auTractors");
+            Assert.Contains("- 2019 Volvo VNL 760 Tractor | 389,000 mi | 57900", tractors);
+            Assert.DoesNotContain("Truck |", tractors);
+            var found = AppSession.ScreenAfter(output, "enter searchEntry");
+            Assert.Contains("- 2021 Isuzu NPR HD Truck | 88,500 mi | 42900", found);
+            Assert.Single(Regex.Matches(found, @"^    - ", RegexOptions.Multiline));
+        }
+
+        [Fact]
+        public void UsedTruckInterest_WithAViewingAppointment_IsThanked()
+        {
+            // The next weekday (the appointment calendar offers weekdays only), a month ahead when it falls in the next.
+            var day = DateTime.Today;
+            while (day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday)
+                day = day.AddDays(1);
+            var output = app.Run("--location 25.76,-80.19", ToUsedTrucks.Concat(new[]
+            {
+                "tap auTractors", "tap 2019 Volvo VNL 760 Tractor", "tap auExpressInterest",
+                "type entryFirstName Dana", "type entryLastName Driver", "type entryEmail dana@zenlefen.test", "type entryPhone 3055550123",
+                "pick PickerHowSoon 30 days or less", "tap AppointmentCheckLayout", "tap SubmitButton",
+            }).Concat(day.Month != DateTime.Today.Month ? new[] { "tap next" } : new string[0]).Concat(new[]
+            {
+                "pick calendar " + day.ToString("yyyy-MM-dd"), "pick SelectTimePicker 09:00 AM", "tap NextButtonAndroid",
+            }).ToArray());
+
+            var info = AppSession.ScreenAfter(output, "tap 2019 Volvo VNL 760 Tractor");
+            Assert.Contains("== UsedVehicleInfo", info);
+            Assert.Contains("Label#au4V4NC9EH5KN202001: 4V4NC9EH5KN202001", info);
+            Assert.Contains("Button#SubmitButton: [Submit]", AppSession.ScreenAfter(output, "tap auExpressInterest"));
+            Assert.Contains("Button#SubmitButton: [Next]", AppSession.ScreenAfter(output, "tap AppointmentCheckLayout"));
+            Assert.Contains("CustomPicker#SelectTimePicker: 09:00 AM", AppSession.ScreenAfter(output, "pick SelectTimePicker 09:00 AM"));
+            var thanks = AppSession.ScreenAfter(output, "tap NextButtonAndroid");
+            Assert.Contains("== alert: Success", thanks);
+            Assert.Contains("Thank you for your interest.", thanks);
+        }
+
+        [Fact]
+        public void RentVehicle_AsRentalCustomer_OpensTheReservationSignedIn()
+        {
+            var output = app.Run("--location 25.76,-80.19", "tap btnAgree", "wait 3000", "tap OK",
+                "tap nameHamburgerMenu", "tap Rent a Vehicle", "tap imageDelete", "tap nameHamburgerMenu", "tap auLoginOrLogout",
+                "type auEmailAddress rental@zenlefen.test", "type auPassword Rental#2026", "tap Submit", "wait 1000",
+                "tap nameHamburgerMenu", "tap Rent a Vehicle");
+
+            var start = output.IndexOf("> tap Rent a Vehicle", StringComparison.Ordinal);
+            var anonymous = AppSession.ScreenAfter(output.Substring(0, output.IndexOf("> tap imageDelete", start, StringComparison.Ordinal)), "tap Rent a Vehicle");
+            Assert.Contains("WebView#rentalWebView: http://127.0.0.1:5080/rental/reservation?transactionId=\n", anonymous);
+            var signedIn = AppSession.ScreenAfter(output, "tap Rent a Vehicle");
+            Assert.Contains("== RentalOnlineRegistration", signedIn);
+            Assert.Matches(@"WebView#rentalWebView: http://127\.0\.0\.1:5080/rental/reservation\?transactionId=[0-9A-F]{32}\n", signedIn);
+        }
+    }
+}
