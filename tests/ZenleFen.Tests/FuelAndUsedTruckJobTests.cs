@@ -98,7 +98,7 @@ namespace ZenleFen.Tests
             }).ToArray());
 
             Assert.Contains("CustomEditor#txtEmail: \"\"", AppSession.ScreenAfter(output, "tap ShareImageLayout"));
-            Assert.Contains("Label: Please enter a valid email address.", AppSession.ScreenAfter(output, "type txtEmail boss@zenlefen.test"));
+            Assert.Contains("Label#auEmailAddressErrorMsg: Please enter a valid email address.", AppSession.ScreenAfter(output, "type txtEmail boss@zenlefen.test"));
             var shared = AppSession.ScreenAfter(output, "tap auShareSubmitAndroid");
             Assert.Contains("toast: The receipt was shared with boss@zenlefen.test.", shared);
             Assert.DoesNotContain("CustomEditor#txtEmail", shared);
@@ -162,7 +162,7 @@ namespace ZenleFen.Tests
             Assert.Contains("WebView#rentalWebView: http://127.0.0.1:5080/rental/reservation?transactionId=\n", anonymous);
             var signedIn = AppSession.ScreenAfter(output, "tap Rent a Vehicle");
             Assert.Contains("== RentalOnlineRegistration", signedIn);
-            Assert.Matches(@"WebView#rentalWebView: http://127\.0\.0\.1:5080/rental/reservation\?transactionId=[0-9A-F]{32}\n", signedIn);
+            Assert.Matches(@"WebView#rentalWebView: http://127\.0\.0\.1:5080/rental/reservation\?transactionId=[0-9A-F]{32}$", signedIn.TrimEnd());
         }
     }
 }
