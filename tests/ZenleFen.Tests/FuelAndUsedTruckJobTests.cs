@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using ZenleFen.UsedVehicles.Models.Dto;
 
 namespace ZenleFen.Tests
 {
@@ -163,6 +164,26 @@ namespace ZenleFen.Tests
             var signedIn = AppSession.ScreenAfter(output, "tap Rent a Vehicle");
             Assert.Contains("== RentalOnlineRegistration", signedIn);
             Assert.Matches(@"WebView#rentalWebView: http://127\.0\.0\.1:5080/rental/reservation\?transactionId=[0-9A-F]{32}$", signedIn.TrimEnd());
+        }
+
+        [Fact]
+        public void MapToUsedVehicleDto_CountsEachShownType_SelectsTheFirstWithVehicles()
+        {
+            var inventory = new UVSInventory { Data = new Data { Results = new DataParentResult { Results = new DataChildResult { Count = new System.Collections.Generic.List<Count>
+            {
+                new Count { Name = "ProductTypeName", Values = new System.Collections.Generic.List<Value>
+                {
+                    new Value { Name = "Box Truck", AggregateCount = 5 }, new Value { Name = "Tractor", AggregateCount = 2 }, new Value { Name = "trailer", AggregateCount = 1 },
+                } },
+            } } } } };
+
+            var types = inventory.MapToUsedVehicleDto("miami-fl");
+
+            Assert.Equal(new[] { "Truck", "Tractor", "Trailer", "Specialized", "VansAndCars" }, types.Select(t => t.Type));
+            Assert.Equal(new[] { 0, 2, 1, 0, 0 }, types.Select(t => t.Count));
+            Assert.Equal(new[] { false, true, false, false, false }, types.Select(t => t.IsSelected));
+            Assert.All(types, t => Assert.Equal("miami-fl", t.CurrentLocationAlias));
+            Assert.DoesNotContain(new UVSInventory().MapToUsedVehicleDto(), t => t.IsSelected || t.HasCount);
         }
     }
 }
