@@ -47,6 +47,23 @@ namespace ZenleFen.Tests
             return file;
         });
 
+        // The camera sees a Code 128 bar code of the Volvo tractor's VIN (a 24-bit BMP of ZXing's drawing).
+        static readonly Lazy<string> VinBarcode = new Lazy<string>(() =>
+        {
+            var code = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.CODE_128, Options = new ZXing.Common.EncodingOptions { Width = 600, Height = 200, Margin = 20 } }.Write("4V4NC9EH5KN202001");
+            var row = (code.Width * 3 + 3) / 4 * 4;
+            var bmp = new byte[54 + row * code.Height];
+            void Put(int at, int value) => BitConverter.GetBytes(value).CopyTo(bmp, at);
+            bmp[0] = (byte)'B'; bmp[1] = (byte)'M'; Put(2, bmp.Length); Put(10, 54); Put(14, 40); Put(18, code.Width); Put(22, code.Height);
+            bmp[26] = 1; bmp[28] = 24; Put(34, row * code.Height);
+            for (int y = 0; y < code.Height; y++)
+                for (int x = 0; x < code.Width; x++)
+                    Array.Copy(code.Pixels, (y * code.Width + x) * 4, bmp, 54 + (code.Height - 1 - y) * row + x * 3, 3);
+            var file = Path.Combine(Path.GetTempPath(), "zenlefen-test-vin-barcode.bmp");
+            File.WriteAllBytes(file, bmp);
+            return file;
+        });
+
         static string Date => ReceiptDay.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
 
         [Fact]
@@ -106,9 +123,12 @@ namespace ZenleFen.Tests
         }
 
         [Fact]
-        public void BrowseUsedTrucks_ByTypeAndKeyword_ListsTheMatchingTrucks()
+        public void BrowseUsedTrucks_ByTypeKeywordAndBarcode_ListsTheMatchingTrucks()
         {
-            var output = app.Run("--location 25.76,-80.19", ToUsedTrucks.Concat(new[] { "tap auTractors", "type searchEntry Isuzu", "enter searchEntry" }).ToArray());
+            var output = app.Run($"--location 25.76,-80.19 --camera {VinBarcode.Value}", ToUsedTrucks.Concat(new[]
+            {
+                "tap auTractors", "type searchEntry Isuzu", "enter searchEntry", "type searchEntry 4V4", "tap BarcodeLayout", "tap OK",
+            }).ToArray());
 
             var trucks = AppSession.ScreenAfter(output, "tap Browse Vehicles");
             Assert.Contains("== UsedVehicleTypeDetails", trucks);
@@ -120,6 +140,11 @@ namespace ZenleFen.Tests
             var found = AppSession.ScreenAfter(output, "enter searchEntry");
             Assert.Contains("- 2021 Isuzu NPR HD Truck | 88,500 mi | 42900", found);
             Assert.Single(Regex.Matches(found, @"^    - ", RegexOptions.Multiline));
+            // The scanned VIN is no fleet vehicle, which the scan says before it searches the trucks for sale.
+            Assert.Contains("We could not read the barcode.", AppSession.ScreenAfter(output, "tap BarcodeLayout"));
+            var scanned = AppSession.ScreenAfter(output, "tap OK");
+            Assert.Contains("== UsedVehicleInfo", scanned);
+            Assert.Contains("Label#YearMakeLabel: 2019 Volvo VNL 760 Tractor", scanned);
         }
 
         [Fact]
