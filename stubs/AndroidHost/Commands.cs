@@ -57,17 +57,30 @@ namespace AndroidHost
                 case "network" when rest == "off" || rest == "on":
                     Environment.SetEnvironmentVariable("DEVICE_OFFLINE", rest == "off" ? "1" : null);
                     return true;
-                default: error = $"unknown command \"{line}\" (tap, type, enter, pick, swipe, back, menu, home, resume, network on|off, wait, quit)"; break;
+                // The phone moves to LAT,LNG (the location stand-ins read the position anew each time).
+                case "location" when rest.Split(',').Length == 2:
+                    Environment.SetEnvironmentVariable("DEVICE_LOCATION", rest);
+                    return true;
+                default: error = $"unknown command \"{line}\" (tap, type, enter, pick, swipe, back, menu, home, resume, network on|off, location LAT,LNG, wait, quit)"; break;
             }
             if (error != null)
                 Console.WriteLine("error: " + error);
             return error == null;
         }
 
-        // The element on screen with that address, else with that text (exactly, then ignoring case).
+        // The element on screen with that address, else with that text (exactly, then ignoring case);
+        // "<row text>/<address or text>" is the one inside the first list row that shows that text.
         static Item Find(string key)
         {
             var items = Screen.Read().items;
+            var cut = key.LastIndexOf('/');
+            var row = cut < 0 ? -1 : items.FindIndex(i => i.RowTexts?.Contains(key.Substring(0, cut)) == true);
+            return Find(items, key)
+                ?? (row < 0 ? null : Find(items.Skip(row + 1).TakeWhile(i => i.Depth > items[row].Depth).ToList(), key.Substring(cut + 1)));
+        }
+
+        static Item Find(List<Item> items, string key)
+        {
             return items.FirstOrDefault(i => i.Address == key)
                 ?? items.FirstOrDefault(i => i.Text == key || i.RowTexts?.Contains(key) == true)
                 ?? items.FirstOrDefault(i => string.Equals(i.Text, key, StringComparison.OrdinalIgnoreCase) || i.RowTexts?.Any(t => string.Equals(t, key, StringComparison.OrdinalIgnoreCase)) == true);
