@@ -19,18 +19,18 @@ namespace ZenleFen.Tests
 
         public FuelAndUsedTruckJobTests(AppSession app) => this.app = app;
 
-        // Terms, the once-a-day fuel-rates notice, then the driver logs in and opens the fuel receipts.
+        // Terms, the driver logs in (the map then shows the once-a-day fuel-rates notice) and opens the fuel receipts.
         static readonly string[] DriverToFuelReceipts =
         {
-            "tap btnAgree", "wait 3000", "tap OK", "tap nameHamburgerMenu", "tap auLoginOrLogout",
-            "type auEmailAddress driver@zenlefen.test", "type auPassword Driver#2026", "tap Submit", "wait 1000",
+            "tap btnAgree", "wait 3000", "tap nameHamburgerMenu", "tap auLoginOrLogout",
+            "type auEmailAddress driver@zenlefen.test", "type auPassword Driver#2026", "tap Submit", "wait 1000", "tap OK",
             "tap nameHamburgerMenu", "tap Log Fuel Receipts",
         };
 
         // The first vehicle of the fleet, the camera's receipt picture (read by OCR), submitted.
         static readonly string[] LogReceipt = { "tap auVechicle1", "tap Camera", "tap SubmitButton" };
 
-        static readonly string[] ToUsedTrucks = { "tap btnAgree", "wait 3000", "tap OK", "tap nameHamburgerMenu", "tap Browse Vehicles" };
+        static readonly string[] ToUsedTrucks = { "tap btnAgree", "wait 3000", "tap nameHamburgerMenu", "tap Browse Vehicles" };
 
         // A fuel receipt dated two days ago, rendered as a picture the camera returns.
         static readonly DateTime ReceiptDay = DateTime.Today.AddDays(-2);
@@ -178,7 +178,7 @@ namespace ZenleFen.Tests
         [Fact]
         public void RentVehicle_AsRentalCustomer_OpensTheReservationSignedIn()
         {
-            var output = app.Run("--location 25.76,-80.19", "tap btnAgree", "wait 3000", "tap OK",
+            var output = app.Run("--location 25.76,-80.19", "tap btnAgree", "wait 3000",
                 "tap nameHamburgerMenu", "tap Rent a Vehicle", "tap imageDelete", "tap nameHamburgerMenu", "tap auLoginOrLogout",
                 "type auEmailAddress rental@zenlefen.test", "type auPassword Rental#2026", "tap Submit", "wait 1000",
                 "tap nameHamburgerMenu", "tap Rent a Vehicle");
