@@ -27,8 +27,9 @@ namespace ZenleFen.Tests
             "tap nameHamburgerMenu", "tap Log Fuel Receipts",
         };
 
-        // The first vehicle of the fleet, the camera's receipt picture (read by OCR), submitted.
-        static readonly string[] LogReceipt = { "tap auVechicle1", "tap Camera", "tap SubmitButton" };
+        // The first vehicle of the fleet, the camera's receipt picture (read by OCR; the host does not
+        // see the picture being read off the UI thread, hence the wait), submitted.
+        static readonly string[] LogReceipt = { "tap auVechicle1", "tap Camera", "wait 2000", "tap SubmitButton" };
 
         static readonly string[] ToUsedTrucks = { "tap btnAgree", "wait 3000", "tap nameHamburgerMenu", "tap Browse Vehicles" };
 
@@ -71,10 +72,10 @@ namespace ZenleFen.Tests
         {
             var output = app.Run($"--location 25.76,-80.19 --camera {Receipt.Value}", DriverToFuelReceipts.Concat(new[]
             {
-                "tap auVechicle1", "tap Camera", "tap ShareLabel", "type txtEmail boss@zenlefen.test", "tap auShareSubmitAndroid", "tap SubmitButton",
+                "tap auVechicle1", "tap Camera", "wait 2000", "tap ShareLabel", "type txtEmail boss@zenlefen.test", "tap auShareSubmitAndroid", "tap SubmitButton",
             }).ToArray());
 
-            var read = AppSession.ScreenAfter(output, "tap Camera");
+            var read = AppSession.ScreenAfter(output, "wait 2000");
             Assert.Contains("DatePicker#SelectDatePicker: " + ReceiptDay.ToString("yyyy-MM-dd"), read);
             Assert.Contains("CustomPicker#SelectStatePicker: Florida", read);
             Assert.Contains("CustomEntry#entryTotal: \"199.95\"", read);
