@@ -167,11 +167,13 @@ namespace AndroidHost
 
         // A row per item, made from the list's template with the item as its binding context
         // (the cells the list itself keeps), showing the cell's texts; "*" marks the selected item.
+        // A grouped list shows each group's header row followed by the rows of its items.
         static void Rows(ListView list, int depth, List<Item> items, bool hidden)
         {
-            for (int i = 0; i < list.TemplatedItems.Count; i++)
+            var cells = Enumerable.Range(0, list.TemplatedItems.Count).SelectMany(i =>
+                list.IsGroupingEnabled ? new[] { list.TemplatedItems[i] }.Concat(((ITemplatedItemsList<Cell>)list.TemplatedItems).GetGroup(i)) : new[] { list.TemplatedItems[i] });
+            foreach (var cell in cells.ToList())
             {
-                var cell = list.TemplatedItems[i];
                 var inner = new List<Item>();
                 if (cell is ViewCell viewCell && viewCell.View != null)
                     Walk(viewCell.View, depth + 1, inner, true);

@@ -36,7 +36,7 @@ namespace ZenleFenServer
                 ["trailer"] = trailer != null ? VehicleInfo(trailer) : null,
                 ["inspectionItems"] = new JsonArray(store.Items("inspectionItems").Where(i => withTrailer || Str(i["type"]) != "Trailer").Select(i => i.DeepClone()).ToArray()),
                 ["lastInspection"] = last?.DeepClone(),
-                ["lastInspectionDefects"] = new JsonArray(store.Items("defects").Where(d => Same(Str(d["vehicleNumber"]), unit) && Str(d["status"]) != "Repaired").Select(d => d.DeepClone()).ToArray()),
+                ["lastInspectionDefects"] = new JsonArray(OpenDefects(store, unit).Select(d => d.DeepClone()).ToArray()),
                 ["eldDefects"] = new JsonArray(store.Items("eldDefects").Where(d => Same(Str(d["vehicleNumber"]), unit) && d["deferred"] == null).Select(d => d.DeepClone()).ToArray()),
                 ["hasPreviousInspections"] = last != null,
                 ["appointment"] = vehicle["unitAppointment"]?.DeepClone(),
@@ -81,7 +81,10 @@ namespace ZenleFenServer
             var defects = new JsonArray();
             foreach (var d in input["defects"] as JsonArray ?? new JsonArray())
             {
-                var existing = store.Items("defects").FirstOrDefault(x => d["defectId"] != null && Str(x["defectId"]) == Str(d["defectId"]));
+                // A defect carried over (its id, or an open defect on the same item of this vehicle) stays the same defect.
+                var carriedId = Str(d["defectId"] ?? d["id"]);
+                var existing = store.Items("defects").FirstOrDefault(x => carriedId != null && carriedId != "0" && Str(x["defectId"]) == carriedId)
+                    ?? OpenDefects(store, Str(inspection["vehicleNumber"])).FirstOrDefault(x => Str(x["inspectionItemId"]) == Str(d["inspectionItemId"]));
                 if (existing != null)
                 {
                     defects.Add(existing.DeepClone());

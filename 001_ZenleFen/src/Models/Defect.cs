@@ -33,7 +33,7 @@ namespace ZenleFen.Models
         public bool IsDefectStatusVisible { get => _isDefectStatusVisible; set { _isDefectStatusVisible = value; RaisePropertyChanged(); } }
         bool _isDeferAllowed;
         public bool IsDeferAllowed { get => _isDeferAllowed; set { _isDeferAllowed = value; RaisePropertyChanged(); } }
-        StillDefect _stillDefect;
+        StillDefect _stillDefect = new StillDefect();
         public StillDefect StillDefect { get => _stillDefect; set { _stillDefect = value; RaisePropertyChanged(); } }
     }
 
@@ -45,7 +45,7 @@ namespace ZenleFen.Models
     {
         bool _isSelected;
         public bool IsSelected { get => _isSelected; set { _isSelected = value; RaisePropertyChanged(); } }
-        string _yesStillDefectRadioButtonSelected;
+        string _yesStillDefectRadioButtonSelected = "RadioUnselected.png";
         public string YesStillDefectRadioButtonSelected { get => _yesStillDefectRadioButtonSelected; set { _yesStillDefectRadioButtonSelected = value; RaisePropertyChanged(); } }
     }
 }

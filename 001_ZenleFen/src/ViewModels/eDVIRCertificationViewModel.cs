@@ -442,10 +442,9 @@ namespace ZenleFen.ViewModels
             Model.IsKioskMode = userDatabaseMethods.IsKioskMode();
 
             // An ELD defect is dropped when its taskDescription equals a defect's displayName.
-            // When EldDefects is null the Where condition is always false, so InspectionDefects
-            // ends up empty.
+            // When EldDefects is null (copy last eDVIR) every defect is kept.
             if (Model.CurrentInspectionDefects != null)
-                Model.InspectionDefects = Model.CurrentInspectionDefects.Where(p => Model.EldDefects != null && Model.EldDefects.All(x => x.taskDescription != p.displayName)).ToList();
+                Model.InspectionDefects = Model.CurrentInspectionDefects.Where(p => Model.EldDefects == null || Model.EldDefects.All(x => x.taskDescription != p.displayName)).ToList();
 
             // This must run after the filter above. PM tasks and ELD defects are added only to
             // CurrentInspectionDefects, the list that is displayed, and not to the list that is
