@@ -2,6 +2,8 @@
 using System.Text.Json.Nodes;
 using ZenleFenServer;
 
+// No watching of the settings files: the machine's inotify instances run out when many processes watch.
+Environment.SetEnvironmentVariable("DOTNET_hostBuilder__reloadConfigOnChange", "false");
 var builder = WebApplication.CreateBuilder(args);
 builder.WebHost.UseUrls("http://127.0.0.1:5080");
 builder.Logging.AddFilter("Microsoft", LogLevel.Warning);
