@@ -115,6 +115,7 @@ namespace ZenleFen.Android
             {
                 Uri uri_ = new Uri(this.Intent?.Data.ToString());
                 App.NavigationPath = strAuthorityPath;
+                App.NavigationQuery = uri_.Query;
                 if (uri_.Segments.Length > 2 && App.NavigationPath.ToLower().Contains("createappointment"))
                 {
                     App.PMVehicle = uri_.Segments[1].Replace("/", "");
