@@ -27,14 +27,15 @@ namespace ZenleFenServer
                 return null;
             var trailer = itemsQuery ? store.Vehicle(q.Arg(1, "trailerNumber")) : null;
             var unit = UnitNumber(vehicle);
-            var withTrailer = trailer != null || Same(Str(vehicle["unitDetail"]["unitType"]), "TRAILER");
+            var trailerOnly = trailer == null && Same(Str(vehicle["unitDetail"]["unitType"]), "TRAILER");
+            var withTrailer = trailer != null || trailerOnly;
             var last = store.Items("inspections").Where(i => Same(Str(i["vehicleNumber"]), unit)).OrderByDescending(i => (int)Num(i["id"])).FirstOrDefault();
             var pmDue = vehicle["unitSummary"]["pMNextDate"] is JsonNode next && DateTime.TryParse(Str(next), CultureInfo.InvariantCulture, DateTimeStyles.None, out var due) && due <= DateTime.Today.AddDays(14);
             return new JsonObject
             {
                 ["vehicle"] = VehicleInfo(vehicle),
                 ["trailer"] = trailer != null ? VehicleInfo(trailer) : null,
-                ["inspectionItems"] = new JsonArray(store.Items("inspectionItems").Where(i => withTrailer || Str(i["type"]) != "Trailer").Select(i => i.DeepClone()).ToArray()),
+                ["inspectionItems"] = new JsonArray(store.Items("inspectionItems").Where(i => Str(i["type"]) == "Trailer" ? withTrailer : !trailerOnly).Select(i => i.DeepClone()).ToArray()),
                 ["lastInspection"] = last?.DeepClone(),
                 ["lastInspectionDefects"] = new JsonArray(OpenDefects(store, unit).Select(d => d.DeepClone()).ToArray()),
                 ["eldDefects"] = new JsonArray(store.Items("eldDefects").Where(d => Same(Str(d["vehicleNumber"]), unit) && d["deferred"] == null).Select(d => d.DeepClone()).ToArray()),
