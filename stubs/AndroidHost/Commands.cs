@@ -64,10 +64,19 @@ namespace AndroidHost
             return error == null;
         }
 
-        // The element on screen with that address, else with that text (exactly, then ignoring case).
+        // The element on screen with that address, else with that text (exactly, then ignoring case);
+        // "<row text>/<address or text>" is the one inside the first list row that shows that text.
         static Item Find(string key)
         {
             var items = Screen.Read().items;
+            var cut = key.LastIndexOf('/');
+            var row = cut < 0 ? -1 : items.FindIndex(i => i.RowTexts?.Contains(key.Substring(0, cut)) == true);
+            return Find(items, key)
+                ?? (row < 0 ? null : Find(items.Skip(row + 1).TakeWhile(i => i.Depth > items[row].Depth).ToList(), key.Substring(cut + 1)));
+        }
+
+        static Item Find(List<Item> items, string key)
+        {
             return items.FirstOrDefault(i => i.Address == key)
                 ?? items.FirstOrDefault(i => i.Text == key || i.RowTexts?.Contains(key) == true)
                 ?? items.FirstOrDefault(i => string.Equals(i.Text, key, StringComparison.OrdinalIgnoreCase) || i.RowTexts?.Any(t => string.Equals(t, key, StringComparison.OrdinalIgnoreCase)) == true);
