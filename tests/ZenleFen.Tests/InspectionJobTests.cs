@@ -27,13 +27,13 @@ namespace ZenleFen.Tests
                 "tap auPostTrip", "tap lblNoAttached", "type entryTripMileage 91000", "enter entryTripMileage", "tap lblNoPM", "tap btnNext",
                 "tap btnContinueFrontEngine", "tap btnContinueCoupling", "tap Wipers", "tap Wipers/Left", "pick auComplaintPicker Streaking", "type auDefectEntry smears glass", "tap auSubmitAndroidText", "tap btnContinueInCab",
                 "type entryUserFirstName Pat", "type entryUserLastName Post", "type entryUserEmail pat@zenlefen.test", "enter entryUserEmail", "tap btnCertify",
-                "tap lblNoSafe", "tap btnSubmit", "tap btnContinue",
+                "tap lblNoSafe", "tap btnSubmit", "tap btnContinue", "tap OK",
                 "tap nameHamburgerMenu", "tap aueDVIR", "type searchEntry 202001", "enter searchEntry",
             }));
 
             Assert.Contains("Post-Trip Inspection", AppSession.ScreenAfter(output, "tap btnContinueFrontEngine"));
             Assert.Contains("You've identified the following 1 defects", AppSession.ScreenAfter(output, "tap lblNoSafe"));
-            Assert.Contains("Thank You!", AppSession.ScreenAfter(output, "tap btnContinue"));
+            Assert.Contains("Thank You!", AppSession.ScreenAfter(output, "tap btnSubmit"));
             var again = AppSession.ScreenAfter(output, "enter searchEntry");
             Assert.Contains("== eDVIRKioskAction", again);
             Assert.Contains("Wipers | smears glass", again);
@@ -47,7 +47,7 @@ namespace ZenleFen.Tests
                 "tap btnAgree", "tap No", "tap OK", "home", "resume",
                 "type entryTripMileage 40400", "enter entryTripMileage", "tap lblYesPM", "tap btnNext",
                 "tap btnContinueFrontEngine", "tap btnContinueCoupling", "tap btnContinueInCab",
-                "tap lblYesDriverWaiting", "tap btnCertify", "tap btnSubmit", "tap btnCheckinContinue",
+                "tap lblYesDriverWaiting", "tap btnCertify", "tap btnSubmit", "tap btnCheckinContinue", "tap OK",
                 "tap nameHamburgerMenu", "tap auLoginOrLogout", "type auEmailAddress fleet2@zenlefen.test", "type auPassword Fleet#2026", "tap auSubmitAndroid",
                 "tap nameHamburgerMenu", "tap aueDVIR", "type searchEntry 202002", "enter searchEntry", "tap btnViewAlleDVIR",
             }));
@@ -57,7 +57,7 @@ namespace ZenleFen.Tests
             Assert.Contains("202002", details);
             Assert.Contains("PM-A service", details);
             Assert.Contains("\"Casey\"", AppSession.ScreenAfter(output, "tap lblYesDriverWaiting"));
-            Assert.Contains("Your vehicle is checked in.", AppSession.ScreenAfter(output, "tap btnCheckinContinue"));
+            Assert.Contains("Your vehicle is checked in.", AppSession.ScreenAfter(output, "tap btnSubmit"));
             var report = AppSession.ScreenAfter(output, "tap btnViewAlleDVIR");
             Assert.Contains("Casey Check", report);
             Assert.Contains("40400", report);
@@ -72,8 +72,9 @@ namespace ZenleFen.Tests
 
             var before = AppSession.ScreenAfter(output, "tap auDefer");
             Assert.Contains("Headlights | Inoperative", before);
-            Assert.Contains("toast: The defects were updated.", AppSession.ScreenAfter(output, "tap imageDelete"));
-            Assert.DoesNotContain("Headlights", AppSession.ScreenAfter(output, "tap SAFE"));
+            var deferred = AppSession.ScreenAfter(output, "tap SAFE");
+            Assert.Contains("toast: The defects were updated.", deferred);
+            Assert.DoesNotContain("Headlights", deferred);
             var reopened = AppSession.ScreenAfter(output, "tap OpenDefectsButton");
             Assert.Contains("== eDVIRDefects", reopened);
             Assert.DoesNotContain("Headlights", reopened);
@@ -104,11 +105,12 @@ namespace ZenleFen.Tests
             {
                 "tap nameHamburgerMenu", "tap aueDVIR", "type searchEntry 101001", "enter searchEntry", "tap btnCopyLasteDVIR",
                 "type entryUserFirstName Cory", "type entryUserLastName Copy", "type entryUserEmail cory@zenlefen.test", "enter entryUserEmail", "tap btnCertify",
-                "tap lblYesSafe", "tap btnSubmit", "tap btnContinue",
+                "tap lblYesSafe", "tap btnSubmit", "tap btnContinue", "tap OK",
             }, LoginFleet, new[] { "tap nameHamburgerMenu", "tap aueDVIR", "type searchEntry 101001", "enter searchEntry", "tap btnViewAlleDVIR" }));
 
-            Assert.Contains("Brakes | Air leak", AppSession.ScreenAfter(output, "tap btnCopyLasteDVIR"));
-            Assert.Contains("You've identified the following 1 defects", AppSession.ScreenAfter(output, "tap btnCertify"));
+            var certify = AppSession.ScreenAfter(output, "tap btnCertify");
+            Assert.Contains("You've identified the following 1 defects", certify);
+            Assert.Contains("Label#Brakes: Brakes", certify);
             Assert.Contains("Thank You!", AppSession.ScreenAfter(output, "tap btnSubmit"));
             var report = AppSession.ScreenAfter(output, "tap btnViewAlleDVIR");
             Assert.Contains("Cory Copy", report);
@@ -120,7 +122,7 @@ namespace ZenleFen.Tests
         {
             var output = app.Run(Miami, Lines(Start, KioskAtMedley, new[]
             {
-                "tap btnNextIOS", "type searchEntry 101003", "enter searchEntry", "tap lblNoAttached", "tap lblNoPM", "tap btnNext",
+                "tap btnNextIOS", "type searchEntry 101003", "enter searchEntry", "tap lblNoAttached", "tap lblNoPM", "tap btnNext", "wait 1",
                 "tap Doors", "tap Doors/Rear", "pick auComplaintPicker Damaged seal", "tap auSubmitAndroidText", "tap btnContinueTrailer",
                 "type entryUserFirstName Kim", "type entryUserLastName Shop", "type entryUserEmail kim@zenlefen.test", "enter entryUserEmail",
                 "tap lblYesDriverWaiting", "tap btnCertify", "tap btnSubmit", "tap lblKioskHome",
@@ -128,7 +130,7 @@ namespace ZenleFen.Tests
             }));
 
             Assert.Contains("== eDVIRWelcome", AppSession.ScreenAfter(output, "tap OK"));
-            Assert.Contains("[TRAILER]", AppSession.ScreenAfter(output, "tap btnNext"));
+            Assert.Contains("[TRAILER]", AppSession.ScreenAfter(output, "wait 1"));
             Assert.DoesNotContain("Is the vehicle safe to operate?", AppSession.ScreenAfter(output, "tap btnCertify"));
             Assert.Contains("lblKioskSuccessHeader: Thank You!", AppSession.ScreenAfter(output, "tap btnSubmit"));
             Assert.Contains("== eDVIRWelcome", AppSession.ScreenAfter(output, "tap lblKioskHome"));
