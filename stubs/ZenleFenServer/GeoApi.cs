@@ -223,7 +223,7 @@ namespace ZenleFenServer
                     store.LocationsNear(Num(customer["latitude"]), Num(customer["longitude"]), radius);
                 driver["contract"] = new JsonObject
                 {
-                    ["isMatchingRates"] = AccountNumbers(account).Any(),
+                    ["isMatchingRates"] = account == null || AccountNumbers(account).Any(),
                     ["locations"] = new JsonArray(locations.ToArray<JsonNode>()),
                 };
             }
