@@ -11,10 +11,12 @@ namespace ZenleFen.Tests
 
         public InspectionJobTests(AppSession app) => this.app = app;
 
-        // Terms, then the home map's once-a-day matching-rates notice (no error when it is not shown).
-        static readonly string[] Start = { "tap btnAgree", "tap OK" };
+        static readonly string[] Start = { "tap btnAgree" };
         static readonly string[] LoginFleet = { "tap nameHamburgerMenu", "tap auLoginOrLogout", "type auEmailAddress fleet@zenlefen.test", "type auPassword Fleet#2026", "tap auSubmitAndroid" };
         static readonly string[] KioskAtMedley = { "tap nameHamburgerMenu", "tap auMenuAlrarelLogo", "tap auMenuAlrarelLogo", "tap auMenuAlrarelLogo", "tap auMenuAlrarelLogo", "tap auMenuAlrarelLogo", "type prompt Alrarel@0101", "tap OK" };
+
+        // A vehicle's eDVIR history (Vehicle Info, eDVIR tab), then the newest report of that type.
+        static string[] Report(string unit, string type) => new[] { "tap nameHamburgerMenu", "tap auViewFleet", $"tap {unit}/auVehicleInfo", "tap eDVIRIcon", $"tap {type}" };
 
         static string[] Lines(params string[][] parts) => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(parts, p => p));
 
@@ -27,7 +29,7 @@ namespace ZenleFen.Tests
                 "tap auPostTrip", "tap lblNoAttached", "type entryTripMileage 91000", "enter entryTripMileage", "tap lblNoPM", "tap btnNext",
                 "tap btnContinueFrontEngine", "tap btnContinueCoupling", "tap Wipers", "tap Wipers/Left", "pick auComplaintPicker Streaking", "type auDefectEntry smears glass", "tap auSubmitAndroidText", "tap btnContinueInCab",
                 "type entryUserFirstName Pat", "type entryUserLastName Post", "type entryUserEmail pat@zenlefen.test", "enter entryUserEmail", "tap btnCertify",
-                "tap lblNoSafe", "tap btnSubmit", "tap btnContinue", "tap OK",
+                "tap lblNoSafe", "tap btnSubmit", "tap btnContinue",
                 "tap nameHamburgerMenu", "tap aueDVIR", "type searchEntry 202001", "enter searchEntry",
             }));
 
@@ -42,23 +44,20 @@ namespace ZenleFen.Tests
         [Fact]
         public void CheckIn_DeepLinkAtShop_ChecksInAndReportComesBack()
         {
-            var output = app.Run(AtMedley + " --uri zenlefen://checkin?firstName=Casey&lastName=Check&phone=3055550199&vehicle=202002", Lines(new[]
+            var output = app.Run(AtMedley + " --uri zenlefen://checkin?firstName=Casey&lastName=Check&phone=3055550199&vehicle=101004", Lines(new[]
             {
-                "tap btnAgree", "tap No", "tap OK", "home", "resume",
-                "type entryTripMileage 40400", "enter entryTripMileage", "tap lblYesPM", "tap btnNext",
-                "tap btnContinueFrontEngine", "tap btnContinueCoupling", "tap btnContinueInCab",
-                "tap lblYesDriverWaiting", "tap btnCertify", "tap btnSubmit", "tap btnCheckinContinue", "tap OK",
-                "tap nameHamburgerMenu", "tap auLoginOrLogout", "type auEmailAddress fleet2@zenlefen.test", "type auPassword Fleet#2026", "tap auSubmitAndroid",
-                "tap nameHamburgerMenu", "tap aueDVIR", "type searchEntry 202002", "enter searchEntry", "tap btnViewAlleDVIR",
-            }));
+                "tap btnAgree", "tap No", "home", "resume",
+                "tap lblNoAttached", "type entryTripMileage 40400", "enter entryTripMileage", "tap lblNoPM", "tap Still defective", "tap btnNext", "tap No",
+                "tap lblYesDriverWaiting", "tap btnCertify", "tap btnSubmit", "tap btnCheckinContinue",
+            }, LoginFleet, Report("101004", "kiosk")));
 
             var details = AppSession.ScreenAfter(output, "resume");
             Assert.Contains("Check-in", details);
-            Assert.Contains("202002", details);
-            Assert.Contains("PM-A service", details);
+            Assert.Contains("101004", details);
+            Assert.Contains("ELD malfunction: data transfer", details);
             Assert.Contains("\"Casey\"", AppSession.ScreenAfter(output, "tap lblYesDriverWaiting"));
             Assert.Contains("Your vehicle is checked in.", AppSession.ScreenAfter(output, "tap btnSubmit"));
-            var report = AppSession.ScreenAfter(output, "tap btnViewAlleDVIR");
+            var report = AppSession.ScreenAfter(output, "tap kiosk");
             Assert.Contains("Casey Check", report);
             Assert.Contains("40400", report);
             Assert.Contains("Alrarel Miami Medley", report);
@@ -83,13 +82,12 @@ namespace ZenleFen.Tests
         [Fact]
         public void InspectionReport_ViewShareAndPrint_ShowsSharesAndPrintsTheReport()
         {
-            var output = app.Run(Miami, Lines(Start, LoginFleet, new[]
+            var output = app.Run(Miami, Lines(Start, LoginFleet, Report("101001", "pre"), new[]
             {
-                "tap nameHamburgerMenu", "tap aueDVIR", "type searchEntry 101001", "enter searchEntry", "tap btnViewAlleDVIR",
                 "tap lblShareReport", "type txtEmail boss@zenlefen.test", "tap auShareSubmitAndroid", "tap lblPrintReport",
             }));
 
-            var report = AppSession.ScreenAfter(output, "tap btnViewAlleDVIR");
+            var report = AppSession.ScreenAfter(output, "tap pre");
             Assert.Contains("== eDVIRInspectionDetails", report);
             Assert.Contains("Label: 101001", report);
             Assert.Contains("Brakes", report);
@@ -105,14 +103,14 @@ namespace ZenleFen.Tests
             {
                 "tap nameHamburgerMenu", "tap aueDVIR", "type searchEntry 101001", "enter searchEntry", "tap btnCopyLasteDVIR",
                 "type entryUserFirstName Cory", "type entryUserLastName Copy", "type entryUserEmail cory@zenlefen.test", "enter entryUserEmail", "tap btnCertify",
-                "tap lblYesSafe", "tap btnSubmit", "tap btnContinue", "tap OK",
-            }, LoginFleet, new[] { "tap nameHamburgerMenu", "tap aueDVIR", "type searchEntry 101001", "enter searchEntry", "tap btnViewAlleDVIR" }));
+                "tap lblYesSafe", "tap btnSubmit", "tap btnContinue",
+            }, LoginFleet, Report("101001", "pre")));
 
             var certify = AppSession.ScreenAfter(output, "tap btnCertify");
             Assert.Contains("You've identified the following 1 defects", certify);
             Assert.Contains("Label#Brakes: Brakes", certify);
             Assert.Contains("Thank You!", AppSession.ScreenAfter(output, "tap btnSubmit"));
-            var report = AppSession.ScreenAfter(output, "tap btnViewAlleDVIR");
+            var report = AppSession.ScreenAfter(output, "tap pre");
             Assert.Contains("Cory Copy", report);
             Assert.Contains("Brakes", report);
         }
@@ -144,7 +142,7 @@ namespace ZenleFen.Tests
         {
             string[] logo = { "tap nameAlrarel", "tap nameAlrarel", "tap nameAlrarel", "tap nameAlrarel", "tap nameAlrarel" };
             var output = app.Run(Miami, Lines(Start, KioskAtMedley, new[] { "tap btnNextIOS" }, logo, new[] { "type prompt fleet", "tap OK", "wait 1", "tap Got It" },
-                logo, new[] { "type prompt Alrarel@0101", "tap OK", "tap OK", "tap nameHamburgerMenu" }));
+                logo, new[] { "type prompt Alrarel@0101", "tap OK", "tap nameHamburgerMenu" }));
 
             Assert.Contains("== prompt: Switch to ZenleFen", AppSession.ScreenAfter(output, "type prompt fleet"));
             Assert.Contains("This user ID does not exist.", AppSession.ScreenAfter(output, "wait 1"));
