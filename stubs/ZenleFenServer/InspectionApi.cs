@@ -27,16 +27,17 @@ namespace ZenleFenServer
                 return null;
             var trailer = itemsQuery ? store.Vehicle(q.Arg(1, "trailerNumber")) : null;
             var unit = UnitNumber(vehicle);
-            var withTrailer = trailer != null || Same(Str(vehicle["unitDetail"]["unitType"]), "TRAILER");
+            var trailerOnly = trailer == null && Same(Str(vehicle["unitDetail"]["unitType"]), "TRAILER");
+            var withTrailer = trailer != null || trailerOnly;
             var last = store.Items("inspections").Where(i => Same(Str(i["vehicleNumber"]), unit)).OrderByDescending(i => (int)Num(i["id"])).FirstOrDefault();
             var pmDue = vehicle["unitSummary"]["pMNextDate"] is JsonNode next && DateTime.TryParse(Str(next), CultureInfo.InvariantCulture, DateTimeStyles.None, out var due) && due <= DateTime.Today.AddDays(14);
             return new JsonObject
             {
                 ["vehicle"] = VehicleInfo(vehicle),
                 ["trailer"] = trailer != null ? VehicleInfo(trailer) : null,
-                ["inspectionItems"] = new JsonArray(store.Items("inspectionItems").Where(i => withTrailer || Str(i["type"]) != "Trailer").Select(i => i.DeepClone()).ToArray()),
+                ["inspectionItems"] = new JsonArray(store.Items("inspectionItems").Where(i => Str(i["type"]) == "Trailer" ? withTrailer : !trailerOnly).Select(i => i.DeepClone()).ToArray()),
                 ["lastInspection"] = last?.DeepClone(),
-                ["lastInspectionDefects"] = new JsonArray(store.Items("defects").Where(d => Same(Str(d["vehicleNumber"]), unit) && Str(d["status"]) != "Repaired").Select(d => d.DeepClone()).ToArray()),
+                ["lastInspectionDefects"] = new JsonArray(OpenDefects(store, unit).Select(d => d.DeepClone()).ToArray()),
                 ["eldDefects"] = new JsonArray(store.Items("eldDefects").Where(d => Same(Str(d["vehicleNumber"]), unit) && d["deferred"] == null).Select(d => d.DeepClone()).ToArray()),
                 ["hasPreviousInspections"] = last != null,
                 ["appointment"] = vehicle["unitAppointment"]?.DeepClone(),
@@ -81,7 +82,10 @@ namespace ZenleFenServer
             var defects = new JsonArray();
             foreach (var d in input["defects"] as JsonArray ?? new JsonArray())
             {
-                var existing = store.Items("defects").FirstOrDefault(x => d["defectId"] != null && Str(x["defectId"]) == Str(d["defectId"]));
+                // A defect carried over (its id, or an open defect on the same item of this vehicle) stays the same defect.
+                var carriedId = Str(d["defectId"] ?? d["id"]);
+                var existing = store.Items("defects").FirstOrDefault(x => carriedId != null && carriedId != "0" && Str(x["defectId"]) == carriedId)
+                    ?? OpenDefects(store, Str(inspection["vehicleNumber"])).FirstOrDefault(x => Str(x["inspectionItemId"]) == Str(d["inspectionItemId"]));
                 if (existing != null)
                 {
                     defects.Add(existing.DeepClone());
