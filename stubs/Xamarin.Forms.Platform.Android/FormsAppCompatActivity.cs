@@ -24,6 +24,7 @@ namespace Xamarin.Forms.Platform.Android
             this.application = application;
             Application.Current = application;
             application.ModalPushing += (sender, e) => Track(e.Modal);
+            application.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(Application.MainPage) && application.MainPage != null) Attach(application.MainPage); };
             Track(application);
             new PageVisibility(application);
         }

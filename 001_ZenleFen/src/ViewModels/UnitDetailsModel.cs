@@ -133,9 +133,9 @@ namespace ZenleFen.ViewModels
         public string SharePhone { get => _sharePhone; set { _sharePhone = value; RaisePropertyChanged(); } }
         bool _showBusyIndicator;
         public bool ShowBusyIndicator { get => _showBusyIndicator; set { _showBusyIndicator = value; RaisePropertyChanged(); } }
-        bool _showHeader;
+        bool _showHeader = true;
         public bool ShowHeader { get => _showHeader; set { _showHeader = value; RaisePropertyChanged(); } }
-        bool _showLeftColumn;
+        bool _showLeftColumn = true;
         public bool ShowLeftColumn { get => _showLeftColumn; set { _showLeftColumn = value; RaisePropertyChanged(); } }
         UnitInformation _unitInfo;
         public UnitInformation UnitInfo { get => _unitInfo; set { _unitInfo = value; RaisePropertyChanged(); } }

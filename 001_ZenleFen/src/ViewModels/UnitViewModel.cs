@@ -288,10 +288,8 @@ namespace ZenleFen.ViewModels
                 // only when the appointment is scanned and not shared.
                 Model.IsScanned = (vehicleInformation.IsAppointment && !vehicleInformation.IsShared && vehicleInformation.IsScanned) || !vehicleInformation.IsAppointment;
                 Model.IsShowSelectedDateTime = vehicleInformation.IsAppointment;
-                // This reads IsRescheduleAppointment before it is reset further down.
-                // OnRescheduleOkActionResult sets the flag and then calls this method, so the red
-                // background appears only on that reload. Moving the reset above this line would
-                // always give white.
+                // The fleet list and OnRescheduleOkActionResult set IsRescheduleAppointment; it
+                // stays set, as the page's cancel panel needs it.
                 Model.CancelAppointmentBackgroundColor = Model.IsRescheduleAppointment ? Color.FromHex("#CE1126") : Color.White;
                 if (Model.IsAppointment)
                 {
@@ -302,9 +300,6 @@ namespace ZenleFen.ViewModels
                     Model.GetPendingWorkItemsAndAvailableDates = await serviceDetails.GetRescheduleWorkItems(Model.VehicleInformation.VehicleNumber, Model.VehicleInformation.LocationNumber);
                 }
                 GetPendingWorkItems();
-                // The flag is reset only after the work items have loaded, so it lasts for exactly
-                // one GetServiceDetails pass.
-                Model.IsRescheduleAppointment = false;
             }
             else
             {
