@@ -133,6 +133,7 @@ namespace ZenleFen.ViewModels
         public string SharePhone { get => _sharePhone; set { _sharePhone = value; RaisePropertyChanged(); } }
         bool _showBusyIndicator;
         public bool ShowBusyIndicator { get => _showBusyIndicator; set { _showBusyIndicator = value; RaisePropertyChanged(); } }
+        // The fleet page opens at the top of its list, where the header and search show; scrolling up hides them.
         bool _showHeader = true;
         public bool ShowHeader { get => _showHeader; set { _showHeader = value; RaisePropertyChanged(); } }
         bool _showLeftColumn = true;
