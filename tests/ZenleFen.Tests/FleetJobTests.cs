@@ -17,7 +17,7 @@ namespace ZenleFen.Tests
         // overlay as the fleet manager: the fleet list is on screen afterwards.
         static readonly string[] LogIn =
         {
-            "tap btnAgree", "wait 3000", "tap OK", "tap nameHamburgerMenu", "tap auViewFleet", "wait 1000",
+            "tap btnAgree", "wait 3000", "tap nameHamburgerMenu", "tap auViewFleet", "wait 1000",
             "type auEmailAddress fleet@zenlefen.test", "type auPassword Fleet#2026", "tap Submit", "wait 3000",
         };
 
@@ -41,16 +41,17 @@ namespace ZenleFen.Tests
         [Fact]
         public void Fleet_LogInAndSearch_ListsAndFindsVehicles()
         {
-            var output = app.Run(Miami, Steps(LogIn, new[] { "type auEmailAddress 101003", "enter auEmailAddress", "wait 2000" }));
+            var output = app.Run(Miami, Steps(LogIn, new[] { "pick auVinTypePicker VIN", "wait 1500", "type auEmailAddress 101003", "enter auEmailAddress", "wait 2000" }));
 
             var list = AppSession.ScreenAfter(output, "tap Submit");
             Assert.Contains("== ScheduleService", list);
             Assert.Contains("View Fleet", list);
             foreach (var vehicle in new[] { "101001", "101002", "101003", "101004" })
                 Assert.Contains("- " + vehicle + " |", list);
+            Assert.Contains("- 1GRAA0621LB001003 |", AppSession.ScreenAfter(output, "wait 1500"));
             var found = AppSession.ScreenAfter(output, "wait 2000");
-            Assert.Contains("- 101003 |", found);
-            Assert.DoesNotContain("- 101001 |", found);
+            Assert.Contains("101003 |", found);
+            Assert.DoesNotContain("1001 |", found);
         }
 
         [Fact]
