@@ -152,7 +152,12 @@ namespace AndroidHost
             }
             if (element is ListView list)
             {
+                // The list's header and footer views scroll with its rows.
+                if (list.HeaderElement != null)
+                    Walk(list.HeaderElement, depth, items, hidden);
                 Rows(list, depth, items, hidden);
+                if (list.FooterElement != null)
+                    Walk(list.FooterElement, depth, items, hidden);
                 return;
             }
             if (element is Map map)
@@ -263,6 +268,10 @@ namespace AndroidHost
         // The markers a map's renderer has put on its native map (custom renderers draw their own).
         static IReadOnlyList<Android.Gms.Maps.Model.Marker> Markers(Map map) =>
             ((Platform.GetRenderer(map)?.View as Android.Views.ViewGroup)?.GetChildAt(0) as Android.Gms.Maps.MapView)?.Map?.Markers ?? new List<Android.Gms.Maps.Model.Marker>();
+
+        // The native map a map's renderer shows; null when it has none.
+        public static Android.Gms.Maps.GoogleMap NativeMap(Map map) =>
+            ((Platform.GetRenderer(map)?.View as Android.Views.ViewGroup)?.GetChildAt(0) as Android.Gms.Maps.MapView)?.Map;
 
         static object Property(object target, string name) => target.GetType().GetProperties().FirstOrDefault(p => p.Name == name && p.GetIndexParameters().Length == 0)?.GetValue(target);
 
