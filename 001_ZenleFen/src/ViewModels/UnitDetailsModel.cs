@@ -136,7 +136,7 @@ namespace ZenleFen.ViewModels
         // The fleet page opens at the top of its list, where the header and search show; scrolling up hides them.
         bool _showHeader = true;
         public bool ShowHeader { get => _showHeader; set { _showHeader = value; RaisePropertyChanged(); } }
-        bool _showLeftColumn;
+        bool _showLeftColumn = true;
         public bool ShowLeftColumn { get => _showLeftColumn; set { _showLeftColumn = value; RaisePropertyChanged(); } }
         UnitInformation _unitInfo;
         public UnitInformation UnitInfo { get => _unitInfo; set { _unitInfo = value; RaisePropertyChanged(); } }
