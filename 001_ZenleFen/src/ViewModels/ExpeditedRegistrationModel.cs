@@ -67,7 +67,7 @@ namespace ZenleFen.ViewModels
         public bool IsLastNameErrorVisible { get => _isLastNameErrorVisible; set { _isLastNameErrorVisible = value; RaisePropertyChanged(); } }
         bool _isPasswordErrorVisible;
         public bool IsPasswordErrorVisible { get => _isPasswordErrorVisible; set { _isPasswordErrorVisible = value; RaisePropertyChanged(); } }
-        bool _isPasswordVisible;
+        bool _isPasswordVisible = true;
         public bool IsPasswordVisible { get => _isPasswordVisible; set { _isPasswordVisible = value; RaisePropertyChanged(); } }
         bool _isPhoneErrorVisible;
         public bool IsPhoneErrorVisible { get => _isPhoneErrorVisible; set { _isPhoneErrorVisible = value; RaisePropertyChanged(); } }
