@@ -418,6 +418,8 @@ namespace ZenleFen
                                     }
                                     if (tempEntitlement?.lessee?.Count > 0 || tempEntitlement?.RG_FIS_Account?.Count > 0 || tempEntitlement?.FIS_Rental?.Count > 0)
                                         userInfo.IsCustomer = true;
+                                    if (tempEntitlement?.Lessee_NR?.Count > 0 || tempEntitlement?.RG_FIS_Account?.Count > 0)
+                                        userInfo.IsRentalCustomer = true;
 
                                     userInfo.UserBusinessName = userInfoFromApi?.Result?.UserProfile?.Company_entered_byUser;
                                     // Saving the service's status here is what stops later
