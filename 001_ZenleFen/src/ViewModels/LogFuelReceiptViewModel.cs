@@ -897,10 +897,9 @@ namespace ZenleFen.ViewModels
         {
             try
             {
-                // This test has no anchors, so it also matches a year-first date using slashes;
-                // parsing that with "yyyy-MM-dd" throws and gives an empty string, so the later
-                // yyyy/M/d branch is not reached for such dates.
-                if (Regex.IsMatch(date, @"\d{4}[.\-/.](0?[1-9]|1[012])[.\-/.](0?[1-9]|[12][0-9]|[30]|[31])*"))
+                // Only a year-first date with dashes is parsed here; one with slashes goes to the
+                // yyyy/M/d branch below.
+                if (Regex.IsMatch(date, @"\d{4}-(0?[1-9]|1[012])-(0?[1-9]|[12][0-9]|[30]|[31])*"))
                 {
                     // Every branch returns MM/dd/yyyy in the invariant culture, which CompareDate
                     // then parses.
