@@ -76,5 +76,20 @@ namespace ZenleFen.Tests
             Assert.Equal(formDate != null, form.IsOCRCapturedDate);
             Assert.Empty(dialog.Calls);
         }
+
+        // With no state in the parsed answer, the state comes from a city named in the text: one state is taken, several are offered.
+        [Theory]
+        [InlineData("SHELL\n123 MAIN ST\nORLANDO, FL 32801", "Florida", false)]
+        [InlineData("LOVES\nKANSAS CITY\nDIESEL", "Kansas", true)]
+        [InlineData("FUEL STOP\nTOTAL", null, false)]
+        public async Task NoParsedState_StateFromTheCityInTheText(string text, string state, bool offered)
+        {
+            var (receipt, dialog) = await Read(text, new CloudFunctionResponse { total = "45.67", gallon = "12.345", date = "12/01/2026" });
+
+            var form = receipt.Model;
+            Assert.Equal(offered, form.ShowSelectState);
+            Assert.Equal(state, offered ? form.ListofStates[0].StateName.Split(", ")[1] : form.SelectedState);
+            Assert.Empty(dialog.Calls);
+        }
     }
 }
