@@ -749,6 +749,15 @@ namespace ZenleFen.ViewModels
                                 {
                                     credentials = new Entitlements();
                                 }
+                                // An account with no mobile fleet app entitlement yet (an existing
+                                // customer signing in to the app for the first time) confirms its
+                                // roles and accounts first; that page goes on to the same screens.
+                                if (userDetails.result?.entitlements != null && string.IsNullOrEmpty(credentials.MobileFleetApp))
+                                {
+                                    Model.IsBusy = false;
+                                    await NavigationService.Navigate<RoleSelectionViewModel, RoleSelectionModel>(new RoleSelectionModel { TransactionId = response.transactionId, UserProfileResponse = await ApiServiceModel.ApiService.Instance.UserService.ReadProfileUsingPostAsync(new LoginTransactionId { transactionId = response.transactionId }) });
+                                }
+                                else
                                 // A non-zero App.Locationid means login was started from a
                                 // location. Location data is loaded before the current page is
                                 // refreshed.
