@@ -139,6 +139,21 @@ namespace ZenleFen.Tests
         }
 
         [Fact]
+        public void RoleSelection_CustomerFirstLogin_SavesRolesAndNextLoginGoesHome()
+        {
+            // A customer account without the app's entitlement confirms its roles on its first login only.
+            string[] login = { "tap nameHamburgerMenu", "tap auLoginOrLogout", "type auEmailAddress casey@zenlefen.test", "type auPassword Casey#2026", "tap Submit" };
+            var output = app.Run(Home, Lines(Start, login, "tap auFleetRole", "tap btnNextIOS", Logout, login, "tap nameHamburgerMenu", "tap auManageProfile"));
+
+            var roles = AppSession.ScreenAfter(output, "tap auFleetRole");
+            Assert.Contains("== RoleSelection", roles);
+            Assert.Contains("au20054321: 20054321", roles);
+            Assert.Contains("== LocationSearch", AppSession.ScreenAfter(output, "tap btnNextIOS"));
+            Assert.Contains("== LocationSearch", AppSession.ScreenAfter(output, "tap Submit"));
+            Assert.Contains("lblRoles: Manager, Others", AppSession.ScreenAfter(output, "tap auManageProfile"));
+        }
+
+        [Fact]
         public void ScanVehicle_DriverCameraSeesUnit_VehicleInFleet()
         {
             var picture = Path.Combine(Path.GetTempPath(), "zenlefen-unit-" + Guid.NewGuid().ToString("N") + ".png");
