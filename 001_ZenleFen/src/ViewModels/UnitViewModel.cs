@@ -738,8 +738,10 @@ namespace ZenleFen.ViewModels
                     Model.IsShowMap = false;
                     Model.SearchEntryLayoutBounds = new Rectangle(0.0, 0.01, 1, 0.40);
                     Model.MapPageModels.Clear();
-                    geolocationlist.Clear();
-                    Model.GetServiceLocationList.Clear();
+                    if (geolocationlist != null)
+                        geolocationlist.Clear();
+                    if (Model.GetServiceLocationList != null)
+                        Model.GetServiceLocationList.Clear();
                     ViewModelLocator.Locator.ExceptionHandler.ShowAlert(ResourceFile.LocationNotFound, ResourceFile.AlertHeader, ResourceFile.AlertOkText);
                 }
             }
