@@ -53,14 +53,9 @@ namespace ZenleFenServer
             return new JsonObject { ["workItems"] = appointment?["workItems"]?.DeepClone() ?? new JsonArray() };
         }
 
-        static JsonNode PendingWorkItems(Store store, GraphQLRequest q)
-        {
-            var unit = q.Arg(0, "unitNumber", "vehicleNumber");
-            var location = q.Arg(1, "locationNumber", "locationCode");
-            return new JsonArray(store.Items("workRequests")
-                .Where(w => Same(Str(w["unitNumber"]), unit) && (string.IsNullOrEmpty(location) || Same(Str(w["locationNumber"]), location)))
-                .Select(w => (JsonNode)WorkItem(w, null)).ToArray());
-        }
+        /// <summary>The same set as the first load: PM items, open defects and work requests.</summary>
+        static JsonNode PendingWorkItems(Store store, GraphQLRequest q) =>
+            ScheduleServiceDetails(store, q)["workItems"].DeepClone();
 
         static JsonNode AppointmentWorkItems(Store store, GraphQLRequest q) =>
             Appointment(store, q.Arg(0, "appointmentId", "id"))?["workItems"]?.DeepClone() ?? new JsonArray();
@@ -266,6 +261,7 @@ namespace ZenleFenServer
                 ["status"] = "Scheduled",
                 ["userName"] = Str(q.Customer["userName"]),
                 ["workItems"] = items,
+                ["vehicleStatus"] = Str(vehicle["status"]),
             };
             store.List("appointments").Add(appointment);
             // Work requests now booked leave the pending list.
@@ -307,7 +303,7 @@ namespace ZenleFenServer
             if (vehicle != null && Str(vehicle["unitAppointment"]?["appointmentId"]) == Str(appointment["appointmentId"]))
             {
                 vehicle.Remove("unitAppointment");
-                vehicle["status"] = "Vehicle Up-to-Date";
+                vehicle["status"] = Str(appointment["vehicleStatus"]) ?? "Vehicle Up-to-Date";
             }
             return true;
         }
