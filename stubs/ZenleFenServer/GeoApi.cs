@@ -173,7 +173,7 @@ namespace ZenleFenServer
         static IEnumerable<JsonObject> GroupsOf(Store store, JsonObject account) =>
             account == null ? Enumerable.Empty<JsonObject>() : store.Items("groups").Where(g =>
                 Same(Str(g["owner"]), Email(account)) ||
-                (g["history"] as JsonArray ?? new JsonArray()).Any(h => Same(Str(h["userName"]), Email(account)) && Str(h["status"]) != "Ended"));
+                (g["history"] as JsonArray ?? new JsonArray()).Any(h => Same(Str(h["userName"]), Email(account)) && Str(h["status"]) != "Deleted"));
 
         static bool InGroup(JsonObject group, string unitNumber) =>
             (group["vehicles"] as JsonArray ?? new JsonArray()).Any(v => Same(Str(v["number"]) ?? Str(v["vehicleNumber"]), unitNumber));
@@ -269,7 +269,7 @@ namespace ZenleFenServer
                 .Where(v => !groupId.Success || groups.Any(g => Str(g["id"]) == groupId.Groups[1].Value && InGroup(g, UnitNumber(v.Vehicle))))
                 .Where(v => Matches(page, UnitNumber(v.Vehicle), Str(v.Vehicle["unitSummary"]["vehicleVin"]), Str(v.Vehicle["unitSummary"]["customerUnitNumber"]), Str(v.Vehicle["unitSummary"]["locationName"])))
                 .OrderBy(v => UnitNumber(v.Vehicle))
-                .Select(v => UnitRow(store, v.Vehicle, v.Shared, groups, Scanned(account).Contains(UnitNumber(v.Vehicle))))
+                .Select(v => UnitRow(store, v.Vehicle, v.Shared, groups, Scanned(account).Contains(UnitNumber(v.Vehicle)) && !AccountNumbers(account).Contains((AccountOf(v.Vehicle) ?? "").TrimStart('0'))))
                 .ToList();
             return Page(rows, page);
         }
@@ -445,7 +445,7 @@ namespace ZenleFenServer
             if (entry == null)
                 history.Add(entry = new JsonObject { ["userName"] = email.Trim() });
             entry["userSSOId"] = Str(store.Account(email)?["UserProfile"]["guid"]) ?? "";
-            entry["status"] = store.Account(email) != null ? "Active" : "Invited";
+            entry["status"] = "Active";
             entry["role"] = q.Arg(2, "role") ?? Str(entry["role"]);
             return true;
         }
@@ -457,7 +457,7 @@ namespace ZenleFenServer
             var entry = (group?["history"] as JsonArray)?.OfType<JsonObject>().FirstOrDefault(h => Same(Str(h["userName"]), userName));
             if (entry == null || User(store, q) == null)
                 return false;
-            entry["status"] = "Ended";
+            entry["status"] = "Deleted";
             return true;
         }
 
