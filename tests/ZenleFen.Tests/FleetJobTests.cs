@@ -21,6 +21,9 @@ namespace ZenleFen.Tests
             "type auEmailAddress fleet@zenlefen.test", "type auPassword Fleet#2026", "tap Submit", "wait 3000",
         };
 
+        // The same as the second fleet manager, whose truck 202002 is due its PM.
+        static readonly string[] LogInFleet2 = LogIn.Select(s => s.Replace("fleet@", "fleet2@")).ToArray();
+
         static string[] Steps(params string[][] parts) => parts.SelectMany(p => p).ToArray();
 
         // A day a few days ahead, in the calendar's month (the calendar opens on the current month).
@@ -84,27 +87,55 @@ namespace ZenleFen.Tests
         }
 
         [Fact]
+        public void Appointment_SearchUnknownPlace_SaysItCouldNotBeFound()
+        {
+            var output = app.Run(Miami, Steps(LogInFleet2, new[] { "tap 202002", "wait 1000", "tap locationEdit", "tap Got It", "type searchEntry Nowhereville", "enter searchEntry" }));
+
+            var found = AppSession.ScreenAfter(output, "enter searchEntry");
+            Assert.Contains("We could not find this location.", found);
+            Assert.DoesNotContain("Something went wrong", found);
+        }
+
+        [Fact]
         public void WorkRequest_AddThenRemove_ComesBackFromTheServer()
         {
-            var output = app.Run(Miami, Steps(LogIn, new[]
+            const string request = "Air brakes - Rear - Noise (Squeal when stopping)";
+            var output = app.Run(Miami, Steps(LogInFleet2, new[]
             {
-                "tap 101004", "wait 1000", "tap ServiceIcon", "tap ScheduleServiceButton", "wait 2000", "tap AddServiceLabel", "wait 2000",
+                "tap 202002", "wait 1000", "tap AddServiceLabel", "wait 2000",
                 "pick SelectAreaPicker Brakes", "tap NextToSubAreaButton", "wait 500",
                 "pick SelectSubAreaPicker Air brakes", "tap NextToPositionButton", "wait 500",
                 "pick SelectPositionPicker Rear", "tap NextToComplaintButton", "wait 500",
                 "pick SelectComplaintPicker Noise", "tap NextToCommentsButton",
                 "type CommentsEditor Squeal when stopping", "tap AddServiceButton", "wait 2000",
-                "tap imageDelete", "wait 1000", "tap ScheduleServiceButton", "wait 2001",
-                "tap auDeleteWorkItem", "tap OK", "wait 2002", "tap imageDelete", "wait 1000", "tap ScheduleServiceButton", "wait 2004",
+                "tap imageDelete", "wait 1000", "tap 202002", "wait 2001",
+                "tap " + request + "/auDeleteWorkItem", "tap OK", "wait 2002", "tap imageDelete", "wait 1000", "tap 202002", "wait 2004",
             }));
 
-            const string request = "Air brakes - Rear - Noise (Squeal when stopping)";
-            Assert.Contains(request, AppSession.ScreenAfter(output, "tap AddServiceButton"));
+            var added = AppSession.ScreenAfter(output, "tap AddServiceButton");
+            Assert.Contains(request, added);
+            Assert.Contains("- PM-A service |", added);
+            Assert.Contains("TotalTimeLabel: 3 Hours", added);
             Assert.Contains(request, AppSession.ScreenAfter(output, "wait 2001"));
-            Assert.Contains("Are you sure you want to remove this service?", AppSession.ScreenAfter(output, "tap auDeleteWorkItem"));
+            Assert.Contains("Are you sure you want to remove this service?", AppSession.ScreenAfter(output, "tap " + request + "/auDeleteWorkItem"));
             var reopened = AppSession.ScreenAfter(output, "wait 2004");
             Assert.Contains("== ServiceDetails", reopened);
             Assert.DoesNotContain(request, reopened);
+            Assert.Contains("- PM-A service |", reopened);
+        }
+
+        [Fact]
+        public void Fleet_AfterEdvirOfOwnTruck_StillOffersGroupsAndService()
+        {
+            var output = app.Run(Miami, Steps(LogInFleet2, new[]
+            {
+                "tap nameHamburgerMenu", "tap aueDVIR", "type searchEntry 202001", "enter searchEntry", "wait 2000",
+                "tap nameHamburgerMenu", "tap auViewFleet", "wait 3001",
+            }));
+
+            var list = AppSession.ScreenAfter(output, "wait 3001");
+            Assert.Contains("auMyGroups: My Groups", list);
+            Assert.Contains("- 202001 | Schedule Service | Vehicle Info", list);
         }
 
         [Fact]
@@ -123,6 +154,16 @@ namespace ZenleFen.Tests
             var cancelled = AppSession.ScreenAfter(output, "wait 2003");
             Assert.Contains("== ScheduleService", cancelled);
             Assert.Contains("- 101002 | Schedule Service |", cancelled);
+        }
+
+        [Fact]
+        public void Appointment_BookThenCancelDueTruck_StaysPmDue()
+        {
+            var output = app.Run(Miami, Steps(LogInFleet2, new[] { "tap 202002", "wait 1000" }, Book(Day(4), "09:00 AM"),
+                new[] { "tap imageDelete", "wait 2001", "tap 202002", "wait 2002", "tap CancelAppointmentButton", "tap OK", "wait 2003" }));
+
+            Assert.Contains("- 202002 | Service Scheduled |", AppSession.ScreenAfter(output, "wait 2001"));
+            Assert.Contains("- 202002 | PM Due | Schedule Service |", AppSession.ScreenAfter(output, "wait 2003"));
         }
     }
 }

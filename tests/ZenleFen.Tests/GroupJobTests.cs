@@ -88,20 +88,20 @@ namespace ZenleFen.Tests
         [Fact]
         public void GroupHistory_ShareResendEnd_ShareLeavesTheHistory()
         {
-            // The two confirmations are answered "ok" and "OK" (the host matches buttons ignoring case) to tell them apart.
+            // The e-mail has no account yet. The two confirmations are answered "ok" and "OK" (the host matches buttons ignoring case) to tell them apart.
             var output = Run(ToMyGroups, CreateGroup("History Job", "101003"),
-                new[] { "tap auMyGroups", "tap History Job/HISTORY", "tap auShareGroup", "type EmailEntry other@zenlefen.test" },
-                new[] { "pick RoleSelectionSegControl Others", "tap auSHARELabel", "tap other@zenlefen.test/RESEND", "tap ok" },
-                new[] { "tap other@zenlefen.test/END SHARE", "tap OK", "back", "tap History Job/HISTORY" });
+                new[] { "tap auMyGroups", "tap History Job/HISTORY", "tap auShareGroup", "type EmailEntry new@zenlefen.test" },
+                new[] { "pick RoleSelectionSegControl Others", "tap auSHARELabel", "tap new@zenlefen.test/RESEND", "tap ok" },
+                new[] { "tap new@zenlefen.test/END SHARE", "tap OK", "back", "tap History Job/HISTORY" });
 
-            Assert.Contains("- other@zenlefen.test | Other |", AppSession.ScreenAfter(output, "tap auSHARELabel"));
-            Assert.Contains("Do you want to resend the invitation to other@zenlefen.test?", AppSession.ScreenAfter(output, "tap other@zenlefen.test/RESEND"));
+            Assert.Contains("- new@zenlefen.test | Other |", AppSession.ScreenAfter(output, "tap auSHARELabel"));
+            Assert.Contains("Do you want to resend the invitation to new@zenlefen.test?", AppSession.ScreenAfter(output, "tap new@zenlefen.test/RESEND"));
             Assert.Contains("toast: The group was shared.", AppSession.ScreenAfter(output, "tap ok"));
-            Assert.Contains("Do you want to stop sharing History Job with other@zenlefen.test?", AppSession.ScreenAfter(output, "tap other@zenlefen.test/END SHARE"));
-            Assert.Contains("toast: Sharing with other@zenlefen.test has ended.", AppSession.ScreenAfter(output, "tap OK"));
+            Assert.Contains("Do you want to stop sharing History Job with new@zenlefen.test?", AppSession.ScreenAfter(output, "tap new@zenlefen.test/END SHARE"));
+            Assert.Contains("toast: Sharing with new@zenlefen.test has ended.", AppSession.ScreenAfter(output, "tap OK"));
             var reopened = AppSession.ScreenAfter(output, "tap History Job/HISTORY");
             Assert.Contains("== ViewGroupHistory ==", reopened);
-            Assert.DoesNotContain("other@zenlefen.test", reopened);
+            Assert.DoesNotContain("new@zenlefen.test", reopened);
         }
     }
 }
