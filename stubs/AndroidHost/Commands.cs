@@ -60,6 +60,7 @@ namespace AndroidHost
                 // The phone moves to LAT,LNG (the location stand-ins read the position anew each time).
                 case "location" when rest.Split(',').Length == 2:
                     Environment.SetEnvironmentVariable("DEVICE_LOCATION", rest);
+                    UiThread.Post(Android.Locations.LocationManager.Moved);
                     return true;
                 default: error = $"unknown command \"{line}\" (tap, type, enter, pick, swipe, back, menu, home, resume, network on|off, location LAT,LNG, wait, quit)"; break;
             }

@@ -70,13 +70,25 @@ namespace Android.Locations
         public virtual IList<string> GetProviders(Criteria criteria, bool enabledOnly) => GetProviders(enabledOnly);
         public virtual Location GetLastKnownLocation(string provider) => IsProviderEnabled(provider) ? Current(provider) : null;
 
-        // The fix is delivered on the main thread, after the call returns.
+        // The device's one location service keeps its listeners, whichever manager registered them.
+        static readonly List<(string provider, ILocationListener listener)> listeners = new List<(string, ILocationListener)>();
+
+        // The fix is delivered on the main thread, after the call returns, and again each time the device moves.
         public virtual void RequestLocationUpdates(string provider, long minTimeMs, float minDistanceM, ILocationListener listener)
         {
-            var location = GetLastKnownLocation(provider);
+            listeners.Add((provider, listener));
+            Deliver(provider, listener);
+        }
+
+        static void Deliver(string provider, ILocationListener listener)
+        {
+            var location = new LocationManager().GetLastKnownLocation(provider);
             if (location != null)
                 Looper.MainLooper.Post(() => listener.OnLocationChanged(location));
         }
+
+        // The host's device has moved to the DEVICE_LOCATION it now holds.
+        public static void Moved() => listeners.ForEach(l => Deliver(l.provider, l.listener));
     }
 
 }
