@@ -116,6 +116,14 @@ namespace AndroidHost
                 ((IMenuItemController)tool).Activate();
                 return null;
             }
+            // A pin: the map's marker tap, then a tap on the info window it opens.
+            if (item.Target is Android.Gms.Maps.Model.Marker marker)
+            {
+                var native = Screen.Read().items.Select(i => i.Target as Xamarin.Forms.Maps.Map).Where(m => m != null).Select(Screen.NativeMap).First(m => m?.Markers.Contains(marker) == true);
+                if (native.TapMarker(marker) != null)
+                    native.TapInfoWindow(marker);
+                return null;
+            }
             return Press((Element)item.Target, key);
         }
 

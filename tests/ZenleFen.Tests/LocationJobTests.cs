@@ -15,21 +15,24 @@ namespace ZenleFen.Tests
         public LocationJobTests(AppSession app) => this.app = app;
 
         [Fact]
-        public void SearchLocations_RedoAndPlace_ListsLocationsThere()
+        public void SearchLocations_RedoPlaceAndMovedDevice_ShowsLocationsThere()
         {
             var output = app.Run(NearMiami, "tap btnAgree", "wait 1000", "swipe MyMap right", "swipe MyMap right", "swipe MyMap right",
-                "tap redoSearch", "type SearchEntry Atlanta", "enter SearchEntry");
+                "tap redoSearch", "type SearchEntry Atlanta", "enter SearchEntry", "location 40.74,-74.12", "tap currentLocation");
 
             var home = AppSession.ScreenAfter(output, "wait 1000");
-            Assert.True(home.IndexOf("- Miami Airport") < home.IndexOf("- Miami Medley"), "nearest first around the start");
+            Assert.True(home.IndexOf("Pin: Miami Airport") < home.IndexOf("| Miami Medley ("), "nearest first around the start");
             var redo = AppSession.ScreenAfter(output, "tap redoSearch");
             Assert.DoesNotContain("pins around (25.76,-80.19)", redo);
-            Assert.True(redo.IndexOf("- Miami Medley") >= 0 && redo.IndexOf("- Miami Medley") < redo.IndexOf("- Miami Airport"), "nearest first around the moved map");
+            Assert.True(redo.IndexOf("| Miami Medley (") >= 0 && redo.IndexOf("| Miami Medley (") < redo.IndexOf("Pin: Miami Airport"), "nearest first around the moved map");
             var found = AppSession.ScreenAfter(output, "enter SearchEntry");
             Assert.Contains("== LocationSearch", found);
             Assert.Contains("Atlanta Fulton Industrial", found);
             Assert.Contains("Atlanta Airport", found);
             Assert.DoesNotContain("Miami Medley", found);
+            var moved = AppSession.ScreenAfter(output, "tap currentLocation");
+            Assert.Contains("pins around (40.74,-74.12)", moved);
+            Assert.Contains("Pin: Newark Port", moved);
         }
 
         [Fact]
@@ -49,9 +52,9 @@ namespace ZenleFen.Tests
         [Fact]
         public void LocationDetails_OpenAndAct_ShowsHoursCallsAndRents()
         {
-            var output = app.Run(NearMiami, "tap btnAgree", "wait 1000", "tap Miami Medley", "tap lblNumber", "tap imgRental", "tap btnAction");
+            var output = app.Run(NearMiami, "tap btnAgree", "wait 1000", "tap $3.899 | Miami Medley", "tap lblNumber", "tap imgRental", "tap btnAction");
 
-            var details = AppSession.ScreenAfter(output, "tap Miami Medley");
+            var details = AppSession.ScreenAfter(output, "tap $3.899 | Miami Medley");
             Assert.Contains("== LocationDetails", details);
             Assert.Contains("Location Code: 0101", details);
             Assert.Contains("10050 NW 116th Way", details);

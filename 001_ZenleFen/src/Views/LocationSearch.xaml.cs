@@ -8,8 +8,8 @@ using Xamarin.Forms;
 namespace ZenleFen.Views
 {
     /// <summary>
-    /// The home map: the search box, the filter panel, the map of the locations found (also
-    /// listed below it) and the shortcuts the view model serves.
+    /// The home map: the search box, the filter panel, the map of the locations found and the
+    /// shortcuts the view model serves.
     /// </summary>
     [ExcludeFromCodeCoverage]
     [MvxMasterDetailPagePresentation(MasterDetailPosition.Detail)]
@@ -19,7 +19,7 @@ namespace ZenleFen.Views
         {
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
-            // A marker's info window (and a row of the list) opens that location's details.
+            // The renderer's marker click opens that location's details (its info window does, through SnapshotClicked).
             MyMap.MapPageModelClickCommand = new Command<LocationSearchModel>(OpenLocationDetails);
         }
 
@@ -54,11 +54,6 @@ namespace ZenleFen.Views
         private async void SearchEntry_Completed(object sender, EventArgs e)
         {
             await ViewModel.GetSearchCoordinates();
-        }
-
-        private void LocationList_ItemTapped(object sender, ItemTappedEventArgs e)
-        {
-            OpenLocationDetails(e.Item as LocationSearchModel);
         }
 
         private void OpenLocationDetails(LocationSearchModel location)
