@@ -13,6 +13,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Maps.Android;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(RoadSideAssistanceLocationMap), typeof(ZenleFen.Android.Renderers.RoadSideAssistanceMapRenderer))]
 namespace ZenleFen.Android.Renderers
 {
     public class RoadSideAssistanceMapRenderer : MapRenderer, IOnMapReadyCallback, GoogleMap.IOnMapLoadedCallback
