@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using ZenleFen.Utils;
 using ZenleFen.Models;
+using ZenleFen.Resources;
 
 namespace ZenleFen.ViewModels
 {
@@ -92,7 +93,8 @@ namespace ZenleFen.ViewModels
         public string SearchText { get => _searchText; set { _searchText = value; RaisePropertyChanged(); } }
         string _searchVehicleText;
         public string SearchVehicleText { get => _searchVehicleText; set { _searchVehicleText = value; RaisePropertyChanged(); } }
-        string _selectedIssue;
+        // No issue chosen yet: the text the view model compares with.
+        string _selectedIssue = ResourceFile.TellUsIssueText;
         public string SelectedIssue { get => _selectedIssue; set { _selectedIssue = value; RaisePropertyChanged(); } }
         string _selectedIssueType;
         public string SelectedIssueType { get => _selectedIssueType; set { _selectedIssueType = value; RaisePropertyChanged(); } }
