@@ -15,8 +15,8 @@ namespace ZenleFen.Views
         public event EventHandler<bool> IsEndOfScroll;
 
         /// <summary>
-        /// Raised when the selection changes, with the selected item as a tapped item, so one
-        /// handler can serve both ItemTapped and ItemSelected.
+        /// Raised when an item is selected (not when the selection is cleared), with it as a tapped
+        /// item, so one handler can serve both ItemTapped and ItemSelected.
         /// </summary>
         public new event EventHandler<ItemTappedEventArgs> ItemSelected;
 
@@ -34,7 +34,7 @@ namespace ZenleFen.Views
 
         public CustomListView()
         {
-            base.ItemSelected += (sender, e) => ItemSelected?.Invoke(this, new ItemTappedEventArgs(null, e.SelectedItem, e.SelectedItemIndex));
+            base.ItemSelected += (sender, e) => { if (e.SelectedItem != null) ItemSelected?.Invoke(this, new ItemTappedEventArgs(null, e.SelectedItem, e.SelectedItemIndex)); };
             Scrolled += (sender, e) =>
             {
                 // Moving the content up (a larger offset) is ScrolledUp; coming back to the top is

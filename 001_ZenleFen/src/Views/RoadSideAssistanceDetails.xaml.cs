@@ -41,8 +41,8 @@ namespace ZenleFen.Views
 			buttonStack.HeightRequest = Device.RuntimePlatform == "Android" ? 130 : 110;
 			issueLabel.ShallUnderLine = true;
 			selectIssue.SelectIssueListView.ItemTapped += SelectIssueListView_ItemTapped;
-			// The same handler serves both events; after it clears SelectedItem, a second call
-			// sees a null selection and ends in the catch.
+			// The same handler serves both events; each call takes the issue its event carries,
+			// so the tap that follows the selection still has it after SelectedItem is cleared.
 			selectIssue.SelectIssueListView.ItemSelected += SelectIssueListView_ItemTapped;
 			SearchEntry.WidthRequest = BaseContentPage.screenWidth * 0.6;
 			// Overrides the width set on the line above, so only ScreenWidth minus 100 takes
@@ -64,7 +64,7 @@ namespace ZenleFen.Views
 				{
 					ListofStates obj = null;
 					var lstView = (ListView)sender;
-					obj = lstView.SelectedItem as ListofStates;
+					obj = e.Item as ListofStates;
 
 					// Issues are matched by StateName, so the first issue with a duplicate name is
 					// the one that gets selected.
