@@ -13,7 +13,8 @@ namespace ZenleFen.Models
     {
         /// <summary>
         /// One entry per displayed vehicle type (ResourceFile.UsedVehicleDisplayedTypes), with the
-        /// number of vehicles of that type the location has for sale.
+        /// number of vehicles of that type the location has for sale; the types it has vehicles of
+        /// come first, so the page that opens on the first type shows vehicles.
         /// </summary>
         public static List<UsedVehicles.Models.Dto.UsedVehicleSales> MapUsedVehicleTypes(this UsedVehicleSales usedVehicleSales)
         {
@@ -31,7 +32,7 @@ namespace ZenleFen.Models
                     CurrentLocationAlias = locationAlias,
                     FirstPageUrl = string.Empty
                 };
-            }).ToList();
+            }).OrderByDescending(sales => sales.HasCount).ToList();
         }
     }
 }
