@@ -4,7 +4,7 @@ namespace ZenleFen.Tests
 {
     /// <summary>
     /// Jobs 12-16: the home map's locations (search, filters, details) and roadside assistance.
-    /// Each run starts a fresh app near Miami and agrees to the terms.
+    /// Each run starts a fresh app (near Miami unless it says otherwise) and agrees to the terms.
     /// </summary>
     [Collection("app")]
     public class LocationJobTests
@@ -67,18 +67,40 @@ namespace ZenleFen.Tests
         }
 
         [Fact]
+        public void LocationUsedTrucks_OnlyTractors_OpensOnTheTractor()
+        {
+            var output = app.Run("--location 33.77,-118.19", "tap btnAgree", "wait 1000", "tap $5.199 | Los Angeles Vernon", "tap imgUsedTrucks", "tap btnAction");
+
+            var trucks = AppSession.ScreenAfter(output, "tap btnAction");
+            Assert.Contains("== UsedVehicleTypeDetails", trucks);
+            Assert.Contains("- 2020 Kenworth T680 Tractor | 356,700 mi | 61900", trucks);
+        }
+
+        [Fact]
         public void RoadsideAssistance_SubmitCase_ShowsCaseNumberFromServer()
         {
             var output = app.Run(NearMiami, "tap btnAgree", "wait 1000", "tap nameTruck", "tap btnYesIOS",
-                "type searchEntry 101001", "enter searchEntry", "tap lblNo", "tap issueLabel", "tap Flat or damaged tire",
-                "tap OK", "tap OK", "tap auSelectIssue", "tap auSubmit",
+                "type searchEntry 101001", "enter searchEntry", "tap lblNo", "tap btnSubmitAndroid", "tap Flat or damaged tire", "tap auSelectIssue",
+                "tap ConfirmLocationEditText", "swipe LocationMap right", "swipe LocationMap right", "tap auConfirmButton", "tap auSubmit",
                 "type entryUserFirstName Dana", "type entryUserLastName Diaz", "type entryUserPhoneNumber 3055550102", "tap btnCertifyIOS");
 
             Assert.Contains("- 101001", AppSession.ScreenAfter(output, "enter searchEntry"));
+            Assert.Contains("Pin:  (25.76,-80.19)", AppSession.ScreenAfter(output, "tap lblNo"));
+            // Submit with no issue chosen asks for one; picking it shows no error.
+            var refused = AppSession.ScreenAfter(output, "tap btnSubmitAndroid");
+            Assert.Contains("== RoadSideAssistanceDetails", refused);
+            Assert.Contains("CustomListView#selectIssueListView", refused);
+            var picked = AppSession.ScreenAfter(output, "tap Flat or damaged tire");
+            Assert.DoesNotContain("== alert", picked);
+            Assert.Contains("CustomUnderLineLabel#issueLabel: Flat or damaged tire", AppSession.ScreenAfter(output, "tap auSelectIssue"));
+            // The place confirmed on the map is the case's, west of the GPS position.
+            var place = System.Text.RegularExpressions.Regex.Match(AppSession.ScreenAfter(output, "tap auConfirmButton"), @"Pin:  \(25\.76,-80\.19\d+\)");
+            Assert.True(place.Success, "the pin moved west");
             Assert.Contains("== RoadsideAssistanceContactInfo", AppSession.ScreenAfter(output, "tap auSubmit"));
             var confirmation = AppSession.ScreenAfter(output, "tap btnCertifyIOS");
             Assert.Contains("== RoadsideAssistanceConfirmation", confirmation);
             Assert.Matches(@"Case Number: RSA\d+", confirmation);
+            Assert.Contains(place.Value, confirmation);
             Assert.Contains("Label#auDriverVehicleNumber: 101001", confirmation);
             Assert.Contains("Label#auDriverName: Dana Diaz", confirmation);
         }
@@ -88,6 +110,7 @@ namespace ZenleFen.Tests
         {
             var output = app.Run(NearMiami, "tap btnAgree", "wait 1000", "tap nameTruck", "tap btnYesIOS", "tap lblcallusnow");
 
+            Assert.Contains("Button#btnCallNowIOS: [No, Schedule Service]", AppSession.ScreenAfter(output, "tap nameTruck"));
             Assert.Contains("== eDVIRVehicleSelection", AppSession.ScreenAfter(output, "tap btnYesIOS"));
             Assert.Contains("open: tel:18005550105", AppSession.ScreenAfter(output, "tap lblcallusnow"));
         }
