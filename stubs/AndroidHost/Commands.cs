@@ -57,7 +57,7 @@ namespace AndroidHost
                 case "network" when rest == "off" || rest == "on":
                     Environment.SetEnvironmentVariable("DEVICE_OFFLINE", rest == "off" ? "1" : null);
                     return true;
-                // The phone moves to LAT,LNG (the location stand-ins read the position anew each time).
+                // The phone moves to LAT,LNG (the location stand-ins read the position anew each time; location listeners get the new fix).
                 case "location" when rest.Split(',').Length == 2:
                     Environment.SetEnvironmentVariable("DEVICE_LOCATION", rest);
                     UiThread.Post(Android.Locations.LocationManager.Moved);
