@@ -57,9 +57,10 @@ namespace AndroidHost
                 case "network" when rest == "off" || rest == "on":
                     Environment.SetEnvironmentVariable("DEVICE_OFFLINE", rest == "off" ? "1" : null);
                     return true;
-                // The phone moves to LAT,LNG (the location stand-ins read the position anew each time).
+                // The phone moves to LAT,LNG (the location stand-ins read the position anew each time; location listeners get the new fix).
                 case "location" when rest.Split(',').Length == 2:
                     Environment.SetEnvironmentVariable("DEVICE_LOCATION", rest);
+                    UiThread.Post(Android.Locations.LocationManager.Moved);
                     return true;
                 default: error = $"unknown command \"{line}\" (tap, type, enter, pick, swipe, back, menu, home, resume, network on|off, location LAT,LNG, wait, quit)"; break;
             }
@@ -113,6 +114,14 @@ namespace AndroidHost
             if (item.Target is ToolbarItem tool)
             {
                 ((IMenuItemController)tool).Activate();
+                return null;
+            }
+            // A pin: the map's marker tap, then a tap on the info window it opens.
+            if (item.Target is Android.Gms.Maps.Model.Marker marker)
+            {
+                var native = Screen.Read().items.Select(i => i.Target as Xamarin.Forms.Maps.Map).Where(m => m != null).Select(Screen.NativeMap).First(m => m?.Markers.Contains(marker) == true);
+                if (native.TapMarker(marker) != null)
+                    native.TapInfoWindow(marker);
                 return null;
             }
             return Press((Element)item.Target, key);
