@@ -343,7 +343,7 @@ namespace ZenleFenServer
             var page = Str(q.Customer["receiptsPage"]) ?? "";
             var rows = store.Items("fuelReceipts")
                 .Where(r => (owner.Length > 0 && Str(r["owner"]) == owner) || (account != null && Same(Str(r["userName"]), Email(account))))
-                .Where(r => Matches(page, Str(r["vehicleNumber"]), Str(r["vehicleVIN"]), Str(r["state"])))
+                .Where(r => Matches(page, Str(r["vehicleNumber"]), Str(r["vehicleVIN"]), Str(r["state"])) && InDateRange(page, ParseDate(Str(r["date"]))))
                 .OrderByDescending(r => ParseDate(Str(r["date"])) ?? DateTime.MinValue)
                 .Select(r =>
                 {
@@ -353,6 +353,13 @@ namespace ZenleFenServer
                     return (JsonNode)row;
                 }).ToList();
             return Page(rows, page);
+        }
+
+        /// <summary>Is the date within the page string's two Convert.ToDateTime('MM/dd/yy') bounds (if it has them).</summary>
+        static bool InDateRange(string page, DateTime? date)
+        {
+            var bounds = Regex.Matches(page, @"Convert\.ToDateTime\('([^']*)'\)").Select(m => ParseDate(m.Groups[1].Value)).ToList();
+            return bounds.Count < 2 || date?.Date >= bounds[0]?.Date && date?.Date <= bounds[1]?.Date;
         }
 
         static JsonNode FuelReceipt(Store store, GraphQLRequest q)
