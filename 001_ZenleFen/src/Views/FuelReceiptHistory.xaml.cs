@@ -149,6 +149,8 @@ namespace ZenleFen.Views
             searchEntry.TextChanged += (ViewModel.SearchEntry_TextChanged);
             searchEntry.Unfocused += ViewModel.SearchEntry_Unfocused;
             layoutHamburgerMenu.MvxNavigationService = ViewModel.NavigationService;
+            shareReceipt.PopUpHeader.GetheaderDetails(ResourceFile.SharereceiptText);
+            shareReceipt.PopUpHeader.DeleteImage.GestureRecognizers.Add(new TapGestureRecognizer { Command = ViewModel.CloseEmailPopUp });
             ViewModelLocator.AnalyticsService?.TrackPageInformation("Fuel Receipt History");
         }
 
@@ -329,6 +331,17 @@ namespace ZenleFen.Views
                     await ViewModel.NavigationService.Navigate<ReceiptHistoryDetailsViewModel, FuelReceiptHistoryModel>(new FuelReceiptHistoryModel() { CurrentReceipt = ViewModel.Model.CurrentReceipt });
             }
 
+        }
+        /// <summary>
+        /// A row's view-image or share makes its receipt the current one before the command runs;
+        /// another receipt's image is loaded anew.
+        /// </summary>
+        void ReceiptRow_Tapped(object sender, EventArgs e)
+        {
+            var receipt = ((BindableObject)sender).BindingContext as Result;
+            if (receipt != ViewModel.Model.CurrentReceipt)
+                ViewModel.Model.CurrentReceiptImage = null;
+            ViewModel.Model.CurrentReceipt = receipt;
         }
         /// <summary>
         /// Hardware back runs the same command as the header delete image, and returning true stops
