@@ -816,6 +816,7 @@ namespace ZenleFen.ViewModels
         public override void Prepare(UsedVehicleInfoModel parameter)
         {
             Model = parameter;
+            Model.FullVehicleDetailsUrl = Model.UsedVehicleSalesTypeDetails?.VehicleNumber;
             // Subscribed on every Prepare, so LoginSucess runs from ReloadFromBundle when the
             // bundle reports "Authenticated".
             OnLoginAction += LoginSucess;
