@@ -8,7 +8,7 @@ namespace ZenleFen.Android
 {
     /// <summary>
     /// Hands an e-mail to the mail app with an ACTION_SEND intent: recipients, subject and text as
-    /// its extras.
+    /// its extras, the app's log file as its stream.
     /// </summary>
     public class EmailService : IEmail
     {
@@ -23,6 +23,7 @@ namespace ZenleFen.Android
             intent.PutExtra(Intent.ExtraEmail, message.Recipients.ToArray());
             intent.PutExtra(Intent.ExtraSubject, message.Subject);
             intent.PutExtra(Intent.ExtraText, message.Message);
+            intent.PutExtra(Intent.ExtraStream, global::Android.Net.Uri.Parse("file://" + EmailHelper.GetFile().Result.Path));
             intent.SetFlags(ActivityFlags.NewTask);
             global::Android.App.Application.Context.StartActivity(intent);
         }

@@ -28,6 +28,7 @@ namespace Android.Content
         public const string ExtraEmail = "android.intent.extra.EMAIL";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
         public const string ExtraText = "android.intent.extra.TEXT";
+        public const string ExtraStream = "android.intent.extra.STREAM";
 
         readonly List<KeyValuePair<string, string>> extras = new List<KeyValuePair<string, string>>();
 
@@ -44,6 +45,7 @@ namespace Android.Content
         public virtual Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public virtual Intent PutExtra(string name, string value) { extras.Add(new KeyValuePair<string, string>(name, value)); return this; }
         public virtual Intent PutExtra(string name, string[] value) => PutExtra(name, string.Join(",", value));
+        public virtual Intent PutExtra(string name, Android.Net.Uri value) => PutExtra(name, value.ToString());
         // The action, the class, the data and each extra as name=value.
         public override string ToString() => string.Join(" ", new[] { Action, Type?.FullName, Data?.ToString() }.Where(s => s != null).Concat(extras.Select(e => e.Key + "=" + e.Value)));
     }

@@ -42,6 +42,8 @@ namespace PCLStorage
 
     public interface IFile
     {
+        string Path { get; }
+
         Task<Stream> OpenAsync(FileAccess fileAccess, CancellationToken cancellationToken = default);
     }
 

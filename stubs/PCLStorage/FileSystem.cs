@@ -82,6 +82,8 @@ namespace PCLStorage
             this.path = path;
         }
 
+        public string Path => path;
+
         public Task<Stream> OpenAsync(FileAccess fileAccess, CancellationToken cancellationToken = default)
             => Task.FromResult<Stream>(new FileStream(path, FileMode.Open, System.IO.FileAccess.ReadWrite));
     }
