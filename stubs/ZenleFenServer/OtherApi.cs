@@ -9,10 +9,6 @@ namespace ZenleFenServer
         /// <summary>Issued UVS bearer tokens and when they expire.</summary>
         static readonly Dictionary<string, DateTime> Tokens = new Dictionary<string, DateTime>();
 
-        /// <summary>A 1×1 grey PNG, served for thumbnails the media folder doesn't hold.</summary>
-        static readonly byte[] PlaceholderPng = Convert.FromBase64String(
-            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR4nGNoAAAAggCBd81ytgAAAABJRU5ErkJggg==");
-
         public static void Map(WebApplication app, Store store)
         {
             // {FireBase*Url}/{android|ios}/{version}.json
@@ -31,16 +27,15 @@ namespace ZenleFenServer
                 if (video == null)
                     return Results.NotFound();
                 var media = "http://127.0.0.1:5080/media/" + id;
+                // Each rendition is "WIDTHxHEIGHT"; the video's own size is its largest.
+                var sizes = ((JsonArray)video["renditions"]).Select(r => Str(r).Split('x').Select(int.Parse).ToArray()).OrderBy(r => r[1]).ToList();
                 return Http.Json(new JsonObject
                 {
                     ["request"] = new JsonObject
                     {
                         ["files"] = new JsonObject
                         {
-                            ["progressive"] = new JsonArray(
-                                Progressive(id, media, "360p", 640, 360),
-                                Progressive(id, media, "540p", 960, 540),
-                                Progressive(id, media, "720p", 1280, 720)),
+                            ["progressive"] = new JsonArray(sizes.Select(r => (JsonNode)Progressive(id, media, r[1] + "p", r[0], r[1])).ToArray()),
                         },
                     },
                     ["video"] = new JsonObject
@@ -48,8 +43,8 @@ namespace ZenleFenServer
                         ["id"] = long.Parse(id),
                         ["title"] = Str(video["title"]),
                         ["duration"] = (long)Num(video["duration"]),
-                        ["width"] = 1280,
-                        ["height"] = 720,
+                        ["width"] = sizes.Last()[0],
+                        ["height"] = sizes.Last()[1],
                         ["fps"] = 30,
                         ["lang"] = "en",
                         ["privacy"] = "anybody",
@@ -72,7 +67,7 @@ namespace ZenleFenServer
                 var path = Path.Combine(AppContext.BaseDirectory, "media", Path.GetFileName(file));
                 if (File.Exists(path))
                     return Results.File(path, file.EndsWith(".mp4") ? "video/mp4" : "application/octet-stream");
-                return file.EndsWith(".png") || file.EndsWith(".jpg") ? Results.File(PlaceholderPng, "image/png") : Results.NotFound();
+                return Results.NotFound();
             });
 
             app.MapPost("/uvs/connect/token", async (HttpRequest request) =>
