@@ -205,7 +205,7 @@ namespace AndroidHost
                     item.Value = item.Text;
                     break;
                 case Button button:
-                    item.Text = button.Text;
+                    item.Text = string.IsNullOrEmpty(button.Text) ? Source(button.ImageSource) : button.Text;
                     item.Value = string.IsNullOrEmpty(button.Text) ? Source(button.ImageSource) : "[" + button.Text + "]";
                     break;
                 case Entry entry:
