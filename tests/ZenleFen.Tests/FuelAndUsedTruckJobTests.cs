@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -67,6 +68,18 @@ namespace ZenleFen.Tests
 
         static string Date => ReceiptDay.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
 
+        // Picks the days on the calendar shown (it opens on this month), going through its month arrows first.
+        static IEnumerable<string> PickDays(params DateTime[] days)
+        {
+            var shown = DateTime.Today;
+            foreach (var day in days)
+            {
+                for (; shown.Month != day.Month || shown.Year != day.Year; shown = shown.AddMonths(day < shown ? -1 : 1))
+                    yield return day < shown ? "tap previous.png" : "tap next";
+                yield return "pick calendar " + day.ToString("yyyy-MM-dd");
+            }
+        }
+
         [Fact]
         public void LogFuelReceipt_PhotoSharedAndSubmitted_ShowsReadValuesAndConfirmation()
         {
@@ -93,17 +106,42 @@ namespace ZenleFen.Tests
         {
             var output = app.Run($"--location 25.76,-80.19 --camera {Receipt.Value}", DriverToFuelReceipts.Concat(LogReceipt).Concat(new[]
             {
-                "tap imageDelete", "tap HistoryLabel", "tap auVechicle1", "tap ViewImageLayout",
+                "tap imageDelete", "tap HistoryLabel", "tap 101001/View Image", "tap CloseImageButton",
+                "tap 101001/Share", "type txtEmail boss@zenlefen.test", "tap auShareSubmitAndroid", "tap OK",
+                "tap auVechicle1", "tap ViewImageLayout",
             }).ToArray());
 
             var history = AppSession.ScreenAfter(output, "tap HistoryLabel");
             Assert.Contains("== FuelReceiptHistory", history);
-            Assert.Contains($"- 101001 | {Date} | FL | 199.95 | 50 | 3.999", history);
+            Assert.Contains($"- 101001 | {Date} | FL | 199.95 | 50 | 3.999 | View Image | Share", history);
+            // The row's view-image and share work from the list.
+            Assert.Contains("Image#ReceiptImage: (StreamImageSource)", AppSession.ScreenAfter(output, "tap 101001/View Image"));
+            Assert.Contains("CustomEditor#txtEmail: \"\"", AppSession.ScreenAfter(output, "tap 101001/Share"));
+            Assert.Contains("The receipt was shared with boss@zenlefen.test.", AppSession.ScreenAfter(output, "tap auShareSubmitAndroid"));
             var details = AppSession.ScreenAfter(output, "tap auVechicle1");
             Assert.Contains("== ReceiptHistoryDetails", details);
             Assert.Contains("Label#VehicleVINLabel: 1FUJHHDR5NLAB1001", details);
             Assert.Contains("Label#DateLabel: " + Date, details);
             Assert.Contains("Image#ReceiptImage: (StreamImageSource)", AppSession.ScreenAfter(output, "tap ViewImageLayout"));
+        }
+
+        [Fact]
+        public void FuelReceiptHistory_ShortSearchAndDateRanges_SaysWhyAndListsOnlyTheReceiptsInRange()
+        {
+            var output = app.Run($"--location 25.76,-80.19 --camera {Receipt.Value}", DriverToFuelReceipts.Concat(LogReceipt).Concat(new[]
+            {
+                "tap imageDelete", "tap HistoryLabel", "type searchEntry 1", "enter searchEntry", "tap OK", "tap labelDate",
+            }).Concat(PickDays(ReceiptDay.AddDays(-1), ReceiptDay)).Concat(new[] { "tap GetDatesButton", "tap imageDate", "tap labelDate" })
+            .Concat(PickDays(ReceiptDay.AddDays(1), DateTime.Today)).Concat(new[] { "tap GetDatesButton" }).ToArray());
+
+            var search = AppSession.ScreenAfter(output, "enter searchEntry");
+            Assert.Contains("Please enter at least 3 characters to search.", search);
+            Assert.DoesNotContain("fleet manager", search);
+            var first = output.IndexOf("> tap GetDatesButton", StringComparison.Ordinal);
+            Assert.Contains("- 101001 | " + Date, AppSession.ScreenAfter(output.Substring(0, output.IndexOf("> tap imageDate", first, StringComparison.Ordinal)), "tap GetDatesButton"));
+            var after = AppSession.ScreenAfter(output, "tap GetDatesButton");
+            Assert.Contains($"Label#labelDate: {ReceiptDay.AddDays(1):MM/dd/yy} - {DateTime.Today:MM/dd/yy}", after);
+            Assert.DoesNotContain("- 101001", after);
         }
 
         [Fact]
@@ -151,23 +189,24 @@ namespace ZenleFen.Tests
         [Fact]
         public void UsedTruckInterest_WithAViewingAppointment_IsThanked()
         {
-            // The next weekday (the appointment calendar offers weekdays only), a month ahead when it falls in the next.
-            var day = DateTime.Today;
+            // The first weekday of next month (the appointment calendar offers weekdays only), through the calendar's month arrow.
+            var day = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(1);
             while (day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday)
                 day = day.AddDays(1);
             var output = app.Run("--location 25.76,-80.19", ToUsedTrucks.Concat(new[]
             {
-                "tap auTractors", "tap 2019 Volvo VNL 760 Tractor", "tap auExpressInterest",
+                "tap auTractors", "tap 2019 Volvo VNL 760 Tractor", "tap ViewFullDetailsLabel", "tap auExpressInterest",
                 "type entryFirstName Dana", "type entryLastName Driver", "type entryEmail dana@zenlefen.test", "type entryPhone 3055550123",
                 "pick PickerHowSoon 30 days or less", "tap AppointmentCheckLayout", "tap SubmitButton",
-            }).Concat(day.Month != DateTime.Today.Month ? new[] { "tap next" } : new string[0]).Concat(new[]
+            }).Concat(PickDays(day)).Concat(new[]
             {
-                "pick calendar " + day.ToString("yyyy-MM-dd"), "pick SelectTimePicker 09:00 AM", "tap NextButtonAndroid",
+                "pick SelectTimePicker 09:00 AM", "tap NextButtonAndroid",
             }).ToArray());
 
             var info = AppSession.ScreenAfter(output, "tap 2019 Volvo VNL 760 Tractor");
             Assert.Contains("== UsedVehicleInfo", info);
             Assert.Contains("Label#au4V4NC9EH5KN202001: 4V4NC9EH5KN202001", info);
+            Assert.Contains("open: http://127.0.0.1:5080/web/usedtrucks/details/UVS2001\n", AppSession.ScreenAfter(output, "tap ViewFullDetailsLabel"));
             Assert.Contains("Button#SubmitButton: [Submit]", AppSession.ScreenAfter(output, "tap auExpressInterest"));
             Assert.Contains("Button#SubmitButton: [Next]", AppSession.ScreenAfter(output, "tap AppointmentCheckLayout"));
             Assert.Contains("CustomPicker#SelectTimePicker: 09:00 AM", AppSession.ScreenAfter(output, "pick SelectTimePicker 09:00 AM"));

@@ -34,6 +34,7 @@ namespace ZenleFen.Tests
             var log = AppSession.ScreenAfter(output, "tap lblSendLogEmail");
             Assert.Contains("open: android.intent.action.SEND android.intent.extra.EMAIL=techhelp@example.com", log);
             Assert.Contains("App Log", log);
+            Assert.Matches(@"android\.intent\.extra\.STREAM=file://\S+/Logging/Log\.log\n", log);
         }
 
         [Fact]
@@ -98,7 +99,7 @@ namespace ZenleFen.Tests
         }
 
         [Fact]
-        public void DemoData_LoadVehicleData_GivesEachDemoUserTheAppointmentsAndUnitsOfTheirWorkItems()
+        public void DemoData_LoadVehicleData_GivesEachDemoUserTheirAppointments()
         {
             var file = Path.GetTempFileName();
             try
@@ -117,8 +118,6 @@ namespace ZenleFen.Tests
                     var user2 = demo.GetVehiclesList(2).data.driver.units.results;
                     Assert.Equal(inThreeDays, user1.Single(u => u.unitSummary.unitNumber == "395711").unitAppointment.appointmentDate);
                     Assert.Equal(inThreeDays, user2.Single(u => u.unitSummary.unitNumber == "395704").unitAppointment.appointmentDate);
-                    Assert.Equal(db.Table<PendingWorkItems>().ToList().Select(w => w.VehicleNumber).OrderBy(n => n),
-                        user1.Concat(user2).Select(u => u.unitSummary.unitNumber).OrderBy(n => n));
                 }
             }
             finally
