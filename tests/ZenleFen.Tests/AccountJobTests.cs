@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using StbImageWriteSharp;
 using Xunit;
 using ZXing;
@@ -161,6 +163,35 @@ namespace ZenleFen.Tests
             finally
             {
                 File.Delete(picture);
+            }
+        }
+
+        [Fact]
+        public void ScanVehicle_DriverScansTractor_AsksForTheTrailer()
+        {
+            // The camera is a pipe: the first look sees tractor 101001, the next a blank page, so the partner prompt stays on screen.
+            var camera = Path.Combine(Path.GetTempPath(), "zenlefen-camera-" + Guid.NewGuid().ToString("N"));
+            Process.Start("mkfifo", camera).WaitForExit();
+            var pixels = new BarcodeWriterPixelData { Format = BarcodeFormat.CODE_128, Options = new EncodingOptions { Width = 400, Height = 120, Margin = 10 } }.Write("101001");
+            var blank = Enumerable.Repeat((byte)255, pixels.Pixels.Length).ToArray();
+            Task.Run(() =>
+            {
+                foreach (var picture in new[] { pixels.Pixels, blank })
+                {
+                    var png = new MemoryStream();
+                    new ImageWriter().WritePng(picture, pixels.Width, pixels.Height, ColorComponents.RedGreenBlueAlpha, png);
+                    File.WriteAllBytes(camera, png.ToArray());
+                }
+            });
+            try
+            {
+                var output = app.Run(Home + " --camera " + camera, Lines(Start, Register(NewEmail(), "Nora#Diaz77")));
+
+                Assert.Contains("BarCodeScanTitle: Scan the barcode of your trailer", AppSession.ScreenAfter(output, "tap OK"));
+            }
+            finally
+            {
+                File.Delete(camera);
             }
         }
     }
