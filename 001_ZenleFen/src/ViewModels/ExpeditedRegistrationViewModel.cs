@@ -1304,6 +1304,7 @@ namespace ZenleFen.ViewModels
             // The passed-in model replaces the one built in the constructor, so its border colors
             // are reset here as well.
             Model = parameter;
+            Model.PhoneNumber = Model.PhoneNumber.PhoneNumberFormatter();
             Model.PasswordEntryBordercolor = Model.ConfirmPasswordEntryBordercolor = Model.PhoneNumberBordercolor = Model.EmailBordercolor = Model.LastNameBordercolor = Model.FirstNameBordercolor = Application.Current.Resources["GrayBordercolor"].ToString();
             Model.IsSkipVisible = userDatabaseMethods.IsKioskMode();
         }
