@@ -93,8 +93,6 @@ namespace Android.App
         public ConfigChanges ConfigurationChanges { get; set; }
         public string Icon { get; set; }
         public string Label { get; set; }
-        public bool MainLauncher { get; set; }
-        public string Name { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
         public string Theme { get; set; }
     }
@@ -102,25 +100,10 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ApplicationAttribute : Attribute
     {
-        public string Icon { get; set; }
-        public string Label { get; set; }
-        public string Name { get; set; }
-        public string Theme { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ServiceAttribute : Attribute
     {
-        public bool Exported { get; set; }
-        public string Name { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class IntentFilterAttribute : Attribute
-    {
-        public IntentFilterAttribute(string[] actions) { Actions = actions; }
-        public string[] Actions { get; }
-        public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
     }
 }

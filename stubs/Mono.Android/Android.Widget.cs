@@ -51,7 +51,7 @@ namespace Android.Widget
         public TextView(Context context) : base(context) { }
 
         public string Text { get; set; }
-        public Java.Lang.ICharSequence TextFormatted { get => new Java.Lang.String(Text); set => Text = value?.ToString(); }
+        public Android.Text.ISpanned TextFormatted { set => Text = value?.ToString(); }
         public virtual GravityFlags Gravity { get; set; }
         public virtual ITransformationMethod TransformationMethod { get; set; }
         public virtual ImeAction ImeOptions { get; set; }
@@ -94,16 +94,6 @@ namespace Android.Widget
     }
 }
 
-namespace Java.Lang
-{
-    public sealed class String : Object, ICharSequence
-    {
-        readonly string value;
-        public String(string value) { this.value = value; }
-        public override string ToString() => value;
-    }
-}
-
 namespace Android.Text
 {
     [Flags]
@@ -115,7 +105,7 @@ namespace Android.Text
         TextFlagNoSuggestions = 0x80000,
     }
 
-    public interface ISpanned : Java.Lang.ICharSequence
+    public interface ISpanned
     {
     }
 

@@ -11,10 +11,6 @@ namespace Java.Lang
         protected virtual void Dispose(bool disposing) { }
     }
 
-    public interface ICharSequence
-    {
-    }
-
     public class Throwable : System.Exception
     {
         public Throwable() { }

@@ -5,3 +5,10 @@ namespace Rg.Plugins.Popup.Events
     {
     }
 }
+
+namespace Rg.Plugins.Popup.Extensions
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -1,10 +1,8 @@
 // Stand-in for Xamarin.Forms.Maps' Android renderer, which needs Android and Play services: a Forms Map shown by the Play services map stand-in.
 using System;
-using Android.App;
 using Android.Content;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
-using Android.OS;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Xamarin.Forms.Platform.Android;
@@ -42,16 +40,5 @@ namespace Xamarin.Forms.Maps.Android
         }
 
         protected override MapView CreateNativeControl() => new MapView(Context);
-    }
-}
-
-namespace Xamarin
-{
-    public static class FormsMaps
-    {
-        public static bool IsInitialized { get; private set; }
-
-        // Forms.Init registers the map renderer with the others; this only marks maps ready.
-        public static void Init(Activity activity, Bundle bundle) => IsInitialized = true;
     }
 }

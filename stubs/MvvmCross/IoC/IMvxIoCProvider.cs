@@ -12,6 +12,5 @@ namespace MvvmCross.IoC
         void RegisterSingleton<TInterface>(TInterface instance) where TInterface : class;
         void RegisterSingleton<TInterface>(Func<TInterface> constructor) where TInterface : class;
         void LazyConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface;
-        void RegisterType<TFrom, TTo>() where TFrom : class where TTo : class, TFrom;
     }
 }

@@ -55,11 +55,6 @@ namespace MvvmCross.IoC
             Register(typeof(TInterface), Once(() => IoCConstruct(typeof(TType))));
         }
 
-        public void RegisterType<TFrom, TTo>() where TFrom : class where TTo : class, TFrom
-        {
-            Register(typeof(TFrom), () => IoCConstruct(typeof(TTo)));
-        }
-
         private void Register(Type type, Func<object> factory)
         {
             lock (_lock)
