@@ -20,15 +20,15 @@ namespace ZenleFen.ViewModels
         public string BusinessName { get => _businessName; set { _businessName = value; RaisePropertyChanged(); } }
         string _cellPhoneBordercolor;
         public string CellPhoneBordercolor { get => _cellPhoneBordercolor; set { _cellPhoneBordercolor = value; RaisePropertyChanged(); } }
-        List<DeferredReason> _deferReasons;
+        List<DeferredReason> _deferReasons = new List<DeferredReason>();
         public List<DeferredReason> DeferReasons { get => _deferReasons; set { _deferReasons = value; RaisePropertyChanged(); } }
         string _driverMailId;
         public string DriverMailId { get => _driverMailId; set { _driverMailId = value; RaisePropertyChanged(); } }
         string _driverName;
         public string DriverName { get => _driverName; set { _driverName = value; RaisePropertyChanged(); } }
-        ObservableCollection<ScannedVehicleInformation> _driverVehicleInfoList;
+        ObservableCollection<ScannedVehicleInformation> _driverVehicleInfoList = new ObservableCollection<ScannedVehicleInformation>();
         public ObservableCollection<ScannedVehicleInformation> DriverVehicleInfoList { get => _driverVehicleInfoList; set { _driverVehicleInfoList = value; RaisePropertyChanged(); } }
-        ObservableCollection<EldDefect> _eldDefects;
+        ObservableCollection<EldDefect> _eldDefects = new ObservableCollection<EldDefect>();
         public ObservableCollection<EldDefect> EldDefects { get => _eldDefects; set { _eldDefects = value; RaisePropertyChanged(); } }
         string _emailBordercolor;
         public string EmailBordercolor { get => _emailBordercolor; set { _emailBordercolor = value; RaisePropertyChanged(); } }
@@ -36,7 +36,7 @@ namespace ZenleFen.ViewModels
         public string FirstName { get => _firstName; set { _firstName = value; RaisePropertyChanged(); } }
         string _firstNameBordercolor;
         public string FirstNameBordercolor { get => _firstNameBordercolor; set { _firstNameBordercolor = value; RaisePropertyChanged(); } }
-        ObservableCollection<InspectionItem> _inspectionItems;
+        ObservableCollection<InspectionItem> _inspectionItems = new ObservableCollection<InspectionItem>();
         public ObservableCollection<InspectionItem> InspectionItems { get => _inspectionItems; set { _inspectionItems = value; RaisePropertyChanged(); } }
         bool _isDefectHeaderVisible;
         public bool IsDefectHeaderVisible { get => _isDefectHeaderVisible; set { _isDefectHeaderVisible = value; RaisePropertyChanged(); } }
@@ -64,7 +64,7 @@ namespace ZenleFen.ViewModels
         public bool IsShowTrailerOrTractorQuestion { get => _isShowTrailerOrTractorQuestion; set { _isShowTrailerOrTractorQuestion = value; RaisePropertyChanged(); } }
         bool _isVehicleStackVisible;
         public bool IsVehicleStackVisible { get => _isVehicleStackVisible; set { _isVehicleStackVisible = value; RaisePropertyChanged(); } }
-        ObservableCollection<Defect> _lastInspectionDefects;
+        ObservableCollection<Defect> _lastInspectionDefects = new ObservableCollection<Defect>();
         public ObservableCollection<Defect> LastInspectionDefects { get => _lastInspectionDefects; set { _lastInspectionDefects = value; RaisePropertyChanged(); } }
         string _lastName;
         public string LastName { get => _lastName; set { _lastName = value; RaisePropertyChanged(); } }
@@ -72,11 +72,11 @@ namespace ZenleFen.ViewModels
         public string LastNameBordercolor { get => _lastNameBordercolor; set { _lastNameBordercolor = value; RaisePropertyChanged(); } }
         double _latitude;
         public double Latitude { get => _latitude; set { _latitude = value; RaisePropertyChanged(); } }
-        ObservableCollection<ListofStates> _listofIssues;
+        ObservableCollection<ListofStates> _listofIssues = new ObservableCollection<ListofStates>();
         public ObservableCollection<ListofStates> ListofIssues { get => _listofIssues; set { _listofIssues = value; RaisePropertyChanged(); } }
         double _longitude;
         public double Longitude { get => _longitude; set { _longitude = value; RaisePropertyChanged(); } }
-        ObservableCollection<MapCoordinates> _mapPageModels;
+        ObservableCollection<MapCoordinates> _mapPageModels = new ObservableCollection<MapCoordinates>();
         public ObservableCollection<MapCoordinates> MapPageModels { get => _mapPageModels; set { _mapPageModels = value; RaisePropertyChanged(); } }
         string _mileage;
         public string Mileage { get => _mileage; set { _mileage = value; RaisePropertyChanged(); } }
@@ -124,7 +124,7 @@ namespace ZenleFen.ViewModels
         public bool VehicleAttachedSelected { get => _vehicleAttachedSelected; set { _vehicleAttachedSelected = value; RaisePropertyChanged(); } }
         string _vehicleNumber;
         public string VehicleNumber { get => _vehicleNumber; set { _vehicleNumber = value; RaisePropertyChanged(); } }
-        ObservableCollection<VehiclePMTask> _vehiclePMTasks;
+        ObservableCollection<VehiclePMTask> _vehiclePMTasks = new ObservableCollection<VehiclePMTask>();
         public ObservableCollection<VehiclePMTask> VehiclePMTasks { get => _vehiclePMTasks; set { _vehiclePMTasks = value; RaisePropertyChanged(); } }
         string _yesPMRadioButtonSelected;
         public string YesPMRadioButtonSelected { get => _yesPMRadioButtonSelected; set { _yesPMRadioButtonSelected = value; RaisePropertyChanged(); } }
