@@ -9,7 +9,7 @@ namespace Xam.Plugin.TabView
     public class TabViewControl : ContentView
     {
         private readonly StackLayout header = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 0 };
-        private readonly ContentView body = new ContentView();
+        private readonly StackLayout body = new StackLayout { Spacing = 0 };
         private int position = -1;
 
         public event PositionChangedEventHandler PositionChanged;
@@ -83,7 +83,10 @@ namespace Xam.Plugin.TabView
         {
             if (e.OldItems != null)
                 foreach (TabItem tab in e.OldItems)
+                {
                     tab.PropertyChanged -= OnTabPropertyChanged;
+                    body.Children.Remove(tab.Content);
+                }
             if (e.NewItems != null)
                 foreach (TabItem tab in e.NewItems)
                     tab.PropertyChanged += OnTabPropertyChanged;
@@ -119,7 +122,13 @@ namespace Xam.Plugin.TabView
                 button.Clicked += (s, e) => SetPosition(index);
                 header.Children.Add(button);
             }
-            body.Content = position >= 0 ? ItemSource[position].Content : null;
+            // Every tab's content stays in the tree (its bindings live on); only the current one shows.
+            for (int i = 0; i < ItemSource.Count; i++)
+            {
+                if (!body.Children.Contains(ItemSource[i].Content))
+                    body.Children.Add(ItemSource[i].Content);
+                ItemSource[i].Content.IsVisible = i == position;
+            }
             Paint();
         }
 
