@@ -170,7 +170,7 @@ namespace ZenleFenServer
                     continue;
                 var slots = new JsonArray();
                 if (wholeDay)
-                    slots.Add(Slot(date + open.Open, date + open.Close));
+                    slots.Add(Slot(date + open.Open, date + open.Close, "h:mm tt"));
                 else
                     for (var start = date + open.Open; start + length <= date + open.Close; start += TimeSpan.FromHours(1))
                         if (!booked.Any(b => start < b.End && b.Start < start + length))
@@ -187,10 +187,11 @@ namespace ZenleFenServer
             return days;
         }
 
-        static JsonObject Slot(DateTime start, DateTime end) => new JsonObject
+        // Working hours give times of day ("9:00 AM"), which the app joins with the picked date; service slots give date-times.
+        static JsonObject Slot(DateTime start, DateTime end, string format = "yyyy-MM-ddTHH:mm:ss") => new JsonObject
         {
-            ["start"] = start.ToString("yyyy-MM-ddTHH:mm:ss"),
-            ["end"] = end.ToString("yyyy-MM-ddTHH:mm:ss"),
+            ["start"] = start.ToString(format, Us),
+            ["end"] = end.ToString(format, Us),
             ["formattedSlot"] = $"{start.ToString("hh:mm tt", Us)} - {end.ToString("hh:mm tt", Us)}",
         };
 
