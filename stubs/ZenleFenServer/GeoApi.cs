@@ -230,11 +230,14 @@ namespace ZenleFenServer
             }
             if (q.Asks("scannedVehicles"))
             {
-                // Scanned vehicles stay linked to the signed-in driver; ScanVehiclesQuery adds to them.
+                // Scanned vehicles stay linked to the signed-in driver; the vehicles ScanVehiclesQuery posts replace them.
                 var linked = account == null ? new JsonArray() : (JsonArray)(account["scannedVehicles"] ??= new JsonArray());
-                foreach (var number in (q.Variables["drivingVehicles"] as JsonArray ?? new JsonArray()).Select(Str))
-                    if (store.Vehicle(number) != null && !linked.Any(n => Str(n) == number))
-                        linked.Add(number);
+                if (q.Variables["drivingVehicles"] is JsonArray driving)
+                {
+                    linked = new JsonArray(driving.Select(Str).Where(n => store.Vehicle(n) != null).Distinct().Select(n => (JsonNode)n).ToArray());
+                    if (account != null)
+                        account["scannedVehicles"] = linked;
+                }
                 driver["scannedVehicles"] = new JsonArray(linked.Select(n => store.Vehicle(Str(n))).Where(v => v != null).Select(v => (JsonNode)new JsonObject
                 {
                     ["vehicle"] = new JsonObject
