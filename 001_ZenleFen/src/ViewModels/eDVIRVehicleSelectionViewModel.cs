@@ -151,10 +151,7 @@ namespace ZenleFen.ViewModels
 					else if (App.IsFromRoadSideAssistance)
 						ViewModelLocator.AnalyticsService.TrackEventInformation("Roadside_Assistance", "Roadside_Select_Vehicle", "Roadside_Select_Vehicle_Scan_Vehicle");
 					this.Model.SearchVehicleText = result.Results.FirstOrDefault();
-					// ValidateVehicleVinNumber already navigates on success, and this call then
-					// navigates again, so a scan that matches can open the next screen twice.
 					await ValidateVehicleVinNumber();
-					NavigateToVehicleDetails();
 				}
 				Model.ShowBusyIndicator = false;
 			}
