@@ -1,4 +1,10 @@
+using System;
+using System.Globalization;
+using System.IO;
+using StbImageWriteSharp;
 using Xunit;
+using ZXing;
+using ZXing.Common;
 
 namespace ZenleFen.Tests
 {
@@ -19,6 +25,19 @@ namespace ZenleFen.Tests
         static string[] Report(string unit, string type) => new[] { "tap nameHamburgerMenu", "tap auViewFleet", $"tap {unit}/auVehicleInfo", "tap eDVIRIcon", $"tap {type}" };
 
         static string[] Lines(params string[][] parts) => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(parts, p => p));
+
+        // The vehicle page of a pre-trip, then its Next.
+        static string[] PreTrip(string mileage) => new[] { "tap auPreTrip", $"type entryTripMileage {mileage}", "enter entryTripMileage", "tap lblNoPM", "tap btnNext" };
+
+        // The camera sees a Code 128 bar code of unit 101001.
+        static readonly Lazy<string> Unit101001 = new Lazy<string>(() =>
+        {
+            var code = new BarcodeWriterPixelData { Format = BarcodeFormat.CODE_128, Options = new EncodingOptions { Width = 400, Height = 120, Margin = 10 } }.Write("101001");
+            var file = Path.Combine(Path.GetTempPath(), "zenlefen-unit-" + Guid.NewGuid().ToString("N") + ".png");
+            using (var stream = File.Create(file))
+                new ImageWriter().WritePng(code.Pixels, code.Width, code.Height, ColorComponents.RedGreenBlueAlpha, stream);
+            return file;
+        });
 
         [Fact]
         public void SubmitEdvir_PostTripWithDefect_ComesBackAsOpenWork()
@@ -42,20 +61,53 @@ namespace ZenleFen.Tests
         }
 
         [Fact]
-        public void CheckIn_DeepLinkAtShop_ChecksInAndReportComesBack()
+        public void CreateNewEdvir_FrontEngineAndCouplingIssues_LatestReportShowsBoth()
         {
+            string[] edvir202002 = { "tap nameHamburgerMenu", "tap aueDVIR", "type searchEntry 202002", "enter searchEntry" };
+            var output = app.Run(Miami, Lines(Start, LoginFleet, edvir202002, PreTrip("48200"),
+                new[] { "tap btnContinueFrontEngine", "tap btnContinueCoupling", "tap btnContinueInCab", "tap btnCertify", "tap lblYesSafe", "tap btnSubmit", "tap btnContinue" },
+                edvir202002, new[] { "tap btnCreateneweDVIR" }, PreTrip("48300"), new[]
+            {
+                "tap Headlights", "tap Headlights/Left", "pick auComplaintPicker Cracked lens", "tap auSubmitAndroidText", "tap btnContinueFrontEngine",
+                "tap Air lines", "tap Air lines/Service", "pick auComplaintPicker Leak", "tap auSubmitAndroidText", "tap btnContinueCoupling", "tap btnContinueInCab",
+                "tap btnCertify", "tap lblNoSafe", "tap btnSubmit", "tap btnContinue",
+            }, edvir202002, new[] { "tap btnViewAlleDVIR" }));
+
+            var inspection = AppSession.ScreenAfter(output, "tap btnNext");
+            Assert.DoesNotContain("Something went wrong", inspection);
+            Assert.Contains("== eDVIRInspection", inspection);
+            Assert.Contains("You've identified the following 2 defects", AppSession.ScreenAfter(output, "tap lblNoSafe"));
+            Assert.Contains("Label#lblVehicleNumber: 202002", AppSession.ScreenAfter(output, "enter searchEntry"));
+            var report = AppSession.ScreenAfter(output, "tap btnViewAlleDVIR");
+            Assert.Contains("Label#lblMileage:  48300", report);
+            Assert.Contains("Label#Headlights: Headlights", report);
+            Assert.Contains("Cracked lens", report);
+            Assert.Contains("Label#Air lines: Air lines", report);
+            Assert.Contains("Leak", report);
+        }
+
+        [Fact]
+        public void CheckIn_DeepLinkAtShopWithPickupDate_ChecksInAndReportComesBack()
+        {
+            // The driver won't wait: the pickup day is the next day the shop opens (Monday to Saturday). The calendar opens
+            // on this month and the host can't tap its month arrows (no address), so on a month's last open day this fails.
+            var pickup = DateTime.Today.AddDays(DateTime.Today.DayOfWeek == DayOfWeek.Saturday ? 2 : 1);
             var output = app.Run(AtMedley + " --uri zenlefen://checkin?firstName=Casey&lastName=Check&phone=3055550199&vehicle=101004", Lines(new[]
             {
                 "tap btnAgree", "tap No", "home", "resume",
                 "tap lblNoAttached", "type entryTripMileage 40400", "enter entryTripMileage", "tap lblNoPM", "tap Still defective", "tap btnNext", "tap No",
-                "tap lblYesDriverWaiting", "tap btnCertify", "tap btnSubmit", "tap btnCheckinContinue",
+                "tap lblNoDriverWaiting", "pick requestedCalendar " + pickup.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), "tap RequestedNextButtoniOS",
+                "tap btnCertify", "tap btnSubmit", "tap btnCheckinContinue",
             }, LoginFleet, Report("101004", "kiosk")));
 
             var details = AppSession.ScreenAfter(output, "resume");
             Assert.Contains("Check-in", details);
             Assert.Contains("101004", details);
             Assert.Contains("ELD malfunction: data transfer", details);
-            Assert.Contains("\"Casey\"", AppSession.ScreenAfter(output, "tap lblYesDriverWaiting"));
+            var contact = AppSession.ScreenAfter(output, "tap RequestedNextButtoniOS");
+            Assert.DoesNotContain("Something went wrong", contact);
+            Assert.Contains("\"Casey\"", contact);
+            Assert.Contains("lblPickupDate: " + pickup.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), contact);
             Assert.Contains("Your vehicle is checked in.", AppSession.ScreenAfter(output, "tap btnSubmit"));
             var report = AppSession.ScreenAfter(output, "tap kiosk");
             Assert.Contains("Casey Check", report);
@@ -80,14 +132,21 @@ namespace ZenleFen.Tests
         }
 
         [Fact]
-        public void InspectionReport_ViewShareAndPrint_ShowsSharesAndPrintsTheReport()
+        public void InspectionReport_ScanVehicleThenViewLatest_ShowsSharesAndPrintsItsReport()
         {
-            var output = app.Run(Miami, Lines(Start, LoginFleet, Report("101001", "pre"), new[]
+            // The driver opened truck 101002 before, then scans tractor 101001: VIEW LATEST eDVIR on its one action page.
+            var output = app.Run(Miami + " --camera " + Unit101001.Value, Lines(Start, LoginFleet, new[]
             {
-                "tap lblShareReport", "type txtEmail boss@zenlefen.test", "tap auShareSubmitAndroid", "tap lblPrintReport",
+                "tap nameHamburgerMenu", "tap aueDVIR", "type searchEntry 101002", "enter searchEntry", "tap imageDelete", "tap Yes",
+                "tap nameHamburgerMenu", "tap aueDVIR", "tap btnScanBarcode", "tap btnViewAlleDVIR",
+                "tap lblShareReport", "type txtEmail boss@zenlefen.test", "tap auShareSubmitAndroid", "tap lblPrintReport", "back", "back",
             }));
 
-            var report = AppSession.ScreenAfter(output, "tap pre");
+            var action = AppSession.ScreenAfter(output, "tap btnScanBarcode");
+            Assert.Contains("Label#lblVehicleNumber: 101001", action);
+            Assert.DoesNotContain("101002", action);
+            Assert.Contains("== eDVIRVehicleSelection", AppSession.ScreenAfter(output, "back"));
+            var report = AppSession.ScreenAfter(output, "tap btnViewAlleDVIR");
             Assert.Contains("== eDVIRInspectionDetails", report);
             Assert.Contains("Label: 101001", report);
             Assert.Contains("Brakes", report);
@@ -104,13 +163,13 @@ namespace ZenleFen.Tests
                 "tap nameHamburgerMenu", "tap aueDVIR", "type searchEntry 101001", "enter searchEntry", "tap btnCopyLasteDVIR",
                 "type entryUserFirstName Cory", "type entryUserLastName Copy", "type entryUserEmail cory@zenlefen.test", "enter entryUserEmail", "tap btnCertify",
                 "tap lblYesSafe", "tap btnSubmit", "tap btnContinue",
-            }, LoginFleet, Report("101001", "pre")));
+            }, LoginFleet, new[] { "tap nameHamburgerMenu", "tap aueDVIR", "type searchEntry 101001", "enter searchEntry", "tap btnViewAlleDVIR" }));
 
             var certify = AppSession.ScreenAfter(output, "tap btnCertify");
             Assert.Contains("You've identified the following 1 defects", certify);
             Assert.Contains("Label#Brakes: Brakes", certify);
             Assert.Contains("Thank You!", AppSession.ScreenAfter(output, "tap btnSubmit"));
-            var report = AppSession.ScreenAfter(output, "tap pre");
+            var report = AppSession.ScreenAfter(output, "tap btnViewAlleDVIR");
             Assert.Contains("Cory Copy", report);
             Assert.Contains("Brakes", report);
         }
