@@ -90,13 +90,13 @@ namespace ZenleFen.Tests
         public void CheckIn_DeepLinkAtShopWithPickupDate_ChecksInAndReportComesBack()
         {
             // The driver won't wait: the pickup day is the next day the shop opens (Monday to Saturday). The calendar opens
-            // on this month and the host can't tap its month arrows (no address), so on a month's last open day this fails.
+            // on this month; its "next" arrow shows the next.
             var pickup = DateTime.Today.AddDays(DateTime.Today.DayOfWeek == DayOfWeek.Saturday ? 2 : 1);
             var output = app.Run(AtMedley + " --uri zenlefen://checkin?firstName=Casey&lastName=Check&phone=3055550199&vehicle=101004", Lines(new[]
             {
                 "tap btnAgree", "tap No", "home", "resume",
                 "tap lblNoAttached", "type entryTripMileage 40400", "enter entryTripMileage", "tap lblNoPM", "tap Still defective", "tap btnNext", "tap No",
-                "tap lblNoDriverWaiting", "pick requestedCalendar " + pickup.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), "tap RequestedNextButtoniOS",
+                "tap lblNoDriverWaiting", pickup.Month == DateTime.Today.Month ? "wait 1" : "tap next", "pick requestedCalendar " + pickup.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), "tap RequestedNextButtoniOS",
                 "tap btnCertify", "tap btnSubmit", "tap btnCheckinContinue",
             }, LoginFleet, Report("101004", "kiosk")));
 
