@@ -26,6 +26,8 @@ namespace ZenleFen.Tests
 
         static string[] Steps(params string[][] parts) => parts.SelectMany(p => p).ToArray();
 
+        static int TotalHours(string screen) => int.Parse(System.Text.RegularExpressions.Regex.Match(screen, @"TotalTimeLabel: (\d+) Hours").Groups[1].Value);
+
         // A day a few days ahead, in the calendar's month (the calendar opens on the current month).
         static string Day(int ahead)
         {
@@ -102,7 +104,7 @@ namespace ZenleFen.Tests
             const string request = "Air brakes - Rear - Noise (Squeal when stopping)";
             var output = app.Run(Miami, Steps(LogInFleet2, new[]
             {
-                "tap 202002", "wait 1000", "tap AddServiceLabel", "wait 2000",
+                "tap 202002", "wait 1001", "tap AddServiceLabel", "wait 2000",
                 "pick SelectAreaPicker Brakes", "tap NextToSubAreaButton", "wait 500",
                 "pick SelectSubAreaPicker Air brakes", "tap NextToPositionButton", "wait 500",
                 "pick SelectPositionPicker Rear", "tap NextToComplaintButton", "wait 500",
@@ -115,7 +117,8 @@ namespace ZenleFen.Tests
             var added = AppSession.ScreenAfter(output, "tap AddServiceButton");
             Assert.Contains(request, added);
             Assert.Contains("- PM-A service |", added);
-            Assert.Contains("TotalTimeLabel: 3 Hours", added);
+            // The request's hour is added to what was listed before (the PM service, and any defects an inspection left).
+            Assert.Equal(TotalHours(AppSession.ScreenAfter(output, "wait 1001")) + 1, TotalHours(added));
             Assert.Contains(request, AppSession.ScreenAfter(output, "wait 2001"));
             Assert.Contains("Are you sure you want to remove this service?", AppSession.ScreenAfter(output, "tap " + request + "/auDeleteWorkItem"));
             var reopened = AppSession.ScreenAfter(output, "wait 2004");
