@@ -141,16 +141,24 @@ namespace ZenleFen.Tests
         }
 
         [Fact]
-        public void RoleSelection_CustomerFirstLogin_SavesRolesAndNextLoginGoesHome()
+        public void RoleSelection_CustomerFirstLogin_SavesRolesBackOnTheLocationAndNextLoginGoesHome()
         {
-            // A customer account without the app's entitlement confirms its roles on its first login only.
-            string[] login = { "tap nameHamburgerMenu", "tap auLoginOrLogout", "type auEmailAddress casey@zenlefen.test", "type auPassword Casey#2026", "tap Submit" };
-            var output = app.Run(Home, Lines(Start, login, "tap auFleetRole", "tap btnNextIOS", Logout, login, "tap nameHamburgerMenu", "tap auManageProfile"));
+            // A customer account without the app's entitlement confirms its roles on its first login only: a skip
+            // (No) leaves them unsaved; Next saves them and goes back to the location whose details started the login.
+            string[] credentials = { "type auEmailAddress casey@zenlefen.test", "type auPassword Casey#2026", "tap Submit" };
+            string[] login = Lines("tap nameHamburgerMenu", "tap auLoginOrLogout", credentials);
+            var output = app.Run(Home, Lines(Start, login, "tap imageDelete", "tap No", Logout,
+                "tap $3.899 | Miami Medley", "tap btnAction", credentials, "tap auFleetRole", "tap btnNextIOS", Logout, login, "tap nameHamburgerMenu", "tap auManageProfile"));
 
             var roles = AppSession.ScreenAfter(output, "tap auFleetRole");
             Assert.Contains("== RoleSelection", roles);
             Assert.Contains("au20054321: 20054321", roles);
-            Assert.Contains("== LocationSearch", AppSession.ScreenAfter(output, "tap btnNextIOS"));
+            Assert.Contains("== LocationSearch", AppSession.ScreenAfter(output, "tap No"));
+            var location = AppSession.ScreenAfter(output, "tap btnNextIOS");
+            Assert.Contains("== LocationDetails", location);
+            Assert.Contains("auLocationName: Miami Medley", location);
+            Assert.Contains("Location Code: 0101", location);
+            Assert.Contains("Price per Gallon", location);
             Assert.Contains("== LocationSearch", AppSession.ScreenAfter(output, "tap Submit"));
             Assert.Contains("lblRoles: Manager, Others", AppSession.ScreenAfter(output, "tap auManageProfile"));
         }
@@ -196,6 +204,9 @@ namespace ZenleFen.Tests
                     var png = new MemoryStream();
                     new ImageWriter().WritePng(picture, pixels.Width, pixels.Height, ColorComponents.RedGreenBlueAlpha, png);
                     File.WriteAllBytes(camera, png.ToArray());
+                    // The app's read closes the pipe before the next picture opens it: a writer that reopens
+                    // while that read is still open would join its picture to that read or find the pipe broken.
+                    Task.Delay(1000).Wait();
                 }
             });
             try

@@ -116,10 +116,11 @@ namespace ZenleFen.Tests
         }
 
         [Fact]
-        public void OpenDefects_DeferDefect_StaysOffTheOpenList()
+        public void OpenDefects_DeferDefect_StaysOffTheOpenListAndComesBackUnderDeferred()
         {
             string[] openWork = { "tap nameHamburgerMenu", "tap auViewFleet", "tap 101002/auVehicleInfo", "tap ServiceIcon", "tap OpenDefectsButton" };
-            var output = app.Run(Miami, Lines(Start, LoginFleet, openWork, new[] { "tap auDefer", "tap SAFE", "tap imageDelete" }, openWork));
+            string[] statuses = { "pick PickerTotal Deferred", "pick PickerTotal All", "pick PickerTotal Open/Progress" };
+            var output = app.Run(Miami, Lines(Start, LoginFleet, openWork, new[] { "tap auDefer", "tap SAFE", "tap imageDelete" }, openWork, statuses));
 
             var before = AppSession.ScreenAfter(output, "tap auDefer");
             Assert.Contains("Headlights | Inoperative", before);
@@ -129,6 +130,10 @@ namespace ZenleFen.Tests
             var reopened = AppSession.ScreenAfter(output, "tap OpenDefectsButton");
             Assert.Contains("== eDVIRDefects", reopened);
             Assert.DoesNotContain("Headlights", reopened);
+            // Each status picked reloads the list with that status.
+            Assert.Contains("Headlights | Inoperative | Inoperative | Deferred | DEFER", AppSession.ScreenAfter(output, "pick PickerTotal Deferred"));
+            Assert.Contains("Headlights | Inoperative | Inoperative | Deferred | DEFER", AppSession.ScreenAfter(output, "pick PickerTotal All"));
+            Assert.DoesNotContain("Headlights", AppSession.ScreenAfter(output, "pick PickerTotal Open/Progress"));
         }
 
         [Fact]

@@ -233,7 +233,7 @@ namespace ZenleFen.ViewModels
                 // when a location id is known, otherwise to the location search page.
                 if (App.Locationid != 0)
                 {
-                    NavigationService.Navigate<LocationDetailsViewModel>();
+                    NavigationService.Navigate<LocationDetailsViewModel, LocationDetailsModel>(new LocationDetailsModel { LocationId = App.Locationid });
                 }
                 else
                 {
@@ -368,7 +368,7 @@ namespace ZenleFen.ViewModels
                             Model.IsBusy = false;
                             if (App.Locationid != 0)
                             {
-                                await NavigationService.Navigate<LocationDetailsViewModel>();
+                                await NavigationService.Navigate<LocationDetailsViewModel, LocationDetailsModel>(new LocationDetailsModel { LocationId = App.Locationid });
                             }
                             else
                             {

@@ -296,8 +296,8 @@ namespace ZenleFen.Views
         private void DoneBtn_Clicked()
         {
             // This resets the date filter display whenever the vehicle or status filter changes,
-            // so the two filters are not shown together. IsExecutionCancelled is passed to the
-            // view model as set.
+            // so the two filters are not shown together, and reloads the defects for the picked
+            // filter. IsExecutionCancelled is passed to the view model as set.
             ViewModel.Model.HeaderColor = Color.FromHex("#9B9B9B");
             ViewModel.Model.TextDate = "Date";
             ViewModel.Model.FirstDate = DateTime.MinValue;
@@ -306,6 +306,7 @@ namespace ZenleFen.Views
             labelDate.FontSize = 15;
             ViewModel.Model.FilterDatesIsVisible = false;
             ViewModel.IsExecutionCancelled = true;
+            ViewModel.GetAllDefects();
         }
 
         /// <summary>
