@@ -312,7 +312,7 @@ namespace ZenleFen.APIHelper
                     customer.latitude = Convert.ToDecimal(coordinates[0]);
                     customer.longitude = Convert.ToDecimal(coordinates[1]);
                     // pass customer name in RSA request
-                    customer.name = user.FirstName?.Trim() + " " + user.LastName?.Trim();
+                    customer.name = user?.FirstName?.Trim() + " " + user?.LastName?.Trim();
 
                     graphQLRequest.variables.faultyUnits = faultyUnits;
                     graphQLRequest.variables.nonFaultyUnits = nonFaultyUnits;
