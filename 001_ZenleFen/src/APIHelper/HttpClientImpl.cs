@@ -103,7 +103,7 @@ namespace ZenleFen.APIHelper
                 if (_httpClient != null)
                     return _httpClient.DefaultRequestHeaders
                                       .ToDictionary(h => h.Key,
-                                                    h => h.Value.ToString());
+                                                    h => string.Join(", ", h.Value));
 
                 throw new InvalidOperationException();
             }
@@ -182,7 +182,7 @@ namespace ZenleFen.APIHelper
         /// </remarks>
         public KeyValuePair<string, string> AuthorizationHeader
         {
-            get => _httpClient == null ? default : new KeyValuePair<string, string>(_httpClient.DefaultRequestHeaders.Authorization.Scheme, _httpClient.DefaultRequestHeaders.Authorization.Parameter);
+            get => _httpClient?.DefaultRequestHeaders.Authorization == null ? default : new KeyValuePair<string, string>(_httpClient.DefaultRequestHeaders.Authorization.Scheme, _httpClient.DefaultRequestHeaders.Authorization.Parameter);
             set
             {
                 if (_httpClient != null)
