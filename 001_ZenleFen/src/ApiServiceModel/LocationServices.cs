@@ -222,9 +222,9 @@ namespace ZenleFen.ApiServiceModel
                 string countryName = string.Empty;
                 try
                 {
-                    // Coordinates are formatted with the current culture, so on comma-decimal
-                    // locales the URL carries commas instead of points.
-                    string requestUrl = ResourceFile.GoogleGetStateNameAPIURL.Replace("{0}", latitudes.ToString()).Replace("{1}", longtudes.ToString()).Replace("{2}", Convert.ToString(APISettings.Instance.GoogleAPIKey()));
+                    // Coordinates are formatted with the invariant culture, so the URL always
+                    // carries points as decimal separators.
+                    string requestUrl = ResourceFile.GoogleGetStateNameAPIURL.Replace("{0}", latitudes.ToString(CultureInfo.InvariantCulture)).Replace("{1}", longtudes.ToString(CultureInfo.InvariantCulture)).Replace("{2}", Convert.ToString(APISettings.Instance.GoogleAPIKey()));
                     var responseStr = await _restClient.RetreiveCoordinatesUsingGetAsync(requestUrl);
 
                     if (responseStr != null)
