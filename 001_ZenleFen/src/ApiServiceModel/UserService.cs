@@ -95,7 +95,7 @@ namespace ZenleFen.ApiServiceModel
 					strBuilder.Append("iam/im/pub/rws/m/users/customer");
 					var serviceMethodName = strBuilder.ToString();
 					var response = (HttpResponseMessage)await _restClient.CallApiAsync(serviceMethodName, "POST", loginTransactionId, HeaderParams);
-					LogHelper.Logging.WriteHttpResponse(response.StatusCode.ToString(), "\n" + response.Headers);
+					LogHelper.Logging.WriteHttpResponse(response?.StatusCode.ToString(), "\n" + response?.Headers);
 
 					if (response != null)
 					{
@@ -131,7 +131,7 @@ namespace ZenleFen.ApiServiceModel
 				strBuilder.Append("iam/im/pub/rws/m/users/customer");
 				var serviceMethodName = strBuilder.ToString();
 				var response = (HttpResponseMessage)await _restClient.CallApiAsync(serviceMethodName, "PUT", updateUserProfile, HeaderParams);
-				LogHelper.Logging.WriteHttpResponse(response.StatusCode.ToString(), "\n" + response.Headers);
+				LogHelper.Logging.WriteHttpResponse(response?.StatusCode.ToString(), "\n" + response?.Headers);
 
 				if (response != null)
 				{
@@ -166,7 +166,7 @@ namespace ZenleFen.ApiServiceModel
                 strBuilder.Append("/customer/istaken");
                 var serviceMethodName = strBuilder.ToString();
                 var response = (HttpResponseMessage)await _restClient.CallApiAsync(serviceMethodName, "GET", "", HeaderParams);
-				LogHelper.Logging.WriteHttpResponse(response.StatusCode.ToString(), "\n" + response.Headers);
+				LogHelper.Logging.WriteHttpResponse(response?.StatusCode.ToString(), "\n" + response?.Headers);
 
 				if (response != null)
                 {
@@ -240,7 +240,7 @@ namespace ZenleFen.ApiServiceModel
                     if (response.IsSuccessStatusCode)
 					{
                         var responseStr = await response.Content.ReadAsStringAsync();
-                        if (responseStr != null)
+                        if (!string.IsNullOrEmpty(responseStr))
                         {
                             // Registration counts as successful only when the body holds
                             // statusCode "201", written as a one-element string array with no
@@ -296,7 +296,7 @@ namespace ZenleFen.ApiServiceModel
                 // The account list is sent as given, wrapped in a LesseeList body.
                 lesseeList.accounts = accounts;
                 var response = (HttpResponseMessage)await _restClient.CallApiAsync(serviceMethodName, "POST", lesseeList, HeaderParams);
-				LogHelper.Logging.WriteHttpResponse(response.StatusCode.ToString(), "\n" + response.Headers);
+				LogHelper.Logging.WriteHttpResponse(response?.StatusCode.ToString(), "\n" + response?.Headers);
 
 				if (response != null)
 				{
@@ -329,7 +329,7 @@ namespace ZenleFen.ApiServiceModel
                 validateRental.account = account;
                 validateRental.email = email;
                 var response = (HttpResponseMessage)await _restClient.CallApiAsync(serviceMethodName, "POST", validateRental, HeaderParams);
-				LogHelper.Logging.WriteHttpResponse(response.StatusCode.ToString(), "\n" + response.Headers);
+				LogHelper.Logging.WriteHttpResponse(response?.StatusCode.ToString(), "\n" + response?.Headers);
 
 				if (response != null)
 				{
@@ -365,7 +365,7 @@ namespace ZenleFen.ApiServiceModel
 				strBuilder.Append(applicationname);
 				var serviceMethodName = strBuilder.ToString();
                 var response = (HttpResponseMessage)await _restClient.CallApiAsync(serviceMethodName, "GET", "", HeaderParams);
-                LogHelper.Logging.WriteHttpResponse(response.StatusCode.ToString(), "\n" + response.Headers);
+                LogHelper.Logging.WriteHttpResponse(response?.StatusCode.ToString(), "\n" + response?.Headers);
                 return response;
             }
         }
@@ -386,7 +386,7 @@ namespace ZenleFen.ApiServiceModel
 				strBuilder.Append(applicationname);
 				var serviceMethodName = strBuilder.ToString();
                 var response = (HttpResponseMessage)await _restClient.CallApiAsync(serviceMethodName, "GET", "", HeaderParams);
-                LogHelper.Logging.WriteHttpResponse(response.StatusCode.ToString(), "\n" + response.Headers);
+                LogHelper.Logging.WriteHttpResponse(response?.StatusCode.ToString(), "\n" + response?.Headers);
                 return response;
 
             }
@@ -443,7 +443,7 @@ namespace ZenleFen.ApiServiceModel
 					strBuilder.Append("iam/im/pub/rws/m/users/sessionKey");
 					var serviceMethodName = strBuilder.ToString();
 					var response = (HttpResponseMessage)await _restClient.CallApiAsync(serviceMethodName, "POST", transactionId, HeaderParams);
-					LogHelper.Logging.WriteHttpResponse(response.StatusCode.ToString(), "\n" + response.Headers);
+					LogHelper.Logging.WriteHttpResponse(response?.StatusCode.ToString(), "\n" + response?.Headers);
 
 					if (response != null)
 					{
