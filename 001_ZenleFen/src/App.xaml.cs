@@ -281,6 +281,13 @@ namespace ZenleFen
             }
             //Message center unsubscribed GeoLocationmodel activation function, unsubscribe before OnStart
             MessagingCenter.Unsubscribe<PermissionMessage>(this, PermissionMessage.Key);
+            MessagingCenter.Subscribe<PermissionMessage>(this, PermissionMessage.Key, (sender) =>
+            {
+                if (sender.askLocationPermissionsMessage == false)
+                {
+                    ViewModelLocator.Locator.SpeedMeter.StartSpeedMeter();
+                }
+            });
             // Clearing the flag on resume keeps OnStart from treating a normal resume as a restart
             // after termination.
             if (((IDictionary<string, object>)Properties).ContainsKey("Terminated"))
@@ -349,8 +356,8 @@ namespace ZenleFen
         {
             using (new LogHelper.Logging(this))
             {
-                // Only AggregateException is caught and logged. Any other exception propagates to
-                // OnStart or OnResume.
+                // Any exception is caught and logged, so none propagates to OnStart or
+                // OnResume.
                 try
                 {
                     // Check in DB for user login transaction Id.
@@ -436,7 +443,7 @@ namespace ZenleFen
                     }
                     DBdata = null;
                 }
-                catch (AggregateException ex)
+                catch (Exception ex)
                 {
                     LogHelper.Logging.WriteException(ex);
                 }
