@@ -39,7 +39,7 @@ namespace ZenleFen.Behaviors
         {
             Entry entry = sender as Entry;
 
-            string userText = entry.Text;
+            string userText = entry.Text ?? string.Empty;
 
             // Once the text is as long as the mask, MaxLength is pinned to the mask length so no
             // more characters can be typed.
@@ -49,7 +49,7 @@ namespace ZenleFen.Behaviors
 
             // Literals are inserted only when the text grows or on the first change, so deleting
             // characters does not put separators back.
-            if (args.OldTextValue == null || args.OldTextValue.Length <= args.NewTextValue.Length)
+            if (userText.Length > 0 && (args.OldTextValue == null || args.OldTextValue.Length <= userText.Length))
             {
                 for (int i = Mask.Length; i >= userText.Length; i--)
                 {
