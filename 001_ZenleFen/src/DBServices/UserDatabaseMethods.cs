@@ -120,8 +120,7 @@ namespace ZenleFen.DBServices
                 var result = ViewModelLocator.sqliteconnection.Table<UserInformation>().FirstOrDefault();
                 if (result != null)
                 {
-                    // IsExistingUser is not copied here, so the returned object always has it
-                    // false even when the stored row has it true.
+                    // Each field, IsExistingUser included, is copied by hand from the stored row.
                     return new UserInformation()
                     {
                         transactionId = Convert.ToString(result.transactionId),
@@ -147,6 +146,7 @@ namespace ZenleFen.DBServices
                         IsVehicleScanned = result.IsVehicleScanned,
                         ScannedVehicleExpiry = result.ScannedVehicleExpiry,
                         UserInfo = Convert.ToString(result.UserInfo),
+                        IsExistingUser = result.IsExistingUser,
                         Password = Convert.ToString(result.Password)
                     };
                 }
