@@ -196,12 +196,15 @@ namespace LogHelper
         /// </summary>
         private SemaphoreSlim GetSemaphore(string filename)
         {
-            if (_semaphores.ContainsKey(filename))
-                return _semaphores[filename];
+            lock (_semaphores)
+            {
+                if (_semaphores.ContainsKey(filename))
+                    return _semaphores[filename];
 
-            var semaphore = new SemaphoreSlim(1);
-            _semaphores.Add(filename, semaphore);
-            return semaphore;
+                var semaphore = new SemaphoreSlim(1);
+                _semaphores.Add(filename, semaphore);
+                return semaphore;
+            }
         }
 
         private async Task SaveLog()
