@@ -90,13 +90,13 @@ namespace LogHelper
 
         public static string LogBasePath => "Log.log";
         public static string LogFullPath => Path.Combine(LogBasePath, LogFilename + ".log");
+        public static string LogFilename { get; set; } = "default";
         /// <summary>
-        /// These initialisers read LogHelperSingleton, which creates it while LogFilename may still
-        /// be "default".
+        /// These initialisers read LogHelperSingleton, which creates it once LogFilename is
+        /// "default".
         /// </summary>
         public static bool LogHttpContent { get; set; } = LogHelperSingleton.IsLoggingEnabled;
         public static bool LogToOutputWindow { get; set; } = LogHelperSingleton.IsLoggingEnabled;
-        public static string LogFilename { get; set; } = "default";
         public static Action<string> TraceWriteLine { get; set; }
 
         public static void Write(string format, params object[] args)
@@ -188,9 +188,9 @@ namespace LogHelper
                 _line += FormatIndent(_ind);
                 if (caller != null)
                     _line += (caller.GetType().FullName + ".");
-                // The caller's arguments are formatted immediately, so braces coming from them
-                // cannot collide with the later {0} and {1}.
-                _line += method + "\t" + string.Format(format, args);
+                // The caller's arguments are formatted immediately and their braces escaped, so
+                // braces coming from them cannot collide with the later {0} and {1}.
+                _line += method + "\t" + string.Format(format, args).Replace("{", "{{").Replace("}", "}}");
                 WriteLine(FormatLogHeader() + string.Format(_line, "(->)"));
             }
         }
