@@ -15,6 +15,8 @@ namespace MailHelper
             // Null, empty or whitespace addresses are skipped, so Recipients may be empty.
             if (!string.IsNullOrWhiteSpace(to))
                 Recipients.Add(to);
+            Subject = string.Empty;
+            Message = string.Empty;
         }
 
         /// <summary>
