@@ -211,8 +211,9 @@ namespace ZenleFen.MockServices
                 {
                     // None of the six names is contained in another, so Contains picks out one
                     // row.
+                    var trimmedLocationName = locationName.Trim().ToLower();
                     var demoLocation = ViewModelLocator.sqliteconnection.Table<Locations>()
-                                                 .Where(loc => loc.LocationName.ToLower().Contains(locationName.ToLower())).FirstOrDefault();
+                                                 .Where(loc => loc.LocationName.ToLower().Contains(trimmedLocationName)).FirstOrDefault();
                     if (demoLocation != null)
                     {
                         // This is 0 when no one is logged in, which selects the rows loaded under
@@ -267,10 +268,10 @@ namespace ZenleFen.MockServices
                             // Each pass overwrites driverDetails, so the returned object is the
                             // last region's, with its location list replaced below.
                             driverDetails = GetAllGraphqlLocations(responseObj?.data?.driver);
-                            // Spaces are removed from the stored city but not from the input. For
-                            // example, "Lake City" matches "lakecity" but not "lake city".
+                            // Spaces are removed from both the stored city and the input. For
+                            // example, "Lake City" matches "lakecity" and "lake city".
                             geoLocations.AddRange(driverDetails.contract.geoLocations
-                                                               .Where(s => s.City.Trim().ToLower().Replace(" ", string.Empty) == cityName.Trim().ToLower())
+                                                               .Where(s => s.City.Trim().ToLower().Replace(" ", string.Empty) == cityName.Trim().ToLower().Replace(" ", string.Empty))
                                                                .ToList());
                         }
                         // The same location can appear in several regions' data. Grouping by
