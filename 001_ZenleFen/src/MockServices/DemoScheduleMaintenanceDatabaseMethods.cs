@@ -206,9 +206,11 @@ namespace ZenleFen.MockServices
             bool resultStatus = false;
             try
             {
-                UserVehicles userUnitNumber = ViewModelLocator.sqliteconnection.Table<UserVehicles>().Where(vehicle => vehicle.UserId == 1).FirstOrDefault();
+                // The signed-in demo user's transactionId is its UserId, as CreateAppointment is given.
+                int userid = Convert.ToInt32(ViewModelLocator.Locator.UserDatabaseMethods.GetUserInfo()?.transactionId);
+                UserVehicles userUnitNumber = ViewModelLocator.sqliteconnection.Table<UserVehicles>().Where(vehicle => vehicle.UserId == userid).FirstOrDefault();
                 UserVehicles userVehicle = new UserVehicles();
-                GraphqlResponse Result = GetVehiclesList(Convert.ToInt32("userid"));
+                GraphqlResponse Result = GetVehiclesList(userid);
                 if (Result != null)
                 {
                     //get the Unit By unitNumber
@@ -217,7 +219,7 @@ namespace ZenleFen.MockServices
                     {
                         unitResult.hasAppointment = false;
                         unitResult.unitAppointment = null;
-                        userVehicle.UserId = Convert.ToInt32("userid");
+                        userVehicle.UserId = userid;
                         userVehicle.Data = JsonConvert.SerializeObject(Result);
                         userUnitNumber = userVehicle;
                         ViewModelLocator.sqliteconnection.Update(userUnitNumber);
@@ -696,9 +698,9 @@ namespace ZenleFen.MockServices
                     //To delete the Pending Work Items
                     if (workItem != null)
                     {
-                        // FindIndex matches on id alone, so it finds the first item with that id
-                        // in list order.
-                        var index = Result.data.pendingWorkItems.FindIndex(l => l.id == workItem.id);
+                        // FindIndex matches on id and type, so it finds the first item with that id
+                        // and type in list order.
+                        var index = Result.data.pendingWorkItems.FindIndex(l => l.id == workItem.id && l.type == workItem.type);
 
                         if (index != -1)
                         {
