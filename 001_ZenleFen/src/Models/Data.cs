@@ -644,10 +644,10 @@ namespace ZenleFen.Models
 				var dayTimings = GetDayTimings(timing);
 				if (dayTimings?.Length > 0)
 				{
-					// The hours part needs a '-' between open and close. Without one, shopHours[1]
-					// throws IndexOutOfRangeException.
+					// The hours part needs a '-' between open and close. Without one, the segment
+					// is left without hours.
 					var shopHours = dayTimings[0].Split('-');
-					if (timings.Length > 0)
+					if (shopHours.Length > 1)
 					{
 						//formatted as per calendar
 						startDate = GetDate(shopHours[0]);
