@@ -187,14 +187,14 @@ namespace ZenleFen.UsedVehicles.Models.Dto
 		public string Version { get; set; }
 		/// <summary>
 		/// The JSON is parsed again on every read, so each access returns a new list and repeated
-		/// binding reads pay the parse cost each time. A null ImagesJson makes JsonConvert throw,
+		/// binding reads pay the parse cost each time. A null ImagesJson gives an empty list,
 		/// and malformed JSON throws a JsonReaderException.
 		/// </summary>
 		public List<Images> Images
 		{
 			get
 			{
-				return JsonConvert.DeserializeObject<List<Images>>(ImagesJson);
+				return ImagesJson == null ? new List<Images>() : JsonConvert.DeserializeObject<List<Images>>(ImagesJson);
 			}
 		}
 		/// <summary>
