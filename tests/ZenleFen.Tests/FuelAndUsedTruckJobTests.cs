@@ -171,13 +171,13 @@ namespace ZenleFen.Tests
 
             var trucks = AppSession.ScreenAfter(output, "tap Browse Vehicles");
             Assert.Contains("== UsedVehicleTypeDetails", trucks);
-            Assert.Contains("- 2020 International MV607 Truck | 148,900 mi | 46500", trucks);
+            Assert.Contains($"- 2020 International MV607 Truck | 148,900 mi | {46500m:C}", trucks);
             Assert.DoesNotContain("Tractor |", trucks);
             var tractors = AppSession.ScreenAfter(output, "tap auTractors");
-            Assert.Contains("- 2019 Volvo VNL 760 Tractor | 389,000 mi | 57900", tractors);
+            Assert.Contains($"- 2019 Volvo VNL 760 Tractor | 389,000 mi | {57900m:C}", tractors);
             Assert.DoesNotContain("Truck |", tractors);
             var found = AppSession.ScreenAfter(output, "enter searchEntry");
-            Assert.Contains("- 2021 Isuzu NPR HD Truck | 88,500 mi | 42900", found);
+            Assert.Contains($"- 2021 Isuzu NPR HD Truck | 88,500 mi | {42900m:C}", found);
             Assert.Single(Regex.Matches(found, @"^    - ", RegexOptions.Multiline));
             // The scanned VIN is no fleet vehicle, which the scan says before it searches the trucks for sale.
             Assert.Contains("We could not read the barcode.", AppSession.ScreenAfter(output, "tap BarcodeLayout"));

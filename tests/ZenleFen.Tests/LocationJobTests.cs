@@ -73,7 +73,7 @@ namespace ZenleFen.Tests
 
             var trucks = AppSession.ScreenAfter(output, "tap btnAction");
             Assert.Contains("== UsedVehicleTypeDetails", trucks);
-            Assert.Contains("- 2020 Kenworth T680 Tractor | 356,700 mi | 61900", trucks);
+            Assert.Contains($"- 2020 Kenworth T680 Tractor | 356,700 mi | {61900m:C}", trucks);
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using Xamarin.Forms;
 
@@ -236,12 +237,12 @@ namespace ZenleFen.UsedVehicles.Models.Dto
         /// stands. Otherwise an empty Price shows the short call text, and anything else goes
         /// through the currency format. For example, SpecialPrice " 0 " falls through to Price.
         /// </summary>
-        public string DisplayPrice => !string.IsNullOrEmpty(SpecialPrice) && SpecialPrice?.Trim() != "0" ? SpecialPrice : ((string.IsNullOrEmpty(Price)) ? ZenleFen.Resources.ResourceFile.Calltext : string.Format("{0,0:C}", Price));
+        public string DisplayPrice => !string.IsNullOrEmpty(SpecialPrice) && SpecialPrice?.Trim() != "0" ? SpecialPrice : ((string.IsNullOrEmpty(Price)) ? ZenleFen.Resources.ResourceFile.Calltext : (decimal.TryParse(Price, NumberStyles.Number, CultureInfo.InvariantCulture, out var price) ? string.Format("{0,0:C}", price) : Price));
         /// <summary>
         /// Same order as DisplayPrice, but an empty Price gives the longer call-for-pricing text
         /// that the details screen uses.
         /// </summary>
-        public string DisplayPriceForDetails => !string.IsNullOrEmpty(SpecialPrice) && SpecialPrice?.Trim() != "0" ? SpecialPrice : ((string.IsNullOrEmpty(Price)) ? ZenleFen.Resources.ResourceFile.CallForPricing : string.Format("{0,0:C}", Price));
+        public string DisplayPriceForDetails => !string.IsNullOrEmpty(SpecialPrice) && SpecialPrice?.Trim() != "0" ? SpecialPrice : ((string.IsNullOrEmpty(Price)) ? ZenleFen.Resources.ResourceFile.CallForPricing : (decimal.TryParse(Price, NumberStyles.Number, CultureInfo.InvariantCulture, out var price) ? string.Format("{0,0:C}", price) : Price));
         /// <summary>
         /// Any non-empty Reefer value, including "No", is shown as the yes text. Only null or empty
         /// shows no.
@@ -281,10 +282,10 @@ namespace ZenleFen.UsedVehicles.Models.Dto
 
         /// <summary>
         /// Parsed again from the DetailImages JSON on every read, so each caller gets a new list.
-        /// DetailImages must hold a JSON array of Images objects. A null string makes JsonConvert
-        /// throw, and malformed JSON throws a reader exception.
+        /// DetailImages must hold a JSON array of Images objects. A null string gives an empty
+        /// list, and malformed JSON throws a reader exception.
         /// </summary>
-        public List<Images> Images => JsonConvert.DeserializeObject<List<Images>>(DetailImages);
+        public List<Images> Images => DetailImages == null ? new List<Images>() : JsonConvert.DeserializeObject<List<Images>>(DetailImages);
         /// <summary>
         /// Null when Images is null, for example when DetailImages is the JSON literal "null".
         /// Entries keep their order and may include null URLs.
@@ -304,8 +305,8 @@ namespace ZenleFen.UsedVehicles.Models.Dto
         {
             get
             {
-                // Each pass appends to the collection it already holds and does not clear it
-                // first.
+                // Each pass clears the collection it already holds and then refills it.
+                _myItemsSource.Clear();
                 foreach (var Url in DisplayDetailImages)
                 {
                     // AspectFit keeps the whole photo visible. This differs from the Fill used by
