@@ -37,10 +37,11 @@ namespace ZenleFen.Utils
                     }
                     model.IsFromDriverScan = isFromDriverScan;
                     model.VerticalTextAlignment = textAlignment;
-                    scannedVehicle.HasPermission = HasPermission = true;
+                    HasPermission = true;
                     scannedVehicle = await NavigationService.Navigate<BarCodeScanViewModel, BarCodeScanModel, ScannedVehicle>(model);
                     
                     if (scannedVehicle == null) throw new NullReferenceException();
+                    scannedVehicle.HasPermission = HasPermission;
                 }
                 else
                 {
