@@ -231,13 +231,12 @@ namespace ZenleFen.ViewModels
             IsWarnUserOverLayVisible = false;
             SpeedComponentEnabled = true;
             IsPassenger = true;
-            // This is sent under ListeningSpeed.Key with a ListeningLocationSearchComponent
-            // payload. Subscribers keyed on the sender type ListeningSpeed will not receive it.
+            // This is sent under ListeningLocationSearchComponent.Key, matching the block message.
             MessagingCenter.Send(new ListeningLocationSearchComponent
             {
                 IsChanged = true,
                 Isblocked = false
-            }, ListeningSpeed.Key);
+            }, ListeningLocationSearchComponent.Key);
         }
 
         /// <summary>
@@ -261,9 +260,9 @@ namespace ZenleFen.ViewModels
             UserInformation userInfo = userDatabase.GetUserInfo();
             // Operator precedence makes this read as (transaction and pure-driver flags) OR a set
             // scan expiry. A year of 1 means ScannedVehicleExpiry still holds default(DateTime),
-            // so any real expiry date counts as a driver. If userInfo is null, the right side
-            // throws.
-            return (!string.IsNullOrEmpty(userInfo?.transactionId) && (userInfo.HasLessee == false && userInfo.IsDriver == true && App.HasSharedAccounts == false && userInfo.IsFleetManager == false && userInfo.IsOthers == false && userInfo.IsRenter == false && userInfo.IsCustomer == false) || userInfo.ScannedVehicleExpiry.Year != 1);
+            // so any real expiry date counts as a driver. If userInfo is null, the result is
+            // false.
+            return (!string.IsNullOrEmpty(userInfo?.transactionId) && (userInfo.HasLessee == false && userInfo.IsDriver == true && App.HasSharedAccounts == false && userInfo.IsFleetManager == false && userInfo.IsOthers == false && userInfo.IsRenter == false && userInfo.IsCustomer == false) || (userInfo != null && userInfo.ScannedVehicleExpiry.Year != 1));
         }
 
         /// <summary>
@@ -599,7 +598,9 @@ namespace ZenleFen.ViewModels
                             vehicleNumbers.Clear();
                             vehicleNumbers.Add(response?.data?.validateVehicle.vehicleNumber);
                             isSkip = false;
-                            return vehicleNumbers;
+                            var validated = vehicleNumbers.ToList();
+                            vehicleNumbers.Clear();
+                            return validated;
                         }
                         else
                         { 
