@@ -251,6 +251,11 @@ namespace ZenleFen.ViewModels
                             Application.Current.Properties["Entitlements"] = null;
                             NavigationService.Close(this);
                         }
+                        else
+                        {
+                            Model.ShowBusyIndicator = false;
+                            dialog.Alert(Resources.ResourceFile.InternalError, Resources.ResourceFile.AlertHeader, Resources.ResourceFile.AlertOkText);
+                        }
                     }
                     else if (response.statusCode[0] == Resources.ResourceFile.StatusCode434 || response.statusCode[0] == Resources.ResourceFile.StatusCode435)
                     {
