@@ -134,7 +134,7 @@ namespace ZenleFen.ViewModels
         public bool IsValidUserIDorEmail()
         {
             string email = Model.UserEmail;
-            Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             Match match = regex.Match(email);
             return match.Success;
         }
