@@ -13,6 +13,7 @@ using ZenleFen.Utils.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -184,6 +185,7 @@ namespace ZenleFen.ViewModels
         public void CloseImage()
         {
             Model.ShowImage = false;
+            Model.CurrentReceiptImage = null;
         }
         public void ShareReceipt()
         {
@@ -239,6 +241,7 @@ namespace ZenleFen.ViewModels
             {
 
                 Model.ShowImage = false;
+                Model.CurrentReceiptImage = null;
             }
             else
             {
@@ -349,6 +352,10 @@ namespace ZenleFen.ViewModels
                         Model.IsNoDataFound = Model.ReceiptHistoryList == null || Model.ReceiptHistoryList.Count == 0;
                         if (Model.ReceiptHistoryList?.Count <= 10)
                             Model.Listmargin = new Thickness(0, 0, 0, entryStackHeight);
+                    }
+                    else
+                    {
+                        Model.IsNoDataFound = true;
                     }
                 }
                 else
@@ -528,7 +535,7 @@ namespace ZenleFen.ViewModels
         }
         private string CreateDateRangeFilter(string fieldName, DateTime firstDate, DateTime secondDate)
         {
-            return ($"Date != null AND Convert.ToDateTime(Date).Date >= Convert.ToDateTime('{firstDate:MM/dd/yy}').Date AND Convert.ToDateTime(Date).Date <= Convert.ToDateTime('{secondDate.ToString("MM/dd/yy")}').Date");
+            return ($"Date != null AND Convert.ToDateTime(Date).Date >= Convert.ToDateTime('{firstDate.ToString("MM/dd/yy", CultureInfo.InvariantCulture)}').Date AND Convert.ToDateTime(Date).Date <= Convert.ToDateTime('{secondDate.ToString("MM/dd/yy", CultureInfo.InvariantCulture)}').Date");
         }
 
         private string createFieldSearchFilter(string fieldName)
