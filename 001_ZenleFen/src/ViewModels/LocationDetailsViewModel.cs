@@ -302,9 +302,8 @@ namespace ZenleFen.ViewModels
                 if (navigation.NavigationStack[navigation.NavigationStack.Count - 1].GetType() != typeof(UsedVehicleTypeDetails))
                 {
                     // FirstOrDefault gives null when no summary matches this location code, and
-                    // reading HasVehiclesForSale then throws. That exception is not caught in this
-                    // async void handler.
-                    if (App.UsedVehicleSalesSummary.Where(c => c.LocationCode == _coordinatesInformation.LocationCode).ToList().FirstOrDefault().HasVehiclesForSale)
+                    // that case, like an unloaded summary, goes to the browse-all confirmation.
+                    if (App.UsedVehicleSalesSummary?.Where(c => c.LocationCode == _coordinatesInformation.LocationCode).ToList().FirstOrDefault()?.HasVehiclesForSale == true)
                         await NavigationService.Navigate<UsedVehicleTypeDetailsViewModel, UsedVehicleTypeDetailsModel>(new UsedVehicleTypeDetailsModel() { SelectedUsedVehicle = vehicles });
                     else
                         dialog.Confirm(ResourceFile.USVBrowseAllInventoryConfirmation, ResourceFile.AlertHeader, ResourceFile.AlertYesText, ResourceFile.AlertNoText, OnYesAction);
