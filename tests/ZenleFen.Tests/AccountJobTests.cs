@@ -78,7 +78,7 @@ namespace ZenleFen.Tests
         public void Register_ThreeSteps_NewAccountLogsIn()
         {
             var email = NewEmail();
-            var output = app.Run(Home, Lines(Start, Register(email, "Nora#Diaz77"), Logout, Login(email, "Nora#Diaz77"), "tap nameHamburgerMenu"));
+            var output = app.Run(Home, Lines(Start, Register(email, "Nora#Diaz77"), Logout, Login(email, "Nora#Diaz77"), "wait 2000", "tap Cancel", "tap nameHamburgerMenu"));
 
             Assert.Contains("Registration Step 2 of 3", AppSession.ScreenAfter(output, "tap auDriverRole"));
             Assert.Contains("Registration Step 3 of 3", AppSession.ScreenAfter(output, "tap btnSubmit"));
@@ -133,7 +133,7 @@ namespace ZenleFen.Tests
         {
             var email = NewEmail();
             var output = app.Run(Home, Lines(Start, Register(email, "Nora#Diaz77"), "tap nameHamburgerMenu", "tap auManageProfile", "tap lblChangePassword",
-                "type txtPassword Nora#Diaz88", "type txtConfirmPassword Nora#Diaz88", "tap btnNextAndroid", Logout, Login(email, "Nora#Diaz88"), "tap nameHamburgerMenu"));
+                "type txtPassword Nora#Diaz88", "type txtConfirmPassword Nora#Diaz88", "tap btnNextAndroid", Logout, Login(email, "Nora#Diaz88"), "wait 2000", "tap Cancel", "tap nameHamburgerMenu"));
 
             Assert.Contains("== ChangePassword", AppSession.ScreenAfter(output, "tap lblChangePassword"));
             Assert.Contains("== ManageProfile", AppSession.ScreenAfter(output, "tap btnNextAndroid"));

@@ -59,6 +59,7 @@ namespace ZenleFen.ViewModels
         private readonly IDialog dialog;
         private ILocationSearchService locationSearch;
         private Action<bool> onOkAction;
+        private TaskCompletionSource<bool> validateUserCompletion;
         IMvxCommand deleteCommand;
         #endregion
         IMvxCommand registerCommand;
@@ -398,9 +399,10 @@ namespace ZenleFen.ViewModels
                                 // and a network alert is shown.
                                 if (ZenleFen.Utils.Connectivity.IsConnected)
                                 {
-                                    // ValidateUser is async void and is not awaited. The user info
-                                    // read on the next line is whatever is stored at that moment.
+                                    // ValidateUser is async void; its completion is awaited so the
+                                    // user info read below reflects the sign-in result.
                                     ValidateUser(Model.TxtEmail, Model.TxtPassword);
+                                    await validateUserCompletion.Task;
                                     var userInfo = userDatabaseMethods.GetUserInfo();
 
                                     bool scanAlertResult = false;
@@ -459,17 +461,17 @@ namespace ZenleFen.ViewModels
                                             {
                                                 // The status starts as Disabled. If
                                                 // CheckCameraPermissions already reports access, no
-                                                // request is made, the status stays Disabled, and
-                                                // the Granted check below fails.
+                                                // request is made and the check below accepts the
+                                                // existing access.
                                                 PermissionStatus requestedPermissionStatus = PermissionStatus.Disabled;
                                                 bool cameraPermission = await PermissionHelperSpeed.CheckCameraPermissions();
                                                 if (!cameraPermission)
                                                 {
                                                     requestedPermissionStatus = await CrossPermissions.Current.RequestPermissionAsync<CameraPermission>();
                                                 }
-                                                // The scanner opens only when the permission request
-                                                // in this call returned Granted.
-                                                if (requestedPermissionStatus == (PermissionStatus.Granted))
+                                                // The scanner opens when access was already present
+                                                // or the permission request in this call returned Granted.
+                                                if (cameraPermission || requestedPermissionStatus == (PermissionStatus.Granted))
                                                 {
                                                     BarCodeScanModel model = new BarCodeScanModel();
                                                     model.IsFromDriverScan = true;
@@ -545,9 +547,10 @@ namespace ZenleFen.ViewModels
                                         Model.TxtEmail = Model.TxtEmail.Replace("1", "").Trim();
                                     }
                                 }
-                                // Sign-in uses the normalised number. The call is not awaited, the
+                                // Sign-in uses the normalised number. Its completion is awaited, the
                                 // same as on the email path.
                                 ValidateUser(Model.TxtEmail, Model.TxtPassword);
+                                await validateUserCompletion.Task;
                                 var userInfo = userDatabaseMethods.GetUserInfo();
 
                                 bool scanAlertResult = false;
@@ -595,7 +598,7 @@ namespace ZenleFen.ViewModels
                                             {
                                                 requestedPermissionStatus = await CrossPermissions.Current.RequestPermissionAsync<CameraPermission>();
                                             }
-                                            if (requestedPermissionStatus == (PermissionStatus.Granted))
+                                            if (cameraPermission || requestedPermissionStatus == (PermissionStatus.Granted))
                                             {
                                                 BarCodeScanModel model = new BarCodeScanModel();
                                                 model.IsFromDriverScan = true;
@@ -649,6 +652,8 @@ namespace ZenleFen.ViewModels
         ///Validate User SignIn
         public async void ValidateUser(string email, string password)
         {
+            var completion = new TaskCompletionSource<bool>();
+            validateUserCompletion = completion;
             try
             {
                 // The gesture is disabled while the request is in flight. Every exit below,
@@ -905,6 +910,10 @@ namespace ZenleFen.ViewModels
                 Model.IsBusy = false;
                 ViewModelLocator.Locator.ExceptionHandler.ReportException(ex);
                 ViewModelLocator.Locator.ExceptionHandler.ShowAlert(ResourceFile.InternalError, ResourceFile.AlertHeader, ResourceFile.AlertOkText);
+            }
+            finally
+            {
+                completion.TrySetResult(true);
             }
         }
 
