@@ -265,7 +265,7 @@ namespace ZenleFen.ViewModels
                 UserInformation userInfo = userDatabaseMethods.GetUserInfo() ?? new UserInformation();
 
                 int currentPageIndex = ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.NavigationStack.Count - 1;
-                currentPage = ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.NavigationStack[currentPageIndex];
+                currentPage = currentPageIndex >= 0 ? ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.NavigationStack[currentPageIndex] : null;
 
                 if (((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.NavigationStack.Count == 0)
                 {
@@ -450,7 +450,7 @@ namespace ZenleFen.ViewModels
         /// <summary>
         /// Shows the login overlay.
         /// </summary>
-        void ShowLoginOverlay()
+        async void ShowLoginOverlay()
         {
             try
             {
@@ -484,7 +484,7 @@ namespace ZenleFen.ViewModels
                     else if (((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.NavigationStack.Count != 0 && ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.NavigationStack[((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.NavigationStack.Count - 1].GetType() != typeof(LocationSearch))
                     {
                         App.IsLoadLocationSearch = false;
-                        NavigationService.Navigate<LocationSearchViewModel>();
+                        await NavigationService.Navigate<LocationSearchViewModel>();
 
                         int index = ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.NavigationStack.Count - 1;
                         currentPage = ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.NavigationStack[index];
@@ -545,8 +545,10 @@ namespace ZenleFen.ViewModels
                     ((MasterDetailPage)Application.Current.MainPage).IsPresented = false;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ViewModelLocator.Locator.ExceptionHandler.ReportException(ex);
+                ViewModelLocator.Locator.ExceptionHandler.ShowAlert(ResourceFile.InternalError, ResourceFile.AlertHeader, ResourceFile.AlertOkText);
             }
             finally
             {
