@@ -42,6 +42,7 @@ namespace ZenleFen.ViewModels
         public bool IsExecutionCancelled = false;
         public bool IsCancelledBackgroundTread = false;
         private string PreviousSearchText = string.Empty;
+        private int loadGeneration;
         public bool VehicleTapped = false;
         private Dictionary<string, string> _searchFields = new Dictionary<string, string>()
         {
@@ -80,6 +81,7 @@ namespace ZenleFen.ViewModels
                     // flight from appending stale rows to the new list.
                     IsExecutionCancelled = true;
                     IsCancelledBackgroundTread = true;
+                    loadGeneration++;
                     // Clearing the pending add and delete lists on every reload means ticks made
                     // before a new search or sort are discarded.
                     Model.ScheduleServiceList?.Clear();
@@ -348,12 +350,13 @@ namespace ZenleFen.ViewModels
             {
                 for (int i = 0; i < _searchFields.Count; i++)
                 {
-                    // The first term is joined with a space and the rest with " OR ", so
-                    // "isShared==false AND a OR b OR c OR d" is what reaches the service; grouping
-                    // of the OR terms is left to how that query is read.
-                    string where = i > 0 ? " OR " : " ";
+                    // The first term opens a group and the rest are joined with " OR "; the group
+                    // is closed after the loop, so "isShared==false AND (a OR b OR c OR d)" is what
+                    // reaches the service.
+                    string where = i > 0 ? " OR " : "(";
                     queryPrefixForMyFleet += where + createFullTextSearchFilter(_searchFields.ElementAt(i).Value, Model.SearchVehicleText.Trim());
                 }
+                queryPrefixForMyFleet += ")";
             }
             else
             {
@@ -374,6 +377,7 @@ namespace ZenleFen.ViewModels
         {
             try
             {
+                int generation = loadGeneration;
                 Task<UnitInformation> t = Task.Run(async () =>
                 {
                     // An empty or missing nextpage ends the chain with a null result, which the
@@ -395,7 +399,7 @@ namespace ZenleFen.ViewModels
                                // Runs on the UI synchronization context and only when the request
                                // completed; faulted or cancelled requests are dropped without
                                // updating the busy state here.
-                               if (antecedent.Result != null && !IsCancelledBackgroundTread
+                               if (antecedent.Result != null && !IsCancelledBackgroundTread && generation == loadGeneration
                                                       && !userDatabaseMethods.CheckEnvironment())
                                {
                                    // A reload started while this page was loading means its rows
@@ -573,7 +577,7 @@ namespace ZenleFen.ViewModels
                     vehicleNumber = vehicleNumber.OrderBy(order => order.Vehicle).ToList();
 
                 if (userDatabaseMethods.CheckEnvironment() && !string.IsNullOrEmpty(Model.SearchVehicleText) && Model.SearchVehicleText.Trim().Length >= 3)
-                    vehicleNumber = vehicleNumber.Where((vehicle) => vehicle.Vehicle.Contains(Model.SearchVehicleText)).ToList();
+                    vehicleNumber = vehicleNumber.Where((vehicle) => vehicle.Vehicle != null && vehicle.Vehicle.Contains(Model.SearchVehicleText)).ToList();
                 if (userDatabaseMethods.CheckEnvironment() && !string.IsNullOrEmpty(Model.SearchVehicleText) && Model.SearchVehicleText.Trim().Length >= 3 && vehicleNumber.Count == 0)
                     dialog.Alert(ResourceFile.VehicleInformationCheckAlertMessage, ResourceFile.AlertHeader, ResourceFile.AlertOkText);
                 Model.ScheduleServiceSortList.Clear();
