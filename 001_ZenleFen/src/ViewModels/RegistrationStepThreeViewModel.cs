@@ -160,7 +160,7 @@ namespace ZenleFen.ViewModels
                 user.application = ResourceFile.ApplicationName;
                 user.givenName = !String.IsNullOrEmpty(Model.StepTwoModel.StepOneModel.FirstName) ? Model.StepTwoModel.StepOneModel.FirstName.Trim() : String.Empty;
                 user.sn = !String.IsNullOrEmpty(Model.StepTwoModel.StepOneModel.LastName) ? Model.StepTwoModel.StepOneModel.LastName.Trim() : String.Empty;
-                user.mail = !String.IsNullOrEmpty(Model.StepTwoModel.StepOneModel.EmailAddress.Trim()) ? Model.StepTwoModel.StepOneModel.EmailAddress.Trim() : String.Empty;
+                user.mail = !String.IsNullOrWhiteSpace(Model.StepTwoModel.StepOneModel.EmailAddress) ? Model.StepTwoModel.StepOneModel.EmailAddress.Trim() : String.Empty;
                 // The phone type selects which profile field gets the number: 0 is mobile, 1 is
                 // home and 2 is telephone. Any other value leaves all three unset.
                 if (Model.StepTwoModel.StepOneModel.SelectedPhoneType == 0)
@@ -249,7 +249,7 @@ namespace ZenleFen.ViewModels
                 // prefix, dash and the formatted number. Otherwise the raw entered text is
                 // matched.
                 if (Model.StepTwoModel.RentalAccountNumbers.Any(s => s.Split('-')[0] == ResourceFile.FIS_AccountPrefix))
-                    Model.StepTwoModel.RentalAccountNumbers.RemoveAt(Model.StepTwoModel.RentalAccountNumbers.IndexOf(ResourceFile.FIS_AccountPrefix + "-" + FormatLesseeNumber(Model.StepTwoModel.EnterNumber)));
+                    Model.StepTwoModel.RentalAccountNumbers.Remove(ResourceFile.FIS_AccountPrefix + "-" + FormatLesseeNumber(Model.StepTwoModel.EnterNumber));
                 else if (Model.StepTwoModel.RentalAccountNumbers.Contains(Model.StepTwoModel.EnterNumber))
                     Model.StepTwoModel.RentalAccountNumbers.RemoveAt(Model.StepTwoModel.RentalAccountNumbers.IndexOf(Model.StepTwoModel.EnterNumber));
             }   
