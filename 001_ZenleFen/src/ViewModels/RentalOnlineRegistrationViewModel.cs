@@ -37,6 +37,7 @@ namespace ZenleFen.ViewModels
         {
             OnLoginAction += LoginSucess;
             NavigationService = navigationService;
+            navigateToScheduleServiceAndViewFleet = new NavigateToScheduleServiceAndViewFleet(navigationService);
             this.manageUserService = manageUserService;
             this.userDatabaseMethods = userDatabaseMethods;
         }
