@@ -154,7 +154,7 @@ namespace ZenleFen.ViewModels
         public bool IsValidUserIDorEmail()
         {
             var value_ = Model.UserEmail;
-            var emailRegex = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            var emailRegex = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             var match = emailRegex.Match(value_);
 
             // A value that fails the e-mail pattern is tried again as a user ID made only of ASCII
