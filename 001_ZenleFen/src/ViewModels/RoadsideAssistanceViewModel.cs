@@ -121,6 +121,7 @@ namespace ZenleFen.ViewModels
             // dismissed.
             await PopupNavigation.Instance.PopAsync(true);
             UserInformation userInfo = DatabaseMethods.GetUserInfo();            
+            try
             {
                 // With no stored user, the first page in the detail stack is told to show its
                 // login overlay through a "Login" bundle; IsSchduleService records that scheduling
@@ -156,6 +157,11 @@ namespace ZenleFen.ViewModels
                     }
                 }
                 
+            }
+            catch (Exception ex)
+            {
+                ViewModelLocator.Locator.ExceptionHandler.ReportException(ex);
+                ViewModelLocator.Locator.ExceptionHandler.ShowAlert(Resources.ResourceFile.InternalError, Resources.ResourceFile.AlertHeader, Resources.ResourceFile.AlertOkText);
             }
         }
         [ExcludeFromCodeCoverage]
