@@ -255,9 +255,9 @@ namespace ZenleFen.ViewModels
                     // sets the flag back to true, can tell this call that its result no longer
                     // belongs to the current search.
                     IsExecutionCancelled = false;
-                    // Unlike the first-page request, the search text is passed here without URL
-                    // path encoding.
-                    currentVehicle = await _usedVehicle.GetVehicleTypeDetails(Model.SelectedUsedVehicleType, Model.CurrentPage, Model.PageSize, Model.SearchVehicleText);
+                    // As with the first-page request, the search text is passed URL path
+                    // encoded.
+                    currentVehicle = await _usedVehicle.GetVehicleTypeDetails(Model.SelectedUsedVehicleType, Model.CurrentPage, Model.PageSize, HttpUtility.UrlPathEncode(Model.SearchVehicleText));
                 }
 
                 if (currentVehicle != null)
