@@ -512,13 +512,14 @@ namespace ZenleFen.ViewModels
         }
 
         /// <summary>
-        /// firstLoad is set by Prepare, so the first appearance skips this fetch because
-        /// GetVehicleInformation already loads the history. Later appearances refresh it.
+        /// firstLoad is set by Prepare, so the first appearance skips this fetch when a location
+        /// number is present, because GetVehicleInformation then already loads the history.
+        /// Later appearances refresh it.
         /// </summary>
         public override async void ViewAppearing()
         {
             base.ViewAppearing();
-            if (Model.VehicleInformation.VehicleNumber != null && !firstLoad)
+            if (Model.VehicleInformation.VehicleNumber != null && (!firstLoad || Model.VehicleInformation.LocationNumber == null))
             {
                 Model.AllInspections = await InspectionService.Instance.GetInspectionHistory(Model.VehicleInformation.VehicleNumber);
                 if (Model.AllInspections?.inspections?.results != null)
@@ -595,15 +596,15 @@ namespace ZenleFen.ViewModels
                     // "123,456.00" and then "123,456".
                     Model.CurrentMileage = !String.IsNullOrEmpty(Model.VehicleInformation.CurrentMileage) ? Convert.ToInt32(Model.VehicleInformation.CurrentMileage).ToString("N").Split('.')[0] : ResourceFile.Hyphen;
 
-                    Model.LocationName = !string.IsNullOrEmpty(Model.Domicilelocation.LocationName) ? string.Join(" ", Model.Domicilelocation.LocationName.Split(' ').Select(w => w.Trim()).Where(w => w.Length > 0).Select(w => $"{w.Substring(0, 1).ToUpper()}{w.Substring(1).ToLower()}")) : string.Empty;
-                    Model.Street = !string.IsNullOrEmpty(Model.Domicilelocation.Street2) ? string.Join(" ", Model.Domicilelocation.Street2.Split(' ').Select(w => w.Trim()).Where(w => w.Length > 0).Select(w => $"{w.Substring(0, 1).ToUpper()}{w.Substring(1).ToLower()}")) : string.Empty;
-                    Model.City = !string.IsNullOrEmpty(Model.Domicilelocation.City) ? string.Join(" ", Model.Domicilelocation.City.Split(' ').Select(w => w.Trim()).Where(w => w.Length > 0).Select(w => $"{w.Substring(0, 1).ToUpper()}{w.Substring(1).ToLower()}")) : string.Empty;
+                    Model.LocationName = !string.IsNullOrEmpty(Model.Domicilelocation?.LocationName) ? string.Join(" ", Model.Domicilelocation.LocationName.Split(' ').Select(w => w.Trim()).Where(w => w.Length > 0).Select(w => $"{w.Substring(0, 1).ToUpper()}{w.Substring(1).ToLower()}")) : string.Empty;
+                    Model.Street = !string.IsNullOrEmpty(Model.Domicilelocation?.Street2) ? string.Join(" ", Model.Domicilelocation.Street2.Split(' ').Select(w => w.Trim()).Where(w => w.Length > 0).Select(w => $"{w.Substring(0, 1).ToUpper()}{w.Substring(1).ToLower()}")) : string.Empty;
+                    Model.City = !string.IsNullOrEmpty(Model.Domicilelocation?.City) ? string.Join(" ", Model.Domicilelocation.City.Split(' ').Select(w => w.Trim()).Where(w => w.Length > 0).Select(w => $"{w.Substring(0, 1).ToUpper()}{w.Substring(1).ToLower()}")) : string.Empty;
                     var sb = new StringBuilder();
                     sb.Append(Model.City);
                     sb.Append(", ");
-                    sb.Append(Model.Domicilelocation.State);
+                    sb.Append(Model.Domicilelocation?.State);
                     sb.Append("  ");
-                    sb.Append(Model.Domicilelocation.Zip);
+                    sb.Append(Model.Domicilelocation?.Zip);
                     Model.Locationaddress = sb.ToString();
                     VehicleDetailsViewFormation(Model.VehicleInformation);
                 }
