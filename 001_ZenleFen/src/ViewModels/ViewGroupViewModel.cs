@@ -379,17 +379,20 @@ namespace ZenleFen.ViewModels
         {
             try
             {
+                // The flags are lowered only when another page is actually requested. A
+                // fresh load that starts after this point raises them again and cancels
+                // the merge.
+                if (!string.IsNullOrEmpty(Convert.ToString(Model.UnitInfo?.nextpage)))
+                {
+                    IsCancelledBackgroundTread = false;
+                    IsExecutionCancelled = false;
+                }
                 Task<UnitInformation> Task1 = System.Threading.Tasks.Task.Run<UnitInformation>(async () =>
                 {
                     // Convert.ToString turns a null nextpage into an empty string, and an empty
                     // value ends the chain by returning null.
                     if (!string.IsNullOrEmpty(Convert.ToString(Model.UnitInfo?.nextpage)))
                     {
-                        // The flags are lowered only when another page is actually requested. A
-                        // fresh load that starts after this point raises them again and cancels
-                        // the merge.
-                        IsCancelledBackgroundTread = false;
-                        IsExecutionCancelled = false;
                         UserInformation userinfo = manageUserService.GetUserInfo(userDatabaseMethods);
                         // The user info here is not null-checked, unlike in GetVehicleList. A
                         // failure makes the task faulted, and the OnlyOnRanToCompletion option
