@@ -12,6 +12,7 @@ using ZenleFen.Utils;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -236,8 +237,8 @@ namespace ZenleFen.ViewModels
         {
             // Both bounds are compared on the date part only and formatted as two-digit
             // month/day/year, so the whole of the end day is included.
-            return "Date != null AND Convert.ToDateTime(Date).Date >= Convert.ToDateTime(" + "'" + firstDate.ToString("MM/dd/yy") + "')" +
-                ".Date AND Convert.ToDateTime(Date).Date <= Convert.ToDateTime(" + "'" + secondDate.ToString("MM/dd/yy") + "')" + ".Date";
+            return "Date != null AND Convert.ToDateTime(Date).Date >= Convert.ToDateTime(" + "'" + firstDate.ToString("MM/dd/yy", CultureInfo.InvariantCulture) + "')" +
+                ".Date AND Convert.ToDateTime(Date).Date <= Convert.ToDateTime(" + "'" + secondDate.ToString("MM/dd/yy", CultureInfo.InvariantCulture) + "')" + ".Date";
         }
         string createFieldSearchFilter(string fieldName)
         {
