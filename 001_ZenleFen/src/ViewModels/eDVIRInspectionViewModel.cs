@@ -140,7 +140,7 @@ namespace ZenleFen.ViewModels
                         if (Model.LastInspectionDefects != null && Model.LastInspectionDefects.FirstOrDefault(l => l.displayName == item.displayName) != null)
                         {
                             Defect defect = Model.LastInspectionDefects.FirstOrDefault(l => l.displayName == item.displayName);
-                            item.selectedComplaint = Model.FrontEngine[index].complaints.FirstOrDefault(i => i.displayName == defect.complaint.displayName);
+                            item.selectedComplaint = Model.FrontEngine[index].complaints.FirstOrDefault(i => defect.complaint != null && i.displayName == defect.complaint.displayName);
                         }
                         else
                         {
@@ -158,7 +158,7 @@ namespace ZenleFen.ViewModels
                         if (Model.LastInspectionDefects != null && Model.LastInspectionDefects.FirstOrDefault(l => l.displayName == item.displayName) != null)
                         {
                             Defect defect = Model.LastInspectionDefects.FirstOrDefault(l => l.displayName == item.displayName);
-                            item.selectedComplaint = Model.Coupling[index].complaints.FirstOrDefault(i => i.displayName == defect.complaint.displayName);
+                            item.selectedComplaint = Model.Coupling[index].complaints.FirstOrDefault(i => defect.complaint != null && i.displayName == defect.complaint.displayName);
                         }
                         else
                         {
@@ -176,7 +176,7 @@ namespace ZenleFen.ViewModels
                         if (Model.LastInspectionDefects != null && Model.LastInspectionDefects.FirstOrDefault(l => l.displayName == item.displayName) != null)
                         {
                             Defect defect = Model.LastInspectionDefects.FirstOrDefault(l => l.displayName == item.displayName);
-                            item.selectedComplaint = Model.InCab[index].complaints.FirstOrDefault(i => i.displayName == defect.complaint.displayName);
+                            item.selectedComplaint = Model.InCab[index].complaints.FirstOrDefault(i => defect.complaint != null && i.displayName == defect.complaint.displayName);
                         }
                         else
                         {
@@ -193,7 +193,7 @@ namespace ZenleFen.ViewModels
                         if (Model.LastInspectionDefects != null && Model.LastInspectionDefects.FirstOrDefault(l => l.displayName == item.displayName) != null)
                         {
                             Defect defect = Model.LastInspectionDefects.FirstOrDefault(l => l.displayName == item.displayName);
-                            item.selectedComplaint = Model.Trailer[index].complaints.FirstOrDefault(i => i.displayName == defect.complaint.displayName);
+                            item.selectedComplaint = Model.Trailer[index].complaints.FirstOrDefault(i => defect.complaint != null && i.displayName == defect.complaint.displayName);
                         }
                         else
                         {
