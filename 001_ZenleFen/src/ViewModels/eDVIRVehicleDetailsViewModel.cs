@@ -1219,7 +1219,7 @@ namespace ZenleFen.ViewModels
                     var validateVehicleResponse = new GraphqlResponse();
                     var getInspectionItemsQuery = string.Empty;
                     Model.ShowBusyIndicator = true;
-                    var userInfo = userDatabaseMethods.GetUserInfo();
+                    var userInfo = userDatabaseMethods.GetUserInfo() ?? new UserInformation();
                         var locationCode = userDatabaseMethods.IsKioskMode() ? ViewModelLocator.Locator.UserDatabaseMethods.GetKisokLocationInfo()?.locationCode : App.CheckInLocation.LocationCode;
                       // The locationCode choice here checks kiosk mode first, the opposite of
                       // GetInspectionItems.
@@ -1368,9 +1368,9 @@ namespace ZenleFen.ViewModels
                         isUpdateSuccessful = await InspectionService.Instance.DeferDefect(defectId, deferredReason, "Deferred", updatedBy);
                     }
                     
+                    Model.ShowBusyIndicator = false;
                     if (!isUpdateSuccessful)
                     {
-                        Model.ShowBusyIndicator = false;
                         dialog.Alert(Resources.ResourceFile.ShareDefectUpdateFailureMessage, Resources.ResourceFile.AlertHeader, Resources.ResourceFile.AlertOkText);
                     }
                 }
