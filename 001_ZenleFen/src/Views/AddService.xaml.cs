@@ -122,6 +122,8 @@ namespace ZenleFen.Views
             }
             catch (Exception)
             {
+                ViewModel.Model.ShowBusyIndicator = false;
+                await Application.Current.MainPage.DisplayAlert(ResourceFile.AlertHeader, ResourceFile.InternalError, ResourceFile.AlertOkText);
             }
         }
         
@@ -166,6 +168,8 @@ namespace ZenleFen.Views
             }
             catch (Exception)
             {
+                ViewModel.Model.ShowBusyIndicator = false;
+                await Application.Current.MainPage.DisplayAlert(ResourceFile.AlertHeader, ResourceFile.InternalError, ResourceFile.AlertOkText);
             }
             
         }
@@ -204,6 +208,8 @@ namespace ZenleFen.Views
             }
             catch (Exception)
             {
+                ViewModel.Model.ShowBusyIndicator = false;
+                await Application.Current.MainPage.DisplayAlert(ResourceFile.AlertHeader, ResourceFile.InternalError, ResourceFile.AlertOkText);
             }
         }
 
@@ -240,6 +246,8 @@ namespace ZenleFen.Views
             }
             catch (Exception)
             {
+                ViewModel.Model.ShowBusyIndicator = false;
+                await Application.Current.MainPage.DisplayAlert(ResourceFile.AlertHeader, ResourceFile.InternalError, ResourceFile.AlertOkText);
             }
         }
 
