@@ -10,6 +10,8 @@ namespace ZenleFen.Views
 
     public partial class BackToLoginAfterReset : MvvmCross.Forms.Views.MvxContentPage<BackToLoginViewModel>
     {
+        private TapGestureRecognizer deleteTapped;
+
         /// <summary>
         /// Page shown after a password reset or forgotten user ID request; the header title and the
         /// analytics page name follow ViewModel.Model.PasswordReset.
@@ -35,12 +37,15 @@ namespace ZenleFen.Views
             base.OnAppearing();
             ViewModel.SetNavigatePage(Navigation);
 
-            // OnAppearing runs on every appearance, so each visit adds another recognizer to both
-            // delete targets.
-            var DeleteTapped = new TapGestureRecognizer();
-            pageHeader.DeleteImageLayout.GestureRecognizers.Add(DeleteTapped);
-            pageHeader.DeleteImage.GestureRecognizers.Add(DeleteTapped);
-            DeleteTapped.Command = ViewModel.DeleteCommand;
+            // OnAppearing runs on every appearance, so the recognizer is added to both
+            // delete targets only on the first visit.
+            if (deleteTapped == null)
+            {
+                deleteTapped = new TapGestureRecognizer();
+                pageHeader.DeleteImageLayout.GestureRecognizers.Add(deleteTapped);
+                pageHeader.DeleteImage.GestureRecognizers.Add(deleteTapped);
+            }
+            deleteTapped.Command = ViewModel.DeleteCommand;
             // This header text is replaced straight away by one of the branches below, so the
             // shown title always comes from the PasswordReset flag.
             pageHeader.GetheaderDetails(ViewModel.Model.HeaderText);
