@@ -13,6 +13,8 @@ namespace ZenleFen.Views
     [MvxMasterDetailPagePresentation(MasterDetailPosition.Detail)]
     public partial class ForgotUserID : MvxContentPage<ForgotUserIDViewModel>
     {
+        private TapGestureRecognizer deleteTapped;
+        private TapGestureRecognizer BackTapped;
         /// <summary>
         /// Detail page of the master-detail layout; the header is built on the page itself, since
         /// the navigation bar is hidden.
@@ -45,15 +47,17 @@ namespace ZenleFen.Views
         {
             base.OnAppearing();
             ViewModel.SetNavigatePage(Navigation);
-            // Fresh recognizers are added every time the page appears, so repeated appearances
-            // stack more handlers on the same header images.
-            TapGestureRecognizer deleteTapped = new TapGestureRecognizer();
-            TapGestureRecognizer BackTapped = new TapGestureRecognizer();
+            // Recognizers are added to the header images the first time the page appears only.
+            if (deleteTapped == null)
+            {
+                deleteTapped = new TapGestureRecognizer();
+                BackTapped = new TapGestureRecognizer();
 
-            pageHeader.DeleteImageLayout.GestureRecognizers.Add(deleteTapped);
-            pageHeader.DeleteImage.GestureRecognizers.Add(deleteTapped);
-            pageHeader.BackArrowImageLayout.GestureRecognizers.Add(BackTapped);
-            pageHeader.BackImage.GestureRecognizers.Add(BackTapped);
+                pageHeader.DeleteImageLayout.GestureRecognizers.Add(deleteTapped);
+                pageHeader.DeleteImage.GestureRecognizers.Add(deleteTapped);
+                pageHeader.BackArrowImageLayout.GestureRecognizers.Add(BackTapped);
+                pageHeader.BackImage.GestureRecognizers.Add(BackTapped);
+            }
             deleteTapped.Command = ViewModel?.DeleteCommand;
             BackTapped.Command = ViewModel?.BackButtonCommand;
             // Unlike the text handler, this throws if Model is null.
