@@ -109,9 +109,9 @@ namespace ZenleFen.Views
             // is fetched in the background while the busy indicator shows.
             FuelReceiptHistoryListView.ItemAppearing += async (sender, e) =>
              {
-                 // With a null Model, Receipts or results the comparison is false, so the code
-                 // below runs; only an empty list returns early.
-                 if (ViewModel.Model?.Receipts?.results?.Count == 0)
+                 // With a null Model, Receipts or results, or an empty list, there is nothing
+                 // to page, so the handler returns early.
+                 if ((ViewModel.Model?.Receipts?.results?.Count ?? 0) == 0)
                      return;
                  int count = ViewModel.Model.Receipts.results.Count;
                  var lastelement = ViewModel.Model.Receipts.results[count - 1].receiptID;
