@@ -44,7 +44,7 @@ namespace ZenleFen.Views
                 if (Device.RuntimePlatform == Device.Android)
                 {
                     AbsoluteLayout.SetLayoutBounds(xamlPlayer, new Rectangle(0.5, 0.5, 1, 0.5));
-                    AbsoluteLayout.SetLayoutFlags(xamlPlayer, AbsoluteLayoutFlags.SizeProportional);
+                    AbsoluteLayout.SetLayoutFlags(xamlPlayer, AbsoluteLayoutFlags.All);
                 }
                 isFullScreen = false;
             }
