@@ -43,6 +43,8 @@ namespace ZenleFen.Views
         [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private ActivityIndicator activityIndicator;
 
+        private bool gestureRecognizersAdded;
+
         public ResetPassword()
         {
             InitializeComponent();
@@ -69,14 +71,18 @@ namespace ZenleFen.Views
         {
             base.OnAppearing();
             ViewModel.SetNavigatePage(Navigation);
-            var tapGestureRecognizer = new TapGestureRecognizer();
-            var backTapGestureRecognizer = new TapGestureRecognizer();
-            pageHeader.DeleteImageLayout.GestureRecognizers.Add(tapGestureRecognizer);
-            pageHeader.DeleteImage.GestureRecognizers.Add(tapGestureRecognizer);
-            pageHeader.BackArrowImageLayout.GestureRecognizers.Add(backTapGestureRecognizer);
-            pageHeader.BackImage.GestureRecognizers.Add(backTapGestureRecognizer);
-            tapGestureRecognizer.Command = ViewModel.DeleteCommand;
-            backTapGestureRecognizer.Command = ViewModel.BackButtonCommand;
+            if (!gestureRecognizersAdded)
+            {
+                gestureRecognizersAdded = true;
+                var tapGestureRecognizer = new TapGestureRecognizer();
+                var backTapGestureRecognizer = new TapGestureRecognizer();
+                pageHeader.DeleteImageLayout.GestureRecognizers.Add(tapGestureRecognizer);
+                pageHeader.DeleteImage.GestureRecognizers.Add(tapGestureRecognizer);
+                pageHeader.BackArrowImageLayout.GestureRecognizers.Add(backTapGestureRecognizer);
+                pageHeader.BackImage.GestureRecognizers.Add(backTapGestureRecognizer);
+                tapGestureRecognizer.Command = ViewModel.DeleteCommand;
+                backTapGestureRecognizer.Command = ViewModel.BackButtonCommand;
+            }
             entryUserEmail.BorderColors = ViewModel.Model.EntryBorderColor;
         }
 
