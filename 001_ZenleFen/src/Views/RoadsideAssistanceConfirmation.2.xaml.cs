@@ -18,5 +18,14 @@ namespace ZenleFen.Views
             this.pageheader.BindingContext = this.ViewModel;
             this.LocationMap.BindingContext = this.ViewModel;
         }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (this.pageheader != null)
+                this.pageheader.BindingContext = this.BindingContext;
+            if (this.LocationMap != null)
+                this.LocationMap.BindingContext = this.BindingContext;
+        }
     }
 }
