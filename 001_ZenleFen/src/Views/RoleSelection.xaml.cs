@@ -68,6 +68,10 @@ namespace ZenleFen.Views
         [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private BoxView btnNextAndroid;
 
+        private TapGestureRecognizer tapGestureRecognizer;
+
+        private bool accountNumbersDisplayed;
+
         [ExcludeFromCodeCoverage]
         public RoleSelection()
         {
@@ -98,7 +102,7 @@ namespace ZenleFen.Views
                         foreach (string lesseeNumber in userEntitlements.Lessee_NR)
                         {
                             var formatLesseeNumber = ViewModel.FormatLesseeNumber(lesseeNumber);
-                            if (userEntitlements.lessee.Contains(formatLesseeNumber))
+                            if (userEntitlements.lessee != null && userEntitlements.lessee.Contains(formatLesseeNumber))
                                 userEntitlements.lessee.RemoveAt(userEntitlements.lessee.IndexOf(formatLesseeNumber));
                             ViewModel.Model.RentalAccountNumbers.Add(ResourceFile.FIS_AccountPrefix + "-" + formatLesseeNumber);
                             AddLesseeNumbers(lesseeNumber);
@@ -164,9 +168,12 @@ namespace ZenleFen.Views
         {
             base.OnAppearing();
             ViewModel.SetNavigatePage(Navigation);
-            var tapGestureRecognizer = new TapGestureRecognizer();
-            pageHeader.DeleteImageLayout.GestureRecognizers.Add(tapGestureRecognizer);
-            pageHeader.DeleteImage.GestureRecognizers.Add(tapGestureRecognizer);
+            if (tapGestureRecognizer == null)
+            {
+                tapGestureRecognizer = new TapGestureRecognizer();
+                pageHeader.DeleteImageLayout.GestureRecognizers.Add(tapGestureRecognizer);
+                pageHeader.DeleteImage.GestureRecognizers.Add(tapGestureRecognizer);
+            }
             tapGestureRecognizer.Command = ViewModel.DeleteCommand;
             ViewModel.Model.FleetCheckImage = ViewModel.Model.OtherCheckImage = ViewModel.Model.RentalCheckImage = ViewModel.Model.DriverCheckImage = "CheckboxUnselected.png";
             if (ViewModel.IsQuestionVisible())
@@ -175,8 +182,13 @@ namespace ZenleFen.Views
                 ViewModel.Model.OtherBackgroundColor = Color.FromHex("#E8E8E8");
                 ViewModel.Model.OtherCheckImage = "CheckboxSelected.png";
             }
-            else
+            else if (!accountNumbersDisplayed)
+            {
+                accountNumbersDisplayed = true;
                 DisplayLesseesOrAccountNumber(ViewModel.Model.UserProfileResponse.Result.entitlements);
+            }
+            else
+                ViewModel.AddUserRoles(ViewModel.Model.UserProfileResponse.Result.entitlements);
 
             ViewModel.SetTextColor();
             header.MvxNavigationService = ViewModel.NavigationService;
