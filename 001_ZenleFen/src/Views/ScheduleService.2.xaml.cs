@@ -111,6 +111,14 @@ namespace ZenleFen.Views
                                 ViewModel.Model.ShowBusyIndicator = false;
                             });
                         }
+                        else
+                        {
+                            ViewModel.Model.ShowBusyIndicator = false;
+                        }
+                    }
+                    else
+                    {
+                        ViewModel.Model.ShowBusyIndicator = false;
                     }
                     // Slides the row held in previousSender back to its closed position.
                     ScheduleService_OnSwipeRight(previousSender, e);
@@ -241,6 +249,11 @@ namespace ZenleFen.Views
                 ViewModelLocator.AnalyticsService.TrackEventInformation("Fleet", "Fleet_Vehicle_Initiate", "Vehicle_Initiate_FromFleet");
                 // The row is closed only after the selection handling completes.
                 if (vehicleInformation != null) await ViewModel.ScheduleServiceListViewItemSelected(vehicleInformation);
+                else
+                {
+                    ViewModel.VehicleTapped = false;
+                    ViewModel.Model.ShowBusyIndicator = false;
+                }
                 ScheduleService_OnSwipeRight(previousSender, e);
             }
             else
