@@ -442,7 +442,7 @@ namespace ZenleFen.Views
                                 }
                             }
                             else
-                                entitlement.RG_FIS_Account.Clear();
+                                entitlement.RG_FIS_Account?.Clear();
 
                             ViewModel.IsAnyOtherCheckBoxChecked();
                         }
