@@ -6,6 +6,7 @@ using ZenleFen.Utils;
 using ZenleFen.ViewModels;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using XamForms.Controls;
 using Xamarin.Forms;
@@ -296,15 +297,15 @@ namespace ZenleFen.Views.eDVIR
                 // dateTime is the field set by the last tapped date; if no date was tapped it is
                 // still default(DateTime), which still formats to a non-blank string, so only a
                 // blank SelectedTime sends this to the reset branch.
-                ViewModel.Model.SelectedDate = dateTime.ToString("MM/dd/yyyy");
+                ViewModel.Model.SelectedDate = dateTime.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                 ViewModel.Model.SelectedTime = selectedTime;
                 if (!string.IsNullOrWhiteSpace(ViewModel.Model.SelectedDate) && !string.IsNullOrWhiteSpace(ViewModel.Model.SelectedTime))
                 {
                     ViewModel.Model.IsPickupDateSelected = true;
                     // Joins date and time, for example "06/14/2024" and "9:00AM", and parses them
-                    // with the current culture; a string that does not parse throws and is caught
+                    // with the invariant culture; a string that does not parse throws and is caught
                     // below as an internal error.
-                    ViewModel.Model.PickupDate = Convert.ToDateTime(ViewModel.Model.SelectedDate + " " + ViewModel.Model.SelectedTime);
+                    ViewModel.Model.PickupDate = Convert.ToDateTime(ViewModel.Model.SelectedDate + " " + ViewModel.Model.SelectedTime, CultureInfo.InvariantCulture);
                     ViewModel.Model.IsDriverWaitingAnswered = true;
                     ViewModel.Model.NoDriverWaitingButtonSelected = "RadioSelected.png";
                     ViewModel.Model.YesDriverWaitingButtonSelected = "RadioUnselected.png";
