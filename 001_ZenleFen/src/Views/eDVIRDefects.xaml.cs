@@ -708,7 +708,8 @@ namespace ZenleFen.Views
                     if (sender is LongPressGestureView)
                     {
                         var parent = ((StackLayout)sender).Parent.Parent.Parent;
-                        if (parent != null && parent is Grid)
+                        var defect = (parent.BindingContext as Defect);
+                        if (parent != null && parent is Grid && defect != null && defect.IsDeferAllowed)
                         {
                             var parentGrid = (Grid)parent;
                             parentGrid.Children[0].TranslateTo(-(BaseContentPage.screenWidth - 50), 0, 150, Easing.SinOut);
