@@ -269,9 +269,9 @@ namespace ZenleFen.Views
             viewModel.ShowBackWithNightVisibilitySelected = false;
             viewModel.ShowTrailerHookSelected = false;
             viewModel.ShowReviewBolSelected = false;
-            // Complaints must hold at least one entry, or this index throws. The first entry is
-            // assigned through the page field, which is the view model captured in OnAppearing.
-            this.viewModel.SelectedComplaint = viewModel.Complaints[0];
+            // The first entry, or null when Complaints is empty, is assigned through the page
+            // field, which is the view model captured in OnAppearing.
+            this.viewModel.SelectedComplaint = viewModel.Complaints.FirstOrDefault();
 
             // When there are no inspection reasons, the complaint list is replaced with an empty
             // one. This happens after the first entry has already been selected above.
@@ -491,10 +491,10 @@ namespace ZenleFen.Views
                                 SignGuardTemperature.TextColor = Color.Black;
                         }
                     }
-                    else
+                    else if (SignGuardTemperature.Text != "-")
                     {
-                        // Text with no digits is cleared and marked red. Clearing it raises this
-                        // handler again, and the empty-text check then skips it.
+                        // Text with no digits, other than a lone minus sign, is cleared and marked
+                        // red. Clearing it raises this handler again, and the empty-text check then skips it.
                         SignGuardTemperature.Text = string.Empty;
                         SignGuardTemperature.TextColor = Color.Red;
                     }
