@@ -7,6 +7,7 @@ using ZenleFen.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Net;
 using System.Net.Http;
 using System.Threading;
@@ -291,7 +292,7 @@ namespace ZenleFen.ZalvoLix
                         {
                             locationNumber = locationNumber,
                             unitNumber = unitNumber,
-                            startDate = startDate.ToString()
+                            startDate = startDate.ToString(CultureInfo.GetCultureInfo("en-US"))
                         }
                     }
                 };
@@ -362,7 +363,7 @@ namespace ZenleFen.ZalvoLix
                     {
                         locationNumber = locationNumber,
                         unitNumber = unitNumber,
-                        startDate = startDate.ToString(),
+                        startDate = startDate.ToString(CultureInfo.GetCultureInfo("en-US")),
                         appointmentId = appointmentId
                     }
                 }
