@@ -94,9 +94,10 @@ namespace ZenleFen.ZalvoLix
                 }
                 catch (Exception ex)
                 {
-                    // Failures are logged and not rethrown, so the caller gets the field's value,
-                    // which may still be the response from an earlier call.
+                    // Failures are logged and not rethrown, and the stored response is cleared,
+                    // so the caller gets null.
                     Logging.WriteException(ex);
+                    loginResponse = null;
                 }
 
                 return loginResponse;
