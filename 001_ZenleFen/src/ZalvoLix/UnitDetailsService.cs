@@ -436,10 +436,10 @@ namespace ZenleFen.ZalvoLix
                         vehicleInformation.CurrentMileage = result.unitSummary.odometer;
                         vehicleInformation.CustomerUnitNumber = result.unitSummary.customerUnitNumber;
 
-                        // PrepareVehiclesData reads unitDetail without a null check. A result with
-                        // no unit detail throws there, and the loop's catch leaves that vehicle
-                        // out.
-                        vehicleInformation.vehicleDetailsData = PrepareVehiclesData(result);
+                        // PrepareVehiclesData reads unitDetail without a null check, so a result
+                        // with no unit detail gets only the service dates from the summary.
+                        vehicleInformation.vehicleDetailsData = result.unitDetail != null ? PrepareVehiclesData(result) :
+                            new VehicleDetailsData { LastServiceDate = result.unitSummary.pMLastDate, NextServiceDate = result.unitSummary.pMNextDate };
 
 
                         // If both year and make are empty the text is " - ". Otherwise it is "year
