@@ -58,8 +58,8 @@ namespace ZenleFen.ZalvoLix
             {
                 try
                 {
-                    // The field keeps the last response, so after an exception the caller gets the
-                    // previous validation result, or the initial empty object.
+                    // The field keeps the last response; after an exception it is reset, so the caller
+                    // gets an empty object.
                     lesseeValidationResponse = await ApiService.Instance.UserService.ValidateLesseeUsingPostAsync(accounts);
                     Logging.WriteHttpResponse(lesseeValidationResponse.statusCode + " " + lesseeValidationResponse.status, string.Empty);
                 }
@@ -67,6 +67,7 @@ namespace ZenleFen.ZalvoLix
                 {
                     LogHelper.Logging.WriteException(ex);
                     LogHelper.Logging.WriteException(ex);
+                    lesseeValidationResponse = new LesseeValidationResponse();
                 }
 
                 return lesseeValidationResponse;
@@ -86,7 +87,7 @@ namespace ZenleFen.ZalvoLix
             {
                 try
                 {
-                    // As with lessee validation, the previous stored response is returned when
+                    // As with lessee validation, an empty response is returned when
                     // this call throws.
                     rentalValidationResponse = await ApiService.Instance.UserService.ValidateRentalUsingPostAsync(account, email);
                     Logging.WriteHttpResponse(rentalValidationResponse.statusCode + " " + rentalValidationResponse.status, string.Empty);
@@ -94,6 +95,7 @@ namespace ZenleFen.ZalvoLix
                 catch (Exception ex)
                 {
                     LogHelper.Logging.WriteException(ex);
+                    rentalValidationResponse = new RentalValidateResponse();
                 }
 
                 return rentalValidationResponse;
