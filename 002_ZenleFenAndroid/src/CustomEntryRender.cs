@@ -178,7 +178,7 @@ namespace ZenleFen.Android
                 {
                     Control.TransformationMethod = PasswordTransformationMethod.Instance;
                 }
-                else
+                else if (!customentry.IsPassword)
                 {
                     Control.TransformationMethod = HideReturnsTransformationMethod.Instance;
                 }
