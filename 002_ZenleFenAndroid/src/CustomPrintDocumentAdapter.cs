@@ -61,11 +61,13 @@ namespace ZenleFen.Android
             catch (Java.IO.FileNotFoundException )
             {
                 //Catch exception
+                callback.OnWriteFailed("File not found");
                 return;
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
                 //Catch exception
+                callback.OnWriteFailed(ex.Message);
                 return;
             }
             finally
