@@ -115,11 +115,13 @@ namespace ZenleFen.Android
         /// <summary>
         /// Builds a Firebase event name from the Google Analytics fields. For example, category
         /// "Location", action "Search", label "Go" gives "Location_Search_Go". Most branches call
-        /// methods on eventAction or eventLabel, so those branches throw if the value is null.
+        /// methods on eventLabel, so those branches throw if it is null; a null eventAction is
+        /// treated as empty.
         /// </summary>
         public void TrackFireBaseEvents(string eventCategory, string eventAction, string eventLabel)
         {
             string eventName = string.Empty;
+            eventAction = eventAction ?? string.Empty;
             // A null category falls to default and uses the label as the event name.
             switch (eventCategory)
             {
