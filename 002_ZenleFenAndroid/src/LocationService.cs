@@ -97,8 +97,8 @@ namespace ZenleFen.Android
 
         public void OnLocationChanged(Location location)
         {
-            // Fixes that arrive while GPS is switched off are dropped. The event is raised with no
-            // subscriber check, so it throws if nothing is subscribed.
+            // Fixes that arrive while GPS is switched off are dropped. The event is raised only
+            // when something is subscribed.
             if (locationManager.IsProviderEnabled(LocationManager.GpsProvider))
             {
                 if (location != null)
@@ -106,7 +106,7 @@ namespace ZenleFen.Android
                     LocationEventArgs eventArgs = new LocationEventArgs();
                     eventArgs.latitude = location.Latitude;
                     eventArgs.longitude = location.Longitude;
-                    locationObtained(this, eventArgs);
+                    locationObtained?.Invoke(this, eventArgs);
                 }
             }
         }
