@@ -202,10 +202,17 @@ namespace ZenleFen.Android.Renderers
                 if (m_AlrarelMap != null)
                 {
                     // The blue-dot layer is enabled only when no permission request is pending; a
-                    // missing permission surfaces as the SecurityException caught below.
+                    // missing permission surfaces as the SecurityException caught here.
                     if (!Constants.askLocationPermissions)
                     {
-                        NativeMap.MyLocationEnabled = m_AlrarelMap.IsShowingUser;
+                        try
+                        {
+                            NativeMap.MyLocationEnabled = m_AlrarelMap.IsShowingUser;
+                        }
+                        catch (Java.Lang.SecurityException ex)
+                        {
+                            var msg = ex.Message;
+                        }
                     }
 
                     // Setup listeners, data etc...
@@ -394,8 +401,8 @@ namespace ZenleFen.Android.Renderers
             // Raises the popup anchor by 0.34 of the icon height above the default anchor so that
             // the popup sits above the taller badge icon.
             markerOptions.InfoWindowAnchor(markerOptions.AnchorU, markerOptions.AnchorV - 0.34f);
-            this.NativeMap.AddMarker(markerOptions);
-            pin.MapIcon = markerOptions;
+            var marker = this.NativeMap.AddMarker(markerOptions);
+            pin.MapIcon = marker;
 
         }
         public void ClearIcons()
@@ -454,7 +461,7 @@ namespace ZenleFen.Android.Renderers
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    // Each added location gets a native marker; AddIcon stores the MarkerOptions
+                    // Each added location gets a native marker; AddIcon stores the Marker
                     // in MapIcon.
                     foreach (LocationSearchModel newItems in e.NewItems)
                     {
@@ -464,9 +471,8 @@ namespace ZenleFen.Android.Renderers
                 case NotifyCollectionChangedAction.Remove:
                     foreach (LocationSearchModel oldItems in e.OldItems)
                     {
-                        // RemoveIcon casts MapIcon to Marker. AddIcon stores MarkerOptions there,
-                        // not the Marker that AddMarker returns, so the cast result depends on
-                        // what else assigns MapIcon.
+                        // RemoveIcon casts MapIcon to Marker. AddIcon stores the Marker that
+                        // AddMarker returns there.
                         RemoveIcon(oldItems);
                     }
                     break;
@@ -474,10 +480,14 @@ namespace ZenleFen.Android.Renderers
                 // Clear (the view model's ClearAllAlrarelPins) resets the list: its markers go too.
                 case NotifyCollectionChangedAction.Reset:
                     // A Replace marks the next camera change as coming from a pin reset, so it is
-                    // not treated as a user move. All markers are cleared here and none are
-                    // re-added in this branch.
+                    // not treated as a user move. All markers are cleared here and rebuilt from
+                    // the current list.
                     isRestPins = true;
                     ClearIcons();
+                    foreach (LocationSearchModel location in m_AlrarelMap.MapPageModel)
+                    {
+                        AddIcon(location);
+                    }
                     break;
             }
 
