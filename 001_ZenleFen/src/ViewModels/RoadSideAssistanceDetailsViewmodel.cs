@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross.Commands;
@@ -941,7 +942,7 @@ namespace ZenleFen.ViewModels
                                     EscapeQueryValue(Model.SearchVehicleText?.Trim().ToUpper()))
                                 .Replace("{1}", ViewModelLocator.Locator.UserDatabaseMethods.GetKisokLocationInfo()?.locationCode)
                                 .Replace("{2}",
-                                    DateTime.Now.ToString("MM/dd/yyyy hh:mm tt"))
+                                    DateTime.Now.ToString("MM/dd/yyyy hh:mm tt", CultureInfo.GetCultureInfo("en-US")))
                         );
                     }
                     else if (Model.SearchVehicleText?.Trim().Length == 17)
@@ -952,7 +953,7 @@ namespace ZenleFen.ViewModels
                                     EscapeQueryValue(Model.SearchVehicleText?.Trim().ToUpper()))
                                 .Replace("{1}", ViewModelLocator.Locator.UserDatabaseMethods.GetKisokLocationInfo()?.locationCode)
                                 .Replace("{2}",
-                                    DateTime.Now.ToString("MM/dd/yyyy hh:mm tt"))
+                                    DateTime.Now.ToString("MM/dd/yyyy hh:mm tt", CultureInfo.GetCultureInfo("en-US")))
                         );
                     }
                     validateVehicleResponse = await ApiServiceModel.ApiVehicleInfoService.Instance.ValidateVehicleDataPostAsync(graphQlQuery);

@@ -347,7 +347,7 @@ namespace ZenleFen.ViewModels
                     trailerNumber = trailerNumber,
                     comments = Model.AdditionalNotes,
                     needAccessToVehicle = isAccessNeeded,
-                    pickupDate = Model.PickupDate != null ? Model.PickupDate.ToString() : "",
+                    pickupDate = Model.PickupDate != null ? Model.PickupDate.Value.ToString(CultureInfo.GetCultureInfo("en-US")) : "",
                     checkin = App.CheckInLocation.ShouldCheckin,
                     driverWillWait = Model.IsDriverWaiting,
                     pMTaskIds = pmTasks,

@@ -4,6 +4,7 @@ using ZenleFen.Utils;
 using ZenleFen.ViewModels;
 using SegmentedControl.FormsPlugin.Abstractions;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -371,7 +372,7 @@ namespace ZenleFen.Views
         void SelectDatePicker_DateSelected(object sender, Xamarin.Forms.DateChangedEventArgs e)
         {
             if (ViewModel != null)
-                ViewModel.Model.ReceiptDate = e.NewDate.ToString("MM/dd/yyyy");
+                ViewModel.Model.ReceiptDate = e.NewDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             SelectDatePicker.Date = e.NewDate;
 
             // Compares against today's date. Any date other than today is recorded as a prompted
