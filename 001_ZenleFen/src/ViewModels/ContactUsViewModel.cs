@@ -67,6 +67,7 @@ namespace ZenleFen.ViewModels
         public ContactUsViewModel(IDialog dialog, IContactUsService contactService, IMvxLogProvider logProvider, IMvxNavigationService navigationService) : base(logProvider, navigationService)
         {
             NavigationService = navigationService;
+            navigateToScheduleServiceAndViewFleet = new NavigateToScheduleServiceAndViewFleet(navigationService);
             this.dialog = dialog;
             _contactService = contactService;
 

@@ -48,6 +48,7 @@ namespace ZenleFen.ViewModels
             _usedVehicle = usedVehicle;
             this.dialog = dialog;
             NavigationService = navigationService;
+            navigateToScheduleServiceAndViewFleet = new NavigateToScheduleServiceAndViewFleet(navigationService);
         }
         public IMvxCommand DeleteCommand
         {
