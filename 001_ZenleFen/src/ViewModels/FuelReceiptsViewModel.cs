@@ -753,16 +753,19 @@ namespace ZenleFen.ViewModels
         {
             try
             {
+                // Both flags are cleared before the fetch starts, so a reload that sets them
+                // while the request is pending makes the continuation discard the result.
+                if (!string.IsNullOrEmpty(Convert.ToString(Model.Receipts?.next)))
+                {
+                    IsCancelledBackgroundTread = false;
+                    IsExecutionCancelled = false;
+                }
                 var data = Task.Run(async () =>
                 {
                     // The request is rebuilt with the same page-1 query rather than using
                     // Receipts.next, which is only tested for presence.
                     if (!string.IsNullOrEmpty(Convert.ToString(Model.Receipts?.next)))
                     {
-                        // Both flags are cleared before the fetch, so a reload that sets them
-                        // while the request is pending makes the continuation discard the result.
-                        IsCancelledBackgroundTread = false;
-                        IsExecutionCancelled = false;
                         var userInfo = userDatabaseMethods.GetUserInfo();
                         var Guid = userInfo?.Guid?.Replace("-", string.Empty).ToUpper() ?? GetMacAddress().Replace("-", string.Empty);
                         var requestData = APISettings.Instance.CreateGraphQLRequest(GraphQLRequestType.FuelReceipts, ResourceFile.FuelReceiptQuery.Replace("{0}", Guid), GetHistoryPageQuery(), getReceiptHistory: true);
