@@ -64,10 +64,9 @@ namespace ZenleFen.Views
             listViewStack.Margin = new Thickness(0, entryStackHeight, 0, 0);
             FuelReceiptsListView.ItemAppearing += async (object sender, ItemVisibilityEventArgs e) =>
             {
-                // The null-conditional chain yields null, not 0, when any link is null, so this
-                // guard only stops an empty list; a null list falls through and fails on the next
-                // line.
-                if (ViewModel.Model?.UnitInfo?.vehicleinfo?.Count == 0) return;
+                // With a null Model, UnitInfo or vehicleinfo, or an empty list, there is nothing
+                // to page, so the handler returns early.
+                if ((ViewModel.Model?.UnitInfo?.vehicleinfo?.Count ?? 0) == 0) return;
                 int count = ViewModel.Model.UnitInfo.vehicleinfo.Count;
                 // Reaching the last loaded vehicle triggers loading of the next batch; matching is
                 // by VehicleNumber, so an earlier item sharing that number would also trigger a

@@ -90,9 +90,9 @@ namespace ZenleFen.Views
 			ViewModelLocator.AnalyticsService.TrackPageInformation("My Vehicles");
 			ScheduleServiceListView.ItemAppearing += async (sender, e) =>
 			{
-				// When vehicleinfo is null the comparison is false, not true, so execution
-				// continues and the Count read below can throw; only an empty list returns early.
-				if (ViewModel.Model?.UnitInfo?.vehicleinfo?.Count == 0) return;
+				// With a null Model, UnitInfo or vehicleinfo, or an empty list, there is nothing
+				// to page, so the handler returns early.
+				if ((ViewModel.Model?.UnitInfo?.vehicleinfo?.Count ?? 0) == 0) return;
 				var count = ViewModel.Model.UnitInfo.vehicleinfo.Count;
 				// Reaching the last loaded row triggers loading of the next batch.
 				if (((VehicleInformation)e.Item).VehicleNumber == ViewModel.Model.UnitInfo.vehicleinfo[count - 1].VehicleNumber)

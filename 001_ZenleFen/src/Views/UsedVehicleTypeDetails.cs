@@ -31,7 +31,7 @@ namespace ZenleFen.Views
             // overlay until it completes.
             uvsListView.ItemAppearing += async (sender, e) =>
             {
-                if (ViewModel.Model?.CurrentVehicleTypeResponse?.UsedVehicleSalesTypeDetails?.Count == 0) return;
+                if ((ViewModel.Model?.CurrentVehicleTypeResponse?.UsedVehicleSalesTypeDetails?.Count ?? 0) == 0) return;
                 var vehicleCount = ViewModel.Model.CurrentVehicleTypeResponse.UsedVehicleSalesTypeDetails.Count;
                 // A row counts as the last one when its VehicleNumber matches that of the final
                 // item in the current list.
