@@ -33,6 +33,8 @@ namespace ZenleFen.Views
 
 				if (vehicleInformation != null)
 					await ViewModel.ManageFleetListViewItemSelected(vehicleInformation);
+				else
+					ViewModel.VehicleTapped = false;
 				// Always runs after a connected tap, even when no vehicle was found, so the
 				// previously swiped row slides back.
 				ScheduleService_OnSwipeRight(previousSender, e);
