@@ -83,6 +83,8 @@ namespace ZenleFen.Tests
             Assert.Contains("Registration Step 2 of 3", AppSession.ScreenAfter(output, "tap auDriverRole"));
             Assert.Contains("Registration Step 3 of 3", AppSession.ScreenAfter(output, "tap btnSubmit"));
             Assert.Contains("Congratulations!", output);
+            // A driver with no lessee who logs in is offered the vehicle scan, once the login has stored the profile.
+            Assert.Contains("Button: Scan Now", AppSession.ScreenAfter(output, "wait 2000"));
             var menu = AppSession.ScreenAfter(output, "tap nameHamburgerMenu");
             Assert.Contains("auManageProfile: My Profile", menu);
             Assert.Contains("auLoginOrLogout: Logout", menu);
@@ -97,6 +99,17 @@ namespace ZenleFen.Tests
             Assert.Contains("== BackToLoginAfterReset", page);
             Assert.Contains("headerLabel: Reset Password", page);
             Assert.Contains("lblUserEmail: 3055550101", page);
+        }
+
+        // The seeded accounts' addresses end in .test: a four-letter top-level domain is a valid user ID on both pages.
+        [Fact]
+        public void ResetPasswordAndForgotUserId_FourLetterTopLevelDomain_ShowBackToLogin()
+        {
+            var reset = app.Run(Home, Lines(Start, "tap nameHamburgerMenu", "tap auLoginOrLogout", "tap auForgotPassword", "type entryUserEmail driver@zenlefen.test", "tap btnSubmitIOS"));
+            var reminder = app.Run(Home, Lines(Start, "tap nameHamburgerMenu", "tap auLoginOrLogout", "tap auForgotUserID", "type entryUserEmail driver@zenlefen.test", "tap btnSubmit"));
+
+            Assert.Contains("== BackToLoginAfterReset", AppSession.ScreenAfter(reset, "tap btnSubmitIOS"));
+            Assert.Contains("== BackToLoginAfterReset", AppSession.ScreenAfter(reminder, "tap btnSubmit"));
         }
 
         [Fact]

@@ -142,6 +142,7 @@ namespace ZenleFen.Tests
             var after = AppSession.ScreenAfter(output, "tap GetDatesButton");
             Assert.Contains($"Label#labelDate: {ReceiptDay.AddDays(1):MM/dd/yy} - {DateTime.Today:MM/dd/yy}", after);
             Assert.DoesNotContain("- 101001", after);
+            Assert.Contains("Label#NoDataLabel", after);
         }
 
         [Fact]
