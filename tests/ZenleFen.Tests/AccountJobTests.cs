@@ -10,7 +10,7 @@ using ZXing.Common;
 
 namespace ZenleFen.Tests
 {
-    /// <summary>The account and access jobs (jobs.md §1.A, jobs 1-11), run from the start on the Android host.</summary>
+    /// <summary>The account and access jobs, run from the start on the Android host.</summary>
     [Collection("app")]
     public class AccountJobTests
     {

@@ -3,7 +3,7 @@ using Xunit;
 namespace ZenleFen.Tests
 {
     /// <summary>
-    /// Quick ("expedited") registration (job 5), offered after a logged-out user submits an eDVIR.
+    /// Quick ("expedited") registration, offered after a logged-out user submits an eDVIR.
     /// </summary>
     [Collection("app")]
     public class ExpeditedRegistrationJobTests

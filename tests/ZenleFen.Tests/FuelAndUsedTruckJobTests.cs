@@ -11,7 +11,7 @@ using ZenleFen.UsedVehicles.Models.Dto;
 namespace ZenleFen.Tests
 {
     /// <summary>
-    /// Fuel receipts (jobs 34-36), used trucks for sale and rentals (jobs 37-39), run from the start.
+    /// Fuel receipts, used trucks for sale and rentals, run from the start.
     /// </summary>
     [Collection("app")]
     public class FuelAndUsedTruckJobTests

@@ -3,7 +3,7 @@ using Xunit;
 namespace ZenleFen.Tests
 {
     /// <summary>
-    /// Jobs 12-16: the home map's locations (search, filters, details) and roadside assistance.
+    /// The home map's locations (search, filters, details) and roadside assistance.
     /// Each run starts a fresh app (near Miami unless it says otherwise) and agrees to the terms.
     /// </summary>
     [Collection("app")]

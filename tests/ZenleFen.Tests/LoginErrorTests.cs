@@ -2,7 +2,7 @@ using Xunit;
 
 namespace ZenleFen.Tests
 {
-    /// <summary>Login's error paths (jobs.md §1.A), run from the start on the Android host.</summary>
+    /// <summary>Login's error paths, run from the start on the Android host.</summary>
     [Collection("app")]
     public class LoginErrorTests
     {

@@ -950,7 +950,7 @@ namespace ZenleFen.ViewModels
                                 // On success focus moves to the next empty step: phone if email is
                                 // used, else first name.
                                 Model.IsExistingUser = false;
-                                //Bug resolution - Case 1: Focusing Phone number entry 
+                                //Focusing Phone number entry 
                                 //Automatically once email entry is not repeated
                                 if (Model.IsEmailEnabled)
                                     Model.EntryUserPhone.Focus();
@@ -1270,7 +1270,7 @@ namespace ZenleFen.ViewModels
                 Model.IsPasswordVisible = true;
                 Model.Password = Model.ConfirmPassword = string.Empty;
                 isSkipRegistration = false;
-                Model.EmailPlaceholder = ResourceFile.EmailNoRequiredText; //Email Placeholder is updated as per #2531
+                Model.EmailPlaceholder = ResourceFile.EmailNoRequiredText; //Email Placeholder is updated
 
                 Model.IsBusy = true;
                 // Switching to phone-only registration checks right away whether the phone is
