@@ -538,36 +538,36 @@ namespace ZenleFen.Views
             // Walks the child tree the calendar adds: the added StackLayout, its second child,
             // that child's first child, and then that child's first child as a Grid. Any step that
             // does not have the expected type stops the walk without changing anything.
-            var xx = e.Element as StackLayout;
-            if (xx != null && xx.Children != null)
+            var addedStack = e.Element as StackLayout;
+            if (addedStack != null && addedStack.Children != null)
             {
-                if (xx.Children.Count() > 1)
+                if (addedStack.Children.Count() > 1)
                 {
-                    var yy = xx.Children[1] as StackLayout;
-                    if (yy != null && yy.Children != null)
+                    var bodyStack = addedStack.Children[1] as StackLayout;
+                    if (bodyStack != null && bodyStack.Children != null)
                     {
-                        if (xx.Children.Count() > 0)
+                        if (addedStack.Children.Count() > 0)
                         {
-                            var zz = yy.Children[0] as StackLayout;
-                            if (zz != null && zz.Children != null)
+                            var rowStack = bodyStack.Children[0] as StackLayout;
+                            if (rowStack != null && rowStack.Children != null)
                             {
-                                if (xx.Children.Count() > 0)
+                                if (addedStack.Children.Count() > 0)
                                 {
-                                    var gg = zz.Children[0] as Grid;
-                                    if (gg != null)
+                                    var dayGrid = rowStack.Children[0] as Grid;
+                                    if (dayGrid != null)
                                     {
-                                        gg.Padding = new Thickness(0, 10, 0, 5);
-                                        gg.BackgroundColor = Color.FromHex("#F3F3F3");
+                                        dayGrid.Padding = new Thickness(0, 10, 0, 5);
+                                        dayGrid.BackgroundColor = Color.FromHex("#F3F3F3");
                                         // A grid with exactly seven children is treated as the
                                         // weekday header row. Each three-letter day name is cut to
                                         // its first letter, so "Mon" becomes "M". Names of any
                                         // other length are left as they are.
-                                        if (gg.Children.Count == 7)
+                                        if (dayGrid.Children.Count == 7)
                                         {
                                             for (var i = 0; i < 7; i++)
                                             {
 
-                                                var label = gg.Children[i] as Label;
+                                                var label = dayGrid.Children[i] as Label;
                                                 if (Device.RuntimePlatform == Device.iOS)
                                                 {
                                                     label.Margin = new Thickness(0, -5, 0, 0);

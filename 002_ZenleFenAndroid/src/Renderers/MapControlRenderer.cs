@@ -131,23 +131,23 @@ namespace ZenleFen.Android.Renderers
         {
             // Distance in miles from the camera centre to the far-left corner of the visible
             // region, which is roughly the half-diagonal of the viewport.
-            var fff = DistanceInMiles(e.Position.Target.Latitude, e.Position.Target.Longitude, NativeMap.Projection.VisibleRegion.FarLeft.Latitude, NativeMap.Projection.VisibleRegion.FarLeft.Longitude);
+            var cornerDistance = DistanceInMiles(e.Position.Target.Latitude, e.Position.Target.Longitude, NativeMap.Projection.VisibleRegion.FarLeft.Latitude, NativeMap.Projection.VisibleRegion.FarLeft.Longitude);
             MapCoordinates mapCoordinates = new MapCoordinates();
             // Half of that corner distance becomes the search radius. For example, a 20-mile
             // corner distance gives a radius of 10 miles.
-            mapCoordinates.radiusWhileZooming = fff * 0.5;
+            mapCoordinates.radiusWhileZooming = cornerDistance * 0.5;
 
             if (m_AlrarelMap.MapPageModel != null && m_AlrarelMap.MapPageModel.Count != 0)
             {
                 // Distance from the map centre to the user's stored location; App.LocationLongtude
                 // is used under that name.
-                double distanceFromAlrarelToFile = DistanceInMiles(e.Position.Target.Latitude, e.Position.Target.Longitude, App.LocationLatitude, App.LocationLongtude);
+                double distanceFromUserLocation = DistanceInMiles(e.Position.Target.Latitude, e.Position.Target.Longitude, App.LocationLatitude, App.LocationLongtude);
                 var pin = m_AlrarelMap.MapPageModel.LastOrDefault();
                 // The last pin in MapPageModel is taken as the farthest result, so its Distance
                 // acts as the edge of the searched area. The redo-search button is offered only
                 // when the camera centre moves past that edge and the move did not come from
                 // opening a popup (isMarkerClicked) or from a pin reset (isRestPins).
-                if (distanceFromAlrarelToFile > pin.AlrarelPin.Distance && !isMarkerClicked && !isRestPins)
+                if (distanceFromUserLocation > pin.AlrarelPin.Distance && !isMarkerClicked && !isRestPins)
                 {
                     mapCoordinates.latitudes = e.Position.Target.Latitude;
                     mapCoordinates.longitudes = e.Position.Target.Longitude;
