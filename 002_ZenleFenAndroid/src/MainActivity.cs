@@ -128,16 +128,14 @@ namespace ZenleFen.Android
             metricInstance.Initialize(this);
             ViewModelLocator.AnalyticsService = DataAcquisitionService.GetDataAcquisitionSInstance();
 
-            var displayMetrics = ((Context)CrossCurrentActivity.Current.Activity).ApplicationContext.Resources.DisplayMetrics;
+            var displayMetrics = CrossCurrentActivity.Current.Activity.ApplicationContext.Resources.DisplayMetrics;
             int width = displayMetrics.WidthPixels;
             int height = displayMetrics.HeightPixels;
-            int widthInDp = width;
-            var heightInDp = height;
             // Converts pixels to dp. For example, 1080 px at density 2.625 gives (1080 - 0.5) /
             // 2.625, which truncates to 411.
-            var convertedResult = (widthInDp - 0.5f) / displayMetrics.Density;
+            var convertedResult = (width - 0.5f) / displayMetrics.Density;
             BaseContentPage.screenWidth = (int)convertedResult;
-            convertedResult = (heightInDp - 0.5f) / displayMetrics.Density;
+            convertedResult = (height - 0.5f) / displayMetrics.Density;
             BaseContentPage.screenHeight = (int)convertedResult;
             WireUpLongRunningTask();
 

@@ -24,9 +24,8 @@ namespace ZenleFen.Android
             {
                 inputStream.CopyTo(fileStream);
             }
-            var filePath = path;
             var printManager = (global::Android.Print.PrintManager)Forms.Context.GetSystemService(global::Android.Content.Context.PrintService);
-            var printAdapter = new CustomPrintDocumentAdapter(filePath);
+            var printAdapter = new CustomPrintDocumentAdapter(path);
             printManager.Print(fileName, printAdapter, null);
         }
     }

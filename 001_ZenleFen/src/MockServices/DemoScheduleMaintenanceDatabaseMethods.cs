@@ -84,10 +84,9 @@ namespace ZenleFen.MockServices
                 // appointment object.
                 if (unitResult != null)
                 {
-                    var findUnit = unitResult;
-                    // findUnit refers to the same object as unitResult, which is inside Result.
-                    // Changing it changes the graph that is serialized below.
-                    findUnit.unitAppointment = new UnitAppointment
+                    // unitResult is inside Result, so changing it changes the graph that is
+                    // serialized below.
+                    unitResult.unitAppointment = new UnitAppointment
                     {
                         appointmentId = unitResult.unitAppointment.appointmentId,
                         appointmentDate = DateTime.Now.AddDays(3).Date.ToString("MM/dd/yyyy"),
@@ -171,8 +170,7 @@ namespace ZenleFen.MockServices
                         unitResult.hasPendingTasks = false;
                         unitResult.unitSummary.locationNumber = locationNumber;
                         unitResult.unitSummary.locationName = locationName;
-                        var findUnit = unitResult;
-                        findUnit.unitAppointment = new UnitAppointment
+                        unitResult.unitAppointment = new UnitAppointment
                         {
                             appointmentId = unitNumber + "2",
                             appointmentDate = startDate.Date.ToString("MM/dd/yyyy"),

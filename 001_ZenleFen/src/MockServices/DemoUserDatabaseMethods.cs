@@ -148,7 +148,7 @@ namespace ZenleFen.MockServices
                 // profile response.
                 getUserProfile.Version = "2";
                 getUserProfile.StatusCode = new List<string>();
-                getUserProfile.StatusCode.Add("200");
+                getUserProfile.StatusCode.Add(ResourceFile.SuccessStatus);
                 getUserProfile.StatusDescription = "Success";
                 getUserProfile.Status = "OK";
                 getUserProfile.TransactionId = updateUserProfile.transactionId;
@@ -184,7 +184,7 @@ namespace ZenleFen.MockServices
 
                 userRegistration.transactionId = updateUserProfile.transactionId;
                 userRegistration.statusCode = new List<string>();
-                userRegistration.statusCode.Add("200");
+                userRegistration.statusCode.Add(ResourceFile.SuccessStatus);
             }
             catch (Exception ex)
             {

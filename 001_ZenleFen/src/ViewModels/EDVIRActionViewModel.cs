@@ -216,7 +216,7 @@ namespace ZenleFen.ViewModels
                                 ScannedVehicleInformation vehicleInfo = vehicleTruckLists?.FirstOrDefault();
                                 if (vehicleInfo != null)
                                 {
-                                    vehicleInfo.TruckIcon = "truck.png".ToString();
+                                    vehicleInfo.TruckIcon = "truck.png";
                                     vehicleInfo.IsShowIssue = isShowIssue;
                                     Model.VehicleNumber = vehicleInfo.vehicleNumber;
                                     scannedVehicles.Add(vehicleInfo);
@@ -229,7 +229,7 @@ namespace ZenleFen.ViewModels
                                     ScannedVehicleInformation vehicleInfo = vehicleTractorsLists?.FirstOrDefault();
                                     if (vehicleInfo != null)
                                     {
-                                        vehicleInfo.TruckIcon = "Tractor.png".ToString();
+                                        vehicleInfo.TruckIcon = "Tractor.png";
                                         vehicleInfo.IsShowIssue = isShowIssue;
                                         Model.VehicleNumber = vehicleInfo.vehicleNumber;
                                         scannedVehicles.Add(vehicleInfo);
@@ -240,7 +240,7 @@ namespace ZenleFen.ViewModels
                                     ScannedVehicleInformation vehicleInfo = vehicleTrailersLists?.FirstOrDefault();
                                     if (vehicleInfo != null)
                                     {
-                                        vehicleInfo.TruckIcon = "Trailer.png".ToString();
+                                        vehicleInfo.TruckIcon = "Trailer.png";
                                         vehicleInfo.IsShowIssue = isShowIssue;
                                         // The trailer number goes to TrailerNumber, not
                                         // VehicleNumber, so the latest inspection lookup uses the

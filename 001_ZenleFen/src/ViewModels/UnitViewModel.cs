@@ -406,7 +406,7 @@ namespace ZenleFen.ViewModels
                 workItem.estimateTimeOfCompletion = workitem.eTC;
                 // Maps the displayed pending items to the request shape the availability call
                 // expects. Every item is sent, including optional ones.
-                workItem.id = (int)workitem.id;
+                workItem.id = workitem.id;
                 workItem.locationNumber = workitem.locationNumber;
                 workItem.sopTask = workitem.sOPTask;
                 workItem.skillId = workitem.skillId;

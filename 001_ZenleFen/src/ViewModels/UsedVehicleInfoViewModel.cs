@@ -368,7 +368,7 @@ namespace ZenleFen.ViewModels
         private void ClearData()
         {
             Model.FirstName = Model.FirstNameError = Model.LastName = Model.LastNameError = Model.EmailAddress = Model.EmailError = Model.PhoneNumber = Model.PhoneNumberError = Model.AdditionalComments = Model.HowSoonError = string.Empty;
-            Model.HowSoonType = 0;
+            Model.HowSoonType = (int)HowSoonType.Select;
             Model.IsAppointmentCheckImageSelected = false;
             Model.AppointmentCheckImage = "CheckboxUnselected.png";
         }
@@ -824,7 +824,7 @@ namespace ZenleFen.ViewModels
             Model.AppointmentCheckImage = "CheckboxUnselected.png";
             Model.SpecialAvailableDates = new ObservableCollection<SpecialDate>();
             Model.DefaultTimeSlotIndex = 0;
-            Model.HowSoonType = 0;
+            Model.HowSoonType = (int)HowSoonType.Select;
             MakeBorderWhite();
         }
         private void ViewAMVIC()

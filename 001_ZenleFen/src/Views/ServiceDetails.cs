@@ -837,9 +837,8 @@ namespace ZenleFen.Views
 
                     if (box1 != null && (grid = box1 as Grid) != null)
                     {
-                        var g = grid;
-                        g.Children[0].TranslateTo(0, 0, 150, Easing.SinIn);
-                        g.Children[1].TranslateTo(0, 0, 150, Easing.SinOut);
+                        grid.Children[0].TranslateTo(0, 0, 150, Easing.SinIn);
+                        grid.Children[1].TranslateTo(0, 0, 150, Easing.SinOut);
                         isOpen = false;
                     }
                 }

@@ -705,11 +705,9 @@ namespace ZenleFen.ZalvoLix
             // For example, 42 becomes 45 and 54 becomes 60.
             minutes = (minutes % 15 == 0) ? minutes : minutes = minutes + (15 - (hours * 60 + minutes) % 15);
 
-            var minute = minutes;
-
             // A round-up to 60 minutes carries into the hours, so 1 hour 54 minutes becomes 2
             // hours 0 minutes.
-            if (minute == 60)
+            if (minutes == 60)
             {
                 hours = hours + 1;
 
