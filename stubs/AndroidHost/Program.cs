@@ -53,7 +53,7 @@ namespace AndroidHost
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify));
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify));
 
-            var manifest = XDocument.Load(Path.Combine(FindRepoRoot(), "002_ZenleFenAndroid", "Properties", "AndroidManifest.xml"));
+            var manifest = XDocument.Load(Path.Combine(FindRepoRoot(), "ZenleFen.Android", "Properties", "AndroidManifest.xml"));
             var application = manifest.Root.Element("application");
             var launcher = application.Elements("activity").First(a => a.Elements("intent-filter").Any(f =>
                 f.Elements("action").Any(x => (string)x.Attribute(AndroidNs + "name") == "android.intent.action.MAIN") &&
@@ -135,14 +135,14 @@ namespace AndroidHost
             return done.Task.Result;
         }
 
-        // The folder that holds 002_ZenleFenAndroid, found upwards from here or from the program.
+        // The folder that holds ZenleFen.Android, found upwards from here or from the program.
         static string FindRepoRoot()
         {
             foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
                 for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-                    if (Directory.Exists(Path.Combine(dir.FullName, "002_ZenleFenAndroid")))
+                    if (Directory.Exists(Path.Combine(dir.FullName, "ZenleFen.Android")))
                         return dir.FullName;
-            throw new DirectoryNotFoundException("no folder above holds 002_ZenleFenAndroid");
+            throw new DirectoryNotFoundException("no folder above holds ZenleFen.Android");
         }
 
         // Android creates components through their (IntPtr, JniHandleOwnership) constructor when
