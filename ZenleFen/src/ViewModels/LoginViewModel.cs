@@ -59,7 +59,6 @@ namespace ZenleFen.ViewModels
         private readonly IDialog dialog;
         private ILocationSearchService locationSearch;
         private Action<bool> onOkAction;
-        private TaskCompletionSource<bool> validateUserCompletion;
         IMvxCommand deleteCommand;
         #endregion
         IMvxCommand registerCommand;
@@ -399,10 +398,9 @@ namespace ZenleFen.ViewModels
                                 // and a network alert is shown.
                                 if (ZenleFen.Utils.Connectivity.IsConnected)
                                 {
-                                    // ValidateUser is async void; its completion is awaited so the
-                                    // user info read below reflects the sign-in result.
-                                    ValidateUser(Model.TxtEmail, Model.TxtPassword);
-                                    await validateUserCompletion.Task;
+                                    // ValidateUser is awaited so the user info read below reflects
+                                    // the sign-in result.
+                                    await ValidateUser(Model.TxtEmail, Model.TxtPassword);
                                     var userInfo = userDatabaseMethods.GetUserInfo();
 
                                     bool scanAlertResult = false;
@@ -547,10 +545,9 @@ namespace ZenleFen.ViewModels
                                         Model.TxtEmail = Model.TxtEmail.Replace("1", "").Trim();
                                     }
                                 }
-                                // Sign-in uses the normalised number. Its completion is awaited, the
+                                // Sign-in uses the normalised number. It is awaited, the
                                 // same as on the email path.
-                                ValidateUser(Model.TxtEmail, Model.TxtPassword);
-                                await validateUserCompletion.Task;
+                                await ValidateUser(Model.TxtEmail, Model.TxtPassword);
                                 var userInfo = userDatabaseMethods.GetUserInfo();
 
                                 bool scanAlertResult = false;
@@ -650,10 +647,8 @@ namespace ZenleFen.ViewModels
         #endregion
 
         ///Validate User SignIn
-        public async void ValidateUser(string email, string password)
+        public async Task ValidateUser(string email, string password)
         {
-            var completion = new TaskCompletionSource<bool>();
-            validateUserCompletion = completion;
             try
             {
                 // The gesture is disabled while the request is in flight. Every exit below,
@@ -910,10 +905,6 @@ namespace ZenleFen.ViewModels
                 Model.IsBusy = false;
                 ViewModelLocator.Locator.ExceptionHandler.ReportException(ex);
                 ViewModelLocator.Locator.ExceptionHandler.ShowAlert(ResourceFile.InternalError, ResourceFile.AlertHeader, ResourceFile.AlertOkText);
-            }
-            finally
-            {
-                completion.TrySetResult(true);
             }
         }
 

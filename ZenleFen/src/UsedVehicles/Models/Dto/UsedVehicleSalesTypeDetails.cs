@@ -237,12 +237,16 @@ namespace ZenleFen.UsedVehicles.Models.Dto
         /// stands. Otherwise an empty Price shows the short call text, and anything else goes
         /// through the currency format. For example, SpecialPrice " 0 " falls through to Price.
         /// </summary>
-        public string DisplayPrice => !string.IsNullOrEmpty(SpecialPrice) && SpecialPrice?.Trim() != "0" ? SpecialPrice : ((string.IsNullOrEmpty(Price)) ? ZenleFen.Resources.ResourceFile.Calltext : (decimal.TryParse(Price, NumberStyles.Number, CultureInfo.InvariantCulture, out var price) ? string.Format("{0,0:C}", price) : Price));
+        public string DisplayPrice => !string.IsNullOrEmpty(SpecialPrice) && SpecialPrice?.Trim() != "0" ? SpecialPrice : ((string.IsNullOrEmpty(Price)) ? ZenleFen.Resources.ResourceFile.Calltext : CurrencyPrice);
+        /// <summary>
+        /// A numeric Price in the currency format; any other text as it stands.
+        /// </summary>
+        private string CurrencyPrice => decimal.TryParse(Price, NumberStyles.Number, CultureInfo.InvariantCulture, out var price) ? string.Format("{0,0:C}", price) : Price;
         /// <summary>
         /// Same order as DisplayPrice, but an empty Price gives the longer call-for-pricing text
         /// that the details screen uses.
         /// </summary>
-        public string DisplayPriceForDetails => !string.IsNullOrEmpty(SpecialPrice) && SpecialPrice?.Trim() != "0" ? SpecialPrice : ((string.IsNullOrEmpty(Price)) ? ZenleFen.Resources.ResourceFile.CallForPricing : (decimal.TryParse(Price, NumberStyles.Number, CultureInfo.InvariantCulture, out var price) ? string.Format("{0,0:C}", price) : Price));
+        public string DisplayPriceForDetails => !string.IsNullOrEmpty(SpecialPrice) && SpecialPrice?.Trim() != "0" ? SpecialPrice : ((string.IsNullOrEmpty(Price)) ? ZenleFen.Resources.ResourceFile.CallForPricing : CurrencyPrice);
         /// <summary>
         /// Any non-empty Reefer value, including "No", is shown as the yes text. Only null or empty
         /// shows no.
