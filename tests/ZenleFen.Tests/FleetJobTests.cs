@@ -28,10 +28,13 @@ namespace ZenleFen.Tests
 
         static int TotalHours(string screen) => int.Parse(System.Text.RegularExpressions.Regex.Match(screen, @"TotalTimeLabel: (\d+) Hours").Groups[1].Value);
 
-        // A day a few days ahead, in the calendar's month (the calendar opens on the current month).
+        // A day a few days ahead, in the calendar's month (the calendar opens on the current month),
+        // and not a Sunday, when the shops are closed.
         static string Day(int ahead)
         {
             var day = DateTime.Today.AddDays(ahead);
+            if (day.DayOfWeek == DayOfWeek.Sunday)
+                day = day.AddDays(1);
             if (day.Month != DateTime.Today.Month)
                 day = DateTime.Today;
             return day.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
@@ -86,6 +89,17 @@ namespace ZenleFen.Tests
             Assert.Contains("ConfirmationLabel: Thank You!", AppSession.ScreenAfter(output, "tap SelectDateandTimeButton"));
             var booked = DateTime.ParseExact(day, "yyyy-MM-dd", CultureInfo.InvariantCulture).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             Assert.Contains("- 101001 | Service Scheduled | " + booked, AppSession.ScreenAfter(list, "tap Submit"));
+        }
+
+        [Fact]
+        public void Appointment_BackOnThePickupCalendar_ClosesOnlyThatCalendar()
+        {
+            // A day and its time, then the pickup calendar, and back.
+            var output = app.Run(Miami, Steps(LogInFleet2, new[] { "tap 202002", "wait 1000" }, Book(Day(2), "09:00 AM").Take(7).ToArray(), new[] { "tap RequestedDateLabel", "tap imageDelete" }));
+
+            var back = AppSession.ScreenAfter(output, "tap imageDelete");
+            Assert.Contains("== ServiceDetails", back);
+            Assert.DoesNotContain("Your service request is not complete.", back);
         }
 
         [Fact]

@@ -487,14 +487,12 @@ namespace ZenleFen.ViewModels
         {
             try
             {
-                // Back handling closes one overlay per tap, innermost first. The requested-date
-                // layout is closed and handling still falls through to the checks below.
+                // Back handling closes one overlay per tap, innermost first.
                 if (Model.IsRequestedDatelayoutVisible)
                 {
                     Model.IsRequestedDatelayoutVisible = false;
                 }
-
-                if (Model.IsDateandTimelayoutVisible)
+                else if (Model.IsDateandTimelayoutVisible)
                 {
                     Model.IsDateandTimelayoutVisible = false;
                     Model.SelectTimeMessage = string.Empty;
