@@ -102,6 +102,34 @@ namespace ZenleFen.Tests
         }
 
         [Fact]
+        public void LogFuelReceipt_OnACommaDecimalDeviceThenAUnitTypedAfterATap_KeepsAmountsAndTheTappedVehicle()
+        {
+            // The device formats numbers with decimal commas (German), its app in English.
+            Environment.SetEnvironmentVariable("LC_ALL", "de_DE.UTF-8");
+            string output;
+            try
+            {
+                output = app.Run($"--location 25.76,-80.19 --camera {Receipt.Value}", DriverToFuelReceipts.Concat(LogReceipt).Concat(new[]
+                {
+                    "tap imageDelete", "type searchEntry 101003", "enter searchEntry", "tap Cancel", "tap imageDelete",
+                    "tap auVechicle1", "tap Cancel", "tap imageDelete", "tap HistoryLabel",
+                }).ToArray());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("LC_ALL", null);
+            }
+
+            Assert.Contains("CustomEntry#entryPrice: \"3.999\"", AppSession.ScreenAfter(output, "wait 2000"));
+            // The typed unit opens its own receipt; the list's first vehicle still opens as itself.
+            Assert.Contains("Label#VehicleNumberLabel: 101001", AppSession.ScreenAfter(output, "tap Cancel"));
+            // The receipt went to the server as 50 gallons for 199.95, not 50000 for 19995.
+            var history = AppSession.ScreenAfter(output, "tap HistoryLabel");
+            Assert.Contains($"- 101001 | {Date} | FL | 199,95 | 50 | 3.999 |", history);
+            Assert.DoesNotContain("| 50000 |", history);
+        }
+
+        [Fact]
         public void FuelReceiptHistory_AfterLoggingOne_ListsItWithItsDetails()
         {
             var output = app.Run($"--location 25.76,-80.19 --camera {Receipt.Value}", DriverToFuelReceipts.Concat(LogReceipt).Concat(new[]

@@ -629,9 +629,9 @@ namespace ZenleFen.ViewModels
                     ValidateVehicleResponse validateResposne = await fuelDetailsService.GetVehicleInfo(requestData);
                     if (validateResposne?.data?.validateVehicle != null)
                     {
-                        // This writes into the shared App.vehicleInformation object rather than
-                        // replacing it, so that object must already exist. Missing fields show as
-                        // a hyphen.
+                        // A new object, so that a list vehicle tapped before is not overwritten.
+                        // Missing fields show as a hyphen.
+                        App.vehicleInformation = new VehicleInformation();
                         App.vehicleInformation.VehicleNumber = validateResposne?.data?.validateVehicle?.vehicleNumber != null ? validateResposne?.data?.validateVehicle?.vehicleNumber : ResourceFile.Hyphen;
                         App.vehicleInformation.VIN = validateResposne?.data?.validateVehicle?.vehicleVIN != null ? validateResposne?.data?.validateVehicle?.vehicleVIN : ResourceFile.Hyphen;
                         // Example: year "2019" with no make or model gives "2019  " with trailing
@@ -916,15 +916,15 @@ namespace ZenleFen.ViewModels
         public void AnalyticsForEnteredVinOrVehicleNumber(string vehicleOrVinNumber)
         {
             // 6 and 17 match the unit number and VIN lengths used in validation. The analytics
-            // check whether the entered value is part of the loaded fleet list. VehicleNumber or
-            // VIN is not null-checked.
+            // check whether the entered value is part of the loaded fleet list. A vehicle with no
+            // number or VIN counts as no match.
             if (vehicleOrVinNumber?.Trim().Length == 6)
-                if (Model.ScheduleServiceList?.Count > 0 && Model.ScheduleServiceList.Any(number => number.VehicleNumber.Contains(vehicleOrVinNumber)))
+                if (Model.ScheduleServiceList?.Count > 0 && Model.ScheduleServiceList.Any(number => number.VehicleNumber?.Contains(vehicleOrVinNumber) == true))
                     ViewModelLocator.AnalyticsService?.TrackEventInformation("FuelReceipts_Vehicle", "FuelReceipts_EnteredVehicleNo", "FuelReceipts_Vehicle_AlrarelFleet", 1);
                 else
                     ViewModelLocator.AnalyticsService?.TrackEventInformation("FuelReceipts_Vehicle", "FuelReceipts_EnteredVehicleNo", "FuelReceipts_Vehicle_AlrarelOther", 1);
             else if (vehicleOrVinNumber?.Trim().Length == 17)
-                if (Model.ScheduleServiceList?.Count > 0 && Model.ScheduleServiceList.Any(number => number.VIN.Contains(vehicleOrVinNumber)))
+                if (Model.ScheduleServiceList?.Count > 0 && Model.ScheduleServiceList.Any(number => number.VIN?.Contains(vehicleOrVinNumber) == true))
                     ViewModelLocator.AnalyticsService?.TrackEventInformation("FuelReceipts_Vehicle", "FuelReceipts_EnteredVIN", "FuelReceipts_Vehicle_AlrarelFleet", 1);
                 else
                     ViewModelLocator.AnalyticsService?.TrackEventInformation("FuelReceipts_Vehicle", "FuelReceipts_EnteredVIN", "FuelReceipts_Vehicle_AlrarelOther", 1);

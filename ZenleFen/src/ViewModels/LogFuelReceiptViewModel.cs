@@ -336,12 +336,12 @@ namespace ZenleFen.ViewModels
                 FuelReceipt fuelReceipt = new FuelReceipt
                 {
                     date = Model.ReceiptDate,
-                    gallons = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "fr" ? Convert.ToDouble(Model.Gallons.Replace(".", ",")) : Convert.ToDouble(Model.Gallons.Replace(",", ".")),
+                    gallons = Convert.ToDouble(Model.Gallons.Replace(",", "."), CultureInfo.InvariantCulture),
                     vehicleNumber = Model.VehicleNumber,
                     vehicleVIN = Model.VehicleVIN,
                     customerNbr = string.Empty,
                     pricePerGallon = Model.Price.Replace(",", "."),
-                    total = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "fr" ? Convert.ToDouble(Model.Total.Replace(".", ",")) : Convert.ToDouble(Model.Total.Replace(",", ".")),
+                    total = Convert.ToDouble(Model.Total.Replace(",", "."), CultureInfo.InvariantCulture),
                     state = StatesInfo.Instance?.StatesKeyValuePairs?.Where(key => key.Key == Model.SelectedState).Select(val => val.Value).FirstOrDefault(),
                     image = Model.Base64String,
                     isOCR = IsOcr

@@ -959,6 +959,7 @@ namespace ZenleFen.ViewModels
                     validateVehicleResponse = await ApiServiceModel.ApiVehicleInfoService.Instance.ValidateVehicleDataPostAsync(graphQlQuery);
                     if (validateVehicleResponse?.data?.validateVehicle != null)
                     {
+                        App.vehicleInformation = new VehicleInformation();
                         App.vehicleInformation.VehicleNumber = validateVehicleResponse?.data?.validateVehicle?.vehicleNumber ?? ResourceFile.Hyphen;
                         App.vehicleInformation.VIN = validateVehicleResponse?.data?.validateVehicle?.vehicleVIN ?? ResourceFile.Hyphen;
                         App.vehicleInformation.YearMakeModel = string.IsNullOrEmpty(validateVehicleResponse?.data?.validateVehicle?.year) && string.IsNullOrEmpty(validateVehicleResponse?.data?.validateVehicle?.make) && string.IsNullOrEmpty(validateVehicleResponse?.data?.validateVehicle?.model) ? " - " : (!string.IsNullOrEmpty(validateVehicleResponse?.data?.validateVehicle?.year) ? validateVehicleResponse?.data?.validateVehicle?.year : string.Empty) + " " + (!string.IsNullOrEmpty(validateVehicleResponse?.data?.validateVehicle?.make) ? validateVehicleResponse?.data?.validateVehicle?.make : string.Empty) + " " + (!string.IsNullOrEmpty(validateVehicleResponse?.data?.validateVehicle?.model) ? validateVehicleResponse?.data?.validateVehicle?.model : string.Empty);

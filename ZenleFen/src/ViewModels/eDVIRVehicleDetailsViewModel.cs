@@ -1239,6 +1239,7 @@ namespace ZenleFen.ViewModels
 
                     if (validateVehicleResponse?.data?.initVehicleInspection.vehicle != null)
                     {
+                        App.vehicleInformation = new VehicleInformation();
                         App.vehicleInformation.VehicleNumber = validateVehicleResponse?.data?.initVehicleInspection.vehicle?.vehicleNumber ?? Resources.ResourceFile.Hyphen;
                         App.vehicleInformation.VIN = validateVehicleResponse?.data?.initVehicleInspection.vehicle?.vehicleVIN ?? Resources.ResourceFile.Hyphen;
                         // Year, make and model are joined with spaces, and missing parts become

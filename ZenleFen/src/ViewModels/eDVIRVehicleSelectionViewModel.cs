@@ -329,6 +329,7 @@ namespace ZenleFen.ViewModels
 					// the catch block reports an internal error.
 					if (response?.data?.initVehicleInspection.vehicle != null)
 					{
+						App.vehicleInformation = new VehicleInformation();
 						App.vehicleInformation.VehicleNumber = response?.data?.initVehicleInspection.vehicle?.vehicleNumber ?? ResourceFile.Hyphen;
 						App.vehicleInformation.VIN = response?.data?.initVehicleInspection.vehicle?.vehicleVIN ?? ResourceFile.Hyphen;
 						// Builds "year make model", putting an empty string in place of any

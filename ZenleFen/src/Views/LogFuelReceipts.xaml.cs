@@ -317,12 +317,10 @@ namespace ZenleFen.Views
                     }
                     if (!string.IsNullOrEmpty(ViewModel.Model.Gallons) && !string.IsNullOrEmpty(ViewModel.Model.Total))
                     {
-                        // The parse follows the thread UI culture, while the separator swap
-                        // follows SelectedLanguageName. If these differ, Convert.ToDecimal can
-                        // throw or misread the value. The surrounding catch then swallows the
-                        // error and leaves Price unchanged.
-                        decimal gallonsParse = System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "fr" ? Convert.ToDecimal(ViewModel.Model.Gallons.Replace(".", ",")) : Convert.ToDecimal(ViewModel.Model.Gallons.Replace(",", "."));
-                        decimal totalParse = System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "fr" ? Convert.ToDecimal(ViewModel.Model.Total.Replace(".", ",")) : Convert.ToDecimal(ViewModel.Model.Total.Replace(",", "."));
+                        // Either separator is read as the decimal point, whatever the device
+                        // culture.
+                        decimal gallonsParse = Convert.ToDecimal(ViewModel.Model.Gallons.Replace(",", "."), CultureInfo.InvariantCulture);
+                        decimal totalParse = Convert.ToDecimal(ViewModel.Model.Total.Replace(",", "."), CultureInfo.InvariantCulture);
 
                         // Unit price is total divided by volume, rounded to three places. For
                         // example, 45.50 / 12.5 gives 3.640. A zero volume yields "0" instead of
