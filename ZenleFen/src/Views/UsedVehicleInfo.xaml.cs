@@ -478,8 +478,8 @@ namespace ZenleFen.Views
                         leftColumnOffset = 0;
                         rowIndex++;
                     }
-                    firstColumn.Children.Add(grid);
                 }
+                firstColumn.Children.Add(grid);
             }
             catch (Exception) { }
         }
