@@ -292,17 +292,15 @@ namespace ZenleFen.ViewModels
                         else if (!string.IsNullOrEmpty(vehicle.number))
                             vehicleNumber = vehicle.number;
                     }
+                }
 
-                    // This runs on every pass of the loop. When no power unit has a number yet but
-                    // a trailer does, the trailer is sent as the vehicle and the trailer field is
-                    // emptied. A later non-trailer entry then overwrites vehicleNumber, so with
-                    // [trailer "T1", truck "V9"] the result is vehicle "V9" and trailer "".
-                    if (string.IsNullOrEmpty(vehicleNumber?.Trim()) && !string.IsNullOrEmpty(trailerNumber))
-                    {
-                        vehicleNumber = trailerNumber;
-                        trailerNumber = string.Empty;
-                    }
-
+                // When no power unit has a number but a trailer does, the trailer is sent as the
+                // vehicle and the trailer field is emptied. With [trailer "T1", truck "V9"] the
+                // result is vehicle "V9" and trailer "T1".
+                if (string.IsNullOrEmpty(vehicleNumber?.Trim()) && !string.IsNullOrEmpty(trailerNumber))
+                {
+                    vehicleNumber = trailerNumber;
+                    trailerNumber = string.Empty;
                 }
                 var isAccessNeeded = false;
                 string inspectionType;

@@ -96,9 +96,8 @@ namespace ZenleFen.Views
 
         private void SelectOnTapped(object sender, EventArgs e)
         {
-            // The handler ignores the sender and the tapped item and passes the current selection
-            // flag, or false when there is no view model.
-            ViewModel?.SelectButton(ViewModel != null && ViewModel.PositionCheckBoxButtonSelected);
+            // The tapped row's item, bound as the command parameter, is the option selected.
+            ViewModel?.SelectCommand.Execute((e as TappedEventArgs)?.Parameter as Models.PositionItem);
         }
     }
 }
