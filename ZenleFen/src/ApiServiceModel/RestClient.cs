@@ -63,11 +63,14 @@ namespace ZenleFen.ApiServiceModel
 
                 if (headerParams?.Any() == true)
                 {
-                    // Headers are added to the client defaults once per key and then persist for
-                    // every later call; a new value for an existing key is ignored.
+                    // Headers are kept in the client defaults and persist for every later call; a
+                    // new value for an existing key replaces the old one.
                     foreach (var headerParamsHeaderParam in headerParams)
-                        if (!APIClient.DefaultRequestHeaders.ContainsKey(headerParamsHeaderParam.Key))
+                        if (!APIClient.DefaultRequestHeaders.TryGetValue(headerParamsHeaderParam.Key, out var currentValue) || currentValue != headerParamsHeaderParam.Value)
+                        {
+                            APIClient.RemoveDefaultRequestHeader(headerParamsHeaderParam.Key);
                             APIClient.AddDefaultRequestHeader(headerParamsHeaderParam.Key, headerParamsHeaderParam.Value);
+                        }
                 }
 
                 HttpResponseMessage resp = null;
@@ -205,8 +208,11 @@ namespace ZenleFen.ApiServiceModel
                 if (headerParams?.Any() == true)
                 {
                     foreach (var headerParamsHeaderParam in headerParams)
-                        if (!APIClient.DefaultRequestHeaders.ContainsKey(headerParamsHeaderParam.Key))
+                        if (!APIClient.DefaultRequestHeaders.TryGetValue(headerParamsHeaderParam.Key, out var currentValue) || currentValue != headerParamsHeaderParam.Value)
+                        {
+                            APIClient.RemoveDefaultRequestHeader(headerParamsHeaderParam.Key);
                             APIClient.AddDefaultRequestHeader(headerParamsHeaderParam.Key, headerParamsHeaderParam.Value);
+                        }
                 }
 
                 if (postBody != null)
